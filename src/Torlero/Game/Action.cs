@@ -1,0 +1,14 @@
+namespace Torlero.Game
+{
+	/// <summary>
+	/// Holds frame indices into ActData.frames, in playback order.
+	/// </summary>
+	public class Action
+	{
+		internal int[] framesIndex;
+
+		public Action()
+		{
+		}
+	}
+}

@@ -1,0 +1,1139 @@
+using System.Runtime.CompilerServices;
+using System.Text;
+using UnityEngine;
+using Torlero.Game;
+using Utility;
+
+
+
+
+namespace Torlero.Game
+{
+	/// <summary>
+	/// Plays actions from the loaded frame data, draws frames built from sprite pieces, and tracks
+	/// the playback and scripted-text state for one animated object.
+	/// </summary>
+	public class Animation : ActData
+	{
+		internal const int MIN_TIME_ANI = -1;
+
+		internal const int FLIP_TYPE_NULL = 0;
+
+		internal const int FLIP_TYPE_RIGHT_LEFT = 1;
+
+		internal const int FLIP_TYPE_UP_DOWN = 2;
+
+		internal const int ACT_COMMON_SPEED = 1;
+
+		internal const int ACT_SLOW_SPEED = 0;
+
+		internal const byte FLIP_TYPE_NONE = 0;
+
+		internal const byte FLIP_TYPE_T0 = 1;
+
+		internal const byte FLIP_TYPE_T90 = 2;
+
+		internal const byte FLIP_TYPE_T180 = 3;
+
+		internal const byte FLIP_TYPE_T270 = 4;
+
+		internal const byte FLIP_TYPE_XF_T0 = 5;
+
+		internal const byte FLIP_TYPE_XF_T90 = 6;
+
+		internal const byte FLIP_TYPE_XF_T180 = 7;
+
+		internal const byte FLIP_TYPE_XF_T270 = 8;
+
+		internal const byte LMGRAPHICS_STATION_BOTTOM = 9;
+
+		internal const byte LMGRAPHICS_STATION_CENTER = 10;
+
+		internal const byte LMGRAPHICS_STATION_END = 11;
+
+		internal const byte LMGRAPHICS_STATION_TOP = 12;
+
+		internal const byte LMGRAPHICS_VERTICAL_CENTER = 13;
+
+		internal const byte LMGRAPHICS_STATION_VERTICAL_BOTTOM = 14;
+
+		internal const byte LMGRAPHICS_STATION_VERTICAL_TOP = 15;
+
+		internal const byte TYPE_SCRIPT_TEXT = 0;
+
+		internal const byte TYPE_SCRIPT_HIDE_NUM = 1;
+
+		internal int animationState;
+
+		internal int cycleType;
+
+		internal int stopFrame;
+
+		internal short flipType;
+
+		internal int count;
+
+		internal int syncActionID;
+
+		internal int curYPos;
+
+		internal int preYPos;
+
+		internal int curNum;
+
+		internal int curPos;
+
+		internal int flip;
+
+		internal int countTimeMin;
+
+		internal int gPosX;
+
+		internal int gPosY;
+
+		internal int modlue;
+
+		internal int num;
+
+		internal int curPosX;
+
+		internal int curPosY;
+
+		internal int numOld;
+
+		internal int playMagic;
+
+		internal int posX;
+
+		internal int posY;
+
+		public int xFlip;
+
+		public int yFlip;
+
+		public int angleAll;
+
+		internal int preNum;
+
+		internal int preX;
+
+		internal int playType;
+
+		internal int curFrameID;
+
+		internal int curCycleID;
+
+		internal int curFrame;
+
+		internal int totalFrame;
+
+		internal int loopFrame;
+
+		internal int addSP;
+
+		internal Image[] imgs;
+
+		internal Image[] imgs2;
+
+		internal int actFlip;
+
+		public int rotateAngle;
+
+		public int rotateX;
+
+		public int rotateY;
+
+		public int angleAdd;
+
+		public int xAdd;
+
+		public int yAdd;
+
+		public int rectH;
+
+		public int scaleX;
+
+		public int scaleY;
+
+		internal int yTranStepTime;
+
+		internal int preY;
+
+		internal int mainFrame;
+
+		internal int aniState;
+
+		internal int scriptTextPos;
+
+		internal int locaFrame;
+
+		internal int rectDrX;
+
+		internal int rectDrY;
+
+		internal int rectW;
+
+		internal string[] scriptText;
+
+		internal int actFrame;
+
+		internal bool isStop;
+
+		internal int frameID = -1;
+
+		internal int drawSpeed = 1;
+
+		internal int drawCount = 2;
+
+		internal int xBody = 16;
+
+		internal int yBody = 50;
+
+		public int scale = 100;
+
+	    public Animation()
+		{
+			playType = 0;
+		}
+
+		public Animation(string fileName, int dataType)
+		{
+			playType = 0;
+			this.InitAni(fileName, fileName, dataType);
+		}
+
+		public Animation(string s)
+		{
+			playType = 0;
+			this.InitAni(s, s, 0);
+		}
+
+		public Animation(string fileName, string imgName, int dataType)
+		{
+			playType = 0;
+			this.InitAni(fileName, imgName, dataType);
+		}
+
+		/// <summary>
+		/// Indexed as FlipList[applied flip][flip already stored on the piece] and gives the
+		/// combined flip passed to DrawRegion. Rows 0 and 8 are all zeros.
+		/// </summary>
+		public static readonly byte[][] FlipList = new byte[][]
+		{
+			new byte[8],
+			new byte[]
+			{
+				1,
+				0,
+				3,
+				2,
+				6,
+				7,
+				4,
+				5
+			},
+			new byte[]
+			{
+				2,
+				3,
+				0,
+				1,
+				5,
+				4,
+				7,
+				6
+			},
+			new byte[]
+			{
+				3,
+				2,
+				1,
+				0,
+				7,
+				6,
+				5,
+				4
+			},
+			new byte[]
+			{
+				4,
+				5,
+				6,
+				7,
+				0,
+				1,
+				2,
+				3
+			},
+			new byte[]
+			{
+				5,
+				4,
+				7,
+				6,
+				2,
+				3,
+				0,
+				1
+			},
+			new byte[]
+			{
+				6,
+				7,
+				4,
+				5,
+				1,
+				0,
+				3,
+				2
+			},
+			new byte[]
+			{
+				7,
+				6,
+				5,
+				4,
+				3,
+				2,
+				1,
+				0
+			},
+			new byte[8]
+		};
+
+		/// <summary>
+		/// Uses the same name for the frame data and for the image lookup.
+		/// </summary>
+		public void InitAni(string fileName, int dataType)
+		{
+			playType = 0;
+			this.InitAni(fileName, fileName, dataType);
+		}
+
+		/// <summary>
+		/// The frame data is looked up by imgName, while fileName is only used to build the single
+		/// sheet path when the data lists no images.
+		/// </summary>
+		public void InitAni(string fileName, string imgName, int dataType)
+		{
+			playType = 0;
+			fileName = Win.ANI_FILE_PATH + fileName;
+			imgName = Win.ANI_FILE_PATH + imgName;
+			ActData data = Win.LoadStaticData(imgName, dataType);
+			if (data != null)
+			{
+				this.SetAction(data);
+			}
+			// With no image list, the sheet path comes from the data path by replacing its last
+			// three characters, so "hero.bin" loads "hero.png". This assumes a three-letter
+			// extension.
+			if (this.imagePath == null)
+			{
+				this.imgs = new Image[1];
+				fileName = fileName.Substring(0, fileName.Length - 3) + "png";
+				this.imgs[0] = Win.LoadStaticImage(fileName, dataType);
+			}
+			else
+			{
+				this.imgs = new Image[this.imagePath.Length];
+				for (int i = 0; i < this.imagePath.Length; i++)
+				{
+					StringBuilder sb = new StringBuilder();
+					sb.Append(Win.ANI_FILE_PATH);
+					sb.Append("/");
+					sb.Append(this.imagePath[i]);
+					this.imgs[i] = Win.LoadStaticImage(sb.ToString(), dataType);
+				}
+			}
+			// Playback starts by advancing once per draw tick. The body size falls back to the 16
+			// by 50 field defaults when frame 0 has no body box.
+			this.SetDrawSpeed(1);
+			Rection rect = this.GetBodyRect(0);
+			if (rect != null)
+			{
+				this.xBody = rect.w;
+				this.yBody = rect.h;
+			}
+		}
+
+		public void SetDrawSpeed(int speed)
+		{
+			// The byte cast keeps only the low 8 bits, so speeds must stay between 1 and 255. A
+			// result of 0 would make the modulo in the update methods divide by zero.
+			this.drawSpeed = (byte)speed;
+		}
+
+		/// <summary>
+		/// A non-zero actFlip later overrides the flip argument of every Draw call.
+		/// </summary>
+		public void SetAction(int actID, int actFlip)
+		{
+			this.SetAction(actID);
+			this.actFlip = actFlip;
+		}
+
+		/// <summary>
+		/// An out-of-range action id falls back to action 0. A pinned frameID takes priority over
+		/// the current frame, and any out-of-range frame restarts at 0.
+		/// </summary>
+		public void SetAction(int actID)
+		{
+			if (this.actData == null)
+			{
+				return;
+			}
+			if (this.actData.Length == 0)
+			{
+				return;
+			}
+			if (actID < 0 || actID >= this.actData.Length)
+			{
+				actID = 0;
+			}
+			this.curCycleID = actID;
+			if (this.frameID != -1)
+			{
+				this.curFrame = this.frameID;
+			}
+			if (this.curFrame < 0 || this.curFrame >= this.actData[this.curCycleID].frames.Length)
+			{
+				this.curFrame = 0;
+			}
+			if (this.actData[this.curCycleID].frames.Length > 0)
+			{
+				this.curFrameID = this.actData[this.curCycleID].frames[this.curFrame];
+			}
+			this.totalFrame = this.actData[this.curCycleID].frames.Length;
+		}
+
+		/// <summary>
+		/// Shares the arrays of the given data rather than copying them, so later changes to that
+		/// data show up here too.
+		/// </summary>
+		public void SetAction(ActData ad)
+		{
+			this.imagePath = ad.imagePath;
+			this.acts = ad.acts;
+			this.rects = ad.rects;
+			this.actData = ad.actData;
+			this.useTime = ad.useTime;
+		}
+
+		public int GetActionSize(int actID)
+		{
+			if (this.actData == null || actID >= this.actData.Length)
+			{
+				return 0;
+			}
+			return this.actData[actID].frames.Length;
+		}
+
+		public int GetActionFrameID(int actID, int frame)
+		{
+			if (this.actData == null || (actID < 0 || actID >= this.actData.Length))
+			{
+				return 0;
+			}
+			if (frame >= this.actData[actID].frames.Length)
+			{
+				return 0;
+			}
+			return this.actData[actID].frames[frame];
+		}
+
+		public void DrawAnimation(GraphicsJava g, int x, int y, int actID, int flip)
+		{
+			if (this.actData == null || actID >= this.actData.Length || actID < 0)
+			{
+				return;
+			}
+			// Steps its own actFrame counter, which is separate from curFrame. It wraps to 0 after
+			// the last frame of the action being drawn.
+			int key = this.GetActionFrameID(actID, this.actFrame);
+			this.Draw(g, x, y, key, this.imgs, flip);
+			this.actFrame++;
+			if (this.actFrame >= this.actData[actID].frames.Length)
+			{
+				this.actFrame = 0;
+			}
+		}
+
+		public void DrawAnimation(GraphicsJava g, int x, int y, int actID, int flip, int frame)
+		{
+			int key = this.GetActionFrameID(actID, frame % this.actData[actID].frames.Length);
+			this.Draw(g, x, y, key, this.imgs, flip);
+		}
+
+	    public int Draw(GraphicsJava g, int x, int y, int key, Image[] mImage)
+		{
+			return this.Draw(g, x, y, key, mImage, 0);
+		}
+
+		/// <summary>
+		/// Draws every piece of frame "key" at x,y and returns key, or returns 0 when nothing can
+		/// be drawn. Changes to the piece are applied in order: flip, height, scale, stretch, then
+		/// rotation.
+		/// </summary>
+		public int Draw(GraphicsJava g, int x, int y, int key, Image[] mImage, int flip)
+		{
+			if (this.acts == null || key < 0 || key >= this.acts.Length || mImage == null)
+			{
+				return 0;
+			}
+			this.gPosX = x;
+			this.gPosY = y;
+			int num = this.acts[key].rect.Count;
+			for (int i = 0; i < num; i++)
+			{
+				FrameRect f = this.acts[key].GetRect(i);
+				int moduleID = f.moduleID;
+				int ox = f.dx;
+				int oy = f.dy;
+				int drawFlip = f.flip;
+				int operW = f.w;
+				int operH = f.h;
+				int operAngle = f.angle;
+				int alpha = f.alpha;
+				int frameH = f.rectH;
+				int moduleW = this.rects[moduleID].w;
+				int moduleH = this.rects[moduleID].h;
+				if (this.actFlip != 0)
+				{
+					flip = this.actFlip;
+				}
+				if (flip > 0)
+				{
+					// ~v + 1 equals -v, so a piece is mirrored about the origin and then shifted
+					// back by its own extent.
+					Point p = this.GetPointFlip(ox, oy, this.rects[moduleID], f, drawFlip, flip);
+					ox = p.x;
+					oy = p.y;
+					// For every flip except 2, the piece is also offset by the frame's overall
+					// bounds so that the whole frame mirrors as one unit.
+					if (flip > 0 && flip != 2)
+					{
+						Rection max = this.GetMaxRection(x, y, key);
+						Point offXY = this.GetFlipOff(max, f, this.actFlip);
+						ox = p.x + offXY.x;
+						oy = p.y + offXY.y;
+					}
+					drawFlip = this.GetFlipNum(drawFlip, flip);
+					if (flip == 2)
+					{
+						operAngle = 360 - operAngle;
+					}
+				}
+				if (this.rectH != 0)
+				{
+					frameH = this.rectH;
+				}
+				// A scale other than 100 is passed in the alpha slot of DrawRegion.
+				if (this.scale != 100)
+				{
+					alpha = this.scale;
+				}
+				// Stretching is kept centred: xAdd = 6 makes the piece 6 wider and moves it 3 to
+				// the left.
+				if (this.xAdd != 0)
+				{
+					operW += this.xAdd;
+					ox -= this.xAdd / 2;
+				}
+				if (this.yAdd != 0)
+				{
+					operH += this.yAdd;
+					oy -= this.yAdd / 2;
+				}
+				// Each piece's centre is rotated around rotateX,rotateY, and the piece is then
+				// placed so that its centre lands on the rotated point.
+				if (this.rotateAngle != 0)
+				{
+					int angleRotate = this.rotateAngle;
+					if (this.flip == 1)
+					{
+						angleRotate = 360 - angleRotate;
+					}
+					int sw = operW + moduleW;
+					int sh = operH + moduleH;
+					int px = ox + sw / 2;
+					int py = oy + sh / 2;
+					int rx = this.rotateX;
+					int ry = this.rotateY;
+					double angle0 = MyUtil.getAngle(rx, ry, px, py);
+					Point np = MyUtil.rotation(rx, ry, px, py, angle0 + angleRotate);
+					ox = np.x - sw / 2;
+					oy = np.y - sh / 2;
+					operAngle += angleRotate;
+				}
+				g.DrawRegion(mImage[(int)this.rects[moduleID].img], (int)this.rects[moduleID].x, (int)this.rects[moduleID].y, (int)this.rects[moduleID].w, (int)this.rects[moduleID].h, x + ox, y + oy, operW, operH, drawFlip, operAngle, alpha, frameH);
+			}
+			// The angle advances once per Draw call and stays within -359 to 359.
+			if (this.angleAdd != 0)
+			{
+				this.rotateAngle += this.angleAdd;
+			}
+			this.rotateAngle %= 360;
+			return key;
+		}
+
+		/// <summary>
+		/// Gives the extra offset that keeps a whole frame in place under flip types 1, 3, 4, 5, 6
+		/// and 7. Any other type returns 0,0.
+		/// </summary>
+		public Point GetFlipOff(Rection max, FrameRect f, int nowFlip)
+		{
+			Point offXY = new Point();
+			int flipType = nowFlip;
+			switch (flipType)
+			{
+			case 1:
+			case 3:
+				offXY.y = -(int)(max.h + f.h);
+				break;
+			case 4:
+			case 6:
+				offXY.x = (int)((max.h + f.h) / 2);
+				offXY.y = -(int)((max.h + f.h) / 2);
+				break;
+			case 5:
+			case 7:
+				offXY.x = -(int)((max.h + f.h) / 2);
+				offXY.y = -(int)((max.h + f.h) / 2);
+				break;
+			}
+			return offXY;
+		}
+
+		/// <summary>
+		/// minX and minY start at 0, so the box always includes the frame origin.
+		/// </summary>
+		public Rection GetMaxRection(int x, int y, int key)
+		{
+			int num = this.acts[key].rect.Count;
+			int minX = 0;
+			int minY = 0;
+			int maxX = -9999;
+			int maxY = -9999;
+			for (int i = 0; i < num; i++)
+			{
+				FrameRect f = this.acts[key].GetRect(i);
+				int moduleID = (int)f.moduleID;
+				int ox = (int)f.dx;
+				int oy = (int)f.dy;
+				minX = Win.GetMin(ox, minX);
+				minY = Win.GetMin(oy, minY);
+				maxX = Win.GetMax(ox + this.rects[moduleID].w, maxX);
+				maxY = Win.GetMax(oy + this.rects[moduleID].h, maxY);
+			}
+			return new Rection(x + minX, y + minY, maxX - minX, maxY - minY);
+		}
+
+		/// <summary>
+		/// Mirrors or swaps a piece offset for flip f1. Win.TransWH on the piece's own flip chooses
+		/// whether width or height is used as the extent. Flip 4 only swaps x and y.
+		/// </summary>
+		public Point GetPointFlip(int ox, int oy, Rection r, FrameRect f, int drawFlip, int f1)
+		{
+			int t_x = 0;
+			int t_y = 0;
+			int flip = f1;
+			switch (flip)
+			{
+			case 1:
+				if (Win.TransWH(drawFlip))
+				{
+					oy = ~oy + 1 - (int)(r.h + f.h);
+				}
+				else
+				{
+					oy = ~oy + 1 - (int)(r.w + f.w);
+				}
+				break;
+			case 2:
+				if (Win.TransWH(drawFlip))
+				{
+					ox = ~ox + 1 - (int)(r.w + f.w);
+				}
+				else
+				{
+					ox = ~ox + 1 - (int)(r.h + f.h);
+				}
+				break;
+			case 3:
+				if (Win.TransWH(drawFlip))
+				{
+					ox = ~ox + 1 - (int)(r.w + f.w);
+					oy = ~oy + 1 - (int)(r.h + f.h);
+				}
+				else
+				{
+					ox = ~ox + 1 - (int)(r.h + f.h);
+					oy = ~oy + 1 - (int)(r.w + f.w);
+				}
+				break;
+			case 4:
+				t_x = oy;
+				t_y = ox;
+				ox = t_x;
+				oy = t_y;
+				break;
+			case 5:
+				t_x = ~oy + 1;
+				t_y = ox;
+				if (Win.TransWH(drawFlip))
+				{
+					ox = t_x - (int)(r.h + f.h);
+				}
+				else
+				{
+					ox = t_x - (int)(r.w + f.w);
+				}
+				oy = t_y;
+				break;
+			case 6:
+				t_x = oy;
+				t_y = ox;
+				if (Win.TransWH(drawFlip))
+				{
+					oy = ~t_y + 1 - (int)(r.w + f.w);
+				}
+				else
+				{
+					oy = ~t_y + 1 - (int)(r.h + f.h);
+				}
+				ox = t_x;
+				break;
+			case 7:
+				if (Win.TransWH(drawFlip))
+				{
+					t_x = ~oy + 1 - (int)(r.h + f.h);
+					t_y = ~ox + 1 - (int)(r.w + f.w);
+				}
+				else
+				{
+					t_x = ~oy + 1 - (int)(r.w + f.w);
+					t_y = ~ox + 1 - (int)(r.h + f.h);
+				}
+				ox = t_x;
+				oy = t_y;
+				break;
+			}
+			return new Point(ox, oy);
+		}
+
+		public void DrawData(GraphicsJava g, int x, int y, Plays p)
+		{
+			this.DrawData(g, x, y, p, 0, null);
+		}
+
+		public void DrawData(GraphicsJava g, int x, int y, Plays p, int alpha)
+		{
+			this.DrawData(g, x, y, p, alpha, null);
+		}
+
+		public void DrawData(GraphicsJava g, int x, int y, Plays p, int alpha, Rection cameraRect)
+		{
+			if (this.acts == null)
+			{
+				return;
+			}
+			if (this.curFrameID < 0 || this.curFrameID >= this.acts.Length)
+			{
+				return;
+			}
+			if (this.acts[this.curFrameID].menu == null)
+			{
+				return;
+			}
+			for (int i = 0; i < this.acts[this.curFrameID].menu.Count; i++)
+			{
+				MenuItem item = (MenuItem)this.acts[this.curFrameID].menu[i];
+				item.Draw(g, x, y, p, alpha, cameraRect);
+			}
+		}
+
+		public int Draw(GraphicsJava g, int x, int y)
+		{
+			return this.Draw(g, x, y, this.curFrameID, this.imgs, 0);
+		}
+
+		public Rection GetModule(int id)
+		{
+			if (id < 0 || id >= this.rects.Length)
+			{
+				return null;
+			}
+			return this.rects[id];
+		}
+
+		public void DrawModule(GraphicsJava g, int x, int y, int id, int closeness)
+		{
+			this.DrawModule(g, x, y, id, closeness, null);
+		}
+
+        public void DrawModule(GraphicsJava g, int x, int y, int id, int closeness, Rection imgRect)
+		{
+			this.DrawModule(g, x, y, id, closeness, imgRect, 0, 0, 100, 0);
+		}
+
+		public void DrawModule(GraphicsJava g, int x, int y, int id, int closeness, Rection imgRect, int alpha)
+		{
+			this.DrawModule(g, x, y, id, closeness, imgRect, alpha, 0, 100, 0);
+		}
+
+		public void DrawModule(GraphicsJava g, int x, int y, int id, int closeness, Rection imgRect, int alpha, int flip, int scale, int rotateAngle)
+		{
+			if (id < 0 || id >= this.rects.Length || this.imgs == null)
+			{
+				return;
+			}
+			int drawingH = (int)this.rects[id].w;
+			int drawingW = (int)this.rects[id].h;
+			if (imgRect != null)
+			{
+				if (imgRect.w < (int)this.rects[id].w)
+				{
+					drawingH = imgRect.w;
+				}
+				else
+				{
+					drawingH = (int)this.rects[id].w;
+				}
+				if (imgRect.h < (int)this.rects[id].h)
+				{
+					drawingW = imgRect.h;
+				}
+				else
+				{
+					drawingW = (int)this.rects[id].h;
+				}
+			}
+			int limitX = (int)this.rects[id].x;
+			int limitY = (int)this.rects[id].y;
+			int moduleW = drawingH;
+			int moduleH = drawingW;
+			int drawposX = x;
+			int drawposY = y;
+			int drawStation = alpha;
+			switch (drawStation)
+			{
+			case 1:
+				limitX = (int)(this.rects[id].x + this.rects[id].w) - drawingH;
+				limitY = (int)this.rects[id].y;
+				moduleW = drawingH;
+				moduleH = (int)this.rects[id].h;
+				drawposX = x + (int)this.rects[id].w - drawingH;
+				drawposY = y;
+				break;
+			case 2:
+				limitX = (int)this.rects[id].x;
+				limitY = (int)(this.rects[id].y + this.rects[id].h) - drawingW;
+				moduleW = (int)this.rects[id].w;
+				moduleH = drawingW;
+				drawposX = x;
+				drawposY = y + (int)this.rects[id].h - drawingW;
+				break;
+			case 3:
+				break;
+			}
+			g.DrawRegion(this.imgs[(int)this.rects[id].img], limitX, limitY, moduleW, moduleH, drawposX, drawposY, 0, 0, closeness, flip, scale, rotateAngle);
+		}
+
+		public void DrawModule(GraphicsJava g, int x, int y, int id, int closeness, bool isCenter)
+		{
+			if (id < 0 || id >= this.rects.Length || this.imgs == null)
+			{
+				return;
+			}
+			Win.DrawRegion(g, this.imgs[(int)this.rects[id].img], (int)this.rects[id].x, (int)this.rects[id].y, (int)this.rects[id].w, (int)this.rects[id].h, x, y, (int)closeness, isCenter);
+		}
+
+		public Rection GetRectTrans(Rection rect)
+		{
+			Rection tempRect = null;
+			return tempRect;
+		}
+
+		/// <summary>
+		/// A piece with no flip of its own simply takes the applied flip.
+		/// </summary>
+		public int GetFlipNum(int sourceFlip, int tempFlip)
+		{
+			if (sourceFlip == 0)
+			{
+				return tempFlip;
+			}
+			return (int)Animation.FlipList[tempFlip][sourceFlip];
+		}
+
+		/// <summary>
+		/// Does nothing while the game sleeps or a talk is showing. The frame id is read before
+		/// advancing, so the new frame is shown on the next call.
+		/// </summary>
+		public void RunUpdate()
+		{
+			if (Win.isSleep || Win.showTalkCount > 0)
+			{
+				return;
+			}
+			this.totalFrame = this.actData[this.curCycleID].frames.Length;
+			if (this.curFrame < this.totalFrame)
+			{
+				this.curFrameID = this.actData[this.curCycleID].frames[this.curFrame];
+			}
+			this.drawCount++;
+			if (this.drawCount % (int)this.drawSpeed == 0)
+			{
+				this.curFrame++;
+				this.drawCount = 0;
+			}
+			this.Reset();
+			if (this.frameID != -1)
+			{
+				this.curFrame = this.frameID;
+			}
+		}
+
+		/// <summary>
+		/// Advances every drawSpeed + addSP ticks. For example, speeds 1 and 1 give one step every
+		/// 2 ticks. While stopFrame is above 0, each step is used up counting it down instead, so
+		/// the frame is held.
+		/// </summary>
+		public void Update()
+		{
+			this.drawCount++;
+			if (this.drawCount % ((int)this.drawSpeed + this.addSP) == 0)
+			{
+				if (this.stopFrame > 0)
+				{
+					this.stopFrame--;
+				}
+				else
+				{
+					this.curFrame++;
+					this.drawCount = 0;
+				}
+			}
+			this.Reset();
+			// A pinned frameID always overrides the stepping done above.
+			if (this.frameID != -1)
+			{
+				this.curFrame = this.frameID;
+			}
+		}
+
+		/// <summary>
+		/// Past the end, playback jumps to loopFrame, which is clamped to the last frame. With 6
+		/// frames and loopFrame 9, it holds frame 5.
+		/// </summary>
+		public virtual void Reset()
+		{
+			if (this.actData == null)
+			{
+				return;
+			}
+			if (this.curFrame >= this.actData[this.curCycleID].frames.Length)
+			{
+				if (this.loopFrame >= this.actData[this.curCycleID].frames.Length)
+				{
+					this.loopFrame = this.actData[this.curCycleID].frames.Length - 1;
+				}
+				this.curFrame = this.loopFrame;
+			}
+		}
+
+		public virtual void Draw(GraphicsJava g)
+		{
+			this.Draw(g, this.curPosX, this.curPosY);
+		}
+
+		public Rection GetLoact(int frame, int num)
+		{
+			if (this.acts != null && frame >= 0 && frame < this.acts.Length)
+			{
+				FrameRect f = this.acts[frame].GetRect(num);
+				int x = (int)f.dx;
+				int y = (int)f.dy;
+				int moduleID = (int)f.moduleID;
+				int w = (int)this.rects[moduleID].w;
+				int h = (int)this.rects[moduleID].h;
+				return new Rection(x, y, w, h);
+			}
+			return null;
+		}
+
+		public Rection GetLoact(int num)
+		{
+			return this.GetLoact(this.curFrameID, num);
+		}
+
+		/// <summary>
+		/// A box whose four values add up to 0 counts as absent. When flipped, x is mirrored: x 10
+		/// and w 20 give x -30.
+		/// </summary>
+		public Rection GetActRect(int cycle)
+		{
+			if (this.acts != null)
+			{
+				if (cycle >= 0 && cycle < this.acts.Length)
+				{
+					int size = this.acts[cycle].rect_a.x + this.acts[cycle].rect_a.y + this.acts[cycle].rect_a.w + this.acts[cycle].rect_a.h;
+					if (size != 0)
+					{
+						if (this.flip == 0)
+						{
+							return this.acts[cycle].rect_a;
+						}
+						int x = this.acts[cycle].rect_a.x;
+						int y = this.acts[cycle].rect_a.y;
+						int w = this.acts[cycle].rect_a.w;
+						int h = this.acts[cycle].rect_a.h;
+						x = ~x + 1 - w;
+						Rection r = new Rection(x, y, w, h);
+						return r;
+					}
+				}
+			}
+			return null;
+		}
+
+		public Rection GetBodyRect(int cycle)
+		{
+			if (this.acts != null && cycle >= 0 && cycle < this.acts.Length)
+			{
+				int size = this.acts[cycle].rect_b.x + this.acts[cycle].rect_b.y + this.acts[cycle].rect_b.w + this.acts[cycle].rect_b.h;
+				if (size != 0)
+				{
+					if (this.flip == 0)
+					{
+						return this.acts[cycle].rect_b;
+					}
+					int x = this.acts[cycle].rect_b.x;
+					int y = this.acts[cycle].rect_b.y;
+					int w = this.acts[cycle].rect_b.w;
+					int h = this.acts[cycle].rect_b.h;
+					x = ~x + 1 - w;
+					Rection r = new Rection(x, y, w, h);
+					return r;
+				}
+			}
+			return null;
+		}
+
+		public Rection GetActRect()
+		{
+			return this.GetActRect(this.curFrameID);
+		}
+
+		public Rection GetBodyRect()
+		{
+			return this.GetBodyRect(this.curFrameID);
+		}
+
+		public MenuItem GetFrameMenuRect(int frameID, int idx)
+		{
+			if (frameID < 0 || frameID >= this.acts.Length)
+			{
+				return null;
+			}
+			return this.acts[frameID].GetMenuItem(idx);
+		}
+
+		public MenuItem GetFrameMenuRect(int frameID, string param)
+		{
+			if (frameID < 0 || frameID >= this.acts.Length)
+			{
+				return null;
+			}
+			return this.acts[frameID].GetMenuItem(param);
+		}
+
+		public Rection GetFrameRect(int frameID)
+		{
+			return this.GetFrameRect(frameID, this.gPosX, this.gPosY);
+		}
+
+		/// <summary>
+		/// Bounds of all pieces of a frame, offset by x,y. When MyUtil.TransWH is false for a
+		/// piece's flip, its width and height are swapped.
+		/// </summary>
+		public Rection GetFrameRect(int frameID, int x, int y)
+		{
+			if (frameID < 0 || frameID >= this.acts.Length)
+			{
+				return null;
+			}
+			int numAll = this.acts[frameID].rect.Count;
+			int minX = 99999;
+			int minY = 99999;
+			int maxX = -99999;
+			int maxY = -99999;
+			for (int i = 0; i < numAll; i++)
+			{
+				FrameRect f = this.acts[frameID].GetRect(i);
+				int moduleID = (int)f.moduleID;
+				int ox = (int)f.dx;
+				int oy = (int)f.dy;
+				int moduleW = this.rects[moduleID].w;
+				int moduleH = this.rects[moduleID].h;
+				int flip = (int)f.flip;
+				if (!MyUtil.TransWH(flip))
+				{
+					int t = moduleW;
+					moduleW = moduleH;
+					moduleH = t;
+				}
+				minX = MyUtil.GetMin(ox, minX);
+				minY = MyUtil.GetMin(oy, minY);
+				maxX = MyUtil.GetMax(ox + moduleW, maxX);
+				maxY = MyUtil.GetMax(oy + moduleH, maxY);
+			}
+			return new Rection(x + minX, y + minY, maxX - minX, maxY - minY);
+		}
+
+		public void ScriptPointToNext()
+		{
+			this.scriptTextPos++;
+		}
+
+		public void StartScript(int count)
+		{
+			this.StartScript(count, false);
+		}
+
+		public void StartScript(int count, bool ifContinue)
+		{
+			if (this.scriptText == null)
+			{
+				return;
+			}
+			this.count = count;
+			this.StartScript(ifContinue);
+		}
+
+		public void StartScript()
+		{
+			this.StartScript(false);
+		}
+
+		/// <summary>
+		/// A script only restarts if it is not already running (aniState 1), unless ifContinue
+		/// forces it back to the first line.
+		/// </summary>
+		public void StartScript(bool ifContinue)
+		{
+			if (ifContinue)
+			{
+				this.aniState = 1;
+				this.scriptTextPos = 0;
+				this.yTranStepTime = 0;
+			}
+			else if (this.aniState != 1)
+			{
+				this.aniState = 1;
+				this.scriptTextPos = 0;
+				this.yTranStepTime = 0;
+			}
+		}
+	}
+}

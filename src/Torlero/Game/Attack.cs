@@ -1,0 +1,186 @@
+using Torlero.Game;
+using System;
+using System.Collections;
+
+namespace Torlero.Game {
+	public class Attack {
+		internal int index; // index of Attack
+
+		internal String info; // info attack
+		internal String userText;
+		internal String detail; 
+
+		internal int hpHit;
+		internal int baseId = -1;
+		internal int id;
+		internal int levelRequired;
+		internal int itemValue;
+		internal int apDefCost;
+		internal int mpCost;
+		internal int itemValue2;
+		internal int strCost;
+		internal int lukCost;
+		internal int hitCount;
+		internal int areaCount;
+		internal int pointType;
+		internal int defenseType;
+		internal int attackType;
+		internal int wave;
+		internal bool fly;
+		internal int strDivisor;
+		internal int apDefDivisor;
+
+		// Local Var
+		internal int extra; 
+		internal bool changed;
+		internal int power;
+		internal int direction; // Direction
+		internal int animationValue;
+		internal int animationType;
+		internal int exceptionId = -1;
+		internal int exceptionRate; // 發動機率
+		internal int exceptionPower = 100; // 發動威力
+		internal ArrayList list = new ArrayList();
+
+		/// <summary>
+		/// Only the low eight bits of the id are kept in baseId, so an id above 255 never equals
+		/// baseId and always marks the attack as changed.
+		/// </summary>
+		public Attack(int attackId) {
+			baseId = (byte)attackId;
+			SetAttack(attackId, null, 0);
+		}
+
+		public Attack(int attackId, Plays plays) {
+			baseId = (byte)attackId;
+			SetAttack(attackId, plays, 0);
+		}
+
+		public Attack(int attackId, Plays plays, int attackIndex) {
+			baseId = (byte)attackId;
+			SetAttack(attackId, plays, attackIndex);
+		}
+
+		public void SetAttack(int attackId, Plays plays, int attackIndex) {
+			SetAttack(attackId, plays, attackIndex, true);
+		}
+
+		/// <summary>
+		/// Table columns 1 to 18 are copied in a fixed order; direction comes from column 4 and is
+		/// then remapped below only when plays is given.
+		/// </summary>
+		public void SetAttack(int attackId, Plays plays, int attackIndex, bool setIndex) {
+			if (attackId != baseId) {
+				changed = true;
+			} else {
+				changed = false;
+			}
+			id = attackId;
+			levelRequired = Attack.data.GetValue(attackId, 1);
+			itemValue = Attack.data.GetValue(attackId, 2);
+			apDefCost = Attack.data.GetValue(attackId, 3);
+			direction = Attack.data.GetValue(attackId, 4);
+			itemValue2 = Attack.data.GetValue(attackId, 5);
+			strCost = Attack.data.GetValue(attackId, 6);
+			lukCost = Attack.data.GetValue(attackId, 7);
+			hitCount = Attack.data.GetValue(attackId, 8);
+			areaCount = Attack.data.GetValue(attackId, 9);
+			pointType = Attack.data.GetValue(attackId, 10);
+			defenseType = Attack.data.GetValue(attackId, 11);
+			attackType = Attack.data.GetValue(attackId, 12);
+			wave = Attack.data.GetValue(attackId, 13);
+			fly = Attack.data.GetValueBoolean(attackId, 14);
+			strDivisor = Attack.data.GetValue(attackId, 15);
+			apDefDivisor = Attack.data.GetValue(attackId, 16);
+			power = Attack.data.GetValue(attackId, 17);
+			extra = Attack.data.GetValue(attackId, 18);
+			// get String
+			info = Attack.data.hm[0][attackId];
+			detail = Attack.data.hm[1][attackId];
+			if (setIndex) {
+				index = attackIndex;
+				if (plays != null) {
+					if (((Animation) plays).ࡹ == 0) {
+						this.animationValue = 1;
+					} else {
+						this.animationValue = plays.ࢯ;
+					}
+					// Set Type Animation
+					this.animationType = plays.cq;
+				}
+			}
+			// The table power is overwritten by the actor's attack value whenever plays is given,
+			// and a powered-down actor always deals power 1.
+			if (plays != null) {
+				power = plays.GetAttack();
+				if (plays.IisPowerDown()) {
+					power = 1;
+				}
+
+				// Set Direction
+				switch (direction) {
+				case -1: // Auto
+					direction = plays.cd;
+					break;
+				case 0:
+					if (plays.cd == 1) {
+						direction = 0;
+					} else if (plays.cd == 0) {
+						direction = 1;
+					}
+					break;
+				default:
+					direction -= 1;
+					break;
+				}
+				// An actor value of -1 means no override; any other value replaces the animation
+				// set above.
+				if (plays.ro != -1) {
+					animationValue = plays.ro;
+				}
+			}
+		}
+
+		/// <summary>
+		/// The strength divisor from column 15 scales the given value into power.
+		/// </summary>
+		public void InitAttack(int value) {
+			power = Win.GetNumCent(value, strDivisor);
+		}
+
+		/// <summary>
+		/// 設定發動機率
+		/// </summary>
+		/// <param name="id"></param>
+		/// <param name="rate"></param>
+		/// <param name="powerPercent"></param>
+		public void SetExcetp(int id, int rate, int powerPercent) {
+			exceptionId = id;
+			exceptionRate = rate;
+			exceptionPower = powerPercent;
+			if (exceptionRate == 0) {
+				exceptionRate = 50;
+			}
+			if (exceptionPower <= 0) {
+				exceptionPower = 100;
+			}
+		}
+
+		internal const byte TextInfo = 0; // Info Attack
+		internal const byte TextDetail = 1;
+		// ExcepTion DATA
+		internal const int ExceptionId = 0;
+		internal const int ExceptionRate = 1;
+		internal const int ExceptionPower = 2;
+		internal const int ExceptionCount = 3;
+		// Type of Power
+		internal const int PowerAtkStr = 0; // ATK_STR
+		internal const int PowerDefApDef = 1; // DEF_APDEF
+		internal const int PowerAtkApDef = 2; // ATK_APDEF
+		internal static FinalData data;
+
+		public static void InitData(String path) {
+			Attack.data = new FinalData(path);
+		}
+	}
+}

@@ -1,0 +1,111 @@
+using Torlero.Game;
+using System;
+
+namespace Torlero.Game {
+	public class ExcepState {
+		internal int id; // id
+		internal int accuracy; // do chinh xac
+		internal int hitRate; //  ti le hit
+		internal int spare;
+		internal int value3;
+		internal int value4;
+		internal int value5;
+		internal int hp; //  hp
+		internal int value7;
+		internal int mp; //  mp
+		internal int value9;
+		internal int attack; //  Num Of Attack
+		internal int value11;
+		internal int value12;
+		internal int value13;
+		internal int value14;
+		internal int value15;
+		internal int value16;
+		internal int value17;
+		internal int color;
+		internal int exp;
+		internal int gold;
+		internal int baseHitRate;
+		internal string name;
+		internal string info;
+		internal int alpha;
+		internal int red; // for color
+		internal int green;
+		internal int blue;
+
+		/// <summary>
+		/// Columns are read in order from 1 through 23, so any column added to the table must be
+		/// inserted here at the matching spot.
+		/// </summary>
+		public ExcepState(int stateId) {
+			int column = 1;
+			id = stateId;
+			accuracy = ExcepState.data.GetValue(stateId, column++);      // ACCURATE
+			hitRate = ExcepState.data.GetValue(stateId, column++);      // RHIT
+			value3 = ExcepState.data.GetValue(stateId, column++);
+			value4 = ExcepState.data.GetValue(stateId, column++);
+			value5 = ExcepState.data.GetValue(stateId, column++);
+			hp = ExcepState.data.GetValue(stateId, column++);      // HP
+			value7 = ExcepState.data.GetValue(stateId, column++);
+			mp = ExcepState.data.GetValue(stateId, column++);      // MP
+			value9 = ExcepState.data.GetValue(stateId, column++);
+			attack = ExcepState.data.GetValue(stateId, column++);      // ATACK
+			value11 = ExcepState.data.GetValue(stateId, column++);
+			value12 = ExcepState.data.GetValue(stateId, column++);
+			value13 = ExcepState.data.GetValue(stateId, column++);
+			value14 = ExcepState.data.GetValue(stateId, column++);
+			value15 = ExcepState.data.GetValue(stateId, column++);
+			value16 = ExcepState.data.GetValue(stateId, column++);
+			value17 = ExcepState.data.GetValue(stateId, column++);
+			alpha = ExcepState.data.GetValue(stateId, column++);
+			red = ExcepState.data.GetValue(stateId, column++);
+			green = ExcepState.data.GetValue(stateId, column++);
+			blue = ExcepState.data.GetValue(stateId, column++);
+			exp = ExcepState.data.GetValue(stateId, column++);      // EXP
+			gold = ExcepState.data.GetValue(stateId, column++);      // GOLD
+			color = GetColor(this.red, this.green, this.blue, this.alpha); // Color
+			// The starting hit rate is kept so the current one can be changed later and restored.
+			baseHitRate = hitRate;
+			// Get String
+			name = ExcepState.data.GetString(0, stateId);
+			info = ExcepState.data.GetString(1, stateId);
+		}
+
+		/// <summary>
+		/// Each channel is masked to 8 bits; for example alpha 255, red 16, green 32 and blue 48
+		/// give 0xFF102030.
+		/// </summary>
+		public static int GetColor(int red, int green, int blue, int alpha) {
+			int argb = ((alpha & 0xff) << 24 | (red & 0xff) << 16 | (green & 0xff) << 8 | blue & 0xff);
+			return argb;
+		}
+
+		internal const byte Type0 = 0;
+		internal const byte Type1 = 1;
+		internal const byte Type2 = 2;
+		internal const byte Type3 = 3;
+		internal const byte Type4 = 4;
+		internal const byte Type5 = 5;
+		internal const byte Type6 = 6;
+		internal const byte Type7 = 7;
+		internal const byte Type8 = 8;
+		internal const byte Type9 = 9;
+		internal const byte Type10 = 10;
+		internal const byte Type11 = 11;
+		internal const byte Type12 = 12;
+		internal const byte Type13 = 13;
+		internal const byte Type14 = 14;
+		internal const byte Type15 = 15;
+		internal const byte Type16 = 16;
+		internal const byte Type17 = 17;
+		internal const byte Type18 = 18;
+		internal const byte Type19 = 19;
+		internal const byte TextName = 0;
+		internal const byte TextInfo = 1;
+		internal static FinalData data;
+
+		public static void InitData(String path) {
+			data = new FinalData(path);
+		}
+	}
+}

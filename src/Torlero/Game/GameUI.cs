@@ -1,0 +1,362 @@
+using System.Collections;
+
+namespace Torlero.Game
+{
+	/// <summary>
+	/// Keeps the screen overlays: GameUIList is drawn and receives touches, while ParticleList
+	/// holds particle entries drawn by DrawMainUI.
+	/// </summary>
+	public class GameUI
+	{
+		public const byte FIXED = 0;
+
+		public const byte SELECTED = 1;
+
+		public const byte MOVEDSELECTED = 2;
+
+		public const byte SAVE_VAR = 3;
+
+		public const byte SHOW_VAR = 4;
+
+		public const byte CLOSE_GROUP = 5;
+
+		public const byte SHOW_EQUIP = 6;
+
+		public const int INDEX_LAYER = -1;
+
+		public const int INDEX_Particle = -2;
+
+		public static int LastPointIndex;
+
+		internal static ArrayList GameUIList = new ArrayList();
+
+		internal static ArrayList ParticleList = new ArrayList();
+
+		public GameUI()
+		{
+		}
+
+		/// <summary>
+		/// gp selects the draw mode and list: -2 makes a particle entry, anything else an overlay.
+		/// lw is the id used by SetGameUI and GetUIMenu.
+		/// </summary>
+		public static void AddGameUI(string ks, int chuagnshu, int gw, int ll, int gp, int lw, string _scritpName, int lp, int cp, int wf)
+		{
+			Plays menu = new Plays();
+			menu.pause = new Menu();
+			menu.indexId = lw;
+			menu.index = gp;
+			if (gp == -2)
+			{
+				menu.InitAni(ks, 0);
+			}
+			else
+			{
+				menu.InitAni(ks, 1);
+			}
+			menu.wPosX = gw;
+			menu.wPosY = ll;
+			menu.salvoState = lp;
+			menu.hState = cp;
+			menu.upAction = (short)chuagnshu;
+			menu.SetAction(chuagnshu);
+			if (_scritpName != null && _scritpName.Length > 0)
+			{
+				menu.scritp = Win.LoadStaticScript(Win.ExceptPath + _scritpName);
+			}
+			if (gp == -2)
+			{
+				ParticleList.Add(menu);
+			}
+			else
+			{
+				GameUIList.Add(menu);
+			}
+		}
+
+		/// <summary>
+		/// Moves every overlay with id lp by (lc, hp) and sets its action. hc -1 removes it, 0
+		/// shows it, 1 hides it.
+		/// </summary>
+		public static void SetGameUI(int lp, int lc, int hp, int hc, int gl)
+		{
+			for (int i = 0; i < GameUIList.Count; i++)
+			{
+				Plays menu;
+				if ((menu = (Plays)GameUIList[i]).indexId != lp)
+				{
+					continue;
+				}
+				menu.wPosX += lc;
+				menu.wPosY += hp;
+				menu.SetAction(gl);
+				switch (hc)
+				{
+				case -1:
+					// Steps i back so the item that shifts into this slot is not skipped.
+					GameUIList.RemoveAt(i--);
+					break;
+				case 0:
+					menu.isDrawAnimat = true;
+					break;
+				case 1:
+					menu.isDrawAnimat = false;
+					break;
+				}
+			}
+		}
+
+		public static void DrawMainUI(GraphicsJava g)
+		{
+			for (int i = 0; i < ParticleList.Count; i++)
+			{
+				Plays menu = (Plays)ParticleList[i];
+				switch (menu.index)
+				{
+				case -2:
+					if (Win.MenuState == 1 && Win.isDirectCanvas)
+					{
+						menu.DrawAnimation(g, menu.wPosX, menu.wPosY, menu.upAction, 0);
+						menu.DrawData(g, menu.wPosX, menu.wPosY, menu);
+						menu.Updata();
+					}
+					break;
+				case -1:
+					menu.DrawAnimation(g, menu.wPosX, menu.wPosY, menu.upAction, 0);
+					menu.DrawData(g, menu.wPosX, menu.wPosY, menu);
+					menu.Updata();
+					break;
+				}
+			}
+		}
+
+		public static void RemoveMainUI()
+		{
+			ParticleList.Clear();
+		}
+
+		public static void Draw(GraphicsJava g)
+		{
+			for (int i = 0; i < GameUIList.Count; i++)
+			{
+				Plays menu;
+				// While DrawBgType is above 0, only kind-4 overlays are drawn.
+				if (!(menu = (Plays)GameUIList[i]).isDrawAnimat || (Win.DrawBgType > 0 && menu.index != 4))
+				{
+					continue;
+				}
+				switch (menu.index)
+				{
+				case 0:
+					menu.Draw(g, menu.wPosX, menu.wPosY);
+					menu.DrawData(g, menu.wPosX, menu.wPosY, menu);
+					break;
+				case 1:
+					menu.Draw(g, menu.wPosX, menu.wPosY);
+					menu.DrawData(g, menu.wPosX, menu.wPosY, menu);
+					if (Win.ScrollState == 0 && Win.nScrollBarType > 0)
+					{
+						// The drag marker is kept inside the screen width: past the right edge it
+						// goes to w-8, below 0 it goes to 8.
+						int num = Win.clickX + Win.clickOffX;
+						int num2 = Win.clickY + Win.clickOffY;
+						if (num > MCanvas.w)
+						{
+							num = MCanvas.w - 8;
+						}
+						if (num < 0)
+						{
+							num = 8;
+						}
+						menu.DrawAnimation(g, num, num2, menu.salvoState, 0);
+					}
+					break;
+				case 2:
+					if (Win.CurrentItem != null && Win.CurrentItem.useCount > 0)
+					{
+						int wPosX = menu.wPosX;
+						int wPosY = menu.wPosY;
+						menu.SetAction(menu.salvoState);
+						menu.Draw(g, wPosX, wPosY);
+						menu.DrawData(g, wPosX, wPosY, menu);
+					}
+					break;
+				case 6:
+					if (Win.CurrentEquip != null && Win.CurrentEquip.useCount > 0)
+					{
+						int wPosX2 = menu.wPosX;
+						int wPosY2 = menu.wPosY;
+						menu.SetAction(menu.salvoState);
+						menu.Draw(g, wPosX2, wPosY2);
+						menu.DrawData(g, wPosX2, wPosY2, menu);
+					}
+					break;
+				case 3:
+					menu.Draw(g, menu.wPosX, menu.wPosY);
+					menu.DrawData(g, menu.wPosX, menu.wPosY, menu);
+					menu.Updata();
+					XMidlet.GameIns.NpcScriptRun(menu);
+					break;
+				case 4:
+					// Kind 4 shows for ShowVarTime frames; when the count runs out, the frame and
+					// shown value are reset.
+					if (Win.ShowVarTime > 0)
+					{
+						Win.ShowVarTime--;
+						menu.SetAction(menu.upAction);
+						menu.Draw(g, menu.wPosX, menu.wPosY);
+						menu.DrawData(g, menu.wPosX, menu.wPosY, menu);
+						menu.Update();
+						menu.px = 100;
+						if (Win.ShowVarTime <= 0)
+						{
+							menu.frameIndex = 0;
+							Win.ShowVarValue = 0;
+						}
+					}
+					break;
+				}
+			}
+		}
+
+		public static void RunScript()
+		{
+			for (int i = 0; i < GameUIList.Count; i++)
+			{
+				Plays p = (Plays)GameUIList[i];
+				XMidlet.GameIns.NpcScriptRun(p);
+			}
+		}
+
+		/// <summary>
+		/// pointState 1 is press, 2 is release and 3 is drag. A release only fires a button pressed
+		/// on the same index, and it clears every pressed flag afterwards.
+		/// </summary>
+		public static void PointMenuUI(int px, int py, int pointState)
+		{
+			for (int i = 0; i < GameUIList.Count; i++)
+			{
+				Plays ui;
+				if (!(ui = (Plays)GameUIList[i]).isDrawAnimat)
+				{
+					continue;
+				}
+				int menuIndex = ui.menuIndex;
+				int wPosX = ui.wPosX;
+				int wPosY = ui.wPosY;
+				for (int j = 0; j < ui.bk[menuIndex].MenuItem.Count; j++)
+				{
+					Torlero.Game.MenuItem menuItem = (Torlero.Game.MenuItem)ui.bk[menuIndex].MenuItem[j];
+					// The touch point is a 10x10 box centred on (px, py). The rect's right and
+					// bottom fields are used as its origin here.
+					if (MyUtil.Collision(menuItem.hitRection.right + wPosX, menuItem.hitRection.bottom + wPosY, menuItem.hitRection.width, menuItem.hitRection.height, px - 10 / 2, py - 10 / 2, 10, 10))
+					{
+						switch (pointState)
+						{
+						case 1:
+							// The key is menu page plus item index, so the same sum from different
+							// pages counts as a match.
+							LastPointIndex = menuIndex + j;
+							menuItem.isDown = 1;
+							if (menuItem.myScrollBar != null)
+							{
+								menuItem.myScrollBar.px = px;
+								menuItem.myScrollBar.py = py;
+							}
+							menuItem.act = menuItem.scru;
+							menuItem.t = menuItem.texture;
+							break;
+						case 2:
+							if (menuIndex + j == LastPointIndex && menuItem.isDown == 1)
+							{
+								ui.pause.pointIndex = j;
+								ui.StartScript(100, isNoJump: true);
+								Sound.PlaySound("按钮");
+							}
+							break;
+						case 3:
+						{
+							if (menuItem.myScrollBar != null)
+							{
+								int num = MCanvas.fontWidth;
+								// A drag of more than one font width scrolls one line and resets
+								// the anchor, so a long drag moves several lines.
+								if (py < menuItem.myScrollBar.py - num)
+								{
+									menuItem.myScrollBar.py = py;
+									menuItem.myScrollBar.ldStr++;
+								}
+								if (py > menuItem.myScrollBar.py + num)
+								{
+									menuItem.myScrollBar.py = py;
+									menuItem.myScrollBar.ldStr--;
+								}
+							}
+							if (menuItem.numAnimator == null)
+							{
+								break;
+							}
+							if (menuItem.hType == 6)
+							{
+								int num2 = MCanvas.fontWidth;
+								if (py < menuItem.numAnimator.srcPil_y - num2)
+								{
+									menuItem.numAnimator.srcPil_y = py;
+									menuItem.numAnimator.IndexMove(1);
+								}
+								if (py > menuItem.numAnimator.srcPil_y + num2)
+								{
+									menuItem.numAnimator.srcPil_y = py;
+									menuItem.numAnimator.IndexMove(0);
+								}
+							}
+							if (menuItem.hType != 10 || menuItem.numAnimator == null)
+							{
+								break;
+							}
+							// Kind-10 counters step once per half of their height in drag
+							// distance.
+							int num3 = menuItem.numAnimator.s_h / 2;
+							if (py < menuItem.numAnimator.srcPil_y - num3)
+							{
+								menuItem.numAnimator.srcPil_y = py;
+								menuItem.numAnimator.index++;
+								menuItem.numAnimator.SetIndex(menuItem.numAnimator.index);
+							}
+							if (py > menuItem.numAnimator.srcPil_y + num3)
+							{
+								menuItem.numAnimator.srcPil_y = py;
+								menuItem.numAnimator.index--;
+								menuItem.numAnimator.SetIndex(menuItem.numAnimator.index);
+							}
+							break;
+						}
+						}
+					}
+				}
+				if (pointState != 2)
+				{
+					continue;
+				}
+				for (int k = 0; k < ui.bk[menuIndex].MenuItem.Count; k++)
+				{
+					Torlero.Game.MenuItem menuItem2;
+					(menuItem2 = (Torlero.Game.MenuItem)ui.bk[menuIndex].MenuItem[k]).isDown = 0;
+				}
+			}
+		}
+
+		public static Plays GetUIMenu(int indexId)
+		{
+			for (int i = 0; i < GameUIList.Count; i++)
+			{
+				Plays menu;
+				if ((menu = (Plays)GameUIList[i]).indexId == indexId)
+				{
+					return menu;
+				}
+			}
+			return null;
+		}
+	}
+}

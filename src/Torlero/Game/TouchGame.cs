@@ -1,0 +1,700 @@
+using System;
+using UnityEngine;
+namespace Torlero.Game
+{
+/*
+ * 
+ *  触摸类
+ * 
+ */
+
+using System;
+
+
+/// <summary>
+/// Static touch layer for the game screen: maps the on-screen joystick to eight directions and
+/// on-screen buttons to simulated key presses and releases.
+/// </summary>
+public class TouchGame
+{
+	public static Plays touchUI;
+
+	public static int releaseTimer = 0;
+
+	/// <summary>
+	/// Joystick centre in screen pixels; Draw recomputes it each frame from frame rect 0 of
+	/// touchUI, so these start values only hold until the first draw.
+	/// </summary>
+	public static int centerX = 130;
+
+	public static int stickX;
+
+	public static int centerY = 375;
+
+	public static int touchAngle;
+
+	public static int direction = 0;
+
+	/// <summary>
+	/// Largest distance in pixels the drawn stick knob may sit from the centre.
+	/// </summary>
+	public static int stickRadius = 50;
+
+	public static bool isTouching;
+
+	/// <summary>
+	/// Starts at -99 so it never equals a real touch id.
+	/// </summary>
+	public static int lastTouchId = -99;
+
+	/// <summary>
+	/// Holds -1 when no button is hit; Draw resets it to -1 once releaseTimer counts down to zero.
+	/// </summary>
+	public static int touchUIID = -1;
+
+	public static int stickY;
+
+	public TouchGame()
+	{
+	}
+
+	public static void Init()
+	{
+		TouchGame.touchUI = new Plays("touchui", null);
+		// The layout is drawn around the screen centre; every hit rect below is offset by cf and
+		// cg.
+		TouchGame.touchUI.cf = MCanvas.ࢇ / 2;
+		TouchGame.touchUI.cg = MCanvas.ll / 2;
+	}
+
+	public static void Draw(GraphicsJava g)
+	{
+		if (Win.abv == 0 || !Win.abf.isRunGame())
+		{
+			return;
+		}
+		if (TouchGame.touchUI != null)
+		{
+			int x = TouchGame.touchUI.cf;
+			int y = TouchGame.touchUI.cg;
+			if ((Menu.ࡇ.Count >= 0 && Win.zw == 2 && Win.zw != 1) || (Win.ࡻ != null || Menu.ࡇ.Count == 2))
+			{
+				TouchGame.touchUI.DrawAnimation(g, x, y, 0, 0);
+				TouchGame.touchUI.DrawData(g, x, y, TouchGame.touchUI);
+				// The first rect of frame 0 is the joystick base, so its centre becomes the stick
+				// centre.
+				FrameRect frameRect = (FrameRect)TouchGame.touchUI.bk[0].hv[0];
+				TouchGame.centerX = x + (int)frameRect.ࡾ + (int)TouchGame.touchUI.bj[(int)frameRect.hw].vk / 2;
+				TouchGame.centerY = y + (int)frameRect.ࠀ + TouchGame.touchUI.bj[(int)frameRect.hw].ࢡ / 2;
+				int num = TouchGame.stickX;
+				int num2 = TouchGame.stickY;
+				// With no touch the knob is drawn resting on the centre.
+				if (!TouchGame.isTouching)
+				{
+					num = TouchGame.centerX;
+					num2 = TouchGame.centerY;
+				}
+				TouchGame.touchUI.DrawAnimation(g, num, num2, 4, 0);
+				if (Menu.ࡇ.Count == 0 && Win.zw == 2)
+				{
+					TouchGame.touchUI.DrawAnimation(g, x, y, 1, 0);
+				}
+				if ((Menu.ࡇ.Count > 0 && Win.zw == 2) || (Win.zw == 1 && Menu.ࡇ.Count == 2))
+				{
+					TouchGame.touchUI.DrawAnimation(g, x, y, 2, 0);
+				}
+			}
+			// Counts down once per drawn frame, so touchUIID outlives the press by that many
+			// frames.
+			if (TouchGame.releaseTimer > 0)
+			{
+				TouchGame.releaseTimer--;
+				if (TouchGame.releaseTimer == 0)
+				{
+					TouchGame.touchUIID = -1;
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Moves the knob toward the touch and sets direction 0 to 7 in 45 degree sectors of
+	/// touchAngle.
+	/// </summary>
+	public static void setTouchWay(int touchX, int touchY)
+	{
+		TouchGame.isTouching = true;
+		int angle = (int)MyUtil.getAngle(TouchGame.centerX, TouchGame.centerY, touchX, touchY);
+		Point nextP = MyUtil.getNextP(TouchGame.centerX, TouchGame.centerY, TouchGame.stickRadius, angle);
+		int pSize = MyUtil.getPSize(TouchGame.centerX, TouchGame.centerY, touchX, touchY);
+		int pSize2 = MyUtil.getPSize(TouchGame.centerX, TouchGame.centerY, nextP.ut, nextP.uu);
+		TouchGame.touchAngle = angle;
+		// Beyond the radius the knob is clamped to the rim point along the same angle.
+		if (pSize > pSize2)
+		{
+			TouchGame.stickX = nextP.ut;
+			TouchGame.stickY = nextP.uu;
+		}
+		else if (pSize < pSize2 - 20)
+		{
+			TouchGame.stickX = TouchGame.centerX;
+			TouchGame.stickY = TouchGame.centerY;
+		}
+		else
+		{
+			TouchGame.stickX = touchX;
+			TouchGame.stickY = touchY;
+		}
+		// Sector i covers angles num to num + 45, starting at 23; for example an angle of 100
+		// falls in 68 to 113, so direction is 2.
+		int num = 22 + 1;
+		for (int i = 1; i < 8; i++)
+		{
+			if (TouchGame.touchAngle >= num && TouchGame.touchAngle <= num + 45)
+			{
+				num = i;
+				break;
+			}
+			num += 45;
+		}
+		// Wraps the 337 to 23 degree span into direction 0; this runs after the loop and overrides
+		// it, so an angle of exactly 23 gives 0.
+		if ((TouchGame.touchAngle >= 337 && TouchGame.touchAngle <= 360) || (TouchGame.touchAngle >= 0 && TouchGame.touchAngle <= 23))
+		{
+			num = 0;
+		}
+		TouchGame.direction = num;
+	}
+
+	/// <summary>
+	/// z is the touch phase: 0 sets state 1, 1 sets state 2 and frees the item, 2 sets state 3.
+	/// Each item in frame 0 belongs to the touchId that first lands on it.
+	/// </summary>
+	public static void touch(int x, int y, int z, int touchId)
+	{
+		if (Win.abv == 0 || !Win.abf.isRunGame())
+		{
+			return;
+		}
+		int num = 0;
+		if (TouchGame.touchUI != null)
+		{
+			// Each touch is tested as a 10 by 10 box centred on the point.
+			int num2 = 10;
+			// A held item whose owning touch has moved off it is released, so a finger sliding
+			// away acts as a lift.
+			for (int i = 0; i < TouchGame.touchUI.bk[num].ࡾ.Count; i++)
+			{
+				MenuItem menuItem = (MenuItem)TouchGame.touchUI.bk[num].ࡾ[i];
+				if (!MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem.ࢄ.ࡪ + TouchGame.touchUI.cf, (int)menuItem.ࢄ.ࡎ + TouchGame.touchUI.cg, menuItem.ࢄ.vk, menuItem.ࢄ.ࢡ) && menuItem.os == 3 && menuItem.ࡺ == touchId)
+				{
+					menuItem.os = 2;
+					menuItem.ࡺ = -1;
+				}
+			}
+			for (int j = 0; j < TouchGame.touchUI.bk[num].ࡾ.Count; j++)
+			{
+				MenuItem menuItem2 = (MenuItem)TouchGame.touchUI.bk[num].ࡾ[j];
+				if (MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem2.ࢄ.ࡪ + TouchGame.touchUI.cf, (int)menuItem2.ࢄ.ࡎ + TouchGame.touchUI.cg, menuItem2.ࢄ.vk, menuItem2.ࢄ.ࢡ))
+				{
+					if (menuItem2.ࡺ == -1)
+					{
+						menuItem2.ࡺ = touchId;
+					}
+					if (menuItem2.ࡺ == touchId)
+					{
+						int num3 = z;
+						if (num3 != 0)
+						{
+							if (num3 != 1)
+							{
+								if (num3 == 2)
+								{
+									menuItem2.os = 3;
+								}
+							}
+							else
+							{
+								menuItem2.os = 2;
+								menuItem2.ࡺ = -1;
+							}
+						}
+						else
+						{
+							menuItem2.os = 1;
+						}
+					}
+				}
+			}
+			// States 1 and 3 mean held, and state 2 means just released. ࡑ makes the press keys
+			// fire once per hold.
+			for (int k = 0; k < TouchGame.touchUI.bk[num].ࡾ.Count; k++)
+			{
+				MenuItem menuItem3 = (MenuItem)TouchGame.touchUI.bk[num].ࡾ[k];
+				int num3 = menuItem3.os;
+				int num6;
+				int num7;
+				Animation animation;
+				Plays plays;
+				switch (num3)
+				{
+				case 1:
+				case 3:
+					if (menuItem3.ࣆ != null && menuItem3.ࣆ.Equals("touch") && menuItem3.ࡺ == touchId)
+					{
+						TouchGame.setTouchWay(x, y);
+						if (TouchGame.isTouching)
+						{
+							// Clears previous direction keys before setting the flags, so only the
+							// current sector's flags are set.
+							Win.abf.RelesedKey();
+							switch (TouchGame.direction)
+							{
+							case 0:
+								MCanvas.ࢋ = true;
+								break;
+							case 1:
+								MCanvas.ࢤ = true;
+								MCanvas.ࢋ = true;
+								break;
+							case 2:
+								MCanvas.ࢤ = true;
+								break;
+							case 3:
+								MCanvas.ࢦ = true;
+								MCanvas.ࢤ = true;
+								break;
+							case 4:
+								MCanvas.ࢦ = true;
+								break;
+							case 5:
+								MCanvas.ࢩ = true;
+								MCanvas.ࢦ = true;
+								break;
+							case 6:
+								MCanvas.ࢩ = true;
+								break;
+							case 7:
+								MCanvas.ࢩ = true;
+								MCanvas.ࢋ = true;
+								break;
+							}
+						}
+					}
+					if (menuItem3.ࡑ)
+					{
+						menuItem3.ࡑ = false;
+						if (menuItem3.ࣆ != null && menuItem3.ࣆ.Equals("touch"))
+						{
+							switch (TouchGame.direction)
+							{
+							case 0:
+								Win.abf.KeyPressed(4);
+								break;
+							case 1:
+								Win.abf.KeyPressed(4);
+								Win.abf.KeyPressed(2);
+								break;
+							case 2:
+								Win.abf.KeyPressed(2);
+								break;
+							case 3:
+								Win.abf.KeyPressed(3);
+								Win.abf.KeyPressed(2);
+								break;
+							case 4:
+								Win.abf.KeyPressed(3);
+								break;
+							case 5:
+								Win.abf.KeyPressed(3);
+								Win.abf.KeyPressed(1);
+								break;
+							case 6:
+								Win.abf.KeyPressed(1);
+								break;
+							case 7:
+								Win.abf.KeyPressed(4);
+								Win.abf.KeyPressed(1);
+								break;
+							}
+						}
+						// The item index picks the action: 1 to 6 map to SetKey slots 0 to 5, and
+						// 7 sends key 5.
+						switch (k)
+						{
+						case 1:
+							SetKey.UseSetKey(0);
+							break;
+						case 2:
+							SetKey.UseSetKey(1);
+							break;
+						case 3:
+							SetKey.UseSetKey(2);
+							break;
+						case 4:
+							SetKey.UseSetKey(3);
+							break;
+						case 5:
+							SetKey.UseSetKey(4);
+							break;
+						case 6:
+							SetKey.UseSetKey(5);
+							break;
+						case 7:
+							Win.abf.KeyPressed(5);
+							break;
+						case 11:
+							if (Win.ࠇࠃ >= 100 && Win.ࢴ.um == 0)
+							{
+								Win.GameToMsg(6);
+							}
+							break;
+						case 19:
+							// Slots are 50 pixels wide; x / 50 picks the nth Plays with ࢰ == 3 in
+							// Win.zo. For example x = 120 gives the third one.
+							num6 = x / 50;
+							num7 = 0;
+							for (int l = 0; l < Win.zo.Count; l++)
+							{
+								animation = (Animation)Win.zo[l];
+								if (animation.bx == 0)
+								{
+									plays = (Plays)animation;
+									if (plays.ࢰ == 3)
+									{
+										if (num7 == num6)
+										{
+											if (plays.rq < plays.ࡠ)
+											{
+												XMidlet.aiv.AmdUseGood(plays, 0);
+											}
+											break;
+										}
+										num7++;
+									}
+								}
+							}
+							break;
+						}
+					}
+					break;
+				// Release: the item goes back to idle, ࡑ is re-armed for the next press, and the
+				// keys pressed for it are released.
+				case 2:
+					menuItem3.ࡑ = true;
+					menuItem3.os = 0;
+					if (menuItem3.ࣆ != null && menuItem3.ࣆ.Equals("touch"))
+					{
+						TouchGame.isTouching = false;
+						Win.abf.RelesedKey();
+						// Releases the keys for the last direction set; this only matches the
+						// press when direction has not changed since then.
+						switch (TouchGame.direction)
+						{
+						case 0:
+							Win.abf.KeyReleased(4);
+							break;
+						case 1:
+							Win.abf.KeyReleased(4);
+							Win.abf.KeyReleased(2);
+							break;
+						case 2:
+							Win.abf.KeyReleased(2);
+							break;
+						case 3:
+							Win.abf.KeyReleased(3);
+							Win.abf.KeyReleased(2);
+							break;
+						case 4:
+							Win.abf.KeyReleased(3);
+							break;
+						case 5:
+							Win.abf.KeyReleased(3);
+							Win.abf.KeyReleased(1);
+							break;
+						case 6:
+							Win.abf.KeyReleased(1);
+							break;
+						case 7:
+							Win.abf.KeyReleased(4);
+							Win.abf.KeyReleased(1);
+							break;
+						}
+					}
+					switch (k)
+					{
+					case 1:
+						Win.abf.KeyReleased(49);
+						break;
+					case 2:
+						Win.abf.KeyReleased(51);
+						break;
+					case 3:
+						Win.abf.KeyReleased(55);
+						break;
+					case 4:
+						Win.abf.KeyReleased(57);
+						break;
+					case 5:
+						Win.abf.KeyReleased(6);
+						break;
+					case 6:
+						Win.abf.KeyReleased(7);
+						break;
+					case 7:
+						Win.abf.KeyReleased(5);
+						break;
+					}
+					break;
+				}
+			}
+		}
+	}
+
+	public static void PointerPressed(int x, int y)
+	{
+		// Hit testing happens only when IsOK, so outside plain gameplay id -1 just clears the
+		// direction flags.
+		TouchGame.touchUIID = TouchGame.GetTouchUIID(x, y, 0);
+		TouchGame.TouchLogicKey(TouchGame.touchUIID);
+		if (Win.zw == 29)
+		{
+			Win.zw = (byte)Win.zd;
+			if (Win.ࠃ != null)
+			{
+				Win.ࠃ.Start(-1);
+			}
+		}
+	}
+
+	public static void PointerDragged(int x, int y)
+	{
+		TouchGame.touchUIID = TouchGame.GetTouchUIID(x, y, 0);
+		TouchGame.TouchLogicMove(TouchGame.touchUIID);
+	}
+
+	public static void PointerReleased(int x, int y)
+	{
+	}
+
+	public static void TouchGames(int x, int y)
+	{
+	}
+
+	public static void ReleaseWay()
+	{
+		MCanvas.ࢋ = false;
+		MCanvas.ࢦ = false;
+		MCanvas.ࢤ = false;
+		MCanvas.ࢩ = false;
+	}
+
+	public static void TouchGameState(int x, int y)
+	{
+		// Fallback corner hotspots, 100 pixels square at the bottom-left and bottom-right, active
+		// in the listed states or while Info.im holds entries.
+		if (Win.zw == -1 || Win.zw == 6 || Win.zw == 7 || Win.zw == 17 || Win.zw == 15 || Win.zw == 25 || !Win.aej || Info.im.Count != 0)
+		{
+			int num = 10;
+			int num2 = 100;
+			if (MyUtil.Collision(x - num / 2, y - num / 2, num, num, 0, MCanvas.ll - num2, num2, num2))
+			{
+				Win.abf.KeyPressed(6);
+				return;
+			}
+			if (MyUtil.Collision(x - num / 2, y - num / 2, num, num, MCanvas.ࢇ - num2, MCanvas.ll - num2, num2, num2))
+			{
+				Win.abf.KeyPressed(7);
+			}
+		}
+	}
+
+	public static void setTouch(int id, bool enabled)
+	{
+	}
+
+	public static void TouchLogicMove(int x)
+	{
+		// Any open dialog, message or queued overlay blocks movement, and in that case the held
+		// flags stay as they were.
+		if (Win.ࡻ != null || Win.abf.ࢩࣈ.Count > 0 || Win.abf.aij || Win.acj || Win.abf.ࡩࠕ != null || Win.ࡿࡦ > 0 || Message.ࢩ.Count > 0)
+		{
+			return;
+		}
+		// Clears all four flags first so the ids below can set one or two without earlier ones
+		// lingering.
+		TouchGame.ReleaseWay();
+		int num = x;
+		switch (num)
+		{
+		case 0:
+			MCanvas.ࢩ = true;
+			break;
+		case 1:
+			MCanvas.ࢤ = true;
+			break;
+		case 2:
+			MCanvas.ࢦ = true;
+			break;
+		case 3:
+			MCanvas.ࢋ = true;
+			break;
+		case 4:
+			MCanvas.lf = true;
+			break;
+		default:
+			switch (num)
+			{
+			case 7:
+				MCanvas.ࢩ = true;
+				MCanvas.ࢦ = true;
+				break;
+			case 8:
+				MCanvas.ࢩ = true;
+				MCanvas.ࢋ = true;
+				break;
+			case 9:
+				MCanvas.ࢤ = true;
+				MCanvas.ࢋ = true;
+				break;
+			case 10:
+				MCanvas.ࢤ = true;
+				MCanvas.ࢦ = true;
+				break;
+			}
+			break;
+		}
+	}
+
+	public static void TouchLogicKey(int x)
+	{
+		TouchGame.ReleaseWay();
+		int num = x;
+		switch (num)
+		{
+		case 0:
+			Win.abf.KeyPressed(50);
+			break;
+		case 1:
+			Win.abf.KeyPressed(56);
+			break;
+		case 2:
+			Win.abf.KeyPressed(52);
+			break;
+		case 3:
+			Win.abf.KeyPressed(54);
+			break;
+		case 4:
+			Win.abf.KeyPressed(53);
+			break;
+		case 5:
+			Win.abf.KeyPressed(6);
+			break;
+		case 6:
+			Win.abf.KeyPressed(7);
+			break;
+		case 7:
+			Win.abf.KeyPressed(52);
+			Win.abf.KeyPressed(50);
+			break;
+		case 8:
+			Win.abf.KeyPressed(54);
+			Win.abf.KeyPressed(50);
+			break;
+		case 9:
+			Win.abf.KeyPressed(54);
+			Win.abf.KeyPressed(56);
+			break;
+		case 10:
+			Win.abf.KeyPressed(52);
+			Win.abf.KeyPressed(56);
+			break;
+		case 11:
+			Win.abf.KeyPressed(48);
+			break;
+		}
+	}
+
+	public static bool IsOK()
+	{
+		return Info.im.Count == 0 && Menu.ࡇ.Count == 0 && Win.zw == 2;
+	}
+
+	public static int GetTouchUIID(int x, int y, int frame)
+	{
+		int num = -1;
+		if (frame == 0)
+		{
+			if (TouchGame.IsOK() && TouchGame.touchUI != null)
+			{
+				int num2 = 10;
+				for (int i = 0; i < TouchGame.touchUI.bk[frame].ࡾ.Count; i++)
+				{
+					MenuItem menuItem = (MenuItem)TouchGame.touchUI.bk[frame].ࡾ[i];
+					if (MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem.ࢄ.ࡪ + TouchGame.touchUI.cf, (int)menuItem.ࢄ.ࡎ + TouchGame.touchUI.cg, menuItem.ࢄ.vk, menuItem.ࢄ.ࢡ))
+					{
+						// Item 5 counts as hit only when the Menu.ࡇ stack is empty.
+						if (i == 5)
+						{
+							if (Menu.ࡇ.Count == 0)
+							{
+								num = i;
+							}
+						}
+						else
+						{
+							// Items are checked in list order, so when rects overlap the last
+							// matching item wins.
+							num = i;
+						}
+					}
+				}
+			}
+		}
+		else if (TouchGame.touchUI != null)
+		{
+			int num3 = 10;
+			for (int j = 0; j < TouchGame.touchUI.bk[frame].ࡾ.Count; j++)
+			{
+				MenuItem menuItem2 = (MenuItem)TouchGame.touchUI.bk[frame].ࡾ[j];
+				if (MyUtil.Collision(x - num3 / 2, y - num3 / 2, num3, num3, (int)menuItem2.ࢄ.ࡪ + TouchGame.touchUI.cf, (int)menuItem2.ࢄ.ࡎ + TouchGame.touchUI.cg, menuItem2.ࢄ.vk, menuItem2.ࢄ.ࢡ))
+				{
+					num = j;
+				}
+			}
+		}
+		return num;
+	}
+
+	public static void TruchMain(int x, int y)
+	{
+		int touchUIID = TouchGame.GetTouchUIID(x, y, 4);
+		if (Win.zw == 1 && Win.abf.ࠒ != null && Win.abf.ࠒ.mh != null && Menu.ࡇ.Count <= 1 && touchUIID != -1)
+		{
+			// Hit ids are zero-based and actions are one-based. Tapping the already selected
+			// action runs script 5 instead of selecting it again.
+			touchUIID++;
+			if (Menu.ࡇ.Count > 0)
+			{
+				Menu menu = (Menu)Menu.ࡇ[0];
+				if (touchUIID == menu.mh.ck)
+				{
+					menu.mh.StartScript(5);
+					return;
+				}
+				if (touchUIID >= 1 && touchUIID <= 7)
+				{
+					menu.mh.SetAction(touchUIID);
+					menu.mh.ck = touchUIID;
+				}
+			}
+		}
+	}
+
+	public static void KeyTouchUI(int x, int y)
+	{
+	}
+}
+
+
+}
