@@ -177,6 +177,21 @@ public class GameMain : MonoBehaviour
     {
     }
 
+    public static string byteToString(byte[] b)
+    {
+        return System.Text.Encoding.UTF8.GetString(b);
+    }
+
+    public static void DebugPrint(string s)
+    {
+        Debug.Log(s);
+    }
+
+    public static void errorLog(string s)
+    {
+        Debug.Log(s);
+    }
+
     public static void saveTxt(string path,string content)
     {
     }
@@ -195,10 +210,10 @@ public class GameMain : MonoBehaviour
                 // The press position is kept so that later drags can be compared with it.
                 m_DX = x;
                 m_DY = y;
-                XMidlet.aiv.PointerPressed(x, y, groupIndex, pointerId);
+                Win.abf.PointerPressed(x, y, groupIndex, pointerId);
                 break;
             case 1:
-                XMidlet.aiv.PointerReleased(x, y, groupIndex, pointerId);
+                Win.abf.PointerReleased(x, y, groupIndex, pointerId);
                 break;
             case 2:
                 // Drag is judged by the change in x + y since the press, not by a real distance. A
@@ -207,7 +222,7 @@ public class GameMain : MonoBehaviour
                 mY = Mathf.Abs((x + y) - (m_DX + m_DY));
                 if (mY > 10)
                 {
-                    XMidlet.aiv.PointerDragged(x, y, groupIndex, pointerId);
+                    Win.abf.PointerDragged(x, y, groupIndex, pointerId);
                 }
                 break;
         }
@@ -230,7 +245,7 @@ public class GameMain : MonoBehaviour
         }
         if (jdm != null)
         {
-            XMidlet.aiv.Paint(g);
+            Win.abf.Paint(g);
         }
     }
 
@@ -520,7 +535,7 @@ public class GameMain : MonoBehaviour
     {
         // The exit prompt appears only when the engine exists and Win.menuMode is 0 and
         // Win.gameMode is 2; otherwise Escape and Home do nothing.
-        if (XMidlet.aiv != null && Win.menuMode == 0 && Win.gameMode == 2)
+        if (Win.abf != null && Win.menuMode == 0 && Win.zw == 2)
         {
             Win.GameToMsg(5);
         }
@@ -542,7 +557,7 @@ public class GameMain : MonoBehaviour
 
     public virtual bool Pause()
     {
-        XMidlet.aiv.HideNotify();
+        Win.abf.HideNotify();
         return true;
     }
 
@@ -563,7 +578,7 @@ public class GameMain : MonoBehaviour
         frameCount++;
         if (jdm != null)
         {
-            XMidlet.aiv.Run();
+            Win.abf.Run();
         }
         GameInput();
     }
@@ -577,10 +592,10 @@ public class GameMain : MonoBehaviour
         switch (flag)
         {
             case 0:
-                XMidlet.aiv.KeyPressed(keycode);
+                Win.abf.KeyPressed(keycode);
                 break;
             case 1:
-                XMidlet.aiv.KeyReleased(keycode);
+                Win.abf.KeyReleased(keycode);
                 break;
         }
     }
@@ -977,7 +992,7 @@ public class GameMain : MonoBehaviour
     public static void DrawString(string s, int x, int y, UnityEngine.Rect rect)
     {
         UnityEngine.Color oldColor = UnityEngine.GUI.color;
-        UnityEngine.GUI.color = GraphicsJava.GUI_Color_Text;
+        UnityEngine.GUI.color = GraphicsJava.color;
         int heig = s.Length * fontSize;
 
         UnityEngine.GUI.Label(rect, s);
@@ -985,7 +1000,7 @@ public class GameMain : MonoBehaviour
     }
     public static void DrawString(string s, int x, int y, int a, int anchor)
     {
-        gLabel.normal.textColor = GraphicsJava.GUI_Color_Text;
+        gLabel.normal.textColor = GraphicsJava.color;
         gLabel.fontSize = a;
         int heig = s.Length * fontSize;
         // The label width is estimated as characters times fontSize, and the height is fixed at
@@ -999,7 +1014,7 @@ public class GameMain : MonoBehaviour
     }
     public static void DrawString(string s, int x, int y)
     {
-        gLabel.normal.textColor = GraphicsJava.GUI_Color_Text;
+        gLabel.normal.textColor = GraphicsJava.color;
         gLabel.fontSize = fontSize;
         int heig = s.Length * fontSize;
         UnityEngine.Rect rect = new UnityEngine.Rect(x, y, heig, 100);

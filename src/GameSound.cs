@@ -15,17 +15,17 @@ public class GameSound
 		// Builds one AudioSource per registered sound, in registry order, so a sound ID from
 		// GetSoundID doubles as an index here. Returns early when no GameMain instance exists,
 		// leaving audioSources null.
-		int count = Torlero.Game.Sound.Sounds.Count;
+		int count = Torlero.Game.Sound.buffVector.Count;
 		audioSources = new AudioSource[count];
 		for (int i = 0; i < count; i++)
 		{
-			Torlero.Game.Sound sound = (Torlero.Game.Sound)Torlero.Game.Sound.Sounds[i];
+			Torlero.Game.Sound sound = (Torlero.Game.Sound)Torlero.Game.Sound.buffVector[i];
 			audioSources[i] = GameMain.instance.loadAudio(musicPath + sound.fileName);
 			// Stored volume is a percentage; 80 becomes 0.8 for AudioSource.
 			float num = (float)sound.volume / 100f;
 			audioSources[i].volume = num;
 			// A loopTime of -1 marks a sound that loops until stopped.
-			if (sound.loopTime == -1)
+			if (sound.type == -1)
 			{
 				audioSources[i].loop = true;
 			}

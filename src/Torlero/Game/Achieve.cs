@@ -59,9 +59,11 @@ namespace Torlero.Game
 
 		internal static int calcUseItemCount;
 
+		internal static int whNUM;
+
 		public static ArrayList achieveList = new ArrayList();
 
-		internal int index;
+		internal int bg;
 
 		internal int scaleType;
 
@@ -69,7 +71,7 @@ namespace Torlero.Game
 
 		public Achieve(int index)
 		{
-			this.index = index;
+			this.bg = index;
 			state = STATE_NO_OPEN;
 			// Column 1 of the data row selects which condition kind the achievement checks.
 			scaleType = achieveData.GetValue(index, 1);
@@ -94,7 +96,7 @@ namespace Torlero.Game
 				{
 					int value = achieveData.GetValue(num, 2);
 					int value2 = achieveData.GetValue(num, 3);
-					if (RoleData.roleIndex == value && Win.mian.roleLevel >= value2)
+					if (RoleData.roleIndex == value && Win.ࢴ.roleLevel >= value2)
 					{
 						flag = true;
 					}
@@ -179,7 +181,7 @@ namespace Torlero.Game
 				{
 					int value9 = achieveData.GetValue(num, 12);
 					// Reads Win.calcTeammateCount, not the field of the same name in this class.
-					if (Win.calcTeammateCount >= value9)
+					if (Achieve.calcTeammateCount >= value9)
 					{
 						flag = true;
 					}
@@ -203,7 +205,7 @@ namespace Torlero.Game
 		{
 			// Calling this twice appends a second set of entries to achieveList.
 			achieveData = new FinalData(dataPath);
-			for (int i = 0; i < achieveData.count; i++)
+			for (int i = 0; i < achieveData.ࢮ; i++)
 			{
 				Achieve iv = new Achieve(i);
 				achieveList.Add(iv);
@@ -300,7 +302,7 @@ namespace Torlero.Game
 			value = text;
 			text = value + "恢复生命次数：" + calcRecoverCount + "+";
 			value = text;
-			text = value + "队友出场次数：" + Win.calcTeammateCount + "+";
+			text = value + "队友出场次数：" + Achieve.calcTeammateCount + "+";
 			return text;
 		}
 
@@ -325,7 +327,7 @@ namespace Torlero.Game
 			int value2 = achieveData.GetValue(index, 15);
 			int value3 = achieveData.GetValue(index, 16);
 			int value4 = achieveData.GetValue(index, 17);
-			string value5 = achieveData.stringTable[2][index];
+			string value5 = achieveData.DataIndex[2][index];
 			if (value > 0)
 			{
 				Win.money += value;
@@ -333,7 +335,7 @@ namespace Torlero.Game
 			}
 			if (value2 > 0)
 			{
-				Win.mian.exp += value2;
+				Win.ࢴ.exp += value2;
 				MinMessage.AddMessage("获得经验 " + value2, 16773120);
 			}
 			if (value3 > 0)
@@ -365,7 +367,7 @@ namespace Torlero.Game
 			int value2 = achieveData.GetValue(missionID, 15);
 			int value3 = achieveData.GetValue(missionID, 16);
 			int value4 = achieveData.GetValue(missionID, 17);
-			string value5 = achieveData.stringTable[2][missionID];
+			string value5 = achieveData.DataIndex[2][missionID];
 			if (value > 0)
 			{
 				// Label columns 16 to 19 are offset by two from the value columns 14 to 17.

@@ -8,15 +8,17 @@ namespace Torlero.Game
 	/// </summary>
 	public class ActData
 	{
-		public string[] strings;
+		public string[] imagePath;
 
 		public Rection[] rects;
 
-		public Frame[] frames;
+		public Frame[] bk;
 
-		public Action[] actions;
+		public Action[] actData;
 
 		public MenuItem[] menuList;
+
+		public int useTime;
 
 		public ActData()
 		{
@@ -54,10 +56,10 @@ namespace Torlero.Game
 					// Read only to advance the stream; the value is not kept.
 					string text2 = dataInputStream.ReadUTF();
 					int num3 = dataInputStream.ReadShort();
-					strings = new string[num3];
+					imagePath = new string[num3];
 					for (int i = 0; i < num3; i++)
 					{
-						strings[i] = dataInputStream.ReadUTF();
+						imagePath[i] = dataInputStream.ReadUTF();
 					}
 				}
 				int num4 = dataInputStream.ReadShort();
@@ -76,19 +78,19 @@ namespace Torlero.Game
 					}
 				}
 				int num5 = dataInputStream.ReadShort();
-				frames = new Frame[num5];
+				bk = new Frame[num5];
 				for (int k = 0; k < num5; k++)
 				{
 					int num6 = dataInputStream.ReadShort();
-					frames[k] = new Frame();
-					frames[k].boundRect.x = dataInputStream.ReadShort();
-					frames[k].boundRect.y = dataInputStream.ReadShort();
-					frames[k].boundRect.width = dataInputStream.ReadShort();
-					frames[k].boundRect.height = dataInputStream.ReadShort();
-					frames[k].collisionRect.x = dataInputStream.ReadShort();
-					frames[k].collisionRect.y = dataInputStream.ReadShort();
-					frames[k].collisionRect.width = dataInputStream.ReadShort();
-					frames[k].collisionRect.height = dataInputStream.ReadShort();
+					bk[k] = new Frame();
+					bk[k].boundRect.x = dataInputStream.ReadShort();
+					bk[k].boundRect.y = dataInputStream.ReadShort();
+					bk[k].boundRect.width = dataInputStream.ReadShort();
+					bk[k].boundRect.height = dataInputStream.ReadShort();
+					bk[k].collisionRect.x = dataInputStream.ReadShort();
+					bk[k].collisionRect.y = dataInputStream.ReadShort();
+					bk[k].collisionRect.width = dataInputStream.ReadShort();
+					bk[k].collisionRect.height = dataInputStream.ReadShort();
 					for (int l = 0; l < num6; l++)
 					{
 						int rectIndex = dataInputStream.ReadShort();
@@ -111,43 +113,43 @@ namespace Torlero.Game
 							rgb = dataInputStream.ReadInt();
 						}
 						FrameRect item = new FrameRect(rectIndex, num7, num8, num9, moveX, moveY, opCentreX, opacity, rgb);
-						frames[k].rects.Add(item);
+						bk[k].rects.Add(item);
 					}
 				}
 				int num10 = dataInputStream.ReadShort();
-				actions = new Action[num10];
+				actData = new Action[num10];
 				for (int m = 0; m < num10; m++)
 				{
-					actions[m] = new Action();
-					actions[m].framesIndex = new int[dataInputStream.ReadShort()];
-					for (int n = 0; n < actions[m].framesIndex.Length; n++)
+					actData[m] = new Action();
+					actData[m].frames = new int[dataInputStream.ReadShort()];
+					for (int n = 0; n < actData[m].frames.Length; n++)
 					{
-						actions[m].framesIndex[n] = dataInputStream.ReadShort();
+						actData[m].frames[n] = dataInputStream.ReadShort();
 					}
 				}
 				// Menu lists follow the actions in version 2 and up, one count per frame, in frame
 				// order.
 				if (num >= 2)
 				{
-					for (int num11 = 0; num11 < frames.Length; num11++)
+					for (int num11 = 0; num11 < bk.Length; num11++)
 					{
 						int num12 = dataInputStream.ReadShort();
 						if (num12 > 0)
 						{
 							// Frames with no menu items keep a null menuList.
-							frames[num11].menuList = new System.Collections.ArrayList();
+							bk[num11].menuList = new System.Collections.ArrayList();
 						}
 						for (int num13 = 0; num13 < num12; num13++)
 						{
 							MenuItem menuItem = new MenuItem();
 							menuItem.name = dataInputStream.ReadUTF();
-							menuItem.detail = dataInputStream.ReadUTF();
-							menuItem.link = dataInputStream.ReadShort();
-							menuItem.boundRect = new Rection();
-							menuItem.boundRect.x = dataInputStream.ReadShort();
-							menuItem.boundRect.y = dataInputStream.ReadShort();
-							menuItem.boundRect.width = dataInputStream.ReadShort();
-							menuItem.boundRect.height = dataInputStream.ReadShort();
+							menuItem.data = dataInputStream.ReadUTF();
+							menuItem.ࡲ = dataInputStream.ReadShort();
+							menuItem.rect = new Rection();
+							menuItem.rect.x = dataInputStream.ReadShort();
+							menuItem.rect.y = dataInputStream.ReadShort();
+							menuItem.rect.width = dataInputStream.ReadShort();
+							menuItem.rect.height = dataInputStream.ReadShort();
 							menuItem.adaptation[0] = dataInputStream.ReadShort();
 							menuItem.adaptation[1] = dataInputStream.ReadShort();
 							menuItem.adaptation[2] = dataInputStream.ReadShort();
@@ -163,9 +165,9 @@ namespace Torlero.Game
 							// A name of "-1" marks an item with type -1.
 							if (menuItem.name.Equals("-1"))
 							{
-								menuItem.type = -1;
+								menuItem.layer = -1;
 							}
-							frames[num11].menuList.Add(menuItem);
+							bk[num11].menuList.Add(menuItem);
 						}
 					}
 				}

@@ -5,7 +5,7 @@ namespace Torlero.Game
 	/// </summary>
 	public class Action
 	{
-		internal int[] framesIndex;
+		internal int[] frames;
 
 		public Action()
 		{

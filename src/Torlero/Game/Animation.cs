@@ -2,7 +2,6 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using UnityEngine;
 using Torlero.Game;
-using Utility;
 
 
 
@@ -83,7 +82,7 @@ namespace Torlero.Game
 
 		internal int curPos;
 
-		internal int flip;
+		internal int cd;
 
 		internal int countTimeMin;
 
@@ -95,17 +94,17 @@ namespace Torlero.Game
 
 		internal int num;
 
-		internal int curPosX;
+		internal int cf;
 
-		internal int curPosY;
+		internal int cg;
 
 		internal int numOld;
 
 		internal int playMagic;
 
-		internal int posX;
+		internal int cj;
 
-		internal int posY;
+		internal int ࡗ;
 
 		public int xFlip;
 
@@ -115,19 +114,19 @@ namespace Torlero.Game
 
 		internal int preNum;
 
-		internal int preX;
+		internal int co;
 
 		internal int playType;
 
-		internal int curFrameID;
+		internal int ࡔ;
 
 		internal int curCycleID;
 
-		internal int curFrame;
+		internal int ࡧ;
 
-		internal int totalFrame;
+		internal int ࠄ;
 
-		internal int loopFrame;
+		internal int ࡢ;
 
 		internal int addSP;
 
@@ -135,21 +134,21 @@ namespace Torlero.Game
 
 		internal Image[] imgs2;
 
-		internal int actFlip;
+		internal int ࢺ;
 
-		public int rotateAngle;
+		public int ct;
 
 		public int rotateX;
 
-		public int rotateY;
+		public int cv;
 
-		public int angleAdd;
+		public int ࢻ;
 
-		public int xAdd;
+		public int cw;
 
-		public int yAdd;
+		public int ࠨ;
 
-		public int rectH;
+		public int cx;
 
 		public int scaleX;
 
@@ -157,11 +156,11 @@ namespace Torlero.Game
 
 		internal int yTranStepTime;
 
-		internal int preY;
+		internal int ࢿ;
 
 		internal int mainFrame;
 
-		internal int aniState;
+		internal int ࢣ;
 
 		internal int scriptTextPos;
 
@@ -173,11 +172,11 @@ namespace Torlero.Game
 
 		internal int rectW;
 
-		internal string[] scriptText;
+		internal string[] dc;
 
 		internal int actFrame;
 
-		internal bool isStop;
+		internal bool ࠂ;
 
 		internal int frameID = -1;
 
@@ -189,7 +188,9 @@ namespace Torlero.Game
 
 		internal int yBody = 50;
 
-		public int scale = 100;
+		public int cy = 100;
+
+		internal int ࡹ, ࡏ, bz, ca, ce, ch, ck, cl, ࡸ, ࢽ;
 
 	    public Animation()
 		{
@@ -369,7 +370,7 @@ namespace Torlero.Game
 		public void SetAction(int actID, int actFlip)
 		{
 			this.SetAction(actID);
-			this.actFlip = actFlip;
+			this.ࢺ = actFlip;
 		}
 
 		/// <summary>
@@ -393,17 +394,17 @@ namespace Torlero.Game
 			this.curCycleID = actID;
 			if (this.frameID != -1)
 			{
-				this.curFrame = this.frameID;
+				this.ࡧ = this.frameID;
 			}
-			if (this.curFrame < 0 || this.curFrame >= this.actData[this.curCycleID].frames.Length)
+			if (this.ࡧ < 0 || this.ࡧ >= this.actData[this.curCycleID].frames.Length)
 			{
-				this.curFrame = 0;
+				this.ࡧ = 0;
 			}
 			if (this.actData[this.curCycleID].frames.Length > 0)
 			{
-				this.curFrameID = this.actData[this.curCycleID].frames[this.curFrame];
+				this.ࡔ = this.actData[this.curCycleID].frames[this.ࡧ];
 			}
-			this.totalFrame = this.actData[this.curCycleID].frames.Length;
+			this.ࠄ = this.actData[this.curCycleID].frames.Length;
 		}
 
 		/// <summary>
@@ -497,9 +498,9 @@ namespace Torlero.Game
 				int frameH = f.rectH;
 				int moduleW = this.rects[moduleID].w;
 				int moduleH = this.rects[moduleID].h;
-				if (this.actFlip != 0)
+				if (this.ࢺ != 0)
 				{
-					flip = this.actFlip;
+					flip = this.ࢺ;
 				}
 				if (flip > 0)
 				{
@@ -513,7 +514,7 @@ namespace Torlero.Game
 					if (flip > 0 && flip != 2)
 					{
 						Rection max = this.GetMaxRection(x, y, key);
-						Point offXY = this.GetFlipOff(max, f, this.actFlip);
+						Point offXY = this.GetFlipOff(max, f, this.ࢺ);
 						ox = p.x + offXY.x;
 						oy = p.y + offXY.y;
 					}
@@ -523,33 +524,33 @@ namespace Torlero.Game
 						operAngle = 360 - operAngle;
 					}
 				}
-				if (this.rectH != 0)
+				if (this.cx != 0)
 				{
-					frameH = this.rectH;
+					frameH = this.cx;
 				}
 				// A scale other than 100 is passed in the alpha slot of DrawRegion.
-				if (this.scale != 100)
+				if (this.cy != 100)
 				{
-					alpha = this.scale;
+					alpha = this.cy;
 				}
 				// Stretching is kept centred: xAdd = 6 makes the piece 6 wider and moves it 3 to
 				// the left.
-				if (this.xAdd != 0)
+				if (this.cw != 0)
 				{
-					operW += this.xAdd;
-					ox -= this.xAdd / 2;
+					operW += this.cw;
+					ox -= this.cw / 2;
 				}
-				if (this.yAdd != 0)
+				if (this.ࠨ != 0)
 				{
-					operH += this.yAdd;
-					oy -= this.yAdd / 2;
+					operH += this.ࠨ;
+					oy -= this.ࠨ / 2;
 				}
 				// Each piece's centre is rotated around rotateX,rotateY, and the piece is then
 				// placed so that its centre lands on the rotated point.
-				if (this.rotateAngle != 0)
+				if (this.ct != 0)
 				{
-					int angleRotate = this.rotateAngle;
-					if (this.flip == 1)
+					int angleRotate = this.ct;
+					if (this.cd == 1)
 					{
 						angleRotate = 360 - angleRotate;
 					}
@@ -558,7 +559,7 @@ namespace Torlero.Game
 					int px = ox + sw / 2;
 					int py = oy + sh / 2;
 					int rx = this.rotateX;
-					int ry = this.rotateY;
+					int ry = this.cv;
 					double angle0 = MyUtil.getAngle(rx, ry, px, py);
 					Point np = MyUtil.rotation(rx, ry, px, py, angle0 + angleRotate);
 					ox = np.x - sw / 2;
@@ -568,11 +569,11 @@ namespace Torlero.Game
 				g.DrawRegion(mImage[(int)this.rects[moduleID].img], (int)this.rects[moduleID].x, (int)this.rects[moduleID].y, (int)this.rects[moduleID].w, (int)this.rects[moduleID].h, x + ox, y + oy, operW, operH, drawFlip, operAngle, alpha, frameH);
 			}
 			// The angle advances once per Draw call and stays within -359 to 359.
-			if (this.angleAdd != 0)
+			if (this.ࢻ != 0)
 			{
-				this.rotateAngle += this.angleAdd;
+				this.ct += this.ࢻ;
 			}
-			this.rotateAngle %= 360;
+			this.ct %= 360;
 			return key;
 		}
 
@@ -737,24 +738,24 @@ namespace Torlero.Game
 			{
 				return;
 			}
-			if (this.curFrameID < 0 || this.curFrameID >= this.acts.Length)
+			if (this.ࡔ < 0 || this.ࡔ >= this.acts.Length)
 			{
 				return;
 			}
-			if (this.acts[this.curFrameID].menu == null)
+			if (this.acts[this.ࡔ].menu == null)
 			{
 				return;
 			}
-			for (int i = 0; i < this.acts[this.curFrameID].menu.Count; i++)
+			for (int i = 0; i < this.acts[this.ࡔ].menu.Count; i++)
 			{
-				MenuItem item = (MenuItem)this.acts[this.curFrameID].menu[i];
+				MenuItem item = (MenuItem)this.acts[this.ࡔ].menu[i];
 				item.Draw(g, x, y, p, alpha, cameraRect);
 			}
 		}
 
 		public int Draw(GraphicsJava g, int x, int y)
 		{
-			return this.Draw(g, x, y, this.curFrameID, this.imgs, 0);
+			return this.Draw(g, x, y, this.ࡔ, this.imgs, 0);
 		}
 
 		public Rection GetModule(int id)
@@ -876,21 +877,21 @@ namespace Torlero.Game
 			{
 				return;
 			}
-			this.totalFrame = this.actData[this.curCycleID].frames.Length;
-			if (this.curFrame < this.totalFrame)
+			this.ࠄ = this.actData[this.curCycleID].frames.Length;
+			if (this.ࡧ < this.ࠄ)
 			{
-				this.curFrameID = this.actData[this.curCycleID].frames[this.curFrame];
+				this.ࡔ = this.actData[this.curCycleID].frames[this.ࡧ];
 			}
 			this.drawCount++;
 			if (this.drawCount % (int)this.drawSpeed == 0)
 			{
-				this.curFrame++;
+				this.ࡧ++;
 				this.drawCount = 0;
 			}
 			this.Reset();
 			if (this.frameID != -1)
 			{
-				this.curFrame = this.frameID;
+				this.ࡧ = this.frameID;
 			}
 		}
 
@@ -910,7 +911,7 @@ namespace Torlero.Game
 				}
 				else
 				{
-					this.curFrame++;
+					this.ࡧ++;
 					this.drawCount = 0;
 				}
 			}
@@ -918,7 +919,7 @@ namespace Torlero.Game
 			// A pinned frameID always overrides the stepping done above.
 			if (this.frameID != -1)
 			{
-				this.curFrame = this.frameID;
+				this.ࡧ = this.frameID;
 			}
 		}
 
@@ -932,19 +933,19 @@ namespace Torlero.Game
 			{
 				return;
 			}
-			if (this.curFrame >= this.actData[this.curCycleID].frames.Length)
+			if (this.ࡧ >= this.actData[this.curCycleID].frames.Length)
 			{
-				if (this.loopFrame >= this.actData[this.curCycleID].frames.Length)
+				if (this.ࡢ >= this.actData[this.curCycleID].frames.Length)
 				{
-					this.loopFrame = this.actData[this.curCycleID].frames.Length - 1;
+					this.ࡢ = this.actData[this.curCycleID].frames.Length - 1;
 				}
-				this.curFrame = this.loopFrame;
+				this.ࡧ = this.ࡢ;
 			}
 		}
 
 		public virtual void Draw(GraphicsJava g)
 		{
-			this.Draw(g, this.curPosX, this.curPosY);
+			this.Draw(g, this.cf, this.cg);
 		}
 
 		public Rection GetLoact(int frame, int num)
@@ -964,7 +965,7 @@ namespace Torlero.Game
 
 		public Rection GetLoact(int num)
 		{
-			return this.GetLoact(this.curFrameID, num);
+			return this.GetLoact(this.ࡔ, num);
 		}
 
 		/// <summary>
@@ -980,7 +981,7 @@ namespace Torlero.Game
 					int size = this.acts[cycle].rect_a.x + this.acts[cycle].rect_a.y + this.acts[cycle].rect_a.w + this.acts[cycle].rect_a.h;
 					if (size != 0)
 					{
-						if (this.flip == 0)
+						if (this.cd == 0)
 						{
 							return this.acts[cycle].rect_a;
 						}
@@ -1004,7 +1005,7 @@ namespace Torlero.Game
 				int size = this.acts[cycle].rect_b.x + this.acts[cycle].rect_b.y + this.acts[cycle].rect_b.w + this.acts[cycle].rect_b.h;
 				if (size != 0)
 				{
-					if (this.flip == 0)
+					if (this.cd == 0)
 					{
 						return this.acts[cycle].rect_b;
 					}
@@ -1022,12 +1023,12 @@ namespace Torlero.Game
 
 		public Rection GetActRect()
 		{
-			return this.GetActRect(this.curFrameID);
+			return this.GetActRect(this.ࡔ);
 		}
 
 		public Rection GetBodyRect()
 		{
-			return this.GetBodyRect(this.curFrameID);
+			return this.GetBodyRect(this.ࡔ);
 		}
 
 		public MenuItem GetFrameMenuRect(int frameID, int idx)
@@ -1103,7 +1104,7 @@ namespace Torlero.Game
 
 		public void StartScript(int count, bool ifContinue)
 		{
-			if (this.scriptText == null)
+			if (this.dc == null)
 			{
 				return;
 			}
@@ -1124,13 +1125,13 @@ namespace Torlero.Game
 		{
 			if (ifContinue)
 			{
-				this.aniState = 1;
+				this.ࢣ = 1;
 				this.scriptTextPos = 0;
 				this.yTranStepTime = 0;
 			}
-			else if (this.aniState != 1)
+			else if (this.ࢣ != 1)
 			{
-				this.aniState = 1;
+				this.ࢣ = 1;
 				this.scriptTextPos = 0;
 				this.yTranStepTime = 0;
 			}

@@ -703,8 +703,8 @@ public class Arm
 	}
 	public static Arm GetSelectOpArm(int type, ArrayList source) {
 		ArrayList list = GetGoodsList(type, source);
-		if (MyUtil.IsVectorOut(Menu.mp, list) == false) {
-			Arm arm = (Arm)list[Menu.mp];
+		if (MyUtil.IsVectorOut(Menu.iconIndex, list) == false) {
+			Arm arm = (Arm)list[Menu.iconIndex];
 			return arm;
 		}
 

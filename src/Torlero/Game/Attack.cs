@@ -95,8 +95,8 @@ namespace Torlero.Game {
 			power = Attack.data.GetValue(attackId, 17);
 			extra = Attack.data.GetValue(attackId, 18);
 			// get String
-			info = Attack.data.hm[0][attackId];
-			detail = Attack.data.hm[1][attackId];
+			info = Attack.data.DataIndex[0][attackId];
+			detail = Attack.data.DataIndex[1][attackId];
 			if (setIndex) {
 				index = attackIndex;
 				if (plays != null) {

@@ -30,7 +30,7 @@ namespace Torlero.Game {
                 }
                 try {
                     MemoryStream stream = new MemoryStream((byte[]) data);
-                    DataInputStream input = new DataInputStream((Stream) stream);
+                    DataInputStream input = new DataInputStream(stream);
                     count = input.ReadInt();
                     names = new String[count];
                     sizes = new int[count];

@@ -21,7 +21,7 @@ namespace Torlero.Game
 		internal int DataCNum;
 
 		// 行数
-		internal int DataLineNum;
+		internal int ࢮ;
 
 		// 字段总字节数
 		internal int DataLen;
@@ -51,7 +51,7 @@ namespace Torlero.Game
 			// Header bytes 0-1 are the total column count and bytes 2-3 the row count, both
 			// big-endian; e.g. 0x00 0x0C gives 12.
 			DataCNum = (int)StaticBuf[0] << 8 | (StaticBuf[1] & 255);
-			DataLineNum = (int)StaticBuf[2] << 8 | (StaticBuf[3] & 255);
+			ࢮ = (int)StaticBuf[2] << 8 | (StaticBuf[3] & 255);
 			// Byte 4 is the number of stored columns; each of the next DataLen bytes is that
 			// column's width, so their sum is the row width.
 			DataLen = (int)StaticBuf[4];
@@ -69,7 +69,7 @@ namespace Torlero.Game
 			StaticIndex = DataCNum - DataOffSet;
 			// The trailer starts after the header, widths and all rows, plus 2 more bytes; e.g. 3
 			// columns of widths 1+2+4, 10 rows: 5+3+70+2 = 80.
-			int num2 = num + DataLen + DataLineNum * DataRow + 2;
+			int num2 = num + DataLen + ࢮ * DataRow + 2;
 			if (StaticBuf.Length - num2 > 0)
 			{
 				try
@@ -104,7 +104,7 @@ namespace Torlero.Game
 					DataIndex = new string[DataOffSet][];
 					for (int k = 0; k < DataIndex.Length; k++)
 					{
-						DataIndex[k] = new string[DataLineNum];
+						DataIndex[k] = new string[ࢮ];
 					}
 					int num5 = DataOffSet;
 					int num6 = num5;

@@ -41,7 +41,7 @@ namespace Torlero.Game
 			{
 				Torlero.Game.MenuItem mItem;
 				// Returns the first item with a matching id; items without an id are skipped.
-				if ((mItem = (Torlero.Game.MenuItem)MenuItem[i]).id != null && mItem.id.Equals((object)idStr))
+				if ((mItem = (Torlero.Game.MenuItem)MenuItem[i]).name != null && mItem.name.Equals((object)idStr))
 				{
 					return mItem;
 				}

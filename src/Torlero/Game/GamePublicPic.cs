@@ -84,7 +84,7 @@ namespace Torlero.Game
 					break;
 				}
 				case 2:
-					Win.mMusic = new Music(strings[0]);
+					Sound.bgSound = new Music(strings[0]);
 					break;
 				case 3:
 				{

@@ -195,7 +195,7 @@ namespace Torlero.Game
 					menu.Draw(g, menu.wPosX, menu.wPosY);
 					menu.DrawData(g, menu.wPosX, menu.wPosY, menu);
 					menu.Updata();
-					XMidlet.GameIns.NpcScriptRun(menu);
+					Win.abf.NpcScriptRun(menu);
 					break;
 				case 4:
 					// Kind 4 shows for ShowVarTime frames; when the count runs out, the frame and
@@ -224,7 +224,7 @@ namespace Torlero.Game
 			for (int i = 0; i < GameUIList.Count; i++)
 			{
 				Plays p = (Plays)GameUIList[i];
-				XMidlet.GameIns.NpcScriptRun(p);
+				Win.abf.NpcScriptRun(p);
 			}
 		}
 
@@ -249,7 +249,7 @@ namespace Torlero.Game
 					Torlero.Game.MenuItem menuItem = (Torlero.Game.MenuItem)ui.bk[menuIndex].MenuItem[j];
 					// The touch point is a 10x10 box centred on (px, py). The rect's right and
 					// bottom fields are used as its origin here.
-					if (MyUtil.Collision(menuItem.hitRection.right + wPosX, menuItem.hitRection.bottom + wPosY, menuItem.hitRection.width, menuItem.hitRection.height, px - 10 / 2, py - 10 / 2, 10, 10))
+					if (MyUtil.Collision(menuItem.rect.right + wPosX, menuItem.rect.bottom + wPosY, menuItem.rect.width, menuItem.rect.height, px - 10 / 2, py - 10 / 2, 10, 10))
 					{
 						switch (pointState)
 						{
@@ -257,77 +257,77 @@ namespace Torlero.Game
 							// The key is menu page plus item index, so the same sum from different
 							// pages counts as a match.
 							LastPointIndex = menuIndex + j;
-							menuItem.isDown = 1;
-							if (menuItem.myScrollBar != null)
+							menuItem.os = 1;
+							if (menuItem.info != null)
 							{
-								menuItem.myScrollBar.px = px;
-								menuItem.myScrollBar.py = py;
+								menuItem.info.px = px;
+								menuItem.info.py = py;
 							}
-							menuItem.act = menuItem.scru;
-							menuItem.t = menuItem.texture;
+							menuItem.tag = menuItem.offsetX;
+							menuItem.scriptValue = menuItem.offsetY;
 							break;
 						case 2:
-							if (menuIndex + j == LastPointIndex && menuItem.isDown == 1)
+							if (menuIndex + j == LastPointIndex && menuItem.os == 1)
 							{
 								ui.pause.pointIndex = j;
-								ui.StartScript(100, isNoJump: true);
+								ui.StartScript(100, ifContinue: true);
 								Sound.PlaySound("按钮");
 							}
 							break;
 						case 3:
 						{
-							if (menuItem.myScrollBar != null)
+							if (menuItem.info != null)
 							{
 								int num = MCanvas.fontWidth;
 								// A drag of more than one font width scrolls one line and resets
 								// the anchor, so a long drag moves several lines.
-								if (py < menuItem.myScrollBar.py - num)
+								if (py < menuItem.info.py - num)
 								{
-									menuItem.myScrollBar.py = py;
-									menuItem.myScrollBar.ldStr++;
+									menuItem.info.py = py;
+									menuItem.info.index++;
 								}
-								if (py > menuItem.myScrollBar.py + num)
+								if (py > menuItem.info.py + num)
 								{
-									menuItem.myScrollBar.py = py;
-									menuItem.myScrollBar.ldStr--;
+									menuItem.info.py = py;
+									menuItem.info.index--;
 								}
 							}
-							if (menuItem.numAnimator == null)
+							if (menuItem.menu == null)
 							{
 								break;
 							}
-							if (menuItem.hType == 6)
+							if (menuItem.ࡲ == 6)
 							{
 								int num2 = MCanvas.fontWidth;
-								if (py < menuItem.numAnimator.srcPil_y - num2)
+								if (py < menuItem.menu.dragX - num2)
 								{
-									menuItem.numAnimator.srcPil_y = py;
-									menuItem.numAnimator.IndexMove(1);
+									menuItem.menu.dragX = py;
+									menuItem.menu.IndexMove(1);
 								}
-								if (py > menuItem.numAnimator.srcPil_y + num2)
+								if (py > menuItem.menu.dragX + num2)
 								{
-									menuItem.numAnimator.srcPil_y = py;
-									menuItem.numAnimator.IndexMove(0);
+									menuItem.menu.dragX = py;
+									menuItem.menu.IndexMove(0);
 								}
 							}
-							if (menuItem.hType != 10 || menuItem.numAnimator == null)
+							if (menuItem.ࡲ != 10 || menuItem.menu == null)
 							{
 								break;
 							}
 							// Kind-10 counters step once per half of their height in drag
 							// distance.
-							int num3 = menuItem.numAnimator.s_h / 2;
-							if (py < menuItem.numAnimator.srcPil_y - num3)
+							int num3 = menuItem.menu.lineHeight / 2;
+							if (py < menuItem.menu.dragX - num3)
 							{
-								menuItem.numAnimator.srcPil_y = py;
-								menuItem.numAnimator.index++;
-								menuItem.numAnimator.SetIndex(menuItem.numAnimator.index);
+								menuItem.menu.dragX = py;
+								menuItem.menu.selectedIndex++;
+								menuItem.menu.SetIndex(menuItem.menu.selectedIndex);
 							}
-							if (py > menuItem.numAnimator.srcPil_y + num3)
+							if (py > menuItem.menu.dragX + num3)
 							{
-								menuItem.numAnimator.srcPil_y = py;
-								menuItem.numAnimator.index--;
-								menuItem.numAnimator.SetIndex(menuItem.numAnimator.index);
+								menuItem.menu.dragX = py;
+								menuItem.menu.selectedIndex--;
+								menuItem.menu.SetIndex(menuItem.menu.selectedIndex);
 							}
 							break;
 						}
@@ -341,7 +341,7 @@ namespace Torlero.Game
 				for (int k = 0; k < ui.bk[menuIndex].MenuItem.Count; k++)
 				{
 					Torlero.Game.MenuItem menuItem2;
-					(menuItem2 = (Torlero.Game.MenuItem)ui.bk[menuIndex].MenuItem[k]).isDown = 0;
+					(menuItem2 = (Torlero.Game.MenuItem)ui.bk[menuIndex].MenuItem[k]).os = 0;
 				}
 			}
 		}

@@ -101,8 +101,8 @@ namespace Torlero.Game
 			}
 			// Lines are wrapped to the width minus a margin of rectOfHeight on each side.
 			ColorFont colorFont = new ColorFont(_str, _infoWidth - MCanvas.rectOfHeight * 2);
-			VInfoString = colorFont.strItemString;
-			colorCode = colorFont.Code;
+			VInfoString = colorFont.lines;
+			colorCode = colorFont.colors;
 			infoX = _px;
 			infoY = _py;
 			infoWidth = _infoWidth;

@@ -4,7 +4,7 @@ namespace Torlero.Game
 {
 	public class LoadTxt
 	{
-		internal static string s;
+		internal static string txt;
 
 		internal static ArrayList VLoadTxt = new ArrayList();
 
@@ -23,7 +23,7 @@ namespace Torlero.Game
 		public static void ResetTxt()
 		{
 			int random = Win.GetRandom(0, VLoadTxt.Count);
-			s = (string)VLoadTxt[random];
+			txt = (string)VLoadTxt[random];
 		}
 	}
 }

@@ -173,7 +173,7 @@ namespace Torlero.Game
         internal static UnityEngine.Font font = new Font();
 
         //资源
-        internal static int fontSize = Torlero.Game.GameMain.ࡉ;
+        internal static int fontSize = global::GameMain.fontSize;
         /// <summary>
         /// Static fields start up in the order they are written, so fontSize must stay above the
         /// three sizes built from it.

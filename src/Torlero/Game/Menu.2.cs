@@ -52,9 +52,9 @@ namespace Torlero.Game
 
         internal Info info = null;
 
-        internal bool isShow = false;
+        internal bool oi = false;
 
-        internal int type = 0;
+        internal int ࡲ = 0;
 
         internal int layer = 0;
 
@@ -88,7 +88,7 @@ namespace Torlero.Game
 
         public int scriptValue = 0;
 
-        internal int state = 0;
+        internal int os = 0;
 
         internal string[] parts = null;
 
@@ -112,11 +112,11 @@ namespace Torlero.Game
 
         internal string data = string.Empty;
 
-        internal int[] links = new int[] { -1, -1, -1, -1 };
+        internal int[] adaptation = new int[] { -1, -1, -1, -1 };
 
-        internal int selectId = -1;
+        internal int ࡺ = -1;
 
-        internal bool visible = true;
+        internal bool ࡑ = true;
 
         internal int numStyle = 2;
 
@@ -194,7 +194,7 @@ namespace Torlero.Game
                 {
                     g.SetClip(clip.x, clip.y, clip.w, clip.h);
                 }
-                switch (type)
+                switch (ࡲ)
                 {
                     case 0:
                         if (data.Length > 3)
@@ -221,14 +221,14 @@ namespace Torlero.Game
                                     MenuItem mmi = (MenuItem)ani.frames[tw].menuItems[i];
                                     if (mmi.name.Equals(sOpr))
                                     {
-                                        tid = mmi.state;
+                                        tid = mmi.os;
                                         break;
                                     }
                                 }
                                 if (tid == 1 || tid == 3)
                                 {
                                     int value = MyUtil.ToInt(data.Substring(index + 1, data.Length - (index + 1)));
-                                    ani.DrawAnimation(g, x + rt, y + rtb, value, 0, Win.animFlag);
+                                    ani.DrawAnimation(g, x + rt, y + rtb, value, 0, Win.zy);
                                 }
                             }
                             if (st.Equals("Z"))
@@ -253,19 +253,19 @@ namespace Torlero.Game
                                 }
                                 if (this.info != null)
                                 {
-                                    this.info.showTitle = false;
-                                    this.info.showScroll = false;
-                                    this.info.titleFont = null;
-                                    this.info.bgImage = null;
+                                    this.info.drawBackGround = false;
+                                    this.info.drawRect = false;
+                                    this.info.okValue = null;
+                                    this.info.retValue = null;
                                     this.info.Draw(g);
                                 }
                             }
                             if (data.Equals("PPP1"))
                             {
                                 int tr = 0;
-                                for (int i = 0; i < Win.animations.Count; i++)
+                                for (int i = 0; i < Win.zo.Count; i++)
                                 {
-                                    Animation mani = (Animation)Win.animations[i];
+                                    Animation mani = (Animation)Win.zo[i];
                                     if (mani.aniType != 0)
                                     {
                                         continue;
@@ -481,7 +481,7 @@ namespace Torlero.Game
                             {
                                 string scriptName = picParams[4];
                                 StringBuilder sb = new StringBuilder();
-                                sb.Append(Win.scriptPath + "/");
+                                sb.Append(Win.abm + "/");
                                 sb.Append(scriptName);
                                 sb.Append(".ms");
                                 pic.script = Win.LoadStaticScript(sb.ToString());
@@ -489,9 +489,9 @@ namespace Torlero.Game
                                 pic.scriptState = 0;
                             }
                         }
-                        if (name != null && name.Equals("role") && Win.player != null)
+                        if (name != null && name.Equals("role") && Win.ࢴ != null)
                         {
-                            Win.player.DrawAnimation(g, x + rt + rect.w / 2, y + rtb + rect.h, action, 0);
+                            Win.ࢴ.DrawAnimation(g, x + rt + rect.w / 2, y + rtb + rect.h, action, 0);
                         }
                         else if (pic != null && pic.modules != null)
                         {
@@ -532,7 +532,7 @@ namespace Torlero.Game
                             Rection MyClip = new Rection(x + rt, y + rtb, w, h);
                             pic.DrawData(g, xx, yy, pic, 0, MyClip);
                             pic.Update();
-                            Win.scriptRunner.NpcScriptRun(pic);
+                            Win.abf.NpcScriptRun(pic);
                         }
                         break;
 
@@ -565,41 +565,41 @@ namespace Torlero.Game
                                 }
                                 if (kind.Equals("arm"))
                                 {
-                                    menu = new Menu(nx, ny, Win.MENU_ARM, rw, rh, cx);
-                                    menu.lineCount = nl;
-                                    menu.colCount = cl;
-                                    menu.skin = new Plays();
-                                    menu.skin.InitAni("/" + skinName + ".act", 1);
+                                    menu = new Menu(nx, ny, Win.ࠑ, rw, rh, cx);
+                                    menu.marginX = nl;
+                                    menu.marginY = cl;
+                                    menu.script = new Plays();
+                                    menu.script.InitAni("/" + skinName + ".act", 1);
                                 }
                                 else if (kind.Equals("buy"))
                                 {
-                                    menu = new Menu(nx, ny, Win.MENU_BUY, rw, rh, cx);
-                                    menu.lineCount = nl;
-                                    menu.colCount = cl;
-                                    menu.skin = new Plays();
-                                    menu.skin.InitAni("/" + skinName + ".act", 1);
+                                    menu = new Menu(nx, ny, Win.ࡐࡈ, rw, rh, cx);
+                                    menu.marginX = nl;
+                                    menu.marginY = cl;
+                                    menu.script = new Plays();
+                                    menu.script.InitAni("/" + skinName + ".act", 1);
                                 }
                                 else if (kind.Equals("arms"))
                                 {
-                                    menu = new Menu(nx, ny, Win.MENU_ARM, rw, rh, cx);
-                                    menu.lineCount = nl;
-                                    menu.colCount = cl;
-                                    menu.skin = new Plays();
-                                    menu.skin.InitAni("/" + skinName + ".act", 1);
+                                    menu = new Menu(nx, ny, Win.ࠑ, rw, rh, cx);
+                                    menu.marginX = nl;
+                                    menu.marginY = cl;
+                                    menu.script = new Plays();
+                                    menu.script.InitAni("/" + skinName + ".act", 1);
                                 }
                                 else if (kind.Equals("set"))
                                 {
-                                    menu = new Menu(nx, ny, Win.MENU_BUY, rw, rh, cx);
-                                    menu.lineCount = nl;
-                                    menu.colCount = cl;
-                                    menu.skin = new Plays();
-                                    menu.skin.InitAni("/" + skinName + ".act", 1);
+                                    menu = new Menu(nx, ny, Win.ࡐࡈ, rw, rh, cx);
+                                    menu.marginX = nl;
+                                    menu.marginY = cl;
+                                    menu.script = new Plays();
+                                    menu.script.InitAni("/" + skinName + ".act", 1);
                                     menu.mode = 0;
                                     if (name.Equals("成就菜单"))
                                     {
-                                        menu.items = Achieve.Title;
+                                        menu.icons = Achieve.achieveList;
                                         menu.mode = 1;
-                                        menu.itemCount = Achieve.Title.Count;
+                                        menu.itemTotal = Achieve.achieveList.Count;
                                     }
                                     else if (name.Equals("技能菜单"))
                                     {
@@ -608,27 +608,27 @@ namespace Torlero.Game
                                 }
                                 if (12 <= args.Length)
                                 {
-                                    menu.extraValue = Win.ToInt(args[10]);
-                                    menu.extraText = args[11];
+                                    menu.lockAnimation = Win.ToInt(args[10]);
+                                    menu.lockVariable = args[11];
                                 }
                                 if (13 <= args.Length)
                                 {
-                                    menu.cursorSkin = menu.skin;
-                                    menu.cursorModule = Win.ToInt(args[12]);
+                                    menu.pointerAnimation = menu.script;
+                                    menu.pointerAction = Win.ToInt(args[12]);
                                 }
-                                menu.showCount = ii;
+                                menu.visibleCount = ii;
                             }
                         }
                         if (menu != null)
                         {
-                            menu.rect = rect;
+                            menu.viewRect = rect;
                             menu.posX = x + rt;
                             menu.posY = y + rtb;
                             // When itemData is present, the goods list is rebuilt from it on every
                             // draw.
                             if (itemData != null && itemData.Length > 0)
                             {
-                                menu.items = Win.CreateGoodsInArray(itemData);
+                                menu.icons = Win.CreateGoodsInArray(itemData);
                             }
                             menu.Draw(g);
                         }
@@ -662,7 +662,7 @@ namespace Torlero.Game
                         MenuItem item = (MenuItem)ani.frames[ani.frameIndex].menuItems[ani.cursor.index];
                         if (item != null && item.rect != null)
                         {
-                            Menu.selectedSkill = Win.ToInt(item.data);
+                            Menu.skillId = Win.ToInt(item.data);
                         }
                         break;
 
@@ -713,13 +713,13 @@ namespace Torlero.Game
                                 {
                                     W = 21;
                                 }
-                                this.menu.itemHeight = (byte)W;
+                                this.menu.lineHeight = W;
                                 this.menu.width = w;
                                 this.menu.height = h;
                                 this.menu.posX = x + rt;
                                 this.menu.posY = y + rtb;
-                                this.menu.hasFrame = false;
-                                this.menu.isList = true;
+                                this.menu.showBack = false;
+                                this.menu.showScroll = true;
                             }
                             if (this.menu != null)
                             {
@@ -736,10 +736,10 @@ namespace Torlero.Game
                                 }
                                 // For names other than the two special menus, titles is still null
                                 // here and this line throws. The visible rows are capped at 4.
-                                this.menu.showCount = (byte)titles.Length;
-                                if (this.menu.showCount > 4)
+                                this.menu.visibleCount = (byte)titles.Length;
+                                if (this.menu.visibleCount > 4)
                                 {
-                                    this.menu.showCount = 4;
+                                    this.menu.visibleCount = 4;
                                 }
                                 this.menu.Draw(g);
                             }
@@ -796,7 +796,7 @@ namespace Torlero.Game
                         break;
 
                     case 14:
-                        if (this.isShow)
+                        if (this.oi)
                         {
                             int lx = x + rt;
                             int ly = y + rtb;
@@ -919,7 +919,7 @@ namespace Torlero.Game
                 // neither empty nor full.
                 if (second > 0 && value != vmax && value != 0)
                 {
-                    ani.DrawAnimation(g, ax, ay, second, 0, Win.animFlag);
+                    ani.DrawAnimation(g, ax, ay, second, 0, Win.zy);
                 }
             }
         }
@@ -956,7 +956,7 @@ namespace Torlero.Game
 
         public bool IsTouch()
         {
-            if (type == M_KEYINPUT)
+            if (ࡲ == M_KEYINPUT)
                 return false;
             return true;
         }
@@ -1002,7 +1002,7 @@ namespace Torlero.Game
 
         public bool IsAutoIndex()
         {
-            if (type == M_MENU || type == M_MENUITEM)
+            if (ࡲ == M_MENU || ࡲ == M_MENUITEM)
             {
                 return true;
             }
@@ -1188,7 +1188,7 @@ namespace Torlero.Game
             {
                 MinMsg mi = (MinMsg)messages[i];
                 g.SetColor(mi.color);
-                GameMain.DrawString(mi.text, Win.cameraX + mi.x, Win.cameraY + mi.y + mi.up, MinMsg.fontSize);
+                GameMain.DrawString(mi.text, Win.agb + mi.x, Win.agc + mi.y + mi.up, MinMsg.fontSize);
                 g.SetColor(0xFFFFFF);
                 // Each frame the notice rises by its current speed, and the speed drops by one
                 // until it reaches 1. From 10 the first nine frames add up to 54 pixels, and after
@@ -1252,16 +1252,16 @@ namespace Torlero.Game
         {
             int xx = 0;
             int yy = 0;
-            if (Win.player != null)
+            if (Win.ࢴ != null)
             {
                 // The width is estimated as character count times fontSize, so the notice is
                 // centred on the player only roughly. With the default of 16, a 5-character
                 // message starts 40 pixels left of the player.
                 int strWidth = msg.Length * fontSize;
-                xx = Win.player.posX - strWidth / 2;
+                xx = Win.ࢴ.posX - strWidth / 2;
                 // The notice starts 120 pixels above the player's position. Without a player it is
                 // placed at 0,0 relative to the camera.
-                yy = Win.player.posY - 120;
+                yy = Win.ࢴ.posY - 120;
             }
             setMsg(msg, atime, color, xx, yy);
         }

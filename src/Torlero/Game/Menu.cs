@@ -28,7 +28,7 @@ namespace Torlero.Game
 		public static bool refreshIcons;
 		internal int flag;
 		internal int dragX;
-		internal int iconKind;
+		internal int mode;
 		internal int dragStartX;
 		internal int dragStartY;
 		internal int offsetX;
@@ -183,8 +183,8 @@ namespace Torlero.Game
 						for (int j = 0; j < script.bk[i].ࡾ.Count; j++)
 						{
 							MenuItem item = (MenuItem)script.bk[i].ࡾ[j];
-							item.ࡡ = false;
-							item.oo = null;
+							item.isInited = false;
+							item.menu = null;
 						}
 					}
 				}
@@ -351,7 +351,7 @@ namespace Torlero.Game
 			System.Collections.ArrayList list = null;
 			int i;
 			Arm arm;
-			switch (iconKind)
+			switch (mode)
 			{
 				case 0:
 					
@@ -475,7 +475,7 @@ namespace Torlero.Game
 						}
 						if (!MyUtil.IsVectorOut(index, list))
 						{
-							switch (iconKind)
+							switch (mode)
 							{
 								case 0:
 									
@@ -746,12 +746,12 @@ namespace Torlero.Game
 				return;
 			}
 			MenuItem item = (MenuItem)script.bk[script.ࡔ].ࡾ[index];
-			if (item != null && item.ࢄ != null)
+			if (item != null && item.rect != null)
 			{
-				pointerX = item.ࢄ.ࡪ;
-				pointerY = item.ࢄ.ࡎ;
-				pointerWidth = item.ࢄ.vk;
-				pointerHeight = item.ࢄ.ࢡ;
+				pointerX = item.rect.ࡪ;
+				pointerY = item.rect.ࡎ;
+				pointerWidth = item.rect.vk;
+				pointerHeight = item.rect.ࢡ;
 			}
 		}
 		
@@ -782,14 +782,14 @@ namespace Torlero.Game
 			MenuItem item = (MenuItem)script.bk[script.ࡔ].ࡾ[index];
 			if (item.ࡲ == 6)
 			{
-				if (item.oo == null)
+				if (item.menu == null)
 				{
 					return;
 				}
-				gridX = item.ࢄ.ࡪ + posX;
-				gridY = item.ࢄ.ࡎ + posY;
-				gridCellWidth = item.oo.cellWidth;
-				gridCellHeight = item.oo.cellHeight;
+				gridX = item.rect.ࡪ + posX;
+				gridY = item.rect.ࡎ + posY;
+				gridCellWidth = item.menu.cellWidth;
+				gridCellHeight = item.menu.cellHeight;
 				// With no touch recorded yet (touchY is 0), a fixed screen point is used so the
 				// cursor still lands on some cell.
 				if (touchY == 0)
@@ -797,29 +797,29 @@ namespace Torlero.Game
 					touchX = 253;
 					touchY = 196;
 				}
-				pointerX = touchX - posX - item.ࢄ.ࡪ - item.oo.offsetX;
-				pointerY = touchY - posY - item.ࢄ.ࡎ - item.oo.offsetY;
+				pointerX = touchX - posX - item.rect.ࡪ - item.menu.offsetX;
+				pointerY = touchY - posY - item.rect.ࡎ - item.menu.offsetY;
 				pointerWidth = 20;
 				pointerHeight = 20;
 				// The touch point is snapped to a grid cell. The cell number is then built from
 				// rows counted from scrollTop, so it refers to the full list and not just the
 				// visible rows.
-				int col = pointerX / item.oo.cellWidth;
-				int row = pointerY / item.oo.cellHeight;
-				pointerX = gridX + col * item.oo.cellWidth - posX;
-				pointerY = gridY + row * item.oo.cellHeight - posY;
-				int cell = (row + item.oo.scrollTop) * item.oo.columns + col;
+				int col = pointerX / item.menu.cellWidth;
+				int row = pointerY / item.menu.cellHeight;
+				pointerX = gridX + col * item.menu.cellWidth - posX;
+				pointerY = gridY + row * item.menu.cellHeight - posY;
+				int cell = (row + item.menu.scrollTop) * item.menu.columns + col;
 				iconIndex = cell;
 				pointIndex = index;
 				return;
 			}
-			if (item != null && item.ࢄ != null)
+			if (item != null && item.rect != null)
 			{
 				SetPoint();
-				pointerX = item.ࢄ.ࡪ;
-				pointerY = item.ࢄ.ࡎ;
-				pointerWidth = item.ࢄ.vk;
-				pointerHeight = item.ࢄ.ࢡ;
+				pointerX = item.rect.ࡪ;
+				pointerY = item.rect.ࡎ;
+				pointerWidth = item.rect.vk;
+				pointerHeight = item.rect.ࢡ;
 				pointIndex = index;
 			}
 		}
@@ -827,10 +827,10 @@ namespace Torlero.Game
 		public void SetMenuAndMenu(int index)
 		{
 			MenuItem item = (MenuItem)script.bk[script.ࡔ].ࡾ[index];
-			if (item.oo != null)
+			if (item.menu != null)
 			{
-				item.oo.showFocusText = true;
-				item.oo.script.StartScript(100);
+				item.menu.showFocusText = true;
+				item.menu.script.StartScript(100);
 			}
 		}
 		
@@ -895,7 +895,7 @@ namespace Torlero.Game
 					{
 						if (titleFont != null)
 						{
-							titleFont.Draw(g, posX + (width - titleFont.ࢂ) / 2, posY - MCanvas.ࢾ);
+							titleFont.Draw(g, posX + (width - titleFont.width) / 2, posY - MCanvas.ࢾ);
 						}
 						else
 						{
@@ -1070,7 +1070,7 @@ namespace Torlero.Game
 						return;
 					}
 					MenuItem item = (MenuItem)menu.script.bk[menu.script.ࡔ].ࡾ[index];
-					item.ࣆ = text;
+					item.data = text;
 					item.oi = show;
 					if (!show)
 					{
@@ -1099,16 +1099,16 @@ namespace Torlero.Game
 						switch (kind)
 						{
 							case 77:
-								if (MyUtil.IsVectorOut(dataIndex, Mission.px))
+								if (MyUtil.IsVectorOut(dataIndex, Mission.mstSql))
 								{
 									return;
 								}
-								missionData = (int[])Mission.px[dataIndex];
+								missionData = (int[])Mission.mstSql[dataIndex];
 								mission = new Mission(missionData[0]);
 								if (mode == 1)
 								{
-									text = Mission.GetMissionBoundTxt(mission.ࡿ);
-									missionInfo = new Info(mission.py, text, 160);
+									text = Mission.GetMissionBoundTxt(mission.id);
+									missionInfo = new Info(mission.mstNameStr, text, 160);
 									Info.AddInfo(missionInfo);
 									return;
 								}
@@ -1122,9 +1122,9 @@ namespace Torlero.Game
 								}
 								pointItem = (MenuItem)menu.script.bk[menu.script.ࡔ].ࡾ[menu.pointIndex];
 								equipIndex = -1;
-								if (pointItem != null && pointItem.ࢄ != null)
+								if (pointItem != null && pointItem.rect != null)
 								{
-									equipIndex = Win.ToInt(pointItem.ࣆ);
+									equipIndex = Win.ToInt(pointItem.data);
 								}
 								role = RoleData.GetRoleData(RoleData.vm);
 								// If the slot number is out of range or the slot is empty, the
@@ -1196,19 +1196,19 @@ namespace Torlero.Game
 							// Case "a" points the item at another data set and copies the tag to
 							// every item in each frame of that set. No text is built for it.
 							case 97:
-								item.ow = (short)dataIndex;
-								item.om.ࡧ = 0;
-								item.om.ࡢ = mode;
-								item.ࠔ = tag;
-								for (i = 0; i < item.om.ࡆ[dataIndex].ࡵ.Length; i++)
+								item.action = (short)dataIndex;
+								item.pic.ࡧ = 0;
+								item.pic.ࡢ = mode;
+								item.itemData = tag;
+								for (i = 0; i < item.pic.ࡆ[dataIndex].ࡵ.Length; i++)
 								{
-									frame = item.om.ࡆ[dataIndex].ࡵ[i];
-									if (item.om.bk[frame].ࡾ != null)
+									frame = item.pic.ࡆ[dataIndex].ࡵ[i];
+									if (item.pic.bk[frame].ࡾ != null)
 									{
-										for (j = 0; j < item.om.bk[frame].ࡾ.Count; j++)
+										for (j = 0; j < item.pic.bk[frame].ࡾ.Count; j++)
 										{
-											child = (MenuItem)item.om.bk[frame].ࡾ[j];
-											child.ࠔ = tag;
+											child = (MenuItem)item.pic.bk[frame].ࡾ[j];
+											child.itemData = tag;
 										}
 									}
 								}
@@ -1227,18 +1227,18 @@ namespace Torlero.Game
 						// instead of resizing the item.
 						if (x == -1 && y == -1)
 						{
-							fontWidth = item.ࢄ.vk - MCanvas.lj;
+							fontWidth = item.rect.vk - MCanvas.lj;
 						}
-						item.ࡅ = new ColorFont(text, fontWidth);
+						item.colorFont = new ColorFont(text, fontWidth);
 					}
 					else
 					{
-						item.ࡅ = new ColorFont(text, Win.GetNumCent(MCanvas.ࢇ, 70));
+						item.colorFont = new ColorFont(text, Win.GetNumCent(MCanvas.ࢇ, 70));
 					}
 					if (x != -1 && y != -1)
 					{
-						item.ࢄ.vk = (short)item.ࡅ.ࢂ;
-						item.ࢄ.ࢡ = (short)item.ࡅ.gd;
+						item.rect.vk = (short)item.colorFont.width;
+						item.rect.ࢡ = (short)item.colorFont.height;
 						// When x and y are both 0, the box is placed at the cursor. If the cursor
 						// is on the right half of the screen, the box is flipped to the cursor's
 						// left so it stays on screen.
@@ -1249,15 +1249,15 @@ namespace Torlero.Game
 							screenX = menu.posX + x;
 							if (screenX - 20 > MCanvas.ࢇ / 2)
 							{
-								x -= item.ࢄ.vk + 50;
+								x -= item.rect.vk + 50;
 							}
 						}
-						item.ࢄ.ࡪ = (short)x;
-						item.ࢄ.ࡎ = (short)y;
+						item.rect.ࡪ = (short)x;
+						item.rect.ࡎ = (short)y;
 					}
 					else
 					{
-						item.ࡅ.SetScroll(true, item.ࢄ.vk, item.ࢄ.ࢡ);
+						item.colorFont.SetScroll(true, item.rect.vk, item.rect.ࢡ);
 					}
 				}
 			}
@@ -1270,7 +1270,7 @@ namespace Torlero.Game
 				Menu menu = (Menu)menus[i];
 				if (menu.script != null && menu.script.dc != null)
 				{
-					XMidlet.aiv.NpcScriptRun(menu.script);
+					Win.abf.NpcScriptRun(menu.script);
 				}
 			}
 		}
@@ -1612,7 +1612,7 @@ namespace Torlero.Game
 				{
 					continue;
 				}
-				if (item.ok == -1)
+				if (item.layer == -1)
 				{
 					continue;
 				}
@@ -1621,10 +1621,10 @@ namespace Torlero.Game
 					continue;
 				}
 				size = 10;
-				rectX = item.ࢄ.ࡪ + posX;
-				rectY = item.ࢄ.ࡎ + posY;
-				rectWidth = item.ࢄ.vk;
-				rectHeight = item.ࢄ.ࢡ;
+				rectX = item.rect.ࡪ + posX;
+				rectY = item.rect.ࡎ + posY;
+				rectWidth = item.rect.vk;
+				rectHeight = item.rect.ࢡ;
 				// Hit testing uses a 10 by 10 box centred on the touch point, not a single pixel,
 				// so small items are easier to hit.
 				if (MyUtil.Collision(rectX, rectY, rectWidth, rectHeight, px - size / 2, py - size / 2, size, size))
@@ -1637,17 +1637,17 @@ namespace Torlero.Game
 							
 							pressedItem = frame + i;
 							item.os = 1;
-							if (item.ࢯ != null)
+							if (item.info != null)
 							{
-								item.ࢯ.ࡍ = px;
-								item.ࢯ.ࡔ = py;
+								item.info.px = px;
+								item.info.py = py;
 							}
-							item.ࢢ = item.op;
-							item.oq = item.ࠌ;
-							if (item.oo != null)
+							item.tag = item.offsetX;
+							item.scriptValue = item.offsetY;
+							if (item.menu != null)
 							{
-								item.oo.dragStartX = item.oo.offsetX;
-								item.oo.dragStartY = item.oo.offsetY;
+								item.menu.dragStartX = item.menu.offsetX;
+								item.menu.dragStartY = item.menu.offsetY;
 							}
 							break;
 						
@@ -1661,12 +1661,12 @@ namespace Torlero.Game
 							if (frame + i == pressedItem && item.os == 1)
 							{
 								script.ࡀ.pointIndex = i;
-								if (item.oo != null)
+								if (item.menu != null)
 								{
 									// If the grid moved between press and release, the touch was a
 									// scroll, not a tap. The method returns early so the touch
 									// script does not run.
-									if (item.oo.offsetX != item.oo.dragStartX || item.oo.offsetY != item.oo.dragStartY)
+									if (item.menu.offsetX != item.menu.dragStartX || item.menu.offsetY != item.menu.dragStartY)
 									{
 										// A fling starts only if the drag was still moving
 										// (stillFrames < 1). The speed is the average pixels per
@@ -1695,31 +1695,31 @@ namespace Torlero.Game
 						
 						case 3:
 							
-							if (item.ࢯ != null)
+							if (item.info != null)
 							{
 								step = MCanvas.lk;
 								// Each full line height of vertical drag moves the value by one,
 								// and the reference point is reset so the next step is measured
 								// from here.
-								if (py < item.ࢯ.ࡔ - step)
+								if (py < item.info.py - step)
 								{
-									item.ࢯ.ࡔ = py;
-									item.ࢯ.io++;
+									item.info.py = py;
+									item.info.index++;
 								}
-								if (py > item.ࢯ.ࡔ + step)
+								if (py > item.info.py + step)
 								{
-									item.ࢯ.ࡔ = py;
-									item.ࢯ.io--;
+									item.info.py = py;
+									item.info.index--;
 								}
 							}
-							if (item.oo != null)
+							if (item.menu != null)
 							{
 								if (item.ࡲ == 6)
 								{
 									// The grid follows the finger directly. The new offset is the
 									// offset at press time plus the vertical distance moved since
 									// the press.
-									item.oo.offsetY = py - pressY + item.oo.dragStartY;
+									item.menu.offsetY = py - pressY + item.menu.dragStartY;
 									dragging = true;
 									dragCount++;
 									dragDistance += Win.Abs(lastTouchY - py);
@@ -1735,23 +1735,23 @@ namespace Torlero.Game
 									averageSpeed = speed;
 									lastTouchY = py;
 								}
-								if (item.ࡲ == 10 && item.oo != null)
+								if (item.ࡲ == 10 && item.menu != null)
 								{
-									half = item.oo.lineHeight / 2;
+									half = item.menu.lineHeight / 2;
 									// The list moves one entry for every half line of vertical
 									// drag. Dragging up increases the index and dragging down
 									// decreases it.
-									if (py < item.oo.dragX - half)
+									if (py < item.menu.dragX - half)
 									{
-										item.oo.dragX = py;
-										item.oo.selectedIndex++;
-										item.oo.SetIndex(item.oo.selectedIndex);
+										item.menu.dragX = py;
+										item.menu.selectedIndex++;
+										item.menu.SetIndex(item.menu.selectedIndex);
 									}
-									if (py > item.oo.dragX + half)
+									if (py > item.menu.dragX + half)
 									{
-										item.oo.dragX = py;
-										item.oo.selectedIndex--;
-										item.oo.SetIndex(item.oo.selectedIndex);
+										item.menu.dragX = py;
+										item.menu.selectedIndex--;
+										item.menu.SetIndex(item.menu.selectedIndex);
 									}
 								}
 							}
@@ -1853,7 +1853,7 @@ namespace Torlero.Game
 						case 6:
 							
 						case 53:
-							XMidlet.aiv.MenuMessage(this, selectedIndex);
+							Win.abf.MenuMessage(this, selectedIndex);
 							break;
 						
 						case 7:
@@ -1871,9 +1871,9 @@ namespace Torlero.Game
 						if (IsCMenu())
 						{
 							item = (MenuItem)script.bk[script.ࡔ].ࡾ[childItem];
-							if (item.oo != null)
+							if (item.menu != null)
 							{
-								item.oo.KeyPressed(key);
+								item.menu.KeyPressed(key);
 								return false;
 							}
 						}

@@ -113,7 +113,7 @@ namespace Torlero.Game
 		public static void InitData(string missionFileName)
 		{
 			AMSSqlTable = new FinalData(missionFileName);
-			for (int i = 0; i < AMSSqlTable.rowCount; i++)
+			for (int i = 0; i < AMSSqlTable.ࢮ; i++)
 			{
 				Win.Script_AddValue("M" + i, 0);
 			}
@@ -125,7 +125,7 @@ namespace Torlero.Game
 		public static int GetMissionOKNum()
 		{
 			int num = 0;
-			for (int i = 0; i < AMSSqlTable.rowCount; i++)
+			for (int i = 0; i < AMSSqlTable.ࢮ; i++)
 			{
 				int value = Win.GetValue("M" + i);
 				if (value == 2 || value == 3)
@@ -233,7 +233,7 @@ namespace Torlero.Game
 			}
 			if (mission.mstExperience > 0)
 			{
-				Win.gamePlay.Plays_Experience += mission.mstExperience;
+				Win.ࢴ.Plays_Experience += mission.mstExperience;
 				MinMessage.AddMessage("获得公共经验 " + mission.mstExperience, 16773120);
 			}
 			if (mission.mstPSkill > 0)
@@ -282,7 +282,7 @@ namespace Torlero.Game
 		public static int[] GetMissionGroup(int downMissionID)
 		{
 			ArrayList arrayList = new ArrayList();
-			for (int i = 0; i < AMSSqlTable.rowCount; i++)
+			for (int i = 0; i < AMSSqlTable.ࢮ; i++)
 			{
 				if (AMSSqlTable.GetValue(i, 1) == downMissionID)
 				{

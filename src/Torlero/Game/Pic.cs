@@ -225,7 +225,7 @@ namespace	Torlero.Game
 										// clears its pixel data.
 										case	0:
 											lgImage=(Image)p.picObject;
-											lgImage.imageData=null;
+											lgImage.texture=null;
 											lgImage=null;
 										break;
 										case	1:

@@ -118,7 +118,7 @@ namespace Torlero.Game
         /// </summary>
         internal int forceAttackType = -1;
 
-        internal int prevAttackType = -1;
+        internal int ro = -1;
 
         internal int hp;
 
@@ -126,11 +126,11 @@ namespace Torlero.Game
 
         internal int bindId = -1;
 
-        internal int powerRate;
+        internal int rs;
 
-        internal int passRate;
+        internal int rt;
 
-        internal int level;
+        internal int ru;
 
         /// <summary>
         /// The drain rate of the trailing "lost HP" bar. DecHp resets it to 1 and Updata grows it
@@ -142,7 +142,7 @@ namespace Torlero.Game
 
         internal int maxHp;
 
-        internal int maxMp;
+        internal int ࢡ;
 
         internal int attackPower;
 
@@ -150,11 +150,11 @@ namespace Torlero.Game
 
         internal int magicPower;
 
-        internal int exp;
+        internal int ࡄ;
 
         internal int lifeTime;
 
-        internal Menu ownerMenu;
+        internal Menu ࡀ;
 
         internal System.Collections.ArrayList shadowList;
 
@@ -258,7 +258,7 @@ namespace Torlero.Game
 
         internal int shadowTime;
 
-        internal string roleName;
+        internal string name;
 
         internal bool resistLift;
 
@@ -347,7 +347,7 @@ namespace Torlero.Game
 
         internal bool isActive;
 
-        internal Image faceImage;
+        internal Image tn;
 
         internal bool imageLoaded;
 
@@ -483,6 +483,12 @@ namespace Torlero.Game
         internal int stuckCount;
 
         internal bool moveInAction;
+
+        internal byte ࢰ;
+
+        internal byte drawFlag;
+
+        internal int ࢯ, um, sType, targetPostionType, index, indexId, salvoState, upAction, hState, px, status, scriptState, imgState, bToolTip;
 
         public Plays()
         {
@@ -626,9 +632,9 @@ namespace Torlero.Game
             this.defendPower = Torlero.Game.Plays.finalData.GetValue(index, 6);
             this.speed = Torlero.Game.Plays.finalData.GetValue(index, 7);
             this.magicPower = Torlero.Game.Plays.finalData.GetValue(index, 8);
-            this.roleName = (string)Torlero.Game.Plays.finalData.hm[0][this.ࡹ];
-            this.picName = (string)Torlero.Game.Plays.finalData.hm[1][this.ࡹ];
-            this.scriptName = (string)Torlero.Game.Plays.finalData.hm[2][this.ࡹ];
+            this.roleName = (string)Torlero.Game.Plays.finalData.DataIndex[0][this.ࡹ];
+            this.picName = (string)Torlero.Game.Plays.finalData.DataIndex[1][this.ࡹ];
+            this.scriptName = (string)Torlero.Game.Plays.finalData.DataIndex[2][this.ࡹ];
             // The base values keep the unscaled table stats so later scaling (SetType2) is always
             // computed from them and does not compound.
             this.baseHp = this.maxHp;
@@ -730,8 +736,8 @@ namespace Torlero.Game
                     case 3:
                         {
                             int npcIndex = Win.GetIntParam(line, 1, this);
-                            pic = (string)Torlero.Game.Plays.finalData.hm[1][npcIndex];
-                            script = (string)Torlero.Game.Plays.finalData.hm[2][npcIndex];
+                            pic = (string)Torlero.Game.Plays.finalData.DataIndex[1][npcIndex];
+                            script = (string)Torlero.Game.Plays.finalData.DataIndex[2][npcIndex];
                             if (script != null && script.Length > 0 && !script.Equals("-"))
                             {
                                 Win.InitStaticScript(script);
@@ -1388,16 +1394,16 @@ namespace Torlero.Game
         {
             if (this.sayTime != 0 && this.sayFont != null)
             {
-                if (Torlero.Game.Menu.ࡇ.Count > 0)
+                if (Torlero.Game.Menu.menus.Count > 0)
                 {
                     return;
                 }
-                int textX = this.cj + Win.agb - this.sayFont.ࢂ / 2;
-                int textY = this.ࡗ + Win.agc - this.sayFont.gd - this.ࢴ + this.height - 30;
+                int textX = this.cj + Win.agb - this.sayFont.width / 2;
+                int textY = this.ࡗ + Win.agc - this.sayFont.height - this.ࢴ + this.height - 30;
                 int boxX = textX;
                 int boxY = textY;
-                int boxW = this.sayFont.ࢂ + 10;
-                int boxH = this.sayFont.gd;
+                int boxW = this.sayFont.width + 10;
+                int boxH = this.sayFont.height;
                 // The box is clamped to the left, top and right edges of the screen; the bottom is
                 // not clamped.
                 if (boxX < 0)
@@ -1665,11 +1671,11 @@ namespace Torlero.Game
                             // separate globals.
                             if (npc.ࢰ == 1 && npc.ca != 1)
                             {
-                                Win.ࠁࡖ = npc;
+                                Win.npc = npc;
                             }
                             if (npc.ca == 1)
                             {
-                                Win.ࢿࠛ = npc;
+                                Win.boss = npc;
                             }
                             hit = true;
                             npc.InitSuffer(this.attack, point, this);
@@ -2285,7 +2291,7 @@ namespace Torlero.Game
                         int oldY = this.objNpc.ࡗ;
                         this.objNpc.cj = this.cj + this.holdOffsetX;
                         this.objNpc.ࡗ = this.ࡗ + this.holdOffsetY;
-                        XMidlet.aiv.Script_SetScreenLocal(this.objNpc.cj, this.objNpc.ࡗ, oldX, oldY, this.holdFollow);
+                        Win.abf.Script_SetScreenLocal(this.objNpc.cj, this.objNpc.ࡗ, oldX, oldY, this.holdFollow);
                         this.objNpc.RoleFight();
                     }
                     else
@@ -2430,7 +2436,7 @@ namespace Torlero.Game
                 SetAction(this.stepAction);
                 if (this.ࡹ == 0)
                 {
-                    XMidlet.aiv.Script_SetNpcLocal(this.cj, this.ࡗ);
+                    Win.abf.Script_SetNpcLocal(this.cj, this.ࡗ);
                 }
                 if (this.stepCount == 0)
                 {
@@ -2547,7 +2553,7 @@ namespace Torlero.Game
                     int oldY = this.objNpc.ࡗ;
                     this.objNpc.cj = this.cj + this.holdOffsetX;
                     this.objNpc.ࡗ = this.ࡗ + this.holdOffsetY;
-                    XMidlet.aiv.Script_SetScreenLocal(this.objNpc.cj, this.objNpc.ࡗ, oldX, oldY, follow);
+                    Win.abf.Script_SetScreenLocal(this.objNpc.cj, this.objNpc.ࡗ, oldX, oldY, follow);
                 }
                 else
                 {
@@ -3173,7 +3179,7 @@ namespace Torlero.Game
             }
             if (this.ࡹ == 0 && !this.isDead && this.hp < this.maxHp * 10 / 100)
             {
-                XMidlet.aiv.AmdUseGood(Win.ࢴ, 0);
+                Win.abf.AmdUseGood(Win.ࢴ, 0);
             }
             this.hitCount++;
             // Script 3 runs on hit unless a living fighter is mid-action or held. The dead and
@@ -3416,7 +3422,7 @@ namespace Torlero.Game
                     {
                         if (Win.ࢌࢁ == true)
                         {
-                            Achieve.ࡼ++;
+                            Achieve.calcRoleDeadCount++;
                             Win.Script_LoadScript("/over.ms");
                             Win.ࢌࢁ = false;
                             Win.ࢴ.pushX = 0;
@@ -3431,11 +3437,11 @@ namespace Torlero.Game
                             {
                                 if (this.ca == 1)
                                 {
-                                    Achieve.ࣃ++;
+                                    Achieve.calcKillBossCount++;
                                 }
                                 else
                                 {
-                                    Achieve.be++;
+                                    Achieve.calcKillMonsterCount++;
                                 }
                             }
                             Soul(5);
@@ -3829,7 +3835,7 @@ namespace Torlero.Game
                             }
                             if (npc.ࡹ == 0)
                             {
-                                XMidlet.aiv.Script_SetScreenLocal(npc.cj, npc.ࡗ, oldX, oldY);
+                                Win.abf.Script_SetScreenLocal(npc.cj, npc.ࡗ, oldX, oldY);
                             }
 
                         }
@@ -4232,7 +4238,7 @@ namespace Torlero.Game
             }
             if (Win.zw == 2)
             {
-                if (Win.ahp || Win.ࣈࢪ > 0)
+                if (Win.isSleep || Win.showTalkCount > 0)
                 {
                     return false;
                 }
@@ -4244,7 +4250,7 @@ namespace Torlero.Game
                 {
                     return true;
                 }
-                if (Torlero.Game.Menu.ࡇ.Count > 0)
+                if (Torlero.Game.Menu.menus.Count > 0)
                 {
                     return false;
                 }

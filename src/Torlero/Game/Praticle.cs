@@ -493,7 +493,7 @@ namespace Torlero.Game
 								{
 									attract = true;
 								}
-								else if (SoftMessage.xj.Count == 0)
+								else if (SoftMessage.msgBuff.Count == 0)
 								{
 									SoftMessage.AddMessage(new SoftMessage("空间已满", 10, - 1));
 								}
@@ -536,9 +536,9 @@ namespace Torlero.Game
 									Arm.AddGoods(item);
 									int color = 0;
 									int colorIndex = 18 + item.em;
-									if (colorIndex >= 0 && colorIndex < ColorFont.ࡱ.Length)
+									if (colorIndex >= 0 && colorIndex < ColorFont.fontColors.Length)
 									{
-										color = ColorFont.ࡱ[colorIndex];
+										color = ColorFont.fontColors[colorIndex];
 									}
 									MinMessage.AddMessage("获得 [" + Arm.dm.GetString(0, itemId) + "]", color);
 									Sound.PlaySound("呼");
@@ -548,11 +548,11 @@ namespace Torlero.Game
 							{
 								// Money amount is the absolute value of itemId; Arm.ev is added on
 								// top as a bonus.
-								Win.ࡕ += Win.Abs(itemId);
+								Win.money += Win.Abs(itemId);
 								System.String bonus = System.String.Empty;
 								if (Arm.ev > 0)
 								{
-									Win.ࡕ += Arm.ev;
+									Win.money += Arm.ev;
 									bonus = "+" + Arm.ev;
 								}
 								MinMessage.AddMessage("获得金钱 " + Win.Abs(itemId) + bonus);

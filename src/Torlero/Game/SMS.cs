@@ -4,9 +4,9 @@ namespace Torlero.Game
 {
     public class SMS
     {
-        public static bool sendOk;
+        public static bool SendOK;
         public static System.String sendInfo;
-        public static bool sending;
+        public static bool progress;
         public static int screen;
         public static int timer;
         public SMS()
@@ -18,7 +18,7 @@ namespace Torlero.Game
         }
         public static bool GetSendOK()
         {
-            return sendOk;
+            return SendOK;
         }
         /// <summary>
         /// A null or empty info is ignored, and the previous text is kept.
@@ -38,14 +38,14 @@ namespace Torlero.Game
         {
             if (value == screenOk)
             {
-                sendOk = true;
-                sending = false;
+                SendOK = true;
+                progress = false;
                 return;
             }
             Win.ReleaseWay();
-            sending = true;
+            progress = true;
             timer = 0;
-            GameMain.ࡣ.sendSMS(sendInfo);
+            GameMain.instance.sendSMS(sendInfo);
         }
     }
 }

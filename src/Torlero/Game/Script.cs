@@ -148,7 +148,7 @@ namespace Torlero.Game
 							{
 								script.waitCount = script.waitFrames;
 								script.triggered = true;
-								if (Win.zp != null && Win.zp.Count == 0 && Win.zw == 2 && Win.ࢴ.ࢮ == 0)
+								if (Win.TempScritps != null && Win.TempScritps.Count == 0 && Win.zw == 2 && Win.ࢴ.ࢮ == 0)
 								{
 									Win.Script_LoadScript("/" + script.name + ".ms");
 									continue;

@@ -339,7 +339,7 @@ namespace Torlero.Game
 					int id = Arm.GetGoodsListID(key);
 					if (id != -1)
 					{
-						if (Win.player.level < SetKeyList[key].arm.needLevel)
+						if (Win.ࢴ.level < SetKeyList[key].arm.needLevel)
 						{
 							Win.ShowMessage("等级不足");
 							return;
@@ -356,13 +356,13 @@ namespace Torlero.Game
 						{
 							if (SetKeyList[key].arm.onlyForOccupation != RoleData.occupation)
 							{
-								String name = Plays.application.OccupationName[0][SetKeyList[key].arm.onlyForOccupation];
+								String name = Plays.application.DataIndex[0][SetKeyList[key].arm.onlyForOccupation];
 								Win.ShowMessage(name + "可使用");
 								return;
 							}
 						}
 						
-						Arm.UseGoods(Win.player, SetKeyList[key].arm);
+						Arm.UseGoods(Win.ࢴ, SetKeyList[key].arm);
 						Arm.MudGoods(id);
 						
 						// After use, any slot whose item count reached zero is emptied and its

@@ -236,7 +236,7 @@ namespace Torlero.Game
 		{
 			skillData = new FinalData(str);
 			
-			skillNumber = skillData.CountLine;
+			skillNumber = skillData.ࢮ;
 			
 			// Every per-skill array is reallocated, so existing levels and cooldowns are lost.
 			CD = new int[skillNumber];
@@ -268,7 +268,7 @@ namespace Torlero.Game
 		/// <returns></returns>
 		public static int GetIDinState(int id)
 		{
-			for (int i = 0; i < skillData.CountLine; i++)
+			for (int i = 0; i < skillData.ࢮ; i++)
 			{
 				// Searches by column 9, so the first row with a matching value wins; -1 means no
 				// match.
@@ -381,7 +381,7 @@ namespace Torlero.Game
 		public static void  UseSkill(int iSkillKeyIndex, int useType)
 		{
 			//主角辅助动作判定
-			if (!Win.player.IsAttack())
+			if (!Win.ࢴ.IsAttack())
 			{
 				return;
 			}
@@ -404,12 +404,12 @@ namespace Torlero.Game
 			//技能冷却中
 			if (CD[iknowType] > 0)
 			{
-				Win.player.sType = 4;
+				Win.ࢴ.sType = 4;
 				return;
 			}
 
 			//动作判定中有 状态会影响技能发动
-			if (((Animation)Win.player).nowAct == 1 && useSkillCD[iknowType] < 5 && Win.player.nowState != 14)
+			if (((Animation)Win.ࢴ).nowAct == 1 && useSkillCD[iknowType] < 5 && Win.ࢴ.nowState != 14)
 			{
 				return;
 			}
@@ -424,17 +424,17 @@ namespace Torlero.Game
 			skillData.Updata();
 
 			//查看当前法力能否释放技能,不够是否加蓝
-			if (Win.player.MPValue < skillData.spenPV)
+			if (Win.ࢴ.MPValue < skillData.spenPV)
 			{
 				// When mana is short, one recovery item use is tried before the check is made
 				// again.
-				XMidlet.application.AmdUseGood(Win.player, 1);
+				Win.abf.AmdUseGood(Win.ࢴ, 1);
 
 				//如果再次法力不足，警告
-				if (Win.player.MPValue < skillData.spenPV)
+				if (Win.ࢴ.MPValue < skillData.spenPV)
 				{
 					MinMessage.AddMessage("法力不足!", 0xff0000);
-					Win.player.sType = 4;
+					Win.ࢴ.sType = 4;
 					return;
 				}
 			}
@@ -447,26 +447,26 @@ namespace Torlero.Game
 				return;
 			}
 			
-			Win.player.ScriptReset();
-			Win.player.ResetAttackParam();
+			Win.ࢴ.ScriptReset();
+			Win.ࢴ.ResetAttackParam();
 			
 			//消耗体力
 			Win.stamina -= skillData.spenID;
 			
 			//增加攻击力持续时间
-			Win.player.targetPostionType = 10;
+			Win.ࢴ.targetPostionType = 10;
 			
 			//直接扣除蓝
-			Win.player.MPValue -= skillData.spenPV;
+			Win.ࢴ.MPValue -= skillData.spenPV;
 				
 			//技能CD时间
 			CD[iknowType] = CDDir[iknowType] = skillData.CD_time;
 			
 			//运行技能脚本
-			Win.player.StartScript(useType, true);
+			Win.ࢴ.StartScript(useType, true);
 			
 			//成就技能
-			Achieve.SKILL_COUNT++;
+			Achieve.calcUseSkillCount++;
 		}
 	}
 }

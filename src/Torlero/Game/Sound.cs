@@ -15,7 +15,7 @@ namespace Torlero.Game
 		/// <summary>
 		/// 声音文件位置
 		/// </summary>
-		public System.String loadPath;
+		public System.String fileName;
 		
 		/// <summary>
 		/// 声音名称
@@ -182,7 +182,7 @@ namespace Torlero.Game
 			{
 				Sound sou = (Sound) buffVector[i];
 				// Matches on loadPath rather than name, and returns the list position.
-				if (sou.loadPath.Equals(soundPath))
+				if (sou.fileName.Equals(soundPath))
 				{
 					re_ID = i;
 					break;
@@ -210,7 +210,7 @@ namespace Torlero.Game
 		public static void AddSound(String name, String loadPath, int max, int init, int type)
 		{
 			Sound sound = new Sound();
-			sound.loadPath = loadPath;
+			sound.fileName = loadPath;
 			
 			sound.nameSound = name;
 			// Zero or negative volumes keep the default of 100.

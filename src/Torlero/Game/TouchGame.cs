@@ -77,7 +77,7 @@ public class TouchGame
 		{
 			int x = TouchGame.touchUI.cf;
 			int y = TouchGame.touchUI.cg;
-			if ((Menu.ࡇ.Count >= 0 && Win.zw == 2 && Win.zw != 1) || (Win.ࡻ != null || Menu.ࡇ.Count == 2))
+			if ((Menu.menus.Count >= 0 && Win.zw == 2 && Win.zw != 1) || (Win.ࡻ != null || Menu.menus.Count == 2))
 			{
 				TouchGame.touchUI.DrawAnimation(g, x, y, 0, 0);
 				TouchGame.touchUI.DrawData(g, x, y, TouchGame.touchUI);
@@ -95,11 +95,11 @@ public class TouchGame
 					num2 = TouchGame.centerY;
 				}
 				TouchGame.touchUI.DrawAnimation(g, num, num2, 4, 0);
-				if (Menu.ࡇ.Count == 0 && Win.zw == 2)
+				if (Menu.menus.Count == 0 && Win.zw == 2)
 				{
 					TouchGame.touchUI.DrawAnimation(g, x, y, 1, 0);
 				}
-				if ((Menu.ࡇ.Count > 0 && Win.zw == 2) || (Win.zw == 1 && Menu.ࡇ.Count == 2))
+				if ((Menu.menus.Count > 0 && Win.zw == 2) || (Win.zw == 1 && Menu.menus.Count == 2))
 				{
 					TouchGame.touchUI.DrawAnimation(g, x, y, 2, 0);
 				}
@@ -186,7 +186,7 @@ public class TouchGame
 			for (int i = 0; i < TouchGame.touchUI.bk[num].ࡾ.Count; i++)
 			{
 				MenuItem menuItem = (MenuItem)TouchGame.touchUI.bk[num].ࡾ[i];
-				if (!MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem.ࢄ.ࡪ + TouchGame.touchUI.cf, (int)menuItem.ࢄ.ࡎ + TouchGame.touchUI.cg, menuItem.ࢄ.vk, menuItem.ࢄ.ࢡ) && menuItem.os == 3 && menuItem.ࡺ == touchId)
+				if (!MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem.rect.ࡪ + TouchGame.touchUI.cf, (int)menuItem.rect.ࡎ + TouchGame.touchUI.cg, menuItem.rect.vk, menuItem.rect.ࢡ) && menuItem.os == 3 && menuItem.ࡺ == touchId)
 				{
 					menuItem.os = 2;
 					menuItem.ࡺ = -1;
@@ -195,7 +195,7 @@ public class TouchGame
 			for (int j = 0; j < TouchGame.touchUI.bk[num].ࡾ.Count; j++)
 			{
 				MenuItem menuItem2 = (MenuItem)TouchGame.touchUI.bk[num].ࡾ[j];
-				if (MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem2.ࢄ.ࡪ + TouchGame.touchUI.cf, (int)menuItem2.ࢄ.ࡎ + TouchGame.touchUI.cg, menuItem2.ࢄ.vk, menuItem2.ࢄ.ࢡ))
+				if (MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem2.rect.ࡪ + TouchGame.touchUI.cf, (int)menuItem2.rect.ࡎ + TouchGame.touchUI.cg, menuItem2.rect.vk, menuItem2.rect.ࢡ))
 				{
 					if (menuItem2.ࡺ == -1)
 					{
@@ -240,7 +240,7 @@ public class TouchGame
 				{
 				case 1:
 				case 3:
-					if (menuItem3.ࣆ != null && menuItem3.ࣆ.Equals("touch") && menuItem3.ࡺ == touchId)
+					if (menuItem3.data != null && menuItem3.data.Equals("touch") && menuItem3.ࡺ == touchId)
 					{
 						TouchGame.setTouchWay(x, y);
 						if (TouchGame.isTouching)
@@ -284,7 +284,7 @@ public class TouchGame
 					if (menuItem3.ࡑ)
 					{
 						menuItem3.ࡑ = false;
-						if (menuItem3.ࣆ != null && menuItem3.ࣆ.Equals("touch"))
+						if (menuItem3.data != null && menuItem3.data.Equals("touch"))
 						{
 							switch (TouchGame.direction)
 							{
@@ -366,7 +366,7 @@ public class TouchGame
 										{
 											if (plays.rq < plays.ࡠ)
 											{
-												XMidlet.aiv.AmdUseGood(plays, 0);
+												Win.abf.AmdUseGood(plays, 0);
 											}
 											break;
 										}
@@ -383,7 +383,7 @@ public class TouchGame
 				case 2:
 					menuItem3.ࡑ = true;
 					menuItem3.os = 0;
-					if (menuItem3.ࣆ != null && menuItem3.ࣆ.Equals("touch"))
+					if (menuItem3.data != null && menuItem3.data.Equals("touch"))
 					{
 						TouchGame.isTouching = false;
 						Win.abf.RelesedKey();
@@ -460,9 +460,9 @@ public class TouchGame
 		if (Win.zw == 29)
 		{
 			Win.zw = (byte)Win.zd;
-			if (Win.ࠃ != null)
+			if (Sound.bgSound != null)
 			{
-				Win.ࠃ.Start(-1);
+				Sound.bgSound.Start(-1);
 			}
 		}
 	}
@@ -493,7 +493,7 @@ public class TouchGame
 	{
 		// Fallback corner hotspots, 100 pixels square at the bottom-left and bottom-right, active
 		// in the listed states or while Info.im holds entries.
-		if (Win.zw == -1 || Win.zw == 6 || Win.zw == 7 || Win.zw == 17 || Win.zw == 15 || Win.zw == 25 || !Win.aej || Info.im.Count != 0)
+		if (Win.zw == -1 || Win.zw == 6 || Win.zw == 7 || Win.zw == 17 || Win.zw == 15 || Win.zw == 25 || !Win.aej || Info.VInfo.Count != 0)
 		{
 			int num = 10;
 			int num2 = 100;
@@ -517,7 +517,7 @@ public class TouchGame
 	{
 		// Any open dialog, message or queued overlay blocks movement, and in that case the held
 		// flags stay as they were.
-		if (Win.ࡻ != null || Win.abf.ࢩࣈ.Count > 0 || Win.abf.aij || Win.acj || Win.abf.ࡩࠕ != null || Win.ࡿࡦ > 0 || Message.ࢩ.Count > 0)
+		if (Win.ࡻ != null || Win.abf.ࢩࣈ.Count > 0 || Win.abf.aij || Win.acj || Win.abf.ࡩࠕ != null || Win.ࡿࡦ > 0 || Message.messages.Count > 0)
 		{
 			return;
 		}
@@ -617,7 +617,7 @@ public class TouchGame
 
 	public static bool IsOK()
 	{
-		return Info.im.Count == 0 && Menu.ࡇ.Count == 0 && Win.zw == 2;
+		return Info.VInfo.Count == 0 && Menu.menus.Count == 0 && Win.zw == 2;
 	}
 
 	public static int GetTouchUIID(int x, int y, int frame)
@@ -631,12 +631,12 @@ public class TouchGame
 				for (int i = 0; i < TouchGame.touchUI.bk[frame].ࡾ.Count; i++)
 				{
 					MenuItem menuItem = (MenuItem)TouchGame.touchUI.bk[frame].ࡾ[i];
-					if (MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem.ࢄ.ࡪ + TouchGame.touchUI.cf, (int)menuItem.ࢄ.ࡎ + TouchGame.touchUI.cg, menuItem.ࢄ.vk, menuItem.ࢄ.ࢡ))
+					if (MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem.rect.ࡪ + TouchGame.touchUI.cf, (int)menuItem.rect.ࡎ + TouchGame.touchUI.cg, menuItem.rect.vk, menuItem.rect.ࢡ))
 					{
 						// Item 5 counts as hit only when the Menu.ࡇ stack is empty.
 						if (i == 5)
 						{
-							if (Menu.ࡇ.Count == 0)
+							if (Menu.menus.Count == 0)
 							{
 								num = i;
 							}
@@ -657,7 +657,7 @@ public class TouchGame
 			for (int j = 0; j < TouchGame.touchUI.bk[frame].ࡾ.Count; j++)
 			{
 				MenuItem menuItem2 = (MenuItem)TouchGame.touchUI.bk[frame].ࡾ[j];
-				if (MyUtil.Collision(x - num3 / 2, y - num3 / 2, num3, num3, (int)menuItem2.ࢄ.ࡪ + TouchGame.touchUI.cf, (int)menuItem2.ࢄ.ࡎ + TouchGame.touchUI.cg, menuItem2.ࢄ.vk, menuItem2.ࢄ.ࢡ))
+				if (MyUtil.Collision(x - num3 / 2, y - num3 / 2, num3, num3, (int)menuItem2.rect.ࡪ + TouchGame.touchUI.cf, (int)menuItem2.rect.ࡎ + TouchGame.touchUI.cg, menuItem2.rect.vk, menuItem2.rect.ࢡ))
 				{
 					num = j;
 				}
@@ -669,23 +669,23 @@ public class TouchGame
 	public static void TruchMain(int x, int y)
 	{
 		int touchUIID = TouchGame.GetTouchUIID(x, y, 4);
-		if (Win.zw == 1 && Win.abf.ࠒ != null && Win.abf.ࠒ.mh != null && Menu.ࡇ.Count <= 1 && touchUIID != -1)
+		if (Win.zw == 1 && Win.abf.ࠒ != null && Win.abf.ࠒ.script != null && Menu.menus.Count <= 1 && touchUIID != -1)
 		{
 			// Hit ids are zero-based and actions are one-based. Tapping the already selected
 			// action runs script 5 instead of selecting it again.
 			touchUIID++;
-			if (Menu.ࡇ.Count > 0)
+			if (Menu.menus.Count > 0)
 			{
-				Menu menu = (Menu)Menu.ࡇ[0];
-				if (touchUIID == menu.mh.ck)
+				Menu menu = (Menu)Menu.menus[0];
+				if (touchUIID == menu.script.ck)
 				{
-					menu.mh.StartScript(5);
+					menu.script.StartScript(5);
 					return;
 				}
 				if (touchUIID >= 1 && touchUIID <= 7)
 				{
-					menu.mh.SetAction(touchUIID);
-					menu.mh.ck = touchUIID;
+					menu.script.SetAction(touchUIID);
+					menu.script.ck = touchUIID;
 				}
 			}
 		}

@@ -1,0 +1,622 @@
+using System;
+using System.Collections;
+using System.Text;
+
+namespace Torlero.Game
+{
+	/// <summary>
+	/// The engine: one instance (abf) runs the game; the rest is shared static state and helpers.
+	/// </summary>
+	public partial class Win
+	{
+		// engine, modes, UI state
+		public static Win abf;
+		public static int zw = -1, zd, zy, menuMode, state, stateType, messageTimer, MenuState, DrawBgType, ScrollState, nScrollBarType;
+		public static int clickX, clickY, clickOffX, clickOffY, ShowVarTime, ShowVarValue, showTalkCount, abv = 1, ࡿࡦ, aex;
+		public static bool isDirectCanvas, isSleep, acj, aej, bShowTestUI, musicSwitch = true, soundIsChecked = true;
+		public static object ࡻ;
+		public static string strP1 = "", strLua = "", loadProgress;
+		public ArrayList ࢩࣈ = new ArrayList();
+		public bool aij;
+		public object ࡩࠕ;
+		public Menu ࠒ;
+
+		// player, actors, world, camera
+		public static Plays ࢴ, npc, boss, RoleData;
+		public static ArrayList zo = new ArrayList();
+		public static int agb, agc, ࡷ࢛, ࠇࢀ;
+
+		// combat and tuning
+		public static int aak = 1, aal = 100, aam = 100, ࠤ = 100, ࢸ = 100, aan = 100, aao = 100, ࡃ = 100, ࢱ = 100, ࣉࢉ, aai, aik = 1, ࢺ = 50, ࢶ = 5;
+		public static int ࠇࠃ, adf = 1, ࡈ࣌ = -1, ࡣࣀ, acu, adh, adi, ait, aip, ais, ࡹࢭ, IS_ON_ATTACK, stamina, levelSkillNeed;
+		public static bool agi, ࢌࢁ, adb, IS_DEFEND;
+		public static int[] ࠁ = new int[10];
+
+		// scripts and variables
+		public static ArrayList TempScritps = new ArrayList();
+		public static Hashtable vars = new Hashtable(), scripts = new Hashtable();
+		public static string abm = "", ExceptPath = "/", ANI_FILE_PATH = "", StaticPath = "";
+
+		// shared UI resources
+		public static Animation MenuAni, HeadAnimation, inScroll, scroll_bk, scroll_down, scroll_up, aav, aaw, ani, ࢰ, ࡶ;
+		public static Animation[] FrameAni = new Animation[3];
+		public static Image DrawBg, imgBottom, Img;
+		public static ArrayList NumImage = new ArrayList();
+		public static PicLoad picLoad = new PicLoad();
+		public static int aah;
+
+		// items, money, counters
+		public static ArrayList ࠑ = new ArrayList(), ࡐࡈ = new ArrayList();
+		public static Arm CurrentItem, CurrentEquip;
+		public static int aaa, money, achievePoint;
+		public static long playTime, lastTick;
+
+		// ---- engine entry points (start / mode loop) ----
+		public void Init()
+		{
+		}
+
+		public void Paint(GraphicsJava g)
+		{
+		}
+
+		public void Run()
+		{
+			long now = DateTime.Now.Ticks / 10000;
+			if (lastTick != 0 && zw != 29)
+			{
+				playTime += now - lastTick;
+			}
+			lastTick = now;
+			zy++;
+		}
+
+		public void PointerPressed(int x, int y, int group, int pointerId)
+		{
+			clickX = x;
+			clickY = y;
+		}
+
+		public void PointerReleased(int x, int y, int group, int pointerId)
+		{
+		}
+
+		public void PointerDragged(int x, int y, int group, int pointerId)
+		{
+		}
+
+		public void KeyPressed(int key)
+		{
+		}
+
+		public void KeyReleased(int key)
+		{
+		}
+
+		public void HideNotify()
+		{
+			if (zw != 29)
+			{
+				zd = zw;
+				zw = 29;
+			}
+			if (Sound.bgSound != null)
+			{
+				Sound.bgSound.Stop();
+			}
+		}
+
+		public bool isRunGame()
+		{
+			return zw == 2;
+		}
+
+		public void RelesedKey()
+		{
+			TouchGame.ReleaseWay();
+		}
+
+		public static void ReleaseWay()
+		{
+			TouchGame.ReleaseWay();
+		}
+
+		public static bool IsKeyWay()
+		{
+			return MCanvas.ࢩ || MCanvas.ࢤ || MCanvas.ࢦ || MCanvas.ࢋ;
+		}
+
+		public static void GameToMsg(int id)
+		{
+		}
+
+		public void MenuMessage(Menu m, int selectedIndex)
+		{
+		}
+
+		// ---- script interpreter ----
+		public void NpcScriptRun(Plays p)
+		{
+		}
+
+		public static void Script_LoadScript(string path)
+		{
+		}
+
+		public static void LoadScript(string path)
+		{
+		}
+
+		public static int GetIntParam(string line, int idx, Plays ctx)
+		{
+			return 0;
+		}
+
+		public static string GetStringParam(string line, int idx)
+		{
+			return null;
+		}
+
+		public static bool GetIF(string s, Plays ctx)
+		{
+			return false;
+		}
+
+		public static int GetOpIndex(string s)
+		{
+			return -1;
+		}
+
+		public static string PrintScript(Plays ctx, string s)
+		{
+			return "";
+		}
+
+		public static void Script_AddNpc3(string name, int a1, int a2, int a3, int a4, int a5, Plays owner, int b1, int b2, int b3, int b4, int c1 = 0, int c2 = 0, bool c3 = false, int d1 = 0, int d2 = 0, int d3 = 0, int d4 = 0, int d5 = 0, int d6 = 0, int d7 = 0, bool e1 = false, int f1 = 0, int f2 = 0, int f3 = 0, int f4 = 0, int f5 = 0, int f6 = 0, string color = null, int g1 = 0)
+		{
+		}
+
+		public static string[] LoadStaticScript(string path)
+		{
+			string[] lines = (string[])scripts[path];
+			if (lines == null)
+			{
+				string text = LoadTxtFile(path);
+				if (text == null)
+				{
+					return null;
+				}
+				ArrayList list = new ArrayList();
+				foreach (string s in text.Replace("\r", "").Split('\n'))
+				{
+					if (s.Length > 0)
+					{
+						list.Add(s);
+					}
+				}
+				lines = (string[])list.ToArray(typeof(string));
+				scripts[path] = lines;
+			}
+			return lines;
+		}
+
+		public static void InitStaticScript(string name)
+		{
+			LoadStaticScript(abm + "/" + name + ".ms");
+		}
+
+		public static Var GetVar(string name, bool add)
+		{
+			Var v = (Var)vars[name];
+			if (v == null && add)
+			{
+				v = new Var();
+				v.name = name;
+				v.index = vars.Count;
+				vars[name] = v;
+			}
+			return v;
+		}
+
+		public static void Script_AddValue(string name, int value)
+		{
+			GetVar(name, true).value = value;
+		}
+
+		public static int GetValue(string name)
+		{
+			Var v = GetVar(name, false);
+			return v == null ? 0 : v.value;
+		}
+
+		public static void SetValues(string name, int value)
+		{
+			GetVar(name, true).value = value;
+		}
+
+		public static int GetState(string name)
+		{
+			Var v = GetVar(name, false);
+			return v == null ? 0 : v.type;
+		}
+
+		public static void SetState(string name, int value)
+		{
+			GetVar(name, true).type = value;
+		}
+
+		// ---- map, camera, movement ----
+		public void Script_SetScreenLocal(int x, int y, int oldX, int oldY)
+		{
+			Script_SetScreenLocal(x, y, oldX, oldY, true);
+		}
+
+		public void Script_SetScreenLocal(int x, int y, int oldX, int oldY, bool follow)
+		{
+		}
+
+		public void Script_SetNpcLocal(int x, int y)
+		{
+		}
+
+		public void MoveMapAndRole(Plays p, int way, bool check)
+		{
+		}
+
+		public static bool CheckNpcMove(int x, int y, int step, int way)
+		{
+			return true;
+		}
+
+		public static bool CheckNpcMove(Plays p, int way)
+		{
+			return CheckNpcMove(p, way, p.speed);
+		}
+
+		public static bool CheckNpcMove(Plays p, int way, int step)
+		{
+			return CheckNpcMove(p.cj, p.ࡗ, step, way);
+		}
+
+		public static void AddDoor(int x, int y, int type)
+		{
+		}
+
+		public static void ScreenShakes(int x, int y)
+		{
+		}
+
+		public static void SpriteAdd(Animation a)
+		{
+			zo.Add(a);
+		}
+
+		public static Plays GetSprite(int index)
+		{
+			return null;
+		}
+
+		// ---- combat ----
+		public void KillNpc(Plays p)
+		{
+		}
+
+		public static int GetAttack1(int atk, int def)
+		{
+			return 0;
+		}
+
+		public static int GetAttack2(int atk, int def)
+		{
+			return 0;
+		}
+
+		public static void AddAttackNum(int kind, int x, int y, int value, int sub, int style, int extra)
+		{
+		}
+
+		public static void PowerGet(int n)
+		{
+		}
+
+		public static bool IsRoleAttack()
+		{
+			return false;
+		}
+
+		public static bool roleIsReAct(int useType)
+		{
+			return false;
+		}
+
+		// ---- items, shop, messages ----
+		public void AmdUseGood(Plays p, int kind)
+		{
+			for (int i = 0; i < ࠑ.Count; i++)
+			{
+				Arm arm = (Arm)ࠑ[i];
+				if (arm.type == 0 && (kind == 0 ? arm.hpRestore + arm.hpRestorePercent : arm.mpRestore + arm.mpRestorePercent) > 0)
+				{
+					Arm.UseGoods(p, arm);
+					Arm.MudGoods(i);
+					return;
+				}
+			}
+		}
+
+		public static ArrayList CreateGoodsInArray(string ids)
+		{
+			return new ArrayList();
+		}
+
+		public static void ShowMessage(string s)
+		{
+			SoftMessage.AddMessage(s);
+		}
+
+		// ---- save, settings ----
+		public static void SaveSeting()
+		{
+		}
+
+		public static int GetGamePlayTime(int unit)
+		{
+			long s = playTime / 1000;
+			return (int)(unit == 0 ? s / 3600 : unit == 1 ? s / 60 : s);
+		}
+
+		// ---- resources ----
+		public static byte[] LoadRes(string path)
+		{
+			return GameMain.LoadRes(path);
+		}
+
+		public static Image LoadImage(string path)
+		{
+			return GameMain.LoadImage(path);
+		}
+
+		public static Image LoadStaticImage(string path, int type)
+		{
+			return picLoad.LoadImagePic(path, type);
+		}
+
+		public static ActData LoadStaticData(string path, int type)
+		{
+			return picLoad.LoadActDataPic(path, type);
+		}
+
+		public static void InitPic(string name, int type)
+		{
+			LoadStaticData(ANI_FILE_PATH + "/" + name + ".act", type);
+			LoadStaticImage(ANI_FILE_PATH + "/" + name + ".png", type);
+		}
+
+		public static Image LoadImageRes(string name)
+		{
+			return LoadStaticImage(ANI_FILE_PATH + (name.IndexOf('.') == -1 ? name + ".png" : name), Pic.PIC_NO_MANUAL);
+		}
+
+		public static string LoadTxtFile(string path)
+		{
+			byte[] data = LoadRes(path);
+			return data == null ? null : GameMain.byteToString(data);
+		}
+
+		/// <summary>
+		/// Row-major: each row gives one ';'-separated token per non-null column.
+		/// </summary>
+		public static void LoadIniInfo(string text, string[] a, string[] b, string[] c, string[] d, char sep)
+		{
+			string[][] cols = new string[][] { a, b, c, d };
+			int n = a == null ? 0 : b == null ? 1 : c == null ? 2 : d == null ? 3 : 4;
+			string[] tokens = text.Split(sep);
+			for (int i = 0; i < n * a.Length && i < tokens.Length; i++)
+			{
+				cols[i % n][i / n] = tokens[i];
+			}
+		}
+
+		// ---- drawing ----
+		public static void DrawRegion(GraphicsJava g, Image img, int sx, int sy, int w, int h, int x, int y, int trans, bool flag)
+		{
+			if (img != null)
+			{
+				g.DrawRegion(img, sx, sy, w, h, trans, x, y, 0);
+			}
+		}
+
+		public static void DrawString(GraphicsJava g, string s, int x, int y, int anchor)
+		{
+			g.DrawString(s, x, y, anchor);
+		}
+
+		public static void DrawChar(GraphicsJava g, char c, int x, int y, int anchor)
+		{
+			g.DrawChar(c, x, y, anchor);
+		}
+
+		public static void DrawStringRect(GraphicsJava g, string s, int x, int y, int color, int edgeColor)
+		{
+			g.SetColor(edgeColor);
+			g.DrawString(s, x + 1, y + 1, 0);
+			g.SetColor(color);
+			g.DrawString(s, x, y, 0);
+		}
+
+		public static void DrawRect(GraphicsJava g, int x, int y, int w, int h)
+		{
+			g.DrawRect(x, y, w, h);
+		}
+
+		public static void DrawImageRect(GraphicsJava g, int x, int y, int w, int h, int style)
+		{
+			g.DrawRect(x, y, w, h);
+		}
+
+		public static void DrawGameRectEx(GraphicsJava g, int x, int y, int w, int h, int style)
+		{
+			g.DrawRect(x, y, w, h);
+		}
+
+		public static void DrawImageNum(GraphicsJava g, string digits, int x, int y, int style)
+		{
+			DrawImageNum(g, digits, x, y, style, 0);
+		}
+
+		/// <summary>
+		/// NumImage[style] holds the ten digits side by side in one strip.
+		/// </summary>
+		public static void DrawImageNum(GraphicsJava g, string digits, int x, int y, int style, int spacing)
+		{
+			if (style < 0 || style >= NumImage.Count)
+			{
+				return;
+			}
+			NumImg n = (NumImg)NumImage[style];
+			int w = n.nim.GetWidth() / 10;
+			for (int i = 0; i < digits.Length; i++)
+			{
+				int d = digits[i] - '0';
+				if (d >= 0 && d <= 9)
+				{
+					g.DrawRegion(n.nim, d * w, 0, w, n.width, 0, x, y + n.height, 0);
+				}
+				x += w + spacing;
+			}
+		}
+
+		public static void DrawIcon(GraphicsJava g, int kind, int index, int x, int y)
+		{
+			Animation a = kind == 0 ? ani : aaw;
+			if (a != null)
+			{
+				a.DrawModule(g, x, y, index, 0);
+			}
+		}
+
+		public static void ResetClip(GraphicsJava g)
+		{
+			g.SetClip(0, 0, MCanvas.ScreenWidth, MCanvas.ScreenHeight);
+		}
+
+		public static int GetLoadIndex(int cur, int total, int size)
+		{
+			return total == 0 ? 0 : cur * size / total;
+		}
+
+		// ---- text ----
+		public static int CharWidth(char c)
+		{
+			return c < 0x100 ? MCanvas.fontSize / 2 : MCanvas.fontSize;
+		}
+
+		public static int StringWidth(string s)
+		{
+			int w = 0;
+			for (int i = 0; i < s.Length; i++)
+			{
+				w += CharWidth(s[i]);
+			}
+			return w;
+		}
+
+		public static string[] GetStrings(string s, char sep)
+		{
+			if (s == null || s.Length == 0)
+			{
+				return null;
+			}
+			return s.Split(sep);
+		}
+
+		public static string[] GetStrings(string s, int maxWidth, char sep)
+		{
+			ArrayList list = new ArrayList();
+			foreach (string line in s.Split(sep))
+			{
+				list.AddRange(GetStrings(line, maxWidth));
+			}
+			return (string[])list.ToArray(typeof(string));
+		}
+
+		public static string[] GetStrings(string s, int maxWidth)
+		{
+			ArrayList list = new ArrayList();
+			int start = 0, w = 0;
+			for (int i = 0; i < s.Length; i++)
+			{
+				int cw = CharWidth(s[i]);
+				if (w + cw > maxWidth && i > start)
+				{
+					list.Add(s.Substring(start, i - start));
+					start = i;
+					w = 0;
+				}
+				w += cw;
+			}
+			list.Add(s.Substring(start));
+			return (string[])list.ToArray(typeof(string));
+		}
+
+		public static string SayReset(string s, char c)
+		{
+			return s.Replace(c.ToString(), "");
+		}
+
+		// ---- math ----
+		public static int GetRandom(int min, int max)
+		{
+			return max > min ? min + MCanvas.random.Next(max - min) : min;
+		}
+
+		public static int GetNumCent(int v, int percent)
+		{
+			return v * percent / 100;
+		}
+
+		public static int Abs(int v)
+		{
+			return Math.Abs(v);
+		}
+
+		public static int ToInt(string s)
+		{
+			return MyUtil.ToInt(s);
+		}
+
+		public static int GetMax(int a, int b)
+		{
+			return MyUtil.GetMax(a, b);
+		}
+
+		public static int GetMin(int a, int b)
+		{
+			return MyUtil.GetMin(a, b);
+		}
+
+		public static bool TransWH(int trans)
+		{
+			return MyUtil.TransWH(trans);
+		}
+
+		public static bool Collision(int x1, int y1, int w1, int h1, int x2, int y2, int w2, int h2)
+		{
+			return MyUtil.Collision(x1, y1, w1, h1, x2, y2, w2, h2);
+		}
+
+		/// <summary>
+		/// Centre of the overlap of two rectangles, or null when they do not overlap.
+		/// </summary>
+		public static Point CollisionPoint(int x1, int y1, int w1, int h1, int x2, int y2, int w2, int h2)
+		{
+			int left = Math.Max(x1, x2), top = Math.Max(y1, y2);
+			int right = Math.Min(x1 + w1, x2 + w2), bottom = Math.Min(y1 + h1, y2 + h2);
+			if (left >= right || top >= bottom)
+			{
+				return null;
+			}
+			return new Point((left + right) / 2, (top + bottom) / 2);
+		}
+	}
+}

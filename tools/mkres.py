@@ -1,0 +1,74 @@
+"""Writers for the game's data files in Assets/Resources: blank PNG placeholders, .act
+sprite files (ActData's layout) and .dat tables (FinalData's layout). The mk_*.py scripts
+beside this file describe each file and call these."""
+import os, struct, zlib
+
+OUT = os.path.join(os.path.dirname(os.path.abspath(__file__)), "..", "Assets", "Resources")
+
+
+def res_name(path):
+    """GameMain.LoadRes: the text after the last '/', every '.' turned into '_'."""
+    return path.rsplit("/", 1)[-1].replace(".", "_")
+
+
+def write(name, data):
+    os.makedirs(OUT, exist_ok=True)
+    with open(os.path.join(OUT, name), "wb") as f:
+        f.write(data)
+
+
+def png(name, w, h):
+    """A blank (transparent) w x h PNG; art is missing, only its size matters."""
+    def chunk(tag, body):
+        return struct.pack(">I", len(body)) + tag + body + struct.pack(">I", zlib.crc32(tag + body))
+    raw = b"".join(b"\0" + b"\0" * (w * 4) for _ in range(h))
+    data = b"\x89PNG\r\n\x1a\n" + chunk(b"IHDR", struct.pack(">IIBBBBB", w, h, 8, 6, 0, 0, 0))
+    data += chunk(b"IDAT", zlib.compress(raw)) + chunk(b"IEND", b"")
+    write(name + ".png", data)
+
+
+def utf(s):
+    b = s.encode("utf-8")
+    return struct.pack(">H", len(b)) + b
+
+
+def act(name, images, modules, frames, actions, menus=None):
+    """A v3 .act file saved as the asset name LoadRes asks for (name.act -> name_act.bytes).
+    modules: (x, y, w, h, img); frames: (boxA, boxB, pieces) with boxes (x, y, w, h) and
+    pieces (module, dx, dy, transform); actions: lists of frame indexes;
+    menus: {frame: [(name, detail, link, (x, y, w, h))]}."""
+    d = b"LXA3" + utf("") + struct.pack(">h", len(images)) + b"".join(utf(i) for i in images)
+    d += struct.pack(">h", len(modules))
+    for x, y, w, h, img in modules:
+        d += struct.pack(">hhhhb", x, y, w, h, img)
+    d += struct.pack(">h", len(frames))
+    for a, b, pieces in frames:
+        d += struct.pack(">h", len(pieces)) + struct.pack(">hhhh", *a) + struct.pack(">hhhh", *b)
+        for m, dx, dy, t in pieces:
+            d += struct.pack(">hhhhhhhbi", m, dx, dy, t, 0, 0, 0, 100, 0)
+    d += struct.pack(">h", len(actions))
+    for fr in actions:
+        d += struct.pack(">h", len(fr)) + b"".join(struct.pack(">h", f) for f in fr)
+    for i in range(len(frames)):
+        items = (menus or {}).get(i, [])
+        d += struct.pack(">h", len(items))
+        for n, detail, link, r in items:
+            d += utf(n) + utf(detail) + struct.pack(">h", link) + struct.pack(">hhhh", *r)
+            d += struct.pack(">hhhh", 0, 0, 0, 0)
+    write(res_name(name + ".act") + ".bytes", d)
+
+
+def dat(name, widths, rows, index=None, labels=None):
+    """A .dat table: rows of stored numbers (widths 1, 2 or 4 per column) and, per row,
+    its index texts (name, picture, ...), written ';'-separated row after row."""
+    k = len(index[0]) if index else 0
+    d = struct.pack(">HHB", len(widths) + k, len(rows), len(widths)) + bytes(widths)
+    for r in rows:
+        for w, v in zip(widths, r):
+            d += struct.pack({1: ">b", 2: ">H", 4: ">i"}[w], v)
+    d += b"\0\0"
+    if index:
+        d += ";".join(";".join(r) for r in index).encode("utf-8")
+        if labels:
+            d += ("^" + ";".join(labels)).encode("utf-8")
+    write(res_name(name + ".dat") + ".bytes", d)
