@@ -184,12 +184,12 @@ public class GameMain : MonoBehaviour
 
     public static void DebugPrint(string s)
     {
-        Debug.Log(s);
+        dy(s);
     }
 
     public static void errorLog(string s)
     {
-        Debug.Log(s);
+        dy(s);
     }
 
     public static void saveTxt(string path,string content)
@@ -234,13 +234,13 @@ public class GameMain : MonoBehaviour
         // font metrics must be set before StartApp reads them.
         if (jdm == null)
         {
-            MCanvas.ScreenWidth = screenWidth;
-            MCanvas.ScreenHeight = screenHeight;
+            MCanvas.ࢇ = screenWidth;
+            MCanvas.ll = screenHeight;
             jdm = new XMidlet();
             MCanvas.fontSize = fontSize + 0;
-            MCanvas.fsize = fontSize;
-            MCanvas.duanluo = fontSize + 2;
-            MCanvas.jiangewidth = fontSize + 1;
+            MCanvas.lk = fontSize;
+            MCanvas.ࢾ = fontSize + 2;
+            MCanvas.lj = fontSize + 1;
             jdm.StartApp();
         }
         if (jdm != null)

@@ -72,3 +72,19 @@ def dat(name, widths, rows, index=None, labels=None):
         if labels:
             d += ("^" + ";".join(labels)).encode("utf-8")
     write(res_name(name + ".dat") + ".bytes", d)
+
+
+def wav(name, ms=100):
+    """A short silent 8 kHz mono 16-bit WAV (sounds are placeholders too)."""
+    n = 8 * ms * 2
+    write(name + ".wav", b"RIFF" + struct.pack("<I", 36 + n) + b"WAVEfmt " +
+          struct.pack("<IHHIIHH", 16, 1, 1, 8000, 16000, 2, 16) + b"data" + struct.pack("<I", n) + b"\0" * n)
+
+
+def auto_widths(rows):
+    """Narrowest FinalData width per column: 1 for -128..127, 2 for 0..65535, else 4."""
+    ws = []
+    for col in zip(*rows):
+        lo, hi = min(col), max(col)
+        ws.append(1 if -128 <= lo and hi <= 127 else 2 if lo >= 0 and hi <= 65535 else 4)
+    return ws

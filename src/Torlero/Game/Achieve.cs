@@ -96,7 +96,7 @@ namespace Torlero.Game
 				{
 					int value = achieveData.GetValue(num, 2);
 					int value2 = achieveData.GetValue(num, 3);
-					if (RoleData.roleIndex == value && Win.ࢴ.roleLevel >= value2)
+					if (RoleData.vm == value && Win.ࢴ.ru >= value2)
 					{
 						flag = true;
 					}
@@ -335,12 +335,12 @@ namespace Torlero.Game
 			}
 			if (value2 > 0)
 			{
-				Win.ࢴ.exp += value2;
+				Win.ࢴ.ࡄ += value2;
 				MinMessage.AddMessage("获得经验 " + value2, 16773120);
 			}
 			if (value3 > 0)
 			{
-				Skill.skillPoint += value3;
+				Skill.SKILL_POINT += value3;
 				MinMessage.AddMessage("获得技能点 " + value3, 4095);
 			}
 			if (value4 > 0)
@@ -392,7 +392,7 @@ namespace Torlero.Game
 				int index = array[0];
 				int num = array[1];
 				Arm arm = new Arm(index);
-				stringBuilder.Append(arm.armName + string.Empty + num + "个  ");
+				stringBuilder.Append(arm.name + string.Empty + num + "个  ");
 			}
 			return stringBuilder.ToString();
 		}

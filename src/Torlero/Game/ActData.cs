@@ -69,12 +69,12 @@ namespace Torlero.Game
 					rects[j] = new Rection();
 					rects[j].x = dataInputStream.ReadShort();
 					rects[j].y = dataInputStream.ReadShort();
-					rects[j].width = dataInputStream.ReadShort();
-					rects[j].height = dataInputStream.ReadShort();
+					rects[j].w = dataInputStream.ReadShort();
+					rects[j].h = dataInputStream.ReadShort();
 					if (num >= 2)
 					{
 						// Version 2 adds a byte index to each rectangle.
-						rects[j].index = dataInputStream.ReadByte();
+						rects[j].img = dataInputStream.ReadByte();
 					}
 				}
 				int num5 = dataInputStream.ReadShort();
@@ -83,14 +83,14 @@ namespace Torlero.Game
 				{
 					int num6 = dataInputStream.ReadShort();
 					bk[k] = new Frame();
-					bk[k].boundRect.x = dataInputStream.ReadShort();
-					bk[k].boundRect.y = dataInputStream.ReadShort();
-					bk[k].boundRect.width = dataInputStream.ReadShort();
-					bk[k].boundRect.height = dataInputStream.ReadShort();
-					bk[k].collisionRect.x = dataInputStream.ReadShort();
-					bk[k].collisionRect.y = dataInputStream.ReadShort();
-					bk[k].collisionRect.width = dataInputStream.ReadShort();
-					bk[k].collisionRect.height = dataInputStream.ReadShort();
+					bk[k].rect_a.x = dataInputStream.ReadShort();
+					bk[k].rect_a.y = dataInputStream.ReadShort();
+					bk[k].rect_a.w = dataInputStream.ReadShort();
+					bk[k].rect_a.h = dataInputStream.ReadShort();
+					bk[k].rect_b.x = dataInputStream.ReadShort();
+					bk[k].rect_b.y = dataInputStream.ReadShort();
+					bk[k].rect_b.w = dataInputStream.ReadShort();
+					bk[k].rect_b.h = dataInputStream.ReadShort();
 					for (int l = 0; l < num6; l++)
 					{
 						int rectIndex = dataInputStream.ReadShort();
@@ -113,7 +113,7 @@ namespace Torlero.Game
 							rgb = dataInputStream.ReadInt();
 						}
 						FrameRect item = new FrameRect(rectIndex, num7, num8, num9, moveX, moveY, opCentreX, opacity, rgb);
-						bk[k].rects.Add(item);
+						bk[k].rect.Add(item);
 					}
 				}
 				int num10 = dataInputStream.ReadShort();
@@ -137,7 +137,7 @@ namespace Torlero.Game
 						if (num12 > 0)
 						{
 							// Frames with no menu items keep a null menuList.
-							bk[num11].menuList = new System.Collections.ArrayList();
+							bk[num11].ࡾ = new System.Collections.ArrayList();
 						}
 						for (int num13 = 0; num13 < num12; num13++)
 						{
@@ -148,8 +148,8 @@ namespace Torlero.Game
 							menuItem.rect = new Rection();
 							menuItem.rect.x = dataInputStream.ReadShort();
 							menuItem.rect.y = dataInputStream.ReadShort();
-							menuItem.rect.width = dataInputStream.ReadShort();
-							menuItem.rect.height = dataInputStream.ReadShort();
+							menuItem.rect.w = dataInputStream.ReadShort();
+							menuItem.rect.h = dataInputStream.ReadShort();
 							menuItem.adaptation[0] = dataInputStream.ReadShort();
 							menuItem.adaptation[1] = dataInputStream.ReadShort();
 							menuItem.adaptation[2] = dataInputStream.ReadShort();
@@ -167,7 +167,7 @@ namespace Torlero.Game
 							{
 								menuItem.layer = -1;
 							}
-							bk[num11].menuList.Add(menuItem);
+							bk[num11].ࡾ.Add(menuItem);
 						}
 					}
 				}

@@ -414,7 +414,7 @@ namespace Torlero.Game
 		public void SetAction(ActData ad)
 		{
 			this.imagePath = ad.imagePath;
-			this.acts = ad.acts;
+			this.bk = ad.bk;
 			this.rects = ad.rects;
 			this.actData = ad.actData;
 			this.useTime = ad.useTime;
@@ -477,25 +477,25 @@ namespace Torlero.Game
 		/// </summary>
 		public int Draw(GraphicsJava g, int x, int y, int key, Image[] mImage, int flip)
 		{
-			if (this.acts == null || key < 0 || key >= this.acts.Length || mImage == null)
+			if (this.bk == null || key < 0 || key >= this.bk.Length || mImage == null)
 			{
 				return 0;
 			}
 			this.gPosX = x;
 			this.gPosY = y;
-			int num = this.acts[key].rect.Count;
+			int num = this.bk[key].rect.Count;
 			for (int i = 0; i < num; i++)
 			{
-				FrameRect f = this.acts[key].GetRect(i);
+				FrameRect f = this.bk[key].GetRect(i);
 				int moduleID = f.moduleID;
 				int ox = f.dx;
 				int oy = f.dy;
-				int drawFlip = f.flip;
+				int drawFlip = f.wPos;
 				int operW = f.w;
 				int operH = f.h;
-				int operAngle = f.angle;
-				int alpha = f.alpha;
-				int frameH = f.rectH;
+				int operAngle = f.hType;
+				int alpha = f.express;
+				int frameH = f.hUiId;
 				int moduleW = this.rects[moduleID].w;
 				int moduleH = this.rects[moduleID].h;
 				if (this.ࢺ != 0)
@@ -610,14 +610,14 @@ namespace Torlero.Game
 		/// </summary>
 		public Rection GetMaxRection(int x, int y, int key)
 		{
-			int num = this.acts[key].rect.Count;
+			int num = this.bk[key].rect.Count;
 			int minX = 0;
 			int minY = 0;
 			int maxX = -9999;
 			int maxY = -9999;
 			for (int i = 0; i < num; i++)
 			{
-				FrameRect f = this.acts[key].GetRect(i);
+				FrameRect f = this.bk[key].GetRect(i);
 				int moduleID = (int)f.moduleID;
 				int ox = (int)f.dx;
 				int oy = (int)f.dy;
@@ -734,21 +734,21 @@ namespace Torlero.Game
 
 		public void DrawData(GraphicsJava g, int x, int y, Plays p, int alpha, Rection cameraRect)
 		{
-			if (this.acts == null)
+			if (this.bk == null)
 			{
 				return;
 			}
-			if (this.ࡔ < 0 || this.ࡔ >= this.acts.Length)
+			if (this.ࡔ < 0 || this.ࡔ >= this.bk.Length)
 			{
 				return;
 			}
-			if (this.acts[this.ࡔ].menu == null)
+			if (this.bk[this.ࡔ].ࡾ == null)
 			{
 				return;
 			}
-			for (int i = 0; i < this.acts[this.ࡔ].menu.Count; i++)
+			for (int i = 0; i < this.bk[this.ࡔ].ࡾ.Count; i++)
 			{
-				MenuItem item = (MenuItem)this.acts[this.ࡔ].menu[i];
+				MenuItem item = (MenuItem)this.bk[this.ࡔ].ࡾ[i];
 				item.Draw(g, x, y, p, alpha, cameraRect);
 			}
 		}
@@ -950,9 +950,9 @@ namespace Torlero.Game
 
 		public Rection GetLoact(int frame, int num)
 		{
-			if (this.acts != null && frame >= 0 && frame < this.acts.Length)
+			if (this.bk != null && frame >= 0 && frame < this.bk.Length)
 			{
-				FrameRect f = this.acts[frame].GetRect(num);
+				FrameRect f = this.bk[frame].GetRect(num);
 				int x = (int)f.dx;
 				int y = (int)f.dy;
 				int moduleID = (int)f.moduleID;
@@ -974,21 +974,21 @@ namespace Torlero.Game
 		/// </summary>
 		public Rection GetActRect(int cycle)
 		{
-			if (this.acts != null)
+			if (this.bk != null)
 			{
-				if (cycle >= 0 && cycle < this.acts.Length)
+				if (cycle >= 0 && cycle < this.bk.Length)
 				{
-					int size = this.acts[cycle].rect_a.x + this.acts[cycle].rect_a.y + this.acts[cycle].rect_a.w + this.acts[cycle].rect_a.h;
+					int size = this.bk[cycle].rect_a.x + this.bk[cycle].rect_a.y + this.bk[cycle].rect_a.w + this.bk[cycle].rect_a.h;
 					if (size != 0)
 					{
 						if (this.cd == 0)
 						{
-							return this.acts[cycle].rect_a;
+							return this.bk[cycle].rect_a;
 						}
-						int x = this.acts[cycle].rect_a.x;
-						int y = this.acts[cycle].rect_a.y;
-						int w = this.acts[cycle].rect_a.w;
-						int h = this.acts[cycle].rect_a.h;
+						int x = this.bk[cycle].rect_a.x;
+						int y = this.bk[cycle].rect_a.y;
+						int w = this.bk[cycle].rect_a.w;
+						int h = this.bk[cycle].rect_a.h;
 						x = ~x + 1 - w;
 						Rection r = new Rection(x, y, w, h);
 						return r;
@@ -1000,19 +1000,19 @@ namespace Torlero.Game
 
 		public Rection GetBodyRect(int cycle)
 		{
-			if (this.acts != null && cycle >= 0 && cycle < this.acts.Length)
+			if (this.bk != null && cycle >= 0 && cycle < this.bk.Length)
 			{
-				int size = this.acts[cycle].rect_b.x + this.acts[cycle].rect_b.y + this.acts[cycle].rect_b.w + this.acts[cycle].rect_b.h;
+				int size = this.bk[cycle].rect_b.x + this.bk[cycle].rect_b.y + this.bk[cycle].rect_b.w + this.bk[cycle].rect_b.h;
 				if (size != 0)
 				{
 					if (this.cd == 0)
 					{
-						return this.acts[cycle].rect_b;
+						return this.bk[cycle].rect_b;
 					}
-					int x = this.acts[cycle].rect_b.x;
-					int y = this.acts[cycle].rect_b.y;
-					int w = this.acts[cycle].rect_b.w;
-					int h = this.acts[cycle].rect_b.h;
+					int x = this.bk[cycle].rect_b.x;
+					int y = this.bk[cycle].rect_b.y;
+					int w = this.bk[cycle].rect_b.w;
+					int h = this.bk[cycle].rect_b.h;
 					x = ~x + 1 - w;
 					Rection r = new Rection(x, y, w, h);
 					return r;
@@ -1033,20 +1033,20 @@ namespace Torlero.Game
 
 		public MenuItem GetFrameMenuRect(int frameID, int idx)
 		{
-			if (frameID < 0 || frameID >= this.acts.Length)
+			if (frameID < 0 || frameID >= this.bk.Length)
 			{
 				return null;
 			}
-			return this.acts[frameID].GetMenuItem(idx);
+			return this.bk[frameID].GetMenuItem(idx);
 		}
 
 		public MenuItem GetFrameMenuRect(int frameID, string param)
 		{
-			if (frameID < 0 || frameID >= this.acts.Length)
+			if (frameID < 0 || frameID >= this.bk.Length)
 			{
 				return null;
 			}
-			return this.acts[frameID].GetMenuItem(param);
+			return this.bk[frameID].GetMenuItem(param);
 		}
 
 		public Rection GetFrameRect(int frameID)
@@ -1060,24 +1060,24 @@ namespace Torlero.Game
 		/// </summary>
 		public Rection GetFrameRect(int frameID, int x, int y)
 		{
-			if (frameID < 0 || frameID >= this.acts.Length)
+			if (frameID < 0 || frameID >= this.bk.Length)
 			{
 				return null;
 			}
-			int numAll = this.acts[frameID].rect.Count;
+			int numAll = this.bk[frameID].rect.Count;
 			int minX = 99999;
 			int minY = 99999;
 			int maxX = -99999;
 			int maxY = -99999;
 			for (int i = 0; i < numAll; i++)
 			{
-				FrameRect f = this.acts[frameID].GetRect(i);
+				FrameRect f = this.bk[frameID].GetRect(i);
 				int moduleID = (int)f.moduleID;
 				int ox = (int)f.dx;
 				int oy = (int)f.dy;
 				int moduleW = this.rects[moduleID].w;
 				int moduleH = this.rects[moduleID].h;
-				int flip = (int)f.flip;
+				int flip = (int)f.wPos;
 				if (!MyUtil.TransWH(flip))
 				{
 					int t = moduleW;

@@ -64,16 +64,16 @@ public class Arm
 	internal int specialB;
 	internal int modelId;
 	internal int combineCount;
-	internal int extraValue;
+	internal int ࡎ;
 	internal int magic;
 	internal int price;
 	internal int levelGrowth;
 	internal int maxStack;
-	internal int tag;
-	internal String text1;
-	internal String text2;
-	internal int param1;
-	internal int param2;
+	internal int ࡇ;
+	internal String ej;
+	internal String ࢩ;
+	internal int ࢺ;
+	internal int ࡅ;
 	internal String description;
 	internal int maxHoles;
 	internal int count;
@@ -84,7 +84,7 @@ public class Arm
 	internal int[] propValues;
 	internal int holeCount;
 	internal int[] holes;
-	internal int listId = - 1;
+	internal int Reset = - 1;
 	public static int er;
 	public static int ࡩ;
 	public static int ࢥ;
@@ -123,7 +123,7 @@ public class Arm
 		this.UpdataBase(armId);
 		this.name = armData.GetString(0, armId);
 		this.description = armData.GetString(1, armId);
-		this.listId = - 1;
+		this.Reset = - 1;
 		this.count = 1;
 		// Mode 0 rolls random bonuses. Any other mode keeps only the table values.
 		if (mode == 0) {
@@ -216,7 +216,7 @@ public class Arm
 		this.maxStack = armData.GetValue(armId, column ++ );
 		this.modelId = armData.GetValue(armId, column ++ );
 		this.combineCount = armData.GetValue(armId, column ++ );
-		this.extraValue = armData.GetValue(armId, column ++ );
+		this.ࡎ = armData.GetValue(armId, column ++ );
 		this.combineTarget = armData.GetValue(armId, column ++ );
 		this.effectRate = armData.GetValue(armId, column ++ );
 		this.effectState = armData.GetValue(armId, column ++ );
@@ -478,7 +478,7 @@ public class Arm
 		// A roleLimit of -1 means any role. The notice appears only when the current role is a
 		// different one.
 		if (this.roleLimit != - 1 && RoleData.vm != this.roleLimit) {
-			roleName = Plays.ࢾ.GetString(0, this.roleLimit);
+			roleName = Plays.finalData.GetString(0, this.roleLimit);
 			builder.Append("{4  " + roleName + armData.GetItemName(4) + "}|");
 		}
 
@@ -629,7 +629,7 @@ public class Arm
 
 		if (this.effectRate > 0) {
 			builder.Append(armData.GetItemName(28) + "{0" + this.effectRate + "%}");
-			String stateName = ExcepState.gs.GetString(0, this.effectState);
+			String stateName = ExcepState.data.GetString(0, this.effectState);
 			builder.Append    (armData.GetItemName(29) +     "{0" + stateName + "}|");
 		}
 
@@ -934,7 +934,7 @@ public class Arm
 	public static int GetGoodsListID(int uid) {
 		for (int i = 0;i < Win.ࠑ.Count;i ++ ) {
 			Arm arm = (Arm)Win.ࠑ[i];
-			if (arm.listId == uid) {
+			if (arm.Reset == uid) {
 				return i;
 			}
 		}
@@ -949,22 +949,22 @@ public class Arm
 	public static void UseGoods(Plays player, Arm arm) {
 		switch (arm.type) {
 		case 0:
-			player.rq += arm.hpRestore;
-			player.rr += arm.mpRestore;
-			player.rq += player.ࡠ * arm.hpRestorePercent / 100;
-			player.rr += player.ࢡ * arm.mpRestorePercent / 100;
-			if (player.rq > player.ࡠ) {
-				player.rq = player.ࡠ;
+			player.hp += arm.hpRestore;
+			player.mp += arm.mpRestore;
+			player.hp += player.maxHp * arm.hpRestorePercent / 100;
+			player.mp += player.ࢡ * arm.mpRestorePercent / 100;
+			if (player.hp > player.maxHp) {
+				player.hp = player.maxHp;
 			}
 
-			if (player.rr > player.ࢡ) {
-				player.rr = player.ࢡ;
+			if (player.mp > player.ࢡ) {
+				player.mp = player.ࢡ;
 			}
 
-			player.ࡠ += arm.maxHp;
+			player.maxHp += arm.maxHp;
 			player.ࢡ += arm.maxMp;
-			player.ࢌ += arm.attackUp;
-			player.ࢀ += arm.defenseUp;
+			player.attackPower += arm.attackUp;
+			player.defendPower += arm.defenseUp;
 			player.rs += arm.critical;
 			player.rt += arm.dodge;
 			if (player.rs > 60) {
@@ -1041,13 +1041,13 @@ public class Arm
 	/// </summary>
 	public static void ArmData(Plays player, Arm arm, int mode) {
 		if (mode >= 0) {
-			player.ࡠ += arm.maxHp;
+			player.maxHp += arm.maxHp;
 			player.ࢡ += arm.maxMp;
 			player.rs += arm.critical;
 			player.rt += arm.dodge;
-			player.ࢌ += arm.attack;
-			player.ࢀ += arm.defense;
-			player.ࢇ += arm.magic;
+			player.attackPower += arm.attack;
+			player.defendPower += arm.defense;
+			player.magicPower += arm.magic;
 			if (arm.effectRate > 0) {
 				ࢱ = arm.effectRate;
 				ew = arm.effectState;
@@ -1056,13 +1056,13 @@ public class Arm
 			ev += arm.specialA;
 		ࠅ += arm.specialB;
 		} else {
-			player.ࡠ -= arm.maxHp;
+			player.maxHp -= arm.maxHp;
 			player.ࢡ -= arm.maxMp;
 			player.rs -= arm.critical;
 			player.rt -= arm.dodge;
-			player.ࢌ -= arm.attack;
-			player.ࢀ -= arm.defense;
-			player.ࢇ -= arm.magic;
+			player.attackPower -= arm.attack;
+			player.defendPower -= arm.defense;
+			player.magicPower -= arm.magic;
 			if (arm.effectRate > 0) {
 				ࢱ = 0;
 				ew = 0;
@@ -1070,12 +1070,12 @@ public class Arm
 
 			ev -= arm.specialA;
 			ࠅ -= arm.specialB;
-			if (player.rq > player.ࡠ) {
-				player.rq = player.ࡠ;
+			if (player.hp > player.maxHp) {
+				player.hp = player.maxHp;
 			}
 
-			if (player.rr > player.ࢡ) {
-				player.rr = player.ࢡ;
+			if (player.mp > player.ࢡ) {
+				player.mp = player.ࢡ;
 			}
 		}
 	}

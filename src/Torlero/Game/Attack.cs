@@ -4,15 +4,15 @@ using System.Collections;
 
 namespace Torlero.Game {
 	public class Attack {
-		internal int index; // index of Attack
+		internal int ࡔ; // index of Attack
 
-		internal String info; // info attack
-		internal String userText;
+		internal String approachName; // info attack
+		internal String hitName;
 		internal String detail; 
 
 		internal int hpHit;
 		internal int baseId = -1;
-		internal int id;
+		internal int ࡠ;
 		internal int levelRequired;
 		internal int itemValue;
 		internal int apDefCost;
@@ -24,23 +24,24 @@ namespace Torlero.Game {
 		internal int areaCount;
 		internal int pointType;
 		internal int defenseType;
-		internal int attackType;
+		internal int fn;
 		internal int wave;
-		internal bool fly;
+		internal bool ࡐ;
 		internal int strDivisor;
 		internal int apDefDivisor;
 
 		// Local Var
 		internal int extra; 
 		internal bool changed;
-		internal int power;
+		internal int ࣈ;
 		internal int direction; // Direction
 		internal int animationValue;
 		internal int animationType;
-		internal int exceptionId = -1;
+		internal int ࡄ = -1;
 		internal int exceptionRate; // 發動機率
 		internal int exceptionPower = 100; // 發動威力
-		internal ArrayList list = new ArrayList();
+		internal ArrayList ࡢ = new ArrayList();
+		internal int fh, fj, fk, fl, fm, ࠒ, ࠕ, ࡆ, ࡿ, ࢄ, ࢋ, ࢧ, ࢻ;
 
 		/// <summary>
 		/// Only the low eight bits of the id are kept in baseId, so an id above 255 never equals
@@ -75,7 +76,7 @@ namespace Torlero.Game {
 			} else {
 				changed = false;
 			}
-			id = attackId;
+			ࡠ = attackId;
 			levelRequired = Attack.data.GetValue(attackId, 1);
 			itemValue = Attack.data.GetValue(attackId, 2);
 			apDefCost = Attack.data.GetValue(attackId, 3);
@@ -87,18 +88,18 @@ namespace Torlero.Game {
 			areaCount = Attack.data.GetValue(attackId, 9);
 			pointType = Attack.data.GetValue(attackId, 10);
 			defenseType = Attack.data.GetValue(attackId, 11);
-			attackType = Attack.data.GetValue(attackId, 12);
+			fn = Attack.data.GetValue(attackId, 12);
 			wave = Attack.data.GetValue(attackId, 13);
-			fly = Attack.data.GetValueBoolean(attackId, 14);
+			ࡐ = Attack.data.GetValueBoolean(attackId, 14);
 			strDivisor = Attack.data.GetValue(attackId, 15);
 			apDefDivisor = Attack.data.GetValue(attackId, 16);
-			power = Attack.data.GetValue(attackId, 17);
+			ࣈ = Attack.data.GetValue(attackId, 17);
 			extra = Attack.data.GetValue(attackId, 18);
 			// get String
-			info = Attack.data.DataIndex[0][attackId];
+			approachName = Attack.data.DataIndex[0][attackId];
 			detail = Attack.data.DataIndex[1][attackId];
 			if (setIndex) {
-				index = attackIndex;
+				ࡔ = attackIndex;
 				if (plays != null) {
 					if (((Animation) plays).ࡹ == 0) {
 						this.animationValue = 1;
@@ -106,15 +107,15 @@ namespace Torlero.Game {
 						this.animationValue = plays.ࢯ;
 					}
 					// Set Type Animation
-					this.animationType = plays.cq;
+					this.animationType = plays.curCycleID;
 				}
 			}
 			// The table power is overwritten by the actor's attack value whenever plays is given,
 			// and a powered-down actor always deals power 1.
 			if (plays != null) {
-				power = plays.GetAttack();
+				ࣈ = plays.GetAttack();
 				if (plays.IisPowerDown()) {
-					power = 1;
+					ࣈ = 1;
 				}
 
 				// Set Direction
@@ -145,7 +146,7 @@ namespace Torlero.Game {
 		/// The strength divisor from column 15 scales the given value into power.
 		/// </summary>
 		public void InitAttack(int value) {
-			power = Win.GetNumCent(value, strDivisor);
+			ࣈ = Win.GetNumCent(value, strDivisor);
 		}
 
 		/// <summary>
@@ -155,7 +156,7 @@ namespace Torlero.Game {
 		/// <param name="rate"></param>
 		/// <param name="powerPercent"></param>
 		public void SetExcetp(int id, int rate, int powerPercent) {
-			exceptionId = id;
+			ࡄ = id;
 			exceptionRate = rate;
 			exceptionPower = powerPercent;
 			if (exceptionRate == 0) {

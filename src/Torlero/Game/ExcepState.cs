@@ -3,14 +3,14 @@ using System;
 
 namespace Torlero.Game {
 	public class ExcepState {
-		internal int id; // id
+		internal int ࠔ; // id
 		internal int accuracy; // do chinh xac
-		internal int hitRate; //  ti le hit
+		internal int ࡤ; //  ti le hit
 		internal int spare;
 		internal int value3;
 		internal int value4;
 		internal int value5;
-		internal int hp; //  hp
+		internal int gw; //  hp
 		internal int value7;
 		internal int mp; //  mp
 		internal int value9;
@@ -25,13 +25,14 @@ namespace Torlero.Game {
 		internal int color;
 		internal int exp;
 		internal int gold;
-		internal int baseHitRate;
+		internal int hf;
 		internal string name;
 		internal string info;
 		internal int alpha;
 		internal int red; // for color
 		internal int green;
 		internal int blue;
+		internal int gx, gy, gz, ha, hc, he, ࠅ, ࠊ, ࡅ, ࡥ, ࢯ;
 
 		/// <summary>
 		/// Columns are read in order from 1 through 23, so any column added to the table must be
@@ -39,13 +40,13 @@ namespace Torlero.Game {
 		/// </summary>
 		public ExcepState(int stateId) {
 			int column = 1;
-			id = stateId;
+			ࠔ = stateId;
 			accuracy = ExcepState.data.GetValue(stateId, column++);      // ACCURATE
-			hitRate = ExcepState.data.GetValue(stateId, column++);      // RHIT
+			ࡤ = ExcepState.data.GetValue(stateId, column++);      // RHIT
 			value3 = ExcepState.data.GetValue(stateId, column++);
 			value4 = ExcepState.data.GetValue(stateId, column++);
 			value5 = ExcepState.data.GetValue(stateId, column++);
-			hp = ExcepState.data.GetValue(stateId, column++);      // HP
+			gw = ExcepState.data.GetValue(stateId, column++);      // HP
 			value7 = ExcepState.data.GetValue(stateId, column++);
 			mp = ExcepState.data.GetValue(stateId, column++);      // MP
 			value9 = ExcepState.data.GetValue(stateId, column++);
@@ -65,7 +66,7 @@ namespace Torlero.Game {
 			gold = ExcepState.data.GetValue(stateId, column++);      // GOLD
 			color = GetColor(this.red, this.green, this.blue, this.alpha); // Color
 			// The starting hit rate is kept so the current one can be changed later and restored.
-			baseHitRate = hitRate;
+			hf = ࡤ;
 			// Get String
 			name = ExcepState.data.GetString(0, stateId);
 			info = ExcepState.data.GetString(1, stateId);

@@ -4,19 +4,19 @@ namespace Torlero.Game
 {
 	public class Frame
 	{
-		internal Rection VHitRection;
+		internal Rection rect_a;
 
-		internal Rection HHitRection;
+		internal Rection rect_b;
 
-		internal ArrayList FRECT;
+		internal ArrayList rect;
 
-		internal ArrayList MenuItem;
+		internal ArrayList ࡾ;
 
 		public Frame()
 		{
-			VHitRection = new Rection();
-			HHitRection = new Rection();
-			FRECT = new ArrayList();
+			rect_a = new Rection();
+			rect_b = new Rection();
+			rect = new ArrayList();
 		}
 
 		/// <summary>
@@ -24,24 +24,24 @@ namespace Torlero.Game
 		/// </summary>
 		public Torlero.Game.MenuItem GetMenuItem(int k)
 		{
-			if (MyUtil.IsVectorOut(k, MenuItem))
+			if (MyUtil.IsVectorOut(k, ࡾ))
 			{
 				return null;
 			}
-			return (Torlero.Game.MenuItem)MenuItem[k];
+			return (Torlero.Game.MenuItem)ࡾ[k];
 		}
 
 		public Torlero.Game.MenuItem GetMenuItem(string idStr)
 		{
-			if (idStr == null || MenuItem == null)
+			if (idStr == null || ࡾ == null)
 			{
 				return null;
 			}
-			for (int i = 0; i < MenuItem.Count; i++)
+			for (int i = 0; i < ࡾ.Count; i++)
 			{
 				Torlero.Game.MenuItem mItem;
 				// Returns the first item with a matching id; items without an id are skipped.
-				if ((mItem = (Torlero.Game.MenuItem)MenuItem[i]).name != null && mItem.name.Equals((object)idStr))
+				if ((mItem = (Torlero.Game.MenuItem)ࡾ[i]).name != null && mItem.name.Equals((object)idStr))
 				{
 					return mItem;
 				}
@@ -54,7 +54,7 @@ namespace Torlero.Game
 		/// </summary>
 		public FrameRect GetRect(int _Index)
 		{
-			return (FrameRect)FRECT[_Index];
+			return (FrameRect)rect[_Index];
 		}
 	}
 }

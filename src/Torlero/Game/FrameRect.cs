@@ -2,17 +2,17 @@ namespace Torlero.Game
 {
 	public class FrameRect
 	{
-		internal short locationX;
+		internal short moduleID;
 
-		internal short locationY;
+		internal short dx;
 
-		internal short attack;
+		internal short dy;
 
 		internal short wPos;
 
-		internal short lPos;
+		internal short w;
 
-		internal short lType;
+		internal short h;
 
 		internal short hType;
 
@@ -26,21 +26,21 @@ namespace Torlero.Game
 		public FrameRect(int lc, int wl, int cl, int ll)
 		{
 			express = 100;
-			locationX = (short)lc;
-			locationY = (short)wl;
-			attack = (short)cl;
+			moduleID = (short)lc;
+			dx = (short)wl;
+			dy = (short)cl;
 			wPos = (short)ll;
 		}
 
 		public FrameRect(int lc, int wl, int cl, int ll, int lp, int wp, int cp, int hc, int lw)
 		{
 			express = 100;
-			locationX = (short)lc;
-			locationY = (short)wl;
-			attack = (short)cl;
+			moduleID = (short)lc;
+			dx = (short)wl;
+			dy = (short)cl;
 			wPos = (short)ll;
-			lPos = (short)lp;
-			lType = (short)wp;
+			w = (short)lp;
+			h = (short)wp;
 			hType = (short)cp;
 			// Only the low 8 bits of hc are kept, so express is 0..255 here.
 			express = (byte)hc;

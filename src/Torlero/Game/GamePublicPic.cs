@@ -115,7 +115,7 @@ namespace Torlero.Game
 				}
 				case 4:
 					Win.Img = Win.LoadImageRes(strings[0]);
-					Plays.FloorSn = new Animation(strings[1], 1);
+					Plays.exceptionAni = new Animation(strings[1], 1);
 					break;
 				case 5:
 					// Each data table is optional and is picked by its position in the list, so
@@ -150,11 +150,11 @@ namespace Torlero.Game
 					}
 					if (strings.Length > 7)
 					{
-						Arm.Item = new FinalData(strings[7]);
+						Arm.qualityData = new FinalData(strings[7]);
 					}
 					if (strings.Length > 8)
 					{
-						Arm.Equip = new FinalData(strings[8]);
+						Arm.propData = new FinalData(strings[8]);
 					}
 					if (strings.Length > 9)
 					{
@@ -168,7 +168,7 @@ namespace Torlero.Game
 					Win.scroll_up = new Animation(strings[4], 1);
 					Win.RoleData = new Plays();
 					Win.RoleData.InitAni(strings[1], 1);
-					Win.RoleData.scritp = Win.LoadStaticScript(Win.ExceptPath + strings[5]);
+					Win.RoleData.dc = Win.LoadStaticScript(Win.ExceptPath + strings[5]);
 					break;
 				case 7:
 					break;

@@ -43,7 +43,7 @@ namespace Torlero.Game
 		public static void AddGameUI(string ks, int chuagnshu, int gw, int ll, int gp, int lw, string _scritpName, int lp, int cp, int wf)
 		{
 			Plays menu = new Plays();
-			menu.pause = new Menu();
+			menu.ࡀ = new Menu();
 			menu.indexId = lw;
 			menu.index = gp;
 			if (gp == -2)
@@ -54,15 +54,15 @@ namespace Torlero.Game
 			{
 				menu.InitAni(ks, 1);
 			}
-			menu.wPosX = gw;
-			menu.wPosY = ll;
+			menu.cf = gw;
+			menu.cg = ll;
 			menu.salvoState = lp;
 			menu.hState = cp;
 			menu.upAction = (short)chuagnshu;
 			menu.SetAction(chuagnshu);
 			if (_scritpName != null && _scritpName.Length > 0)
 			{
-				menu.scritp = Win.LoadStaticScript(Win.ExceptPath + _scritpName);
+				menu.dc = Win.LoadStaticScript(Win.ExceptPath + _scritpName);
 			}
 			if (gp == -2)
 			{
@@ -87,8 +87,8 @@ namespace Torlero.Game
 				{
 					continue;
 				}
-				menu.wPosX += lc;
-				menu.wPosY += hp;
+				menu.cf += lc;
+				menu.cg += hp;
 				menu.SetAction(gl);
 				switch (hc)
 				{
@@ -97,10 +97,10 @@ namespace Torlero.Game
 					GameUIList.RemoveAt(i--);
 					break;
 				case 0:
-					menu.isDrawAnimat = true;
+					menu.isVisible = true;
 					break;
 				case 1:
-					menu.isDrawAnimat = false;
+					menu.isVisible = false;
 					break;
 				}
 			}
@@ -116,14 +116,14 @@ namespace Torlero.Game
 				case -2:
 					if (Win.MenuState == 1 && Win.isDirectCanvas)
 					{
-						menu.DrawAnimation(g, menu.wPosX, menu.wPosY, menu.upAction, 0);
-						menu.DrawData(g, menu.wPosX, menu.wPosY, menu);
+						menu.DrawAnimation(g, menu.cf, menu.cg, menu.upAction, 0);
+						menu.DrawData(g, menu.cf, menu.cg, menu);
 						menu.Updata();
 					}
 					break;
 				case -1:
-					menu.DrawAnimation(g, menu.wPosX, menu.wPosY, menu.upAction, 0);
-					menu.DrawData(g, menu.wPosX, menu.wPosY, menu);
+					menu.DrawAnimation(g, menu.cf, menu.cg, menu.upAction, 0);
+					menu.DrawData(g, menu.cf, menu.cg, menu);
 					menu.Updata();
 					break;
 				}
@@ -141,28 +141,28 @@ namespace Torlero.Game
 			{
 				Plays menu;
 				// While DrawBgType is above 0, only kind-4 overlays are drawn.
-				if (!(menu = (Plays)GameUIList[i]).isDrawAnimat || (Win.DrawBgType > 0 && menu.index != 4))
+				if (!(menu = (Plays)GameUIList[i]).isVisible || (Win.DrawBgType > 0 && menu.index != 4))
 				{
 					continue;
 				}
 				switch (menu.index)
 				{
 				case 0:
-					menu.Draw(g, menu.wPosX, menu.wPosY);
-					menu.DrawData(g, menu.wPosX, menu.wPosY, menu);
+					menu.Draw(g, menu.cf, menu.cg);
+					menu.DrawData(g, menu.cf, menu.cg, menu);
 					break;
 				case 1:
-					menu.Draw(g, menu.wPosX, menu.wPosY);
-					menu.DrawData(g, menu.wPosX, menu.wPosY, menu);
+					menu.Draw(g, menu.cf, menu.cg);
+					menu.DrawData(g, menu.cf, menu.cg, menu);
 					if (Win.ScrollState == 0 && Win.nScrollBarType > 0)
 					{
 						// The drag marker is kept inside the screen width: past the right edge it
 						// goes to w-8, below 0 it goes to 8.
 						int num = Win.clickX + Win.clickOffX;
 						int num2 = Win.clickY + Win.clickOffY;
-						if (num > MCanvas.w)
+						if (num > MCanvas.ࢇ)
 						{
-							num = MCanvas.w - 8;
+							num = MCanvas.ࢇ - 8;
 						}
 						if (num < 0)
 						{
@@ -172,28 +172,28 @@ namespace Torlero.Game
 					}
 					break;
 				case 2:
-					if (Win.CurrentItem != null && Win.CurrentItem.useCount > 0)
+					if (Win.CurrentItem != null && Win.CurrentItem.count > 0)
 					{
-						int wPosX = menu.wPosX;
-						int wPosY = menu.wPosY;
+						int wPosX = menu.cf;
+						int wPosY = menu.cg;
 						menu.SetAction(menu.salvoState);
 						menu.Draw(g, wPosX, wPosY);
 						menu.DrawData(g, wPosX, wPosY, menu);
 					}
 					break;
 				case 6:
-					if (Win.CurrentEquip != null && Win.CurrentEquip.useCount > 0)
+					if (Win.CurrentEquip != null && Win.CurrentEquip.count > 0)
 					{
-						int wPosX2 = menu.wPosX;
-						int wPosY2 = menu.wPosY;
+						int wPosX2 = menu.cf;
+						int wPosY2 = menu.cg;
 						menu.SetAction(menu.salvoState);
 						menu.Draw(g, wPosX2, wPosY2);
 						menu.DrawData(g, wPosX2, wPosY2, menu);
 					}
 					break;
 				case 3:
-					menu.Draw(g, menu.wPosX, menu.wPosY);
-					menu.DrawData(g, menu.wPosX, menu.wPosY, menu);
+					menu.Draw(g, menu.cf, menu.cg);
+					menu.DrawData(g, menu.cf, menu.cg, menu);
 					menu.Updata();
 					Win.abf.NpcScriptRun(menu);
 					break;
@@ -204,13 +204,13 @@ namespace Torlero.Game
 					{
 						Win.ShowVarTime--;
 						menu.SetAction(menu.upAction);
-						menu.Draw(g, menu.wPosX, menu.wPosY);
-						menu.DrawData(g, menu.wPosX, menu.wPosY, menu);
+						menu.Draw(g, menu.cf, menu.cg);
+						menu.DrawData(g, menu.cf, menu.cg, menu);
 						menu.Update();
 						menu.px = 100;
 						if (Win.ShowVarTime <= 0)
 						{
-							menu.frameIndex = 0;
+							menu.ࡔ = 0;
 							Win.ShowVarValue = 0;
 						}
 					}
@@ -237,19 +237,19 @@ namespace Torlero.Game
 			for (int i = 0; i < GameUIList.Count; i++)
 			{
 				Plays ui;
-				if (!(ui = (Plays)GameUIList[i]).isDrawAnimat)
+				if (!(ui = (Plays)GameUIList[i]).isVisible)
 				{
 					continue;
 				}
-				int menuIndex = ui.menuIndex;
-				int wPosX = ui.wPosX;
-				int wPosY = ui.wPosY;
-				for (int j = 0; j < ui.bk[menuIndex].MenuItem.Count; j++)
+				int menuIndex = ui.ࡔ;
+				int wPosX = ui.cf;
+				int wPosY = ui.cg;
+				for (int j = 0; j < ui.bk[menuIndex].ࡾ.Count; j++)
 				{
-					Torlero.Game.MenuItem menuItem = (Torlero.Game.MenuItem)ui.bk[menuIndex].MenuItem[j];
+					Torlero.Game.MenuItem menuItem = (Torlero.Game.MenuItem)ui.bk[menuIndex].ࡾ[j];
 					// The touch point is a 10x10 box centred on (px, py). The rect's right and
 					// bottom fields are used as its origin here.
-					if (MyUtil.Collision(menuItem.rect.right + wPosX, menuItem.rect.bottom + wPosY, menuItem.rect.width, menuItem.rect.height, px - 10 / 2, py - 10 / 2, 10, 10))
+					if (MyUtil.Collision(menuItem.rect.x + wPosX, menuItem.rect.y + wPosY, menuItem.rect.w, menuItem.rect.h, px - 10 / 2, py - 10 / 2, 10, 10))
 					{
 						switch (pointState)
 						{
@@ -269,7 +269,7 @@ namespace Torlero.Game
 						case 2:
 							if (menuIndex + j == LastPointIndex && menuItem.os == 1)
 							{
-								ui.pause.pointIndex = j;
+								ui.ࡀ.pointIndex = j;
 								ui.StartScript(100, ifContinue: true);
 								Sound.PlaySound("按钮");
 							}
@@ -278,7 +278,7 @@ namespace Torlero.Game
 						{
 							if (menuItem.info != null)
 							{
-								int num = MCanvas.fontWidth;
+								int num = MCanvas.lj;
 								// A drag of more than one font width scrolls one line and resets
 								// the anchor, so a long drag moves several lines.
 								if (py < menuItem.info.py - num)
@@ -298,7 +298,7 @@ namespace Torlero.Game
 							}
 							if (menuItem.ࡲ == 6)
 							{
-								int num2 = MCanvas.fontWidth;
+								int num2 = MCanvas.lj;
 								if (py < menuItem.menu.dragX - num2)
 								{
 									menuItem.menu.dragX = py;
@@ -338,10 +338,10 @@ namespace Torlero.Game
 				{
 					continue;
 				}
-				for (int k = 0; k < ui.bk[menuIndex].MenuItem.Count; k++)
+				for (int k = 0; k < ui.bk[menuIndex].ࡾ.Count; k++)
 				{
 					Torlero.Game.MenuItem menuItem2;
-					(menuItem2 = (Torlero.Game.MenuItem)ui.bk[menuIndex].MenuItem[k]).os = 0;
+					(menuItem2 = (Torlero.Game.MenuItem)ui.bk[menuIndex].ࡾ[k]).os = 0;
 				}
 			}
 		}

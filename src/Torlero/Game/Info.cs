@@ -71,8 +71,8 @@ namespace Torlero.Game
 			retValue = "返回";
 			// Uses a height derived from the width via GetNumCent and centres the box.
 			int infoHeight = Win.GetNumCent(_infoWidth, 120);
-			int _px = (MCanvas.w - _infoWidth) / 2;
-			int _py = (MCanvas.h - infoHeight) / 2;
+			int _px = (MCanvas.ࢇ - _infoWidth) / 2;
+			int _py = (MCanvas.ll - infoHeight) / 2;
 			SetInfo(_title, _str, _px, _py, _infoWidth, infoHeight, 0);
 		}
 
@@ -100,7 +100,7 @@ namespace Torlero.Game
 				moveAble = true;
 			}
 			// Lines are wrapped to the width minus a margin of rectOfHeight on each side.
-			ColorFont colorFont = new ColorFont(_str, _infoWidth - MCanvas.rectOfHeight * 2);
+			ColorFont colorFont = new ColorFont(_str, _infoWidth - MCanvas.ࢾ * 2);
 			VInfoString = colorFont.lines;
 			colorCode = colorFont.colors;
 			infoX = _px;
@@ -110,11 +110,11 @@ namespace Torlero.Game
 			// -1 for a position means centre it on that axis.
 			if (infoX == -1)
 			{
-				infoX = (MCanvas.w - infoWidth) / 2;
+				infoX = (MCanvas.ࢇ - infoWidth) / 2;
 			}
 			if (infoY == -1)
 			{
-				infoY = (MCanvas.h - infoHeight) / 2;
+				infoY = (MCanvas.ll - infoHeight) / 2;
 			}
 		}
 
@@ -180,20 +180,20 @@ namespace Torlero.Game
 					infoHeight = realInfoHeight;
 					moveAble = false;
 				}
-				infoX = (MCanvas.w - infoWidth) / 2;
-				infoY = (MCanvas.h - infoHeight) / 2;
+				infoX = (MCanvas.ࢇ - infoWidth) / 2;
+				infoY = (MCanvas.ll - infoHeight) / 2;
 			}
 			int num = 0;
 			int num2;
 			int num3;
 			if (title != null)
 			{
-				num2 = infoX + MCanvas.rectOfHeight / 2;
-				num3 = infoY + MCanvas.fontHeight;
+				num2 = infoX + MCanvas.ࢾ / 2;
+				num3 = infoY + MCanvas.lk;
 			}
 			else
 			{
-				num2 = infoX + MCanvas.rectOfHeight / 2;
+				num2 = infoX + MCanvas.ࢾ / 2;
 				num3 = infoY;
 			}
 			if (drawBackGround)
@@ -207,7 +207,7 @@ namespace Torlero.Game
 			}
 			// Visible lines are the smallest count whose height reaches the box height minus three
 			// font heights.
-			while (num * MCanvas.fontHeight < infoHeight - MCanvas.fontHeight * 3)
+			while (num * MCanvas.lk < infoHeight - MCanvas.lk * 3)
 			{
 				num++;
 			}
@@ -237,7 +237,7 @@ namespace Torlero.Game
 					{
 						g.SetColor(colorCode[i][j]);
 					}
-					Win.DrawChar(g, ch, num2 + num4, num3 + i * MCanvas.fontHeight - index * MCanvas.fontHeight, 0);
+					Win.DrawChar(g, ch, num2 + num4, num3 + i * MCanvas.lk - index * MCanvas.lk, 0);
 					num4 += Win.CharWidth(ch);
 				}
 			}
@@ -247,29 +247,29 @@ namespace Torlero.Game
 			{
 				if (okValue != null)
 				{
-					Win.DrawString(g, retValue, infoX + 2, infoY + infoHeight - MCanvas.fontWidth - 3, 0);
+					Win.DrawString(g, retValue, infoX + 2, infoY + infoHeight - MCanvas.lj - 3, 0);
 				}
 				if (retValue != null && (IsInfoOk(num) || conditionIndex == 0))
 				{
-					Win.DrawString(g, okValue, infoX + infoWidth - Win.StringWidth(okValue) - 2, infoY + infoHeight - MCanvas.fontWidth - 3, 0);
+					Win.DrawString(g, okValue, infoX + infoWidth - Win.StringWidth(okValue) - 2, infoY + infoHeight - MCanvas.lj - 3, 0);
 				}
 			}
 			else
 			{
 				if (okValue != null && (IsInfoOk(num) || conditionIndex == 0))
 				{
-					Win.DrawString(g, okValue, infoX + 2, infoY + infoHeight - MCanvas.fontWidth - 3, 0);
+					Win.DrawString(g, okValue, infoX + 2, infoY + infoHeight - MCanvas.lj - 3, 0);
 				}
 				if (retValue != null)
 				{
-					Win.DrawString(g, retValue, infoX + infoWidth - Win.StringWidth(retValue) - 2, infoY + infoHeight - MCanvas.fontWidth - 3, 0);
+					Win.DrawString(g, retValue, infoX + infoWidth - Win.StringWidth(retValue) - 2, infoY + infoHeight - MCanvas.lj - 3, 0);
 				}
 			}
 			if (!moveAble && VInfoString.Length > num)
 			{
 				if (myScrollBar == null)
 				{
-					myScrollBar = new MyScrollBar(infoX + infoWidth - 5, infoY + 16, num * MCanvas.fontHeight, VInfoString.Length - num);
+					myScrollBar = new MyScrollBar(infoX + infoWidth - 5, infoY + 16, num * MCanvas.lk, VInfoString.Length - num);
 				}
 				if (myScrollBar != null)
 				{

@@ -12,16 +12,16 @@ namespace Torlero.Game
 			// grown in.
 			int num = 176;
 			int num2 = 204;
-			if (num > MCanvas.w)
+			if (num > MCanvas.ࢇ)
 			{
-				num = MCanvas.w;
+				num = MCanvas.ࢇ;
 			}
-			if (num2 > MCanvas.h)
+			if (num2 > MCanvas.ll)
 			{
-				num2 = MCanvas.h;
+				num2 = MCanvas.ll;
 			}
-			int num3 = (MCanvas.w - num) / 2;
-			int num4 = (MCanvas.h - num2) / 2;
+			int num3 = (MCanvas.ࢇ - num) / 2;
+			int num4 = (MCanvas.ll - num2) / 2;
 			Info inf = new Info(title, str, num3, num4, num, num2, 1);
 			Info.AddInfo(inf);
 		}

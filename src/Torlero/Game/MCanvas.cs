@@ -155,19 +155,20 @@ namespace Torlero.Game
         internal const int COLOR_F7EC00 = 16247808;
         internal const int COLOR_GRAY = 9803157;
 
-        internal static bool stateFlag1;
-        internal static bool stateFlag2;
-        internal static bool stateFlag3;
-        internal static bool stateFlag4;
-        internal static bool stateFlag5;
+        internal static bool ࢩ;
+        internal static bool ࢤ;
+        internal static bool ࢦ;
+        internal static bool ࢋ;
+        internal static bool lf;
         internal static bool stateFlag6;
         internal static bool stateFlag7;
         internal static bool stateFlag8;
         internal static bool stateFlag9;
         internal static bool stateFlag10;
         internal static bool stateFlag11;
-        internal static int stateValue1;
-        internal static int stateValue2;
+        internal static bool isExchangeOperateKey;
+        internal static int ࢇ;
+        internal static int ll;
         internal static bool isOtherDevice;
 
         internal static UnityEngine.Font font = new Font();
@@ -178,16 +179,16 @@ namespace Torlero.Game
         /// Static fields start up in the order they are written, so fontSize must stay above the
         /// three sizes built from it.
         /// </summary>
-        internal static int charHeight = MCanvas.fontSize;
+        internal static int lk = MCanvas.fontSize;
         /// <summary>
         /// This uses integer division. A font size of 16 gives 16 + 4 = 20, and a size of 18 gives
         /// 18 + 4 = 22.
         /// </summary>
-        internal static int lineSpacing = MCanvas.fontSize + MCanvas.fontSize / 4;
+        internal static int ࢾ = MCanvas.fontSize + MCanvas.fontSize / 4;
         /// <summary>
         /// The size of 16 gives 18 here.
         /// </summary>
-        internal static int paddedSize = MCanvas.fontSize + 2;
+        internal static int lj = MCanvas.fontSize + 2;
 
         // < Functions
 

@@ -206,19 +206,19 @@ namespace Torlero.Game
                                 // -1 and Substring throws.
                                 int index = data.IndexOf("-");
                                 string sOpr = data.Substring(1, index - 1);
-                                if (ani == null || ani.frames == null)
+                                if (ani == null || ani.bk == null)
                                 {
                                     return;
                                 }
-                                int tw = ani.frameIndex;
-                                if (ani.frames[tw].menuItems == null)
+                                int tw = ani.ࡔ;
+                                if (ani.bk[tw].ࡾ == null)
                                 {
                                     return;
                                 }
                                 int tid = -1;
-                                for (int i = 0; i < ani.frames[tw].menuItems.Count; i++)
+                                for (int i = 0; i < ani.bk[tw].ࡾ.Count; i++)
                                 {
-                                    MenuItem mmi = (MenuItem)ani.frames[tw].menuItems[i];
+                                    MenuItem mmi = (MenuItem)ani.bk[tw].ࡾ[i];
                                     if (mmi.name.Equals(sOpr))
                                     {
                                         tid = mmi.os;
@@ -266,12 +266,12 @@ namespace Torlero.Game
                                 for (int i = 0; i < Win.zo.Count; i++)
                                 {
                                     Animation mani = (Animation)Win.zo[i];
-                                    if (mani.aniType != 0)
+                                    if (mani.playType != 0)
                                     {
                                         continue;
                                     }
                                     Plays play = (Plays)mani;
-                                    if (play.side == 3)
+                                    if (play.ࢰ == 3)
                                     {
                                         // Each party member with side 3 gets a 50-pixel-wide slot,
                                         // laid out left to right in the order of Win.animations.
@@ -281,7 +281,7 @@ namespace Torlero.Game
                                         int tid = 30;
                                         int tfi = 22;
                                         int tmx = 21;
-                                        switch (mani.actionId)
+                                        switch (mani.ࡹ)
                                         {
                                             case 123:
                                                 tt = 27;
@@ -368,7 +368,7 @@ namespace Torlero.Game
                                 // The vertical position here is rect.h minus the font height, not
                                 // half of it, so these names sit on the bottom edge of the rect,
                                 // unlike the centred default below.
-                                Win.DrawString(g, text1, rtw + (rect.w - Win.StringWidth(text1)) / 2, rth + (rect.h - MCanvas.FontHeight), 0);
+                                Win.DrawString(g, text1, rtw + (rect.w - Win.StringWidth(text1)) / 2, rth + (rect.h - MCanvas.lk), 0);
                             }
                             else if (data.Equals("bossname"))
                             {
@@ -380,14 +380,14 @@ namespace Torlero.Game
                                 {
                                     text1 = string.Empty;
                                 }
-                                Win.DrawString(g, text1, rtw + (rect.w - Win.StringWidth(text1)) / 2, rth + (rect.h - MCanvas.FontHeight), 0);
+                                Win.DrawString(g, text1, rtw + (rect.w - Win.StringWidth(text1)) / 2, rth + (rect.h - MCanvas.lk), 0);
                             }
                             else if (data.Equals("load"))
                             {
                                 if (Win.loadProgress != null)
                                 {
                                     text1 = name + Win.loadProgress;
-                                    Win.DrawString(g, text1, rtw + (rect.w - Win.StringWidth(text1)) / 2, rth + (rect.h - MCanvas.FontHeight), 0);
+                                    Win.DrawString(g, text1, rtw + (rect.w - Win.StringWidth(text1)) / 2, rth + (rect.h - MCanvas.lk), 0);
                                 }
                             }
                             else if (data.Equals("loadtxt"))
@@ -395,12 +395,12 @@ namespace Torlero.Game
                                 if (LoadTxt.txt != null)
                                 {
                                     text1 = LoadTxt.txt;
-                                    Win.DrawString(g, text1, rtw + (rect.w - Win.StringWidth(text1)) / 2, rth + (rect.h - MCanvas.FontHeight), 0);
+                                    Win.DrawString(g, text1, rtw + (rect.w - Win.StringWidth(text1)) / 2, rth + (rect.h - MCanvas.lk), 0);
                                 }
                             }
                             else
                             {
-                                colorFont.Draw(g, rtw + (rect.w - colorFont.width) / 2, rth + (rect.h - MCanvas.FontHeight) / 2);
+                                colorFont.Draw(g, rtw + (rect.w - colorFont.width) / 2, rth + (rect.h - MCanvas.lk) / 2);
                             }
                         }
                         break;
@@ -433,7 +433,7 @@ namespace Torlero.Game
                                 tid = ids[tid];
                             }
                             InitPic(dest);
-                            if (pic != null && pic.modules != null)
+                            if (pic != null && pic.imgs != null)
                             {
                                 // Mode 0 draws a single module, mode 1 a frame, and mode 2 plays
                                 // an action and advances it every draw.
@@ -444,7 +444,7 @@ namespace Torlero.Game
                                         break;
 
                                     case 1:
-                                        pic.Draw(g, x + rt, y + rtb, tid, pic.transform, 0);
+                                        pic.Draw(g, x + rt, y + rtb, tid, pic.imgs, 0);
                                         break;
 
                                     case 2:
@@ -484,7 +484,7 @@ namespace Torlero.Game
                                 sb.Append(Win.abm + "/");
                                 sb.Append(scriptName);
                                 sb.Append(".ms");
-                                pic.script = Win.LoadStaticScript(sb.ToString());
+                                pic.dc = Win.LoadStaticScript(sb.ToString());
                                 pic.StartScript(0);
                                 pic.scriptState = 0;
                             }
@@ -493,30 +493,30 @@ namespace Torlero.Game
                         {
                             Win.ࢴ.DrawAnimation(g, x + rt + rect.w / 2, y + rtb + rect.h, action, 0);
                         }
-                        else if (pic != null && pic.modules != null)
+                        else if (pic != null && pic.imgs != null)
                         {
-                            pic.actionId = action;
+                            pic.curCycleID = action;
                             pic.SetAction(action);
                             pic.drawFlag = (byte)drawMode;
                             int xx = x + rt + rect.w / 2 + offsetX;
                             int yy = y + rtb + rect.h + offsetY;
-                            pic.posX = xx;
+                            pic.cj = xx;
                             pic.lastX = xx;
-                            pic.posY = yy;
+                            pic.ࡗ = yy;
                             pic.lastY = yy;
-                            int fid_temp = pic.GetActionFrameID(pic.actionIndex, 0);
+                            int fid_temp = pic.GetActionFrameID(pic.curCycleID, 0);
                             pic.GetFrameRect(fid_temp);
                             // The item's itemData is copied into every item of the picture's
                             // current frame so nested elements can read it.
-                            if (pic.frames[fid_temp].menuItems != null)
+                            if (pic.bk[fid_temp].ࡾ != null)
                             {
-                                for (int j = 0; j < pic.frames[fid_temp].menuItems.Count; j++)
+                                for (int j = 0; j < pic.bk[fid_temp].ࡾ.Count; j++)
                                 {
-                                    MenuItem itemtemp = (MenuItem)pic.frames[fid_temp].menuItems[j];
+                                    MenuItem itemtemp = (MenuItem)pic.bk[fid_temp].ࡾ[j];
                                     itemtemp.itemData = itemData;
                                 }
                             }
-                            if (pic.visible)
+                            if (pic.isVisible)
                             {
                                 if (drawMode == 0)
                                 {
@@ -524,7 +524,7 @@ namespace Torlero.Game
                                 }
                                 else
                                 {
-                                    pic.Draw(g, xx, yy, pic.frameIndex, pic.transform, 2);
+                                    pic.Draw(g, xx, yy, pic.ࡔ, pic.imgs, 2);
                                 }
                             }
                             // Data for the picture is clipped to this item's own rect, even though
@@ -635,31 +635,31 @@ namespace Torlero.Game
                         break;
 
                     case 7:
-                        RoleData mainRole = RoleData.GetRoleData(RoleData.mainRoleName);
+                        RoleData mainRole = RoleData.GetRoleData(RoleData.vm);
                         int rtid = Win.ToInt(data);
                         // An equipment slot that is out of range or empty draws nothing. This also
                         // skips the clip reset.
-                        if (MyUtil.IsArrayOut(rtid, mainRole.equips) || mainRole.equips[rtid] == null)
+                        if (MyUtil.IsArrayOut(rtid, mainRole.ࡊ) || mainRole.ࡊ[rtid] == null)
                         {
                             return;
                         }
-                        Win.DrawIcon(g, 0, mainRole.equips[rtid].iconId, x + rt, y + rtb);
+                        Win.DrawIcon(g, 0, mainRole.ࡊ[rtid].ࡎ, x + rt, y + rtb);
                         break;
 
                     case 8:
                         int rvid = Win.ToInt(data);
-                        int rfid = Skill.icons.GetValue(rvid, M_T);
+                        int rfid = Skill.skillData.GetValue(rvid, M_T);
                         Win.DrawIcon(g, 1, rfid, x + rt, y + rtb);
                         StringBuilder rsb = new StringBuilder();
-                        rsb.Append(Skill.keyNames[rvid]);
+                        rsb.Append(Skill.SKILL_KEY[rvid]);
                         Win.DrawImageNum(g, rsb.ToString(), x + rt, y + rtb, 0);
                         // The skill under the cursor becomes Menu.selectedSkill, read from the
                         // data of the item the cursor points to in the current frame.
-                        if (MyUtil.IsVectorOut(ani.cursor.index, ani.frames[ani.frameIndex].menuItems))
+                        if (MyUtil.IsVectorOut(ani.ࡀ.pointIndex, ani.bk[ani.ࡔ].ࡾ))
                         {
                             return;
                         }
-                        MenuItem item = (MenuItem)ani.frames[ani.frameIndex].menuItems[ani.cursor.index];
+                        MenuItem item = (MenuItem)ani.bk[ani.ࡔ].ࡾ[ani.ࡀ.pointIndex];
                         if (item != null && item.rect != null)
                         {
                             Menu.skillId = Win.ToInt(item.data);
@@ -713,7 +713,7 @@ namespace Torlero.Game
                                 {
                                     W = 21;
                                 }
-                                this.menu.lineHeight = W;
+                                this.menu.lineHeight = (byte)W;
                                 this.menu.width = w;
                                 this.menu.height = h;
                                 this.menu.posX = x + rt;
@@ -814,13 +814,13 @@ namespace Torlero.Game
                             {
                                 ly = size;
                             }
-                            if (lw + lx > MCanvas.ScreenWidth - size)
+                            if (lw + lx > MCanvas.ࢇ - size)
                             {
-                                lx = MCanvas.ScreenWidth - lw - size;
+                                lx = MCanvas.ࢇ - lw - size;
                             }
-                            if (lh + ly > MCanvas.ScreenHeight - size)
+                            if (lh + ly > MCanvas.ll - size)
                             {
-                                ly = MCanvas.ScreenHeight - lh - size;
+                                ly = MCanvas.ll - lh - size;
                             }
                             // A name of "1" adds a frame that reaches 8 pixels past the text on
                             // each side.
@@ -850,9 +850,9 @@ namespace Torlero.Game
             {
                 // Without an explicit rect, the module's own rect is used. That shared object then
                 // carries the trailing-bar animation state written below.
-                rect = ani.moduleRects[module];
+                rect = ani.rects[module];
             }
-            if (ani != null && ani.modules != null && vmax != 0)
+            if (ani != null && ani.imgs != null && vmax != 0)
             {
                 Rection newClip = new Rection();
                 int w;
@@ -1070,18 +1070,18 @@ namespace Torlero.Game
 
                 // This width always exceeds the screen, so the clamp below always makes the box
                 // exactly the screen width and posX becomes 0.
-                boxWidth = MCanvas.ScreenWidth + MCanvas.CharWidth * 3;
-                boxHeight = (lines.Length + 1) * MCanvas.LineHeight;
-                if (boxWidth > MCanvas.ScreenWidth)
+                boxWidth = MCanvas.ࢇ + MCanvas.lj * 3;
+                boxHeight = (lines.Length + 1) * MCanvas.ࢾ;
+                if (boxWidth > MCanvas.ࢇ)
                 {
-                    boxWidth = MCanvas.ScreenWidth;
+                    boxWidth = MCanvas.ࢇ;
                 }
-                if (boxHeight > MCanvas.ScreenHeight)
+                if (boxHeight > MCanvas.ll)
                 {
-                    boxHeight = MCanvas.ScreenHeight;
+                    boxHeight = MCanvas.ll;
                 }
-                posX = (MCanvas.ScreenWidth - boxWidth) / 2;
-                posY = MCanvas.ScreenHeight / 2;
+                posX = (MCanvas.ࢇ - boxWidth) / 2;
+                posY = MCanvas.ll / 2;
                 // While tick is below thetime the box is opening. curHeight is multiplied, not
                 // increased, so it grows only after the clamp below has raised it to 1.
                 if (tick < thetime)
@@ -1132,19 +1132,19 @@ namespace Torlero.Game
                 // Text is centred by the width of the first line only, and every line is drawn at
                 // that same x.
                 int stringWidth = Win.StringWidth(lines[0]);
-                int textHeight = lines.Length * MCanvas.LineHeight;
+                int textHeight = lines.Length * MCanvas.ࢾ;
                 int tx = x + (w - stringWidth) / 2;
-                int ty = y + (h - textHeight) / 2 - MCanvas.FontHeight / 4;
+                int ty = y + (h - textHeight) / 2 - MCanvas.lk / 4;
                 g.SetColor(0xFFFFFF);
                 // The clip leaves out a 7-pixel band at the top and bottom so the text does not
                 // draw over the box border. When h is under 14 the clip height is negative.
                 g.SetClip(x, y + 7, w, h - 14);
                 for (int i = 0; i < lines.Length; i++)
                 {
-                    Win.DrawString(g, lines[i], tx, ty + 5 + i * MCanvas.LineHeight, 0);
+                    Win.DrawString(g, lines[i], tx, ty + 5 + i * MCanvas.ࢾ, 0);
                 }
                 tick++;
-                g.SetClip(0, 0, MCanvas.ScreenWidth, MCanvas.ScreenHeight);
+                g.SetClip(0, 0, MCanvas.ࢇ, MCanvas.ll);
             }
         }
 
@@ -1258,10 +1258,10 @@ namespace Torlero.Game
                 // centred on the player only roughly. With the default of 16, a 5-character
                 // message starts 40 pixels left of the player.
                 int strWidth = msg.Length * fontSize;
-                xx = Win.ࢴ.posX - strWidth / 2;
+                xx = Win.ࢴ.cj - strWidth / 2;
                 // The notice starts 120 pixels above the player's position. Without a player it is
                 // placed at 0,0 relative to the camera.
-                yy = Win.ࢴ.posY - 120;
+                yy = Win.ࢴ.ࡗ - 120;
             }
             setMsg(msg, atime, color, xx, yy);
         }

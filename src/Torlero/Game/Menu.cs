@@ -322,7 +322,7 @@ namespace Torlero.Game
 			string imagePath = "/" + name + ".png";
 			string actPath = "/" + name + ".act";
 			script.InitAni(imagePath, actPath, 0);
-			script.sy = name;
+			script.picName = name;
 		}
 		
 		public void InitScript(string name)
@@ -333,7 +333,7 @@ namespace Torlero.Game
 				script.ࡀ = this;
 				script.ࢰ = 12;
 			}
-			script.ࡐ = name;
+			script.scriptName = name;
 			script.dc = Win.LoadStaticScript(Win.abm + "/" + name + ".ms");
 			script.StartScript(0);
 		}
@@ -361,7 +361,7 @@ namespace Torlero.Game
 					for (i = 0; i < icons.Count; i++)
 					{
 						arm = (Arm)icons[i];
-						arm.ࢨ = i;
+						arm.listIndex = i;
 					}
 					break;
 				
@@ -379,8 +379,8 @@ namespace Torlero.Game
 			int viewHeight = 0;
 			if (viewRect != null)
 			{
-				viewWidth = viewRect.vk;
-				viewHeight = viewRect.ࢡ;
+				viewWidth = viewRect.w;
+				viewHeight = viewRect.h;
 			}
 			int clipX = posX - marginX;
 			int clipY = posY - marginY;
@@ -513,9 +513,9 @@ namespace Torlero.Game
 									{
 										Win.DrawIcon(g, 0, goods.ࡎ, cellX + marginX, cellY + marginY);
 										System.Text.StringBuilder count = new System.Text.StringBuilder();
-										if (goods.ek > 1)
+										if (goods.count > 1)
 										{
-											count.Append(goods.ek);
+											count.Append(goods.count);
 											Win.DrawImageNum(g, count.ToString(), cellX + 3, cellY + 3, 2);
 										}
 									}
@@ -536,18 +536,18 @@ namespace Torlero.Game
 									
 									{
 										Skill skill = (Skill)list[index];
-										int iconWidth = Win.aaw.bj[skill.xf].vk;
-										int iconHeight = Win.aaw.bj[skill.xf].ࢡ;
+										int iconWidth = Win.aaw.rects[skill.xf].w;
+										int iconHeight = Win.aaw.rects[skill.xf].h;
 										int iconOffsetX = iconWidth / 4;
 										int iconOffsetY = (cellHeight - iconHeight) / 2;
 										Win.aaw.DrawModule(g, cellX + iconOffsetX, cellY + iconOffsetY, skill.xf, 0);
 										g.DrawString(skill.wy, cellX + marginX + iconWidth + iconOffsetX, cellY + marginY);
-										int level = Skill.ࡋ[skill.wz];
+										int level = Skill.useSkillCD[skill.indexOfIni];
 										int nameWidth = Win.StringWidth(skill.wy);
 										if (level > 0)
 										{
 											g.SetColor(0xff0000);
-											if (level >= skill.ࢩ)
+											if (level >= skill.maxLevel)
 											{
 												g.DrawString("满", cellX + marginX + iconWidth + iconOffsetX + nameWidth, cellY + marginY);
 											}
@@ -748,10 +748,10 @@ namespace Torlero.Game
 			MenuItem item = (MenuItem)script.bk[script.ࡔ].ࡾ[index];
 			if (item != null && item.rect != null)
 			{
-				pointerX = item.rect.ࡪ;
-				pointerY = item.rect.ࡎ;
-				pointerWidth = item.rect.vk;
-				pointerHeight = item.rect.ࢡ;
+				pointerX = item.rect.x;
+				pointerY = item.rect.y;
+				pointerWidth = item.rect.w;
+				pointerHeight = item.rect.h;
 			}
 		}
 		
@@ -786,8 +786,8 @@ namespace Torlero.Game
 				{
 					return;
 				}
-				gridX = item.rect.ࡪ + posX;
-				gridY = item.rect.ࡎ + posY;
+				gridX = item.rect.x + posX;
+				gridY = item.rect.y + posY;
 				gridCellWidth = item.menu.cellWidth;
 				gridCellHeight = item.menu.cellHeight;
 				// With no touch recorded yet (touchY is 0), a fixed screen point is used so the
@@ -797,8 +797,8 @@ namespace Torlero.Game
 					touchX = 253;
 					touchY = 196;
 				}
-				pointerX = touchX - posX - item.rect.ࡪ - item.menu.offsetX;
-				pointerY = touchY - posY - item.rect.ࡎ - item.menu.offsetY;
+				pointerX = touchX - posX - item.rect.x - item.menu.offsetX;
+				pointerY = touchY - posY - item.rect.y - item.menu.offsetY;
 				pointerWidth = 20;
 				pointerHeight = 20;
 				// The touch point is snapped to a grid cell. The cell number is then built from
@@ -816,10 +816,10 @@ namespace Torlero.Game
 			if (item != null && item.rect != null)
 			{
 				SetPoint();
-				pointerX = item.rect.ࡪ;
-				pointerY = item.rect.ࡎ;
-				pointerWidth = item.rect.vk;
-				pointerHeight = item.rect.ࢡ;
+				pointerX = item.rect.x;
+				pointerY = item.rect.y;
+				pointerWidth = item.rect.w;
+				pointerHeight = item.rect.h;
 				pointIndex = index;
 			}
 		}
@@ -1146,12 +1146,12 @@ namespace Torlero.Game
 								arm = (Arm)Win.ࡐࡈ[dataIndex];
 								if (mode == 0)
 								{
-									text = arm.ࠈ;
+									text = arm.name;
 									// The level suffix is read from currentArm, not from the arm
 									// looked up by dataIndex.
-									if (currentArm.du > 0)
+									if (currentArm.level > 0)
 									{
-										text = text + currentArm.du + "级";
+										text = text + currentArm.level + "级";
 									}
 								}
 								else
@@ -1178,7 +1178,7 @@ namespace Torlero.Game
 									return;
 								}
 								skill = (Skill)Win.ࡐࡈ[dataIndex];
-								skillId = skill.wz;
+								skillId = skill.indexOfIni;
 								text = skill.wy;
 								text += Skill.GetString(skillId);
 								break;
@@ -1200,9 +1200,9 @@ namespace Torlero.Game
 								item.pic.ࡧ = 0;
 								item.pic.ࡢ = mode;
 								item.itemData = tag;
-								for (i = 0; i < item.pic.ࡆ[dataIndex].ࡵ.Length; i++)
+								for (i = 0; i < item.pic.actData[dataIndex].frames.Length; i++)
 								{
-									frame = item.pic.ࡆ[dataIndex].ࡵ[i];
+									frame = item.pic.actData[dataIndex].frames[i];
 									if (item.pic.bk[frame].ࡾ != null)
 									{
 										for (j = 0; j < item.pic.bk[frame].ࡾ.Count; j++)
@@ -1227,7 +1227,7 @@ namespace Torlero.Game
 						// instead of resizing the item.
 						if (x == -1 && y == -1)
 						{
-							fontWidth = item.rect.vk - MCanvas.lj;
+							fontWidth = item.rect.w - MCanvas.lj;
 						}
 						item.colorFont = new ColorFont(text, fontWidth);
 					}
@@ -1237,8 +1237,8 @@ namespace Torlero.Game
 					}
 					if (x != -1 && y != -1)
 					{
-						item.rect.vk = (short)item.colorFont.width;
-						item.rect.ࢡ = (short)item.colorFont.height;
+						item.rect.w = (short)item.colorFont.width;
+						item.rect.h = (short)item.colorFont.height;
 						// When x and y are both 0, the box is placed at the cursor. If the cursor
 						// is on the right half of the screen, the box is flipped to the cursor's
 						// left so it stays on screen.
@@ -1249,15 +1249,15 @@ namespace Torlero.Game
 							screenX = menu.posX + x;
 							if (screenX - 20 > MCanvas.ࢇ / 2)
 							{
-								x -= item.rect.vk + 50;
+								x -= item.rect.w + 50;
 							}
 						}
-						item.rect.ࡪ = (short)x;
-						item.rect.ࡎ = (short)y;
+						item.rect.x = (short)x;
+						item.rect.y = (short)y;
 					}
 					else
 					{
-						item.colorFont.SetScroll(true, item.rect.vk, item.rect.ࢡ);
+						item.colorFont.SetScroll(true, item.rect.w, item.rect.h);
 					}
 				}
 			}
@@ -1621,10 +1621,10 @@ namespace Torlero.Game
 					continue;
 				}
 				size = 10;
-				rectX = item.rect.ࡪ + posX;
-				rectY = item.rect.ࡎ + posY;
-				rectWidth = item.rect.vk;
-				rectHeight = item.rect.ࢡ;
+				rectX = item.rect.x + posX;
+				rectY = item.rect.y + posY;
+				rectWidth = item.rect.w;
+				rectHeight = item.rect.h;
 				// Hit testing uses a 10 by 10 box centred on the touch point, not a single pixel,
 				// so small items are easier to hit.
 				if (MyUtil.Collision(rectX, rectY, rectWidth, rectHeight, px - size / 2, py - size / 2, size, size))

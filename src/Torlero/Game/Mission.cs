@@ -86,7 +86,7 @@ namespace Torlero.Game
 		{
 			string text = string.Empty;
 			// The kill target's name comes from the config table, keyed by mstAchieveID.
-			string pointString = Plays.configTable.GetString(0, mstAchieveID);
+			string pointString = Plays.finalData.GetString(0, mstAchieveID);
 			text = text + "杀死{0" + mstNum + "}个{" + pointString + "}|";
 			text = text + mstAdviceStr + "|";
 			// Progress is stored as the state of the "M"+id script variable, apart from the
@@ -233,12 +233,12 @@ namespace Torlero.Game
 			}
 			if (mission.mstExperience > 0)
 			{
-				Win.ࢴ.Plays_Experience += mission.mstExperience;
+				Win.ࢴ.ࡄ += mission.mstExperience;
 				MinMessage.AddMessage("获得公共经验 " + mission.mstExperience, 16773120);
 			}
 			if (mission.mstPSkill > 0)
 			{
-				Skill.playerSkillPoint += mission.mstPSkill;
+				Skill.SKILL_POINT += mission.mstPSkill;
 				MinMessage.AddMessage("获得技能点 " + mission.mstPSkill, 4095);
 			}
 			SoftMessage.AddMessage("得到任务奖励");

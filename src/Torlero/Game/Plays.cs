@@ -582,7 +582,7 @@ namespace Torlero.Game
             // These run after the scaling above, so the scaled HP becomes the maximum and the
             // scaled speed becomes the base speed restored when walking stops.
             this.baseSpeed = this.speed;
-            this.maxMp = this.mp;
+            this.ࢡ = this.mp;
             this.maxHp = this.hp;
             // "-" in the table means no script; the same test guards starting script 0 below,
             // after the animation exists.
@@ -623,22 +623,22 @@ namespace Torlero.Game
         {
             this.ࡹ = Torlero.Game.Plays.finalData.GetValue(index, 0);
             this.ࢰ = (byte)Torlero.Game.Plays.finalData.GetValue(index, 1);
-            this.level = (byte)Torlero.Game.Plays.finalData.GetValue(index, 2);
+            this.ru = (byte)Torlero.Game.Plays.finalData.GetValue(index, 2);
             this.maxHp = Torlero.Game.Plays.finalData.GetValue(index, 3);
             this.hp = maxHp;
-            this.maxMp = Torlero.Game.Plays.finalData.GetValue(index, 4);
-            this.mp = maxMp;
+            this.ࢡ = Torlero.Game.Plays.finalData.GetValue(index, 4);
+            this.mp = ࢡ;
             this.attackPower = Torlero.Game.Plays.finalData.GetValue(index, 5);
             this.defendPower = Torlero.Game.Plays.finalData.GetValue(index, 6);
             this.speed = Torlero.Game.Plays.finalData.GetValue(index, 7);
             this.magicPower = Torlero.Game.Plays.finalData.GetValue(index, 8);
-            this.roleName = (string)Torlero.Game.Plays.finalData.DataIndex[0][this.ࡹ];
+            this.name = (string)Torlero.Game.Plays.finalData.DataIndex[0][this.ࡹ];
             this.picName = (string)Torlero.Game.Plays.finalData.DataIndex[1][this.ࡹ];
             this.scriptName = (string)Torlero.Game.Plays.finalData.DataIndex[2][this.ࡹ];
             // The base values keep the unscaled table stats so later scaling (SetType2) is always
             // computed from them and does not compound.
             this.baseHp = this.maxHp;
-            this.baseMp = this.maxMp;
+            this.baseMp = this.ࢡ;
             this.baseAttack = this.attackPower;
             this.baseDefend = this.defendPower;
             this.baseMagic = this.magicPower;
@@ -1100,14 +1100,14 @@ namespace Torlero.Game
         /// </summary>
         public bool GetAttackCheck(int frame, Torlero.Game.Plays target, int mode)
         {
-            if (((ActData)this).ࡆ == null)
+            if (((ActData)this).actData == null)
             {
                 return false;
             }
             this.GetCurrentDir();
             // The frame is offset by the facing flag, so facing left reads the next frame.
             frame += cd;
-            if (frame < 0 || frame >= ((ActData)this).ࡆ.Length)
+            if (frame < 0 || frame >= ((ActData)this).actData.Length)
             {
                 frame = 0;
             }
@@ -1117,26 +1117,26 @@ namespace Torlero.Game
                 return false;
             }
             bool hit = false;
-            for (int count = ((ActData)this).ࡆ[frame].ࡵ.Length, i = 0; i < count; i++)
+            for (int count = ((ActData)this).actData[frame].frames.Length, i = 0; i < count; i++)
             {
-                int part = ((ActData)this).ࡆ[frame].ࡵ[i];
-                int size = bk[part].hu.ࡪ + bk[part].hu.ࡎ + bk[part].hu.vk + bk[part].hu.ࢡ;
+                int part = ((ActData)this).actData[frame].frames[i];
+                int size = bk[part].rect_a.x + bk[part].rect_a.y + bk[part].rect_a.w + bk[part].rect_a.h;
                 // A box whose fields sum to zero is treated as no attack box.
                 if (size != 0)
                 {
-                    int attackX = bk[part].hu.ࡪ + this.cj + Win.agb;
-                    int attackY = bk[part].hu.ࡎ + this.ࡗ + Win.agc;
-                    int attackW = bk[part].hu.vk;
-                    int attackH = bk[part].hu.ࢡ;
+                    int attackX = bk[part].rect_a.x + this.cj + Win.agb;
+                    int attackY = bk[part].rect_a.y + this.ࡗ + Win.agc;
+                    int attackW = bk[part].rect_a.w;
+                    int attackH = bk[part].rect_a.h;
                     Torlero.Game.Rection body = target.GetBodyRect();
                     if (body != null)
                     {
-                        int bodyX = body.ࡪ + target.cj + Win.agb;
+                        int bodyX = body.x + target.cj + Win.agb;
                         // The target's height is added to its body Y, but not to the attack Y
                         // here.
-                        int bodyY = body.ࡎ + target.ࡗ + Win.agc + target.height;
-                        int bodyW = body.vk;
-                        int bodyH = body.ࢡ;
+                        int bodyY = body.y + target.ࡗ + Win.agc + target.height;
+                        int bodyW = body.w;
+                        int bodyH = body.h;
                         if (Win.Collision(bodyX, bodyY, bodyW, bodyH, attackX, attackY, attackW, attackH) == true)
                         {
                             if (mode == 0)
@@ -1235,7 +1235,7 @@ namespace Torlero.Game
                 this.ࡢ = loopFrame;
             }
             this.attack = new Torlero.Game.Attack(attackId, this, attackLevel);
-            this.attack.fe = effect;
+            this.attack.hitName = effect;
             this.attack.ࠕ = 1;
             // selfStop > 0 also sets the target stop to selfStop + 2, unless targetStop > 0
             // overrides it below. A value of -1 forces zero, and 0 keeps the attack's default.
@@ -1312,7 +1312,7 @@ namespace Torlero.Game
             }
             if (excep != null)
             {
-                return this.attackPower * excep.ࡡ / 100 + this.attackBonus;
+                return this.attackPower * excep.attack / 100 + this.attackBonus;
             }
             return 0;
         }
@@ -1399,7 +1399,7 @@ namespace Torlero.Game
                     return;
                 }
                 int textX = this.cj + Win.agb - this.sayFont.width / 2;
-                int textY = this.ࡗ + Win.agc - this.sayFont.height - this.ࢴ + this.height - 30;
+                int textY = this.ࡗ + Win.agc - this.sayFont.height - this.yBody + this.height - 30;
                 int boxX = textX;
                 int boxY = textY;
                 int boxW = this.sayFont.width + 10;
@@ -1475,7 +1475,7 @@ namespace Torlero.Game
                 for (; i < Win.zo.Count; i++)
                 {
                     Torlero.Game.Animation ani = (Torlero.Game.Animation)Win.zo[i];
-                    if (ani == null || ani.bx == 0)
+                    if (ani == null || ani.playType == 0)
                     {
                         Torlero.Game.Plays npc = (Torlero.Game.Plays)ani;
                         if (npc == null)
@@ -1509,14 +1509,14 @@ namespace Torlero.Game
                         }
                         if (body != null)
                         {
-                            int attackX = Torlero.Game.Plays.actRect.ࡪ + this.cj + Win.agb;
-                            int attackY = Torlero.Game.Plays.actRect.ࡎ + this.ࡗ + Win.agc + this.height;
-                            int attackW = Torlero.Game.Plays.actRect.vk;
-                            int attackH = Torlero.Game.Plays.actRect.ࢡ;
-                            int bodyX = body.ࡪ + victim.cj + Win.agb;
-                            int bodyY = body.ࡎ + victim.ࡗ + Win.agc + victim.height;
-                            int bodyW = body.vk;
-                            int bodyH = body.ࢡ;
+                            int attackX = Torlero.Game.Plays.actRect.x + this.cj + Win.agb;
+                            int attackY = Torlero.Game.Plays.actRect.y + this.ࡗ + Win.agc + this.height;
+                            int attackW = Torlero.Game.Plays.actRect.w;
+                            int attackH = Torlero.Game.Plays.actRect.h;
+                            int bodyX = body.x + victim.cj + Win.agb;
+                            int bodyY = body.y + victim.ࡗ + Win.agc + victim.height;
+                            int bodyW = body.w;
+                            int bodyH = body.h;
                             Torlero.Game.Point point = Win.CollisionPoint(bodyX, bodyY, bodyW, bodyH, attackX, attackY, attackW, attackH);
                             if (point != null)
                             {
@@ -1632,7 +1632,7 @@ namespace Torlero.Game
                     {
                         continue;
                     }
-                    if (ani.bx != 0 || ani.ࡹ == this.ࡹ)
+                    if (ani.playType != 0 || ani.ࡹ == this.ࡹ)
                     {
                         continue;
                     }
@@ -1648,14 +1648,14 @@ namespace Torlero.Game
                     Torlero.Game.Rection body = npc.GetBodyRect();
                     if (body != null)
                     {
-                        int attackX = Torlero.Game.Plays.actRect.ࡪ + this.cj + Win.agb;
-                        int attackY = Torlero.Game.Plays.actRect.ࡎ + this.ࡗ + Win.agc + this.height;
-                        int attackW = Torlero.Game.Plays.actRect.vk;
-                        int attackH = Torlero.Game.Plays.actRect.ࢡ;
-                        int bodyX = body.ࡪ + npc.cj + Win.agb;
-                        int bodyY = body.ࡎ + npc.ࡗ + Win.agc + npc.height;
-                        int bodyW = body.vk;
-                        int bodyH = body.ࢡ;
+                        int attackX = Torlero.Game.Plays.actRect.x + this.cj + Win.agb;
+                        int attackY = Torlero.Game.Plays.actRect.y + this.ࡗ + Win.agc + this.height;
+                        int attackW = Torlero.Game.Plays.actRect.w;
+                        int attackH = Torlero.Game.Plays.actRect.h;
+                        int bodyX = body.x + npc.cj + Win.agb;
+                        int bodyY = body.y + npc.ࡗ + Win.agc + npc.height;
+                        int bodyW = body.w;
+                        int bodyH = body.h;
                         Torlero.Game.Point point = Win.CollisionPoint(attackX, attackY, attackW, attackH, bodyX, bodyY, bodyW, bodyH);
                         if (point != null)
                         {
@@ -1703,7 +1703,7 @@ namespace Torlero.Game
 
         public bool IsPass()
         {
-            if (Win.GetRandom(0, 100) < this.passRate)
+            if (Win.GetRandom(0, 100) < this.rt)
             {
                 return true;
             }
@@ -1715,7 +1715,7 @@ namespace Torlero.Game
         /// </summary>
         public bool IisPowerAttack()
         {
-            if (Win.GetRandom(0, 100) < this.powerRate + 5)
+            if (Win.GetRandom(0, 100) < this.rs + 5)
             {
                 return true;
             }
@@ -2177,7 +2177,7 @@ namespace Torlero.Game
 
                     case 2:
                         {
-                            SetAction(this.cq);
+                            SetAction(this.curCycleID);
                             break;
                         }
 
@@ -2220,7 +2220,7 @@ namespace Torlero.Game
             {
                 // The acting branch runs the scripted action and its hit checks. For the player,
                 // hits are skipped when fn is 3.
-                SetAction(this.cq);
+                SetAction(this.curCycleID);
                 if (this.ࡹ == 0)
                 {
                     if (this.attack != null && this.attack.fn != 3)
@@ -2694,10 +2694,10 @@ namespace Torlero.Game
         /// </summary>
         public void ScriptStop()
         {
-            this.ࡍ = 0;
+            this.scriptTextPos = 0;
             this.ࢣ = 0;
-            this.da = 0;
-            this.ࢌ = 0;
+            this.yTranStepTime = 0;
+            this.count = 0;
             this.isActing = false;
             Win.acu = 0;
             this.isShadow = false;
@@ -2741,12 +2741,12 @@ namespace Torlero.Game
 
         public void ScriptReset()
         {
-            this.ࡍ = 0;
-            this.ࢌ = 0;
+            this.scriptTextPos = 0;
+            this.count = 0;
             this.keepFrame = false;
             this.keepMove = false;
             this.ࢣ = 0;
-            this.da = 0;
+            this.yTranStepTime = 0;
             AutoMoveStop();
             this.isShadow = false;
             if (this.shadowList != null)
@@ -2889,7 +2889,7 @@ namespace Torlero.Game
             // A held fighter cannot dodge.
             if (IsPass() == true && this.isHeld == false)
             {
-                Win.AddAttackNum(1, point.ut, point.uu, 0, 2, 1, 0);
+                Win.AddAttackNum(1, point.x, point.y, 0, 2, 1, 0);
                 return;
             }
             if (hit.ࡢ.Count > 0)
@@ -2897,12 +2897,12 @@ namespace Torlero.Game
                 for (int i = 0; i < hit.ࡢ.Count; i++)
                 {
                     int[] range = (int[])hit.ࡢ[i];
-                    Win.AddAttackNum(1, point.ut, point.uu, 0, Win.GetRandom(range[0], range[0]), 0, point.ࡾ);
+                    Win.AddAttackNum(1, point.x, point.y, 0, Win.GetRandom(range[0], range[0]), 0, point.Angle);
                 }
             }
             else
             {
-                Win.AddAttackNum(1, point.ut, point.uu, 0, Win.GetRandom(0, 0), 0, point.ࡾ);
+                Win.AddAttackNum(1, point.x, point.y, 0, Win.GetRandom(0, 0), 0, point.Angle);
             }
             // Airborne targets hit by an attack without lift get a juggle version of it, keeping
             // the original damage.
@@ -2918,7 +2918,7 @@ namespace Torlero.Game
             {
                 case 0:
                     {
-                        if (hit.ࠌ == 0)
+                        if (hit.direction == 0)
                         {
                             this.hitDir = 2;
                         }
@@ -2931,7 +2931,7 @@ namespace Torlero.Game
 
                 case 1:
                     {
-                        if (hit.ࠌ == 0)
+                        if (hit.direction == 0)
                         {
                             this.hitDir = 3;
                         }
@@ -2944,17 +2944,17 @@ namespace Torlero.Game
 
                 case 2:
                     {
-                        if (this.cj < point.ut)
+                        if (this.cj < point.x)
                         {
                             this.hitDir = 3;
                         }
-                        if (this.cj > point.ut)
+                        if (this.cj > point.x)
                         {
                             this.hitDir = 2;
                         }
-                        if (this.cj == point.ut)
+                        if (this.cj == point.x)
                         {
-                            if (hit.ࠌ == 0)
+                            if (hit.direction == 0)
                             {
                                 this.hitDir = 2;
                             }
@@ -3015,9 +3015,9 @@ namespace Torlero.Game
                 {
                     damage = Win.GetRandom(1, 10);
                 }
-                if (hit.ࡄ >= 0 && Win.GetRandom(0, 100) < hit.ࢾ)
+                if (hit.ࡄ >= 0 && Win.GetRandom(0, 100) < hit.exceptionRate)
                 {
-                    AddException(hit.ࡄ, hit.fo);
+                    AddException(hit.ࡄ, hit.exceptionPower);
                 }
                 if (hit.ࢄ == 15)
                 {
@@ -3029,7 +3029,7 @@ namespace Torlero.Game
                     int critLevel = 1;
                     if (IisPowerAttack() == true)
                     {
-                        Win.AddAttackNum(1, point.ut, point.uu, 0, 0, 1, 0);
+                        Win.AddAttackNum(1, point.x, point.y, 0, 0, 1, 0);
                         // A critical adds Win.ࢺ percent, shakes the screen, and lengthens both hit
                         // pause and the attacker's stop.
                         damage = damage + Win.GetNumCent(damage, Win.ࢺ);
@@ -3044,11 +3044,11 @@ namespace Torlero.Game
                     }
                     if (this.ࢰ == 1)
                     {
-                        Win.AddAttackNum(0, point.ut, point.uu - 30, damage, 0, numStyle, 0);
+                        Win.AddAttackNum(0, point.x, point.y - 30, damage, 0, numStyle, 0);
                     }
                     else
                     {
-                        Win.AddAttackNum(0, point.ut, point.uu - 30, damage, 0, 0, 0);
+                        Win.AddAttackNum(0, point.x, point.y - 30, damage, 0, 0, 0);
                     }
                     DecHp(damage);
                 }
@@ -3169,13 +3169,13 @@ namespace Torlero.Game
                     }
                 }
             }
-            if (hit.ࠚ)
+            if (hit.changed)
             {
-                hit.SetAttack(hit.ࡪ, attacker, hit.ࡔ, false);
+                hit.SetAttack(hit.baseId, attacker, hit.ࡔ, false);
             }
-            if (cq >= 7 && this.ࢰ <= 1)
+            if (curCycleID >= 7 && this.ࢰ <= 1)
             {
-                Win.AddAttackNum(1, point.ut, point.uu, 0, 1, 1, 0);
+                Win.AddAttackNum(1, point.x, point.y, 0, 1, 1, 0);
             }
             if (this.ࡹ == 0 && !this.isDead && this.hp < this.maxHp * 10 / 100)
             {
@@ -3229,7 +3229,7 @@ namespace Torlero.Game
             for (int i = 0; i < Win.zo.Count; i++)
             {
                 Torlero.Game.Animation ani = (Torlero.Game.Animation)Win.zo[i];
-                if (ani == null || ani.bx != 0)
+                if (ani == null || ani.playType != 0)
                 {
                     continue;
                 }
@@ -3663,7 +3663,7 @@ namespace Torlero.Game
 
         public override void Draw(GraphicsJava g)
         {
-            if (this.ࠍ == null)
+            if (this.imgs == null)
             {
                 return;
             }
@@ -3704,7 +3704,7 @@ namespace Torlero.Game
                 }
                 else
                 {
-                    Draw(g, x + this.shakeX, y + this.height, this.ࡔ, this.ࠍ, 2);
+                    Draw(g, x + this.shakeX, y + this.height, this.ࡔ, this.imgs, 2);
                 }
                 if (this.ࢰ == 1 || this.ࢰ == 3)
                 {
@@ -3735,13 +3735,13 @@ namespace Torlero.Game
         {
             int barX = -38;
             int barY = -9;
-            int top = this.ࢴ + 3;
+            int top = this.yBody + 3;
             if (Win.ࢰ != null)
             {
                 Win.ࢰ.DrawAnimation(g, x + this.shakeX, y + this.height - top, 1, 0);
                 if (rect == null)
                 {
-                    rect = new Torlero.Game.Rection(barX, barY, (int)Win.ࢰ.bj[frame].vk, (int)Win.ࢰ.bj[frame].ࢡ);
+                    rect = new Torlero.Game.Rection(barX, barY, (int)Win.ࢰ.rects[frame].w, (int)Win.ࢰ.rects[frame].h);
                 }
                 Torlero.Game.MenuItem.drawLoads(g, x + this.shakeX + barX, y + this.height - top + barY, value, max, Win.ࢰ, frame, 0, rect, offset);
             }
@@ -3759,7 +3759,7 @@ namespace Torlero.Game
                 for (int i = 0; i < Win.zo.Count; i++)
                 {
                     Torlero.Game.Animation ani = (Torlero.Game.Animation)Win.zo[i];
-                    if (ani == null || ani.bx != 0)
+                    if (ani == null || ani.playType != 0)
                     {
                         continue;
                     }
@@ -3936,7 +3936,7 @@ namespace Torlero.Game
                 this.effectMode = 1;
                 if (excep.ࡤ % 3 == 0)
                 {
-                    Win.Script_AddNpc3(this.picName, 0, 0, 0, this.cq, 0, this, 0, 0, 0, 0, 0, 0, false, 0, 0, 0, 0, 1, 0, 0, true, 0, 0, 0, 0, 0, 50, "0xff0000", 0);
+                    Win.Script_AddNpc3(this.picName, 0, 0, 0, this.curCycleID, 0, this, 0, 0, 0, 0, 0, 0, false, 0, 0, 0, 0, 1, 0, 0, true, 0, 0, 0, 0, 0, 50, "0xff0000", 0);
                 }
             }
             else
@@ -3978,7 +3978,7 @@ namespace Torlero.Game
                         // sprite is unaffected.
                         this.cx = 267765;
                         this.cy = 20 + i * 8;
-                        Draw(g, posX + Win.agb, posY + posHeight + Win.agc, itemFrame, this.ࠍ, itemFlip);
+                        Draw(g, posX + Win.agb, posY + posHeight + Win.agc, itemFrame, this.imgs, itemFlip);
                         this.cx = 0;
                         this.cy = 100;
                     }
@@ -4010,13 +4010,13 @@ namespace Torlero.Game
                     {
                         case 1:
                             {
-                                offset = this.ࢴ;
+                                offset = this.yBody;
                                 break;
                             }
 
                         case 2:
                             {
-                                offset = this.ࢴ / 2;
+                                offset = this.yBody / 2;
                                 break;
                             }
                     }
@@ -4025,14 +4025,14 @@ namespace Torlero.Game
                     {
                         excep.ࡅ = excep.he;
                     }
-                    if (Torlero.Game.Plays.exceptionAni != null && ((ActData)Torlero.Game.Plays.exceptionAni).ࡆ != null)
+                    if (Torlero.Game.Plays.exceptionAni != null && ((ActData)Torlero.Game.Plays.exceptionAni).actData != null)
                     {
                         Torlero.Game.Plays.exceptionAni.DrawAnimation(g, x, y + this.height - offset, excep.ࡅ, 0, Win.zy);
                     }
 
                 }
-                this.cx = excep.ࡗ;
-                this.cy = excep.hd;
+                this.cx = excep.color;
+                this.cy = excep.alpha;
                 switch (excep.ࠔ)
                 {
                     case 2:
@@ -4069,7 +4069,7 @@ namespace Torlero.Game
                 // The effect name floats up during its first 10 frames.
                 if (excep.ࡤ > excep.hf - 10)
                 {
-                    Win.DrawString(g, excep.gt, x - Torlero.Game.MCanvas.lj, y + i * Torlero.Game.MCanvas.lk - (excep.hf - excep.ࡤ), 0);
+                    Win.DrawString(g, excep.name, x - Torlero.Game.MCanvas.lj, y + i * Torlero.Game.MCanvas.lk - (excep.hf - excep.ࡤ), 0);
                 }
                 if (excep.ࡤ <= 0)
                 {
@@ -4108,7 +4108,7 @@ namespace Torlero.Game
             {
                 this.exceptions = new ArrayList();
             }
-            if (id < 0 || id > Torlero.Game.ExcepState.gs.ࢮ)
+            if (id < 0 || id > Torlero.Game.ExcepState.data.ࢮ)
             {
                 return;
             }
@@ -4126,7 +4126,7 @@ namespace Torlero.Game
                 for (int i = 0; i < this.exceptions.Count; i++)
                 {
                     Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
-                    if (excep.gu == id && time != 0)
+                    if (excep.ࠔ == id && time != 0)
                     {
                         excep.hf = excep.ࡤ = time;
                     }
@@ -4143,7 +4143,7 @@ namespace Torlero.Game
             for (int i = 0; i < this.exceptions.Count; i++)
             {
                 Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
-                if (excep.gu == id)
+                if (excep.ࠔ == id)
                 {
                     this.exceptions.RemoveAt(i--);
                 }
@@ -4176,7 +4176,7 @@ namespace Torlero.Game
             for (int i = 0; i < this.exceptions.Count; i++)
             {
                 Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
-                if (excep.gu == id)
+                if (excep.ࠔ == id)
                 {
                     return excep;
                 }
@@ -4425,9 +4425,9 @@ namespace Torlero.Game
                 return;
             }
             this.mp = this.mp + value;
-            if (this.mp > this.maxMp)
+            if (this.mp > this.ࢡ)
             {
-                this.mp = this.maxMp;
+                this.mp = this.ࢡ;
             }
         }
 
@@ -4440,7 +4440,7 @@ namespace Torlero.Game
         {
             if (this.autoPath != null && this.autoPath.Count > 0)
             {
-                if (this.cq == 1 || this.cq == 0 || this.moveInAction == true)
+                if (this.curCycleID == 1 || this.curCycleID == 0 || this.moveInAction == true)
                 {
                     if (!IsMove())
                     {
@@ -4493,7 +4493,7 @@ namespace Torlero.Game
         {
             if (this.ࢰ == 1)
             {
-                if (this.cq == 0 || this.cq == 1)
+                if (this.curCycleID == 0 || this.curCycleID == 1)
                 {
                     if (!this.isHeld)
                     {

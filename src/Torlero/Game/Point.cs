@@ -5,16 +5,16 @@ namespace Torlero.Game
 	/// </summary>
 	public class Point
 	{
-		public int X;
-		public int Y;
+		public int x;
+		public int y;
 		public short Angle;
 		public Point()
 		{
 		}
 		public Point(int x, int y)
 		{
-			X = x;
-			Y = y;
+			this.x = x;
+			this.y = y;
 		}
 	}
 }

@@ -52,7 +52,7 @@ namespace Torlero.Game
 		/// </summary>
 		public void  Init(int value)
 		{
-			bx = 1;
+			playType = 1;
 			finished = false;
 			visible = true;
 			ࡧ = 0;
@@ -378,8 +378,8 @@ namespace Torlero.Game
 					{
 						double angle = MyUtil.getAngle(new Point(posX, posY), new Point(Win.ࢴ.cj, ((Animation)Win.ࢴ).ࡗ - speedY));
 						Point next = MyUtil.getNextP(posX, posY, speedX, angle);
-						posX = next.X;
-						posY = next.Y;
+						posX = next.x;
+						posY = next.y;
 						next.Angle = (short) (angle);
 						trail.Add(next);
 					}
@@ -399,13 +399,13 @@ namespace Torlero.Game
 					}
 					// Only the first overlap with the player's box counts, and each one spawns a
 					// single spark at the player.
-					if (Win.Collision(posX, posY + jumpOffset, 10, 10, Win.ࢴ.cj - ((Animation)Win.ࢴ).ࣄ / 2, ((Animation)Win.ࢴ).ࡗ + Win.ࢴ.ࢮ - ((Animation)Win.ࢴ).ࢴ, ((Animation)Win.ࢴ).ࣄ, ((Animation)Win.ࢴ).ࢴ) && !hit)
+					if (Win.Collision(posX, posY + jumpOffset, 10, 10, Win.ࢴ.cj - ((Animation)Win.ࢴ).xBody / 2, ((Animation)Win.ࢴ).ࡗ + Win.ࢴ.height - ((Animation)Win.ࢴ).yBody, ((Animation)Win.ࢴ).xBody, ((Animation)Win.ࢴ).yBody) && !hit)
 					{
 						hit = true;
 						Win.ࡹࢭ++;
 						Praticle spark = new Praticle("/lizi", 0);
 						spark.posX = Win.ࢴ.cj + 10;
-						spark.posY = ((Animation)Win.ࢴ).ࡗ + Win.ࢴ.ࢮ - ((Animation)Win.ࢴ).ࢴ + Win.GetRandom(0, ((Animation)Win.ࢴ).ࢴ);
+						spark.posY = ((Animation)Win.ࢴ).ࡗ + Win.ࢴ.height - ((Animation)Win.ࢴ).yBody + Win.GetRandom(0, ((Animation)Win.ࢴ).yBody);
 						spark.ࡏ = 1;
 						spark.Init(1);
 						Win.SpriteAdd(spark);
@@ -472,12 +472,12 @@ namespace Torlero.Game
 						jumpOffset = 0;
 						landed = true;
 						Rection rect = GetLoact(0);
-						int itemX = rect.left + Win.agb + posX;
-						int itemY = rect.top + Win.agc + posY;
-						int itemWidth = rect.width;
-						int itemHeight = rect.height;
+						int itemX = rect.x + Win.agb + posX;
+						int itemY = rect.y + Win.agc + posY;
+						int itemWidth = rect.w;
+						int itemHeight = rect.h;
 						int playerX = Win.ࢴ.cj + Win.agb;
-						int playerY = ((Animation)Win.ࢴ).ࡗ + Win.ࢴ.ࢮ + Win.agc - 10;
+						int playerY = ((Animation)Win.ࢴ).ࡗ + Win.ࢴ.height + Win.agc - 10;
 						int playerWidth = 16;
 						int playerHeight = 16;
 						int attractRange = 50;
@@ -535,12 +535,12 @@ namespace Torlero.Game
 									// picked up.
 									Arm.AddGoods(item);
 									int color = 0;
-									int colorIndex = 18 + item.em;
+									int colorIndex = 18 + item.quality;
 									if (colorIndex >= 0 && colorIndex < ColorFont.fontColors.Length)
 									{
 										color = ColorFont.fontColors[colorIndex];
 									}
-									MinMessage.AddMessage("获得 [" + Arm.dm.GetString(0, itemId) + "]", color);
+									MinMessage.AddMessage("获得 [" + Arm.armData.GetString(0, itemId) + "]", color);
 									Sound.PlaySound("呼");
 								}
 							}
@@ -606,7 +606,7 @@ namespace Torlero.Game
 						module = Win.aah;
 					}
 					// Falls back to module 0 when the index is out of range.
-					if (module < 0 || module > bj.Length)
+					if (module < 0 || module > rects.Length)
 					{
 						module = 0;
 					}
@@ -627,7 +627,7 @@ namespace Torlero.Game
 						Point point = (Point) trail[i];
 						cy = 10 + i * 12;
 						ct = point.Angle;
-						Draw(g, point.X + Win.agb, point.Y + Win.agc + jumpOffset);
+						Draw(g, point.x + Win.agb, point.y + Win.agc + jumpOffset);
 					}
 				}
 				else

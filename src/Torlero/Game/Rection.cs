@@ -5,14 +5,14 @@ namespace Torlero.Game
 	/// </summary>
 	public class Rection
 	{
-		internal short left;
-		internal short top;
-		internal short width;
-		internal short height;
-		internal short kind;
-		internal int value;
-		internal int data;
-		internal int index;
+		internal short x;
+		internal short y;
+		internal short w;
+		internal short h;
+		internal short count;
+		internal int offset;
+		internal int speed;
+		internal int img;
 		public Rection()
 		{
 		}
@@ -22,17 +22,17 @@ namespace Torlero.Game
 		}
 		public void  SetRect(int x, int y, int w, int h)
 		{
-			left = (short) (x);
-			top = (short) (y);
-			width = (short) (w);
-			height = (short) (h);
+			this.x = (short) (x);
+			this.y = (short) (y);
+			this.w = (short) (w);
+			this.h = (short) (h);
 		}
 		/// <summary>
 		/// Centre uses integer division, so odd sizes round toward zero: (0,0,5,5) gives (2,2).
 		/// </summary>
 		public Point getCPoint()
 		{
-			return new Point(left + width / 2, top + height / 2);
+			return new Point(x + w / 2, y + h / 2);
 		}
 	}
 }

@@ -8,9 +8,9 @@ namespace Torlero.Game
         /// <summary>
         /// Shared across all instances: the role list and slot count are static.
         /// </summary>
-        internal static int selectedRole;
+        internal static int vm;
         internal static int roleCount;
-        internal Arm[] equipment;
+        internal Arm[] ࡊ;
         internal int level;
         internal int exp;
         internal int hp;
@@ -63,7 +63,7 @@ namespace Torlero.Game
                 Plays plays = new Plays();
                 plays.InitData(ids[i]);
                 RoleData data = GetPlaysData(plays);
-                data.equipment = new Arm[equipmentSlots];
+                data.ࡊ = new Arm[equipmentSlots];
                 AddRoleData(data);
             }
         }
@@ -85,12 +85,12 @@ namespace Torlero.Game
         public static RoleData GetPlaysData(Plays plays)
         {
             RoleData data = new RoleData();
-            data.level = plays.rq;
-            data.exp = plays.ࡠ;
-            data.hp = plays.rr;
+            data.level = plays.hp;
+            data.exp = plays.maxHp;
+            data.hp = plays.mp;
             data.maxHp = plays.ࢡ;
-            data.mp = plays.ࢌ;
-            data.maxMp = plays.ࢀ;
+            data.mp = plays.attackPower;
+            data.maxMp = plays.defendPower;
             data.attack = plays.rs;
             data.defense = plays.rt;
             data.agility = plays.ru;
@@ -108,12 +108,12 @@ namespace Torlero.Game
             {
                 return;
             }
-            plays.rq = data.level;
-            plays.ࡠ = data.exp;
-            plays.rr = data.hp;
+            plays.hp = data.level;
+            plays.maxHp = data.exp;
+            plays.mp = data.hp;
             plays.ࢡ = data.maxHp;
-            plays.ࢌ = data.mp;
-            plays.ࢀ = data.maxMp;
+            plays.attackPower = data.mp;
+            plays.defendPower = data.maxMp;
             plays.rs = data.attack;
             plays.rt = data.defense;
             plays.ru = data.agility;
@@ -126,12 +126,12 @@ namespace Torlero.Game
             {
                 return;
             }
-            data.level = plays.rq;
-            data.exp = plays.ࡠ;
-            data.hp = plays.rr;
+            data.level = plays.hp;
+            data.exp = plays.maxHp;
+            data.hp = plays.mp;
             data.maxHp = plays.ࢡ;
-            data.mp = plays.ࢌ;
-            data.maxMp = plays.ࢀ;
+            data.mp = plays.attackPower;
+            data.maxMp = plays.defendPower;
             data.attack = plays.rs;
             data.defense = plays.rt;
             data.agility = plays.ru;

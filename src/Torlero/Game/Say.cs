@@ -99,7 +99,7 @@ namespace Torlero.Game
         /// </summary>
         public int DrawHane(GraphicsJava g)
         {
-            int index = Plays.ࢾ.GetIndex(speaker);
+            int index = Plays.finalData.GetIndex(speaker);
             if (index == - 1)
             {
                 return - 1;
@@ -182,7 +182,7 @@ namespace Torlero.Game
         {
             if (Win.aav != null)
             {
-                DrawPoint(g, MCanvas.ࢇ - Win.aav.GetModule(pointModule).height, MCanvas.ll - Win.aav.GetModule(pointModule).width - Win.zy % 3);
+                DrawPoint(g, MCanvas.ࢇ - Win.aav.GetModule(pointModule).h, MCanvas.ll - Win.aav.GetModule(pointModule).w - Win.zy % 3);
             }
         }
         public bool IsOver()

@@ -127,7 +127,7 @@ namespace Torlero.Game
 					{
 						if (!script.triggered)
 						{
-							if (Win.ࢴ.cq == 0 || Win.ࢴ.cq == 1)
+							if (Win.ࢴ.curCycleID == 0 || Win.ࢴ.curCycleID == 1)
 							{
 								// The wait counter only advances while the player stands still in
 								// this state; any movement resets it to zero.
@@ -148,7 +148,7 @@ namespace Torlero.Game
 							{
 								script.waitCount = script.waitFrames;
 								script.triggered = true;
-								if (Win.TempScritps != null && Win.TempScritps.Count == 0 && Win.zw == 2 && Win.ࢴ.ࢮ == 0)
+								if (Win.TempScritps != null && Win.TempScritps.Count == 0 && Win.zw == 2 && Win.ࢴ.height == 0)
 								{
 									Win.Script_LoadScript("/" + script.name + ".ms");
 									continue;
@@ -233,7 +233,7 @@ namespace Torlero.Game
 				Win.ࢰ.DrawAnimation(g, x, y, 1, 0);
 				if (area == null)
 				{
-					area = new Rection(offsetX, offsetY, Win.ࢰ.bj[module].width, Win.ࢰ.bj[module].height);
+					area = new Rection(offsetX, offsetY, Win.ࢰ.rects[module].w, Win.ࢰ.rects[module].h);
 				}
 				MenuItem.drawLoads(g, x + offsetX, y + offsetY, value, max, Win.ࢰ, module, 0, area, color);
 			}

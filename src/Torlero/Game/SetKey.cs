@@ -135,7 +135,7 @@ namespace Torlero.Game
 				{
 					// Setting the same item onto the slot it already occupies acts as a toggle and
 					// empties the slot.
-					if (SetKeyList[key].arm.Reset == key && SetKeyList[key].arm.enterDate == arm.enterDate)
+					if (SetKeyList[key].arm.Reset == key && SetKeyList[key].arm.id == arm.id)
 					{
 						SetKeyList[key].arm.Reset = -1;
 						SetKeyList[key] = null;
@@ -247,8 +247,8 @@ namespace Torlero.Game
 			}
 			else
 			{
-				movIndex = SetKeyList[iSetkey_index].arm.mov;
-				buffLog = SetKeyList[iSetkey_index].arm.keyNum;
+				movIndex = SetKeyList[iSetkey_index].arm.ࡎ;
+				buffLog = SetKeyList[iSetkey_index].arm.count;
 			}
 
 			Win.DrawIcon(g, SetKeyList[iSetkey_index].bSort, movIndex, posX, posY);
@@ -285,8 +285,8 @@ namespace Torlero.Game
 					//冷却总时间
 					int cdTotal = Skill.CDDir[skillIndex];
 					//宽
-					int iMovWidth = Win.ani.movi[movIndex].width;
-					int iMovHeigh = Win.ani.movi[movIndex].heigh;
+					int iMovWidth = Win.ani.rects[movIndex].w;
+					int iMovHeigh = Win.ani.rects[movIndex].h;
 					//做图索引
 					int indexImg = Win.GetLoadIndex(spMov, cdTotal, iMovHeigh);
 					Rection roles1 = new Rection(0, 0, iMovWidth, indexImg);
@@ -339,7 +339,7 @@ namespace Torlero.Game
 					int id = Arm.GetGoodsListID(key);
 					if (id != -1)
 					{
-						if (Win.ࢴ.level < SetKeyList[key].arm.needLevel)
+						if (Win.ࢴ.ru < SetKeyList[key].arm.level)
 						{
 							Win.ShowMessage("等级不足");
 							return;
@@ -352,11 +352,11 @@ namespace Torlero.Game
 						}
 						
 						//判断道具是否是职业专有的
-						if (SetKeyList[key].arm.onlyForOccupation!=-1)
+						if (SetKeyList[key].arm.roleLimit!=-1)
 						{
-							if (SetKeyList[key].arm.onlyForOccupation != RoleData.occupation)
+							if (SetKeyList[key].arm.roleLimit != RoleData.vm)
 							{
-								String name = Plays.application.DataIndex[0][SetKeyList[key].arm.onlyForOccupation];
+								String name = Plays.finalData.DataIndex[0][SetKeyList[key].arm.roleLimit];
 								Win.ShowMessage(name + "可使用");
 								return;
 							}
@@ -374,7 +374,7 @@ namespace Torlero.Game
 								if (SetKeyList[i].arm!=null)
 								{
 									//判断物品使用完，清理物品
-									if (SetKeyList[i].arm.keyNum == 0)
+									if (SetKeyList[i].arm.count == 0)
 									{
 										SetKeyList[i].arm.Reset = -1;
 										SetKeyList[i] = null;

@@ -45,7 +45,7 @@ namespace Torlero.Game
 		/// <summary>
 		/// 技能名称
 		/// </summary>
-		internal string strName;
+		internal string wy;
 		
 		/// <summary>
 		/// 技能描述
@@ -117,7 +117,7 @@ namespace Torlero.Game
 		/// <summary>
 		/// 图标icon的图片编号
 		/// </summary>
-		internal int imgID;
+		internal int xf;
 		
 		/// <summary>
 		/// 技能编号
@@ -152,9 +152,9 @@ namespace Torlero.Game
 			iSetKeyIndex = -1;//默认快捷键为-1
 			
 			indexOfIni = index;
-			strName = Skill.skillData.GetString(0, index);
+			wy = Skill.skillData.GetString(0, index);
 			reqLev = Skill.skillData.GetValue(index, 1);
-			imgID = Skill.skillData.GetValue(index, 2);
+			xf = Skill.skillData.GetValue(index, 2);
 			CD_time = Skill.skillData.GetValue(index, 3);
 			costBase = Skill.skillData.GetValue(index, 4);
 			spenPV = Skill.skillData.GetValue(index, 5);
@@ -198,7 +198,7 @@ namespace Torlero.Game
 			// Each occupation owns ten consecutive rows, so occupation 2 covers rows 20 to 29.
 			for (int i = 0; i < 10; i++)
 			{
-				int check = RoleData.occupation * 10 + i;
+				int check = RoleData.vm * 10 + i;
 				// Only skills with column 2 at or below Win.levelSkillNeed are refunded; the rest
 				// keep their levels.
 				if (useSkillCD[check] > 0 && skillData.GetValue(check, 2) <= Win.levelSkillNeed)
@@ -218,7 +218,7 @@ namespace Torlero.Game
 			bool bResult = false;
 			for (int i = 0; i < 10; i++)
 			{
-				int check = (RoleData.occupation * 10) + i;
+				int check = (RoleData.vm * 10) + i;
 				if (useSkillCD[check] > 0)
 				{//满足条件，滚出循环
 					bResult = true;
@@ -409,7 +409,7 @@ namespace Torlero.Game
 			}
 
 			//动作判定中有 状态会影响技能发动
-			if (((Animation)Win.ࢴ).nowAct == 1 && useSkillCD[iknowType] < 5 && Win.ࢴ.nowState != 14)
+			if (((Animation)Win.ࢴ).curCycleID == 1 && useSkillCD[iknowType] < 5 && Win.ࢴ.state != 14)
 			{
 				return;
 			}
@@ -424,14 +424,14 @@ namespace Torlero.Game
 			skillData.Updata();
 
 			//查看当前法力能否释放技能,不够是否加蓝
-			if (Win.ࢴ.MPValue < skillData.spenPV)
+			if (Win.ࢴ.mp < skillData.spenPV)
 			{
 				// When mana is short, one recovery item use is tried before the check is made
 				// again.
 				Win.abf.AmdUseGood(Win.ࢴ, 1);
 
 				//如果再次法力不足，警告
-				if (Win.ࢴ.MPValue < skillData.spenPV)
+				if (Win.ࢴ.mp < skillData.spenPV)
 				{
 					MinMessage.AddMessage("法力不足!", 0xff0000);
 					Win.ࢴ.sType = 4;
@@ -457,7 +457,7 @@ namespace Torlero.Game
 			Win.ࢴ.targetPostionType = 10;
 			
 			//直接扣除蓝
-			Win.ࢴ.MPValue -= skillData.spenPV;
+			Win.ࢴ.mp -= skillData.spenPV;
 				
 			//技能CD时间
 			CD[iknowType] = CDDir[iknowType] = skillData.CD_time;

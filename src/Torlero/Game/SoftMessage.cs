@@ -181,11 +181,11 @@ namespace Torlero.Game
 					if (y < 10)
 						y = 10;
 
-					if (x + w > MCanvas.screenWidth)
-						x = MCanvas.screenWidth - w;
+					if (x + w > MCanvas.ࢇ)
+						x = MCanvas.ࢇ - w;
 
-					if (y + h > MCanvas.screenHeight)
-						y = MCanvas.screenHeight - h;
+					if (y + h > MCanvas.ll)
+						y = MCanvas.ll - h;
 
 					Win.DrawRect(g, x - 5, y, w, h);
 
@@ -194,10 +194,10 @@ namespace Torlero.Game
 				else
 				{
 					int x = -4;
-					int y = Win.GetNumCent(MCanvas.screenHeight, 70);
-					Win.DrawRect(g, x, y - 2, MCanvas.screenWidth + 18, MCanvas.fontHeight * 2);
+					int y = Win.GetNumCent(MCanvas.ll, 70);
+					Win.DrawRect(g, x, y - 2, MCanvas.ࢇ + 18, MCanvas.lk * 2);
 
-					sm.message.Draw(g, (MCanvas.screenWidth - sm.message.width) / 2, y);
+					sm.message.Draw(g, (MCanvas.ࢇ - sm.message.width) / 2, y);
 				}
 				
 				// maxTime -1 means the message never expires and is closed only by key or touch.
@@ -239,7 +239,7 @@ namespace Torlero.Game
 			{
 				SoftMessage sm = (SoftMessage)msgBuff[0];
 
-				if (sm.btn != null && Win.Collision(px, py, 1, 1, sm.btn.x, sm.btn.y, sm.btn.width, sm.btn.height))
+				if (sm.btn != null && Win.Collision(px, py, 1, 1, sm.btn.x, sm.btn.y, sm.btn.w, sm.btn.h))
 				{
 					// Closing a message that never expires also sets Win.stateType back to 0.
 					if (sm.maxTime == -1)

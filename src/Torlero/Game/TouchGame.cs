@@ -83,9 +83,9 @@ public class TouchGame
 				TouchGame.touchUI.DrawData(g, x, y, TouchGame.touchUI);
 				// The first rect of frame 0 is the joystick base, so its centre becomes the stick
 				// centre.
-				FrameRect frameRect = (FrameRect)TouchGame.touchUI.bk[0].hv[0];
-				TouchGame.centerX = x + (int)frameRect.ࡾ + (int)TouchGame.touchUI.bj[(int)frameRect.hw].vk / 2;
-				TouchGame.centerY = y + (int)frameRect.ࠀ + TouchGame.touchUI.bj[(int)frameRect.hw].ࢡ / 2;
+				FrameRect frameRect = (FrameRect)TouchGame.touchUI.bk[0].rect[0];
+				TouchGame.centerX = x + (int)frameRect.dx + (int)TouchGame.touchUI.rects[(int)frameRect.moduleID].w / 2;
+				TouchGame.centerY = y + (int)frameRect.dy + TouchGame.touchUI.rects[(int)frameRect.moduleID].h / 2;
 				int num = TouchGame.stickX;
 				int num2 = TouchGame.stickY;
 				// With no touch the knob is drawn resting on the centre.
@@ -127,13 +127,13 @@ public class TouchGame
 		int angle = (int)MyUtil.getAngle(TouchGame.centerX, TouchGame.centerY, touchX, touchY);
 		Point nextP = MyUtil.getNextP(TouchGame.centerX, TouchGame.centerY, TouchGame.stickRadius, angle);
 		int pSize = MyUtil.getPSize(TouchGame.centerX, TouchGame.centerY, touchX, touchY);
-		int pSize2 = MyUtil.getPSize(TouchGame.centerX, TouchGame.centerY, nextP.ut, nextP.uu);
+		int pSize2 = MyUtil.getPSize(TouchGame.centerX, TouchGame.centerY, nextP.x, nextP.y);
 		TouchGame.touchAngle = angle;
 		// Beyond the radius the knob is clamped to the rim point along the same angle.
 		if (pSize > pSize2)
 		{
-			TouchGame.stickX = nextP.ut;
-			TouchGame.stickY = nextP.uu;
+			TouchGame.stickX = nextP.x;
+			TouchGame.stickY = nextP.y;
 		}
 		else if (pSize < pSize2 - 20)
 		{
@@ -186,7 +186,7 @@ public class TouchGame
 			for (int i = 0; i < TouchGame.touchUI.bk[num].ࡾ.Count; i++)
 			{
 				MenuItem menuItem = (MenuItem)TouchGame.touchUI.bk[num].ࡾ[i];
-				if (!MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem.rect.ࡪ + TouchGame.touchUI.cf, (int)menuItem.rect.ࡎ + TouchGame.touchUI.cg, menuItem.rect.vk, menuItem.rect.ࢡ) && menuItem.os == 3 && menuItem.ࡺ == touchId)
+				if (!MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem.rect.x + TouchGame.touchUI.cf, (int)menuItem.rect.y + TouchGame.touchUI.cg, menuItem.rect.w, menuItem.rect.h) && menuItem.os == 3 && menuItem.ࡺ == touchId)
 				{
 					menuItem.os = 2;
 					menuItem.ࡺ = -1;
@@ -195,7 +195,7 @@ public class TouchGame
 			for (int j = 0; j < TouchGame.touchUI.bk[num].ࡾ.Count; j++)
 			{
 				MenuItem menuItem2 = (MenuItem)TouchGame.touchUI.bk[num].ࡾ[j];
-				if (MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem2.rect.ࡪ + TouchGame.touchUI.cf, (int)menuItem2.rect.ࡎ + TouchGame.touchUI.cg, menuItem2.rect.vk, menuItem2.rect.ࢡ))
+				if (MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem2.rect.x + TouchGame.touchUI.cf, (int)menuItem2.rect.y + TouchGame.touchUI.cg, menuItem2.rect.w, menuItem2.rect.h))
 				{
 					if (menuItem2.ࡺ == -1)
 					{
@@ -357,14 +357,14 @@ public class TouchGame
 							for (int l = 0; l < Win.zo.Count; l++)
 							{
 								animation = (Animation)Win.zo[l];
-								if (animation.bx == 0)
+								if (animation.playType == 0)
 								{
 									plays = (Plays)animation;
 									if (plays.ࢰ == 3)
 									{
 										if (num7 == num6)
 										{
-											if (plays.rq < plays.ࡠ)
+											if (plays.hp < plays.maxHp)
 											{
 												Win.abf.AmdUseGood(plays, 0);
 											}
@@ -631,7 +631,7 @@ public class TouchGame
 				for (int i = 0; i < TouchGame.touchUI.bk[frame].ࡾ.Count; i++)
 				{
 					MenuItem menuItem = (MenuItem)TouchGame.touchUI.bk[frame].ࡾ[i];
-					if (MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem.rect.ࡪ + TouchGame.touchUI.cf, (int)menuItem.rect.ࡎ + TouchGame.touchUI.cg, menuItem.rect.vk, menuItem.rect.ࢡ))
+					if (MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem.rect.x + TouchGame.touchUI.cf, (int)menuItem.rect.y + TouchGame.touchUI.cg, menuItem.rect.w, menuItem.rect.h))
 					{
 						// Item 5 counts as hit only when the Menu.ࡇ stack is empty.
 						if (i == 5)
@@ -657,7 +657,7 @@ public class TouchGame
 			for (int j = 0; j < TouchGame.touchUI.bk[frame].ࡾ.Count; j++)
 			{
 				MenuItem menuItem2 = (MenuItem)TouchGame.touchUI.bk[frame].ࡾ[j];
-				if (MyUtil.Collision(x - num3 / 2, y - num3 / 2, num3, num3, (int)menuItem2.rect.ࡪ + TouchGame.touchUI.cf, (int)menuItem2.rect.ࡎ + TouchGame.touchUI.cg, menuItem2.rect.vk, menuItem2.rect.ࢡ))
+				if (MyUtil.Collision(x - num3 / 2, y - num3 / 2, num3, num3, (int)menuItem2.rect.x + TouchGame.touchUI.cf, (int)menuItem2.rect.y + TouchGame.touchUI.cg, menuItem2.rect.w, menuItem2.rect.h))
 				{
 					num = j;
 				}

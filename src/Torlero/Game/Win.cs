@@ -497,7 +497,7 @@ namespace Torlero.Game
 
 		public static void ResetClip(GraphicsJava g)
 		{
-			g.SetClip(0, 0, MCanvas.ScreenWidth, MCanvas.ScreenHeight);
+			g.SetClip(0, 0, MCanvas.ࢇ, MCanvas.ll);
 		}
 
 		public static int GetLoadIndex(int cur, int total, int size)
