@@ -534,7 +534,7 @@ public class GameMain : MonoBehaviour
     public void exitGameMsg()
     {
         // The exit prompt appears only when the engine exists and Win.menuMode is 0 and
-        // Win.gameMode is 2; otherwise Escape and Home do nothing.
+        // Win.zw is 2; otherwise Escape and Home do nothing.
         if (Win.abf != null && Win.menuMode == 0 && Win.zw == 2)
         {
             Win.GameToMsg(5);

@@ -180,7 +180,7 @@ namespace Torlero.Game
 				case 7:
 				{
 					int value9 = achieveData.GetValue(num, 12);
-					// Reads Win.calcTeammateCount, not the field of the same name in this class.
+					// Reads calcTeammateCount of this class (Win has no copy).
 					if (Achieve.calcTeammateCount >= value9)
 					{
 						flag = true;

@@ -274,7 +274,7 @@ namespace Torlero.Game
                                     if (play.ࢰ == 3)
                                     {
                                         // Each party member with side 3 gets a 50-pixel-wide slot,
-                                        // laid out left to right in the order of Win.animations.
+                                        // laid out left to right in the order of Win.zo.
                                         int tx = x + rt + tr * 50;
                                         int ty = y + rtb;
                                         int tt = 27;
@@ -475,7 +475,7 @@ namespace Torlero.Game
                                     pic.status = Win.ToInt(picParams[3]);
                                 }
                             }
-                            // A fifth field is a script name that loads from Win.scriptPath with
+                            // A fifth field is a script name that loads from Win.abm with
                             // the .ms extension. pic is null at this point for a "role" item.
                             if (picParams.Length >= 5)
                             {
