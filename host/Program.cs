@@ -5,7 +5,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
     static MonoBehaviour behaviour;
     static List<Event> events = new List<Event>();
@@ -14,25 +14,16 @@ static class Program
     static int Main(string[] args)
     {
         Debug.isDebugBuild = args.Contains("--debug");
-        string name = args.FirstOrDefault(a => !a.StartsWith("--")) ?? "GameMain";
-        Assembly game = typeof(GameMain).Assembly;
-        Type type = game.GetType(name) ?? game.GetTypes().FirstOrDefault(t => t.Name == name);
-        if (type == null || !typeof(MonoBehaviour).IsAssignableFrom(type))
+        if (!Start(args.FirstOrDefault(a => !a.StartsWith("--")) ?? "GameMain"))
         {
-            Console.Error.WriteLine("no MonoBehaviour named " + name);
             return 1;
         }
-        Screen.width = 800;
-        Screen.height = 480;
-        behaviour = (MonoBehaviour)new GameObject(name).AddComponent(type);
-        Call("Start");
         string line;
         while (!Application.quitRequested && (line = Console.ReadLine()) != null)
         {
-            string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (w.Length == 0)
+            if (line.Trim().Length == 0)
                 continue;
-            try { Command(w, line.Trim()); }
+            try { Command(line); }
             catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
             {
                 Console.Error.WriteLine("bad command: " + line);
@@ -41,8 +32,28 @@ static class Program
         return 0;
     }
 
-    static void Command(string[] w, string line)
+    // Creates the MonoBehaviour of that name and calls its Start, as the player does.
+    public static bool Start(string name)
     {
+        Assembly game = typeof(GameMain).Assembly;
+        Type type = game.GetType(name) ?? game.GetTypes().FirstOrDefault(t => t.Name == name);
+        if (type == null || !typeof(MonoBehaviour).IsAssignableFrom(type))
+        {
+            Console.Error.WriteLine("no MonoBehaviour named " + name);
+            return false;
+        }
+        Screen.width = 800;
+        Screen.height = 480;
+        behaviour = (MonoBehaviour)new GameObject(name).AddComponent(type);
+        Call("Start");
+        return true;
+    }
+
+    // One command line of standard input (see README).
+    public static void Command(string line)
+    {
+        line = line.Trim();
+        string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         switch (w[0])
         {
             case "key":
