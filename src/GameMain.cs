@@ -1235,9 +1235,7 @@ public class GameMain : MonoBehaviour
         // "/save.dat".
         path = Application.persistentDataPath + path;
 
-        // File.OpenWrite does not truncate. Writing fewer bytes than the old file held leaves the
-        // old tail after the new data.
-        FileStream fileStream = File.OpenWrite(path);
+        FileStream fileStream = File.Create(path);
         fileStream.Write(data, 0, data.Length);
         fileStream.Close();
     }

@@ -26,6 +26,7 @@ table("role", [  # id type level maxHp maxMp attack defence speed magic
     [3, 1, 5, 300, 50, 15, 8, 3, 10]],
     [["勇者", "hero", "-"], ["村民", "npc1", "npc1"], ["小怪", "enemy1", "-"], ["首领", "boss1", "-"]])
 
+# labels (GetItemName) of items and skills are numbered column + 1, of achievements column + 2
 STATES = "无 眩晕 中毒 燃烧 破甲 虚弱 诅咒 迟缓 冰冻 混乱 石化 流血 无敌 隐身 减速 狂暴 坚守 麻痹 沉默 怒气".split()
 COLORS = {2: (0, 200, 0), 3: (255, 80, 0), 8: (80, 160, 255), 11: (200, 0, 0), 15: (255, 0, 0), 19: (255, 0, 0)}
 table("state", [[i, 100, 100] + [10] * 3 + [5 if i in (2, 3, 11) else 0, 10, 0, 10, 150 if i in (15, 19) else 100]
@@ -33,14 +34,14 @@ table("state", [[i, 100, 100] + [10] * 3 + [5 if i in (2, 3, 11) else 0, 10, 0, 
       [[s, s + "状态"] for s in STATES])
 
 ITEM_LABELS = ("编号 类型 子类 职业 部位 等级 生命% 法力% 生命 法力 攻击+ 防御+ 生命上限 法力上限 暴击 闪避 攻击 防御 "
-               "特A 特B 魔法 价格 堆叠 图标 合成数量 附加 合成目标 几率 状态 成长").split()
+               "特A 特B 魔法 价格 堆叠 模型 个可合成 图标 合成目标 几率 状态 成长").split()
 
 
 def item(i, type_, sub, slot, price, stack, **v):
     row = [i, type_, sub, -1, slot, 1] + [0] * 24
     for k, x in v.items():
         row[ITEM_LABELS.index(k)] = x
-    row[21], row[22], row[23] = price, stack, i
+    row[21], row[22], row[25] = price, stack, i
     return row
 
 
@@ -49,18 +50,18 @@ table("item", [
     item(1, 0, 1, 0, 20, 99, 法力=30),
     item(2, 1, 0, 0, 100, 1, 攻击=10),
     item(3, 1, 1, 1, 80, 1, 防御=5),
-    item(4, 2, 0, 0, 5, 99, 合成数量=3, 合成目标=5),
+    item(4, 2, 0, 0, 5, 99, 个可合成=3, 合成目标=5),
     item(5, 2, 0, 0, 30, 99),
     item(6, 3, 0, 0, 50, 99, 生命上限=20, 攻击=2)],
     [["小血瓶", "恢复50点生命"], ["小蓝瓶", "恢复30点法力"], ["铁剑", "普通的剑"], ["皮甲", "普通的护甲"],
-     ["铁矿", "3个可合成精铁"], ["精铁", "锻造材料"], ["红宝石", "镶嵌后生命和攻击提升"]], ITEM_LABELS)
+     ["铁矿", "3个可合成精铁"], ["精铁", "锻造材料"], ["红宝石", "镶嵌后生命和攻击提升"]], ["名称"] + ITEM_LABELS)
 
 table("skill", [  # id reqLv img cd costBase mp stamina cdDrop mpDrop spAct effect icon upPrice learnPrice maxLv
     [0, 1, 0, 36, 10, 10, 0, 1, 1, 20, 0, 0, 100, 50, 5],
     [1, 2, 1, 54, 20, 15, 0, 2, 1, 21, 0, 1, 200, 100, 5],
     [2, 3, 2, 90, 30, 20, 0, 2, 1, 22, 0, 2, 300, 150, 5]],
     [["火球", "发出一个火球"], ["旋风斩", "攻击周围的敌人"], ["雷击", "召唤雷电"]],
-    "编号 等级 图片 冷却 基数 法力 体力 冷却减 法力减 动作 效果 图标 升级价 学习价 最高级".split())
+    "名称 编号 等级 图标 冷却 基数 法力 体力 冷却减 法力减 动作 效果 图标 升级价 学习价 最高级".split())
 
 table("mission", [  # id group target count value bound repeat prop money exp skillPoints
     [0, 0, 2, 3, 0, 0, 0, 0, 100, 50, 1],
@@ -130,13 +131,14 @@ act("touchui", ["touchui.png"], [(0, 0, 160, 160, 0), (160, 0, 64, 64, 0), (160,
         [item_rect("攻击", "", 0, 680, 360, 100, 100), OFF, OFF, OFF, item_rect("怒气", "", 0, 730, 10, 60, 60)],
      4: [item_rect("t%d" % (i + 1), "", 0, TX, TY + 50 * i, TW, TH) for i in range(len(TITLE))]})
 
-# --- title menu: action n (1..5) = entry n selected; action 0 = entry 1 ---
+# --- title menu (a Menu at 0,0 is centred: pieces and items are relative to the screen centre);
+# action n (1..5) = entry n selected, action 0 = entry 1 ---
 png("title", 800, 480)
-act("title", ["title.png"], [(0, 0, 800, 480, 0)], [(Z, Z, [(0, 0, 0, 0)])] * len(TITLE),
+act("title", ["title.png"], [(0, 0, 800, 480, 0)], [(Z, Z, [(0, -400, -240, 0)])] * len(TITLE),
     [[0]] + [[i] for i in range(len(TITLE))],
-    {i: [("标题", "Torlero", 3, (200, 60, 400, 60)), ("光标", "2376C4", 1, (TX, TY + 50 * i, TW, TH)),
-         ("箭头", "▶", 3, (TX - 40, TY + 50 * i, 40, TH))] +
-        [("项%d" % (j + 1), t, 3, (TX, TY + 50 * j, TW, TH)) for j, t in enumerate(TITLE)] for i in range(len(TITLE))})
+    {i: [item_rect("标题", "Torlero", 12, 200, 60, 400, 60), item_rect("光标", "2376C4", 1, TX, TY + 50 * i, TW, TH),
+         item_rect("箭头", "▶", 12, TX - 40, TY + 50 * i, 40, TH)] +
+        [item_rect("项%d" % (j + 1), t, 12, TX, TY + 50 * j, TW, TH) for j, t in enumerate(TITLE)] for i in range(len(TITLE))})
 
 # --- loading screen (mode 5) ---
 png("load", 800, 480)

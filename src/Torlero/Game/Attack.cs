@@ -95,6 +95,15 @@ namespace Torlero.Game {
 			apDefDivisor = Attack.data.GetValue(attackId, 16);
 			ࣈ = Attack.data.GetValue(attackId, 17);
 			extra = Attack.data.GetValue(attackId, 18);
+			// Placeholder columns carry the hit's reaction: 1 fall, 2 knock frames, 3 hit pause, 5 push,
+			// 6 hit lock, 7 hurt, 8 attacker stop, 9 target state, 10 follow-up, 11 kind, 13 lift, 18 lift frames.
+			ࡆ = levelRequired; ࢋ = itemValue; fk = apDefCost; ࢧ = itemValue2; fm = strCost; ࠒ = lukCost;
+			fj = hitCount; fh = areaCount; ࡿ = pointType; ࢄ = defenseType; fl = wave; ࢻ = extra;
+			// Column 16 is the status effect (0 none) and 15 its chance.
+			ࡄ = -1;
+			if (apDefDivisor > 0) {
+				SetExcetp(apDefDivisor, strDivisor, 0);
+			}
 			// get String
 			approachName = Attack.data.DataIndex[0][attackId];
 			detail = Attack.data.DataIndex[1][attackId];

@@ -64,6 +64,10 @@ namespace Torlero.Game {
 			blue = ExcepState.data.GetValue(stateId, column++);
 			exp = ExcepState.data.GetValue(stateId, column++);      // EXP
 			gold = ExcepState.data.GetValue(stateId, column++);      // GOLD
+			// Placeholder columns: 3 tick interval, 4 defence up %, 5 slow, 7 icon action, 9 icon action near
+			// the end, 11 its time, 12 icon offset, 13 no moving, 14 frozen, 15 no attacking, 16 no AI.
+			ha = value3; gx = value4; ࡥ = value5; ࡅ = value7; he = value9; ࠊ = value11;
+			hc = value12; gy = value13; gz = value14; ࠅ = value15; ࢯ = value16;
 			color = GetColor(this.red, this.green, this.blue, this.alpha); // Color
 			// The starting hit rate is kept so the current one can be changed later and restored.
 			hf = ࡤ;

@@ -11,7 +11,7 @@ namespace Torlero.Game
 	{
 		// engine, modes, UI state
 		public static Win abf;
-		public static int zw = -1, zd, zy, menuMode, state, stateType, messageTimer, MenuState, DrawBgType, ScrollState, nScrollBarType;
+		public static int zw = -1, zd, zy, state, stateType, messageTimer, MenuState, DrawBgType, ScrollState, nScrollBarType;
 		public static int clickX, clickY, clickOffX, clickOffY, ShowVarTime, ShowVarValue, showTalkCount, abv = 1, ࡿࡦ, aex;
 		public static bool isDirectCanvas, isSleep, acj, aej, bShowTestUI, musicSwitch = true, soundIsChecked = true;
 		public static object ࡻ;
@@ -52,47 +52,6 @@ namespace Torlero.Game
 		public static long playTime, lastTick;
 
 		// ---- engine entry points (start / mode loop) ----
-		public void Init()
-		{
-		}
-
-		public void Paint(GraphicsJava g)
-		{
-		}
-
-		public void Run()
-		{
-			long now = DateTime.Now.Ticks / 10000;
-			if (lastTick != 0 && zw != 29)
-			{
-				playTime += now - lastTick;
-			}
-			lastTick = now;
-			zy++;
-		}
-
-		public void PointerPressed(int x, int y, int group, int pointerId)
-		{
-			clickX = x;
-			clickY = y;
-		}
-
-		public void PointerReleased(int x, int y, int group, int pointerId)
-		{
-		}
-
-		public void PointerDragged(int x, int y, int group, int pointerId)
-		{
-		}
-
-		public void KeyPressed(int key)
-		{
-		}
-
-		public void KeyReleased(int key)
-		{
-		}
-
 		public void HideNotify()
 		{
 			if (zw != 29)
@@ -126,52 +85,11 @@ namespace Torlero.Game
 			return MCanvas.ࢩ || MCanvas.ࢤ || MCanvas.ࢦ || MCanvas.ࢋ;
 		}
 
-		public static void GameToMsg(int id)
-		{
-		}
-
 		public void MenuMessage(Menu m, int selectedIndex)
 		{
 		}
 
-		// ---- script interpreter ----
-		public void NpcScriptRun(Plays p)
-		{
-		}
-
-		public static void Script_LoadScript(string path)
-		{
-		}
-
-		public static void LoadScript(string path)
-		{
-		}
-
-		public static int GetIntParam(string line, int idx, Plays ctx)
-		{
-			return 0;
-		}
-
-		public static string GetStringParam(string line, int idx)
-		{
-			return null;
-		}
-
-		public static bool GetIF(string s, Plays ctx)
-		{
-			return false;
-		}
-
-		public static int GetOpIndex(string s)
-		{
-			return -1;
-		}
-
-		public static string PrintScript(Plays ctx, string s)
-		{
-			return "";
-		}
-
+		// ---- script interpreter (Win.Script.cs) ----
 		public static void Script_AddNpc3(string name, int a1, int a2, int a3, int a4, int a5, Plays owner, int b1, int b2, int b3, int b4, int c1 = 0, int c2 = 0, bool c3 = false, int d1 = 0, int d2 = 0, int d3 = 0, int d4 = 0, int d5 = 0, int d6 = 0, int d7 = 0, bool e1 = false, int f1 = 0, int f2 = 0, int f3 = 0, int f4 = 0, int f5 = 0, int f6 = 0, string color = null, int g1 = 0)
 		{
 		}
@@ -251,23 +169,6 @@ namespace Torlero.Game
 			Script_SetScreenLocal(x, y, oldX, oldY, true);
 		}
 
-		public void Script_SetScreenLocal(int x, int y, int oldX, int oldY, bool follow)
-		{
-		}
-
-		public void Script_SetNpcLocal(int x, int y)
-		{
-		}
-
-		public void MoveMapAndRole(Plays p, int way, bool check)
-		{
-		}
-
-		public static bool CheckNpcMove(int x, int y, int step, int way)
-		{
-			return true;
-		}
-
 		public static bool CheckNpcMove(Plays p, int way)
 		{
 			return CheckNpcMove(p, way, p.speed);
@@ -278,55 +179,9 @@ namespace Torlero.Game
 			return CheckNpcMove(p.cj, p.ࡗ, step, way);
 		}
 
-		public static void AddDoor(int x, int y, int type)
-		{
-		}
-
-		public static void ScreenShakes(int x, int y)
-		{
-		}
-
 		public static void SpriteAdd(Animation a)
 		{
 			zo.Add(a);
-		}
-
-		public static Plays GetSprite(int index)
-		{
-			return null;
-		}
-
-		// ---- combat ----
-		public void KillNpc(Plays p)
-		{
-		}
-
-		public static int GetAttack1(int atk, int def)
-		{
-			return 0;
-		}
-
-		public static int GetAttack2(int atk, int def)
-		{
-			return 0;
-		}
-
-		public static void AddAttackNum(int kind, int x, int y, int value, int sub, int style, int extra)
-		{
-		}
-
-		public static void PowerGet(int n)
-		{
-		}
-
-		public static bool IsRoleAttack()
-		{
-			return false;
-		}
-
-		public static bool roleIsReAct(int useType)
-		{
-			return false;
 		}
 
 		// ---- items, shop, messages ----
@@ -344,21 +199,12 @@ namespace Torlero.Game
 			}
 		}
 
-		public static ArrayList CreateGoodsInArray(string ids)
-		{
-			return new ArrayList();
-		}
-
 		public static void ShowMessage(string s)
 		{
 			SoftMessage.AddMessage(s);
 		}
 
 		// ---- save, settings ----
-		public static void SaveSeting()
-		{
-		}
-
 		public static int GetGamePlayTime(int unit)
 		{
 			long s = playTime / 1000;

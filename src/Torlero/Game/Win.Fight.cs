@@ -1,0 +1,395 @@
+using System;
+using System.Collections;
+
+namespace Torlero.Game
+{
+	/// <summary>
+	/// Combat: damage, floating numbers, death and drops, experience, the hero's attack key, the
+	/// enemies' attacks, screen shake; skills: the quick-slot keys, cooldowns and the skill menu
+	/// ("skill" script menu run by skill.ms, whose keys and touches call SkillMenu).
+	/// </summary>
+	public partial class Win
+	{
+		/// <summary>
+		/// Floating numbers and marks: {kind, x, y, value, sub, style, extra, age}.
+		/// </summary>
+		public static ArrayList attackNums = new ArrayList();
+		public static int shakeX, shakeY, shakeTime, shakeDX, shakeDY, shakeAgb, shakeAgc, skillSide;
+
+		/// <summary>
+		/// The hero's attack key uses this attack-table row; enemies use row 1, bosses row 7.
+		/// </summary>
+		public static int roleAttackId = 0;
+
+		public static int GetAttack1(int atk, int def)
+		{
+			return GetMax(1, atk - def / 2);
+		}
+
+		public static int GetAttack2(int atk, int def)
+		{
+			return GetMax(1, atk - def / 3);
+		}
+
+		public static void AddAttackNum(int kind, int x, int y, int value, int sub, int style, int extra)
+		{
+			attackNums.Add(new int[] { kind, x, y, value, sub, style, extra, 0 });
+		}
+
+		public static void PowerGet(int n)
+		{
+			ࠇࠃ = GetMin(100, ࠇࠃ + n);
+		}
+
+		public static void ScreenShakes(int x, int y)
+		{
+			shakeX = x;
+			shakeY = y;
+			shakeTime = 6;
+		}
+
+		/// <summary>
+		/// Called on every hit that leaves hp at 0: the first one starts the death fall (UpdateFall
+		/// then removes it, counts the kill and spills its souls), pays experience and drops money
+		/// and maybe an item. The hero's own fall is in Plays.Updata.
+		/// </summary>
+		public void KillNpc(Plays p)
+		{
+			if (p.isDead || p.ࢰ == 0)
+			{
+				return;
+			}
+			p.isDead = true;
+			if (p.height == 0)
+			{
+				p.height = -10;
+			}
+			p.liftSpeed = 16;
+			p.liftTime = 0;
+			p.liftLength = 3;
+			p.fallLength = 10;
+			p.state = 4;
+			if (p.ࢰ != 1)
+			{
+				return;
+			}
+			MissionKill(p.ࡹ);
+			int lv = GetMax(1, p.ru);
+			ࢴ.ࡄ += lv * 10;
+			MinMessage.AddMessage("经验 +" + lv * 10, 0xffff00);
+			AddDrop(p, -GetRandom(lv * 5, lv * 10 + 1));
+			int[] ids = Arm.GetArmListLevel(0, lv, 5, 0);
+			if (ids.Length > 0 && GetRandom(0, 100) < 50)
+			{
+				AddDrop(p, ids[GetRandom(0, ids.Length)]);
+			}
+		}
+
+		/// <summary>
+		/// A pick-up (Praticle motion 6): id >= 0 an item row, below 0 that much money.
+		/// </summary>
+		public static void AddDrop(Plays p, int id)
+		{
+			Praticle d = new Praticle("/sji", 0);
+			d.posX = p.cj;
+			d.posY = p.ࡗ;
+			d.motion = 6;
+			d.Init(0);
+			d.itemId = id;
+			SpriteAdd(d);
+		}
+
+		/// <summary>
+		/// Experience is spent level by level (Exp: the experience the next level needs).
+		/// </summary>
+		public static void LevelUp()
+		{
+			while (ࢴ.ࡄ >= Exp.GetNextExp(ࢴ.ru))
+			{
+				ࢴ.ࡄ -= Exp.GetNextExp(ࢴ.ru);
+				ࢴ.ru++;
+				ࢴ.hp = ࢴ.maxHp;
+				ࢴ.mp = ࢴ.ࢡ;
+				SoftMessage.AddMessage("升级！等级" + ࢴ.ru);
+			}
+		}
+
+		public static bool IsRoleAttack()
+		{
+			return ࢴ != null && !ࢴ.isDead && ࢴ.hp > 0 && !ࢴ.isActing && ࢴ.state < 2;
+		}
+
+		/// <summary>
+		/// A skill needs its entry (spAct) in the hero's script.
+		/// </summary>
+		public static bool roleIsReAct(int useType)
+		{
+			return ࢴ.dc != null && GetEntryLine(ࢴ.dc, useType) > 0;
+		}
+
+		public static void RoleAttack()
+		{
+			if (IsRoleAttack() && ࢴ.IsAttack())
+			{
+				ࢴ.SetAction(7, -1, roleAttackId);
+			}
+		}
+
+		/// <summary>
+		/// Play keys: 5 and J (53) attack, 1/3/7/9 use quick slots 0-3, X (120) opens the skill menu.
+		/// </summary>
+		public static void KeyFight(int key, bool down)
+		{
+			if (!down)
+			{
+				return;
+			}
+			switch (key)
+			{
+			case 5:
+			case 53:
+				RoleAttack();
+				break;
+			case 49:
+			case 51:
+			case 55:
+			case 57:
+				SetKey.UseSetKey((key - 49) / 2);
+				break;
+			case 120:
+				OpenSkillMenu();
+				break;
+			}
+		}
+
+		/// <summary>
+		/// Enemies walk up to the hero and hit when in reach and their coolDown is over.
+		/// </summary>
+		static void NpcAI(Plays p)
+		{
+			if (p.ࢰ != 1 || p.isDead || p.isActing || p.ࢣ != 0 || p.state > 1 || !p.isActive || !p.IsAIRun() || !p.IsUpdata() || ࢴ.isDead)
+			{
+				return;
+			}
+			int dx = ࢴ.cj - p.cj, dy = ࢴ.ࡗ - p.ࡗ;
+			p.dir = dx < 0 ? 3 : 2;
+			p.GetCurrentDir();
+			p.state = 0;
+			if (Abs(dx) <= p.aiSight && Abs(dy) <= 8)
+			{
+				if (p.coolDown == 0 && p.IsAttack())
+				{
+					p.SetAction(7, -1, p.ca == 1 ? 7 : 1);
+					p.coolDown = p.aiDelay * 6;
+				}
+			}
+			else if (Abs(dx) < 400 && p.IsMove())
+			{
+				p.state = 1;
+				if (Abs(dx) > p.aiRange)
+				{
+					p.Move(dx < 0 ? 2 : 3, p.GetSpeed());
+				}
+				if (dy != 0)
+				{
+					p.Move(dy < 0 ? 0 : 1, GetMin(Abs(dy), p.GetSpeed()));
+				}
+			}
+		}
+
+		/// <summary>
+		/// Per frame in play: hit pauses, the end of an attack without a running script, enemy AI,
+		/// skill cooldowns, the combo timer, floating numbers, the shake, and levels.
+		/// </summary>
+		public static void RunFight()
+		{
+			for (int i = 0; i < zo.Count; i++)
+			{
+				Plays p = zo[i] as Plays;
+				if (p == null)
+				{
+					continue;
+				}
+				if (p.hitPause > 0)
+				{
+					p.hitPause--;
+				}
+				if (p.hitStop > 0)
+				{
+					p.hitStop--;
+				}
+				if (p.ࢰ <= 1 && p.isActing && p.ࢣ == 0 && !p.isHeld && !p.isHolding && p.hp > 0 && p.ࡧ >= p.ࠄ - 1)
+				{
+					p.ResetAttackParam();
+					p.state = 0;
+				}
+				NpcAI(p);
+			}
+			for (int i = 0; Skill.CD != null && i < Skill.CD.Length; i++)
+			{
+				if (Skill.CD[i] > 0)
+				{
+					Skill.CD[i]--;
+				}
+			}
+			if (adh > 0 && --adh == 0)
+			{
+				adi = 0;
+			}
+			for (int i = attackNums.Count - 1; i >= 0; i--)
+			{
+				if (++((int[])attackNums[i])[7] > 15)
+				{
+					attackNums.RemoveAt(i);
+				}
+			}
+			int bx = agb == shakeAgb ? agb - shakeDX : agb, by = agc == shakeAgc ? agc - shakeDY : agc;
+			shakeDX = shakeDY = 0;
+			if (shakeTime > 0)
+			{
+				shakeTime--;
+				shakeDX = shakeTime % 2 == 0 ? shakeX : -shakeX;
+				shakeDY = shakeTime % 2 == 0 ? shakeY : -shakeY;
+			}
+			agb = shakeAgb = bx + shakeDX;
+			agc = shakeAgc = by + shakeDY;
+			LevelUp();
+		}
+
+		/// <summary>
+		/// Numbers use the digit fonts NumImage[style]; marks (kind 1) are cell sub of the strip
+		/// NumImage[5 + style]; the combo count shows while its timer runs.
+		/// </summary>
+		public static void PaintFight(GraphicsJava g)
+		{
+			for (int i = 0; i < attackNums.Count; i++)
+			{
+				int[] n = (int[])attackNums[i];
+				if (n[0] == 0)
+				{
+					DrawImageNum(g, "" + n[3], n[1], n[2] - n[7] * 2, n[5]);
+				}
+				else
+				{
+					DrawImageNum(g, "" + n[4], n[1], n[2] - n[7], n[5] + 5);
+				}
+			}
+			if (adi > 1)
+			{
+				DrawImageNum(g, "" + adi, 640, 120, 4);
+			}
+		}
+
+		/// <summary>
+		/// The skill menu lists the hero's skills (its occupation's ten rows, up to its level) and
+		/// the bag; a slot item takes the selection.
+		/// </summary>
+		public static void OpenSkillMenu()
+		{
+			if (Menu.menus.Count > 0)
+			{
+				return;
+			}
+			ࡐࡈ.Clear();
+			for (int i = Torlero.Game.RoleData.vm * 10; i < Torlero.Game.RoleData.vm * 10 + 10 && i < Skill.skillNumber; i++)
+			{
+				if (Skill.skillData.GetValue(i, 1) <= ࢴ.ru)
+				{
+					ࡐࡈ.Add(new Skill(i));
+				}
+			}
+			Menu m = new Menu("skill", "skill", 0, 0);
+			m.menuName = "skill";
+			m.SetTouchFrameID(-1, 0, 100);
+			Menu.AddMenu(m);
+			Menu.goodsFilter = -1;
+			Menu.iconIndex = 0;
+			skillSide = 0;
+			SkillText(m);
+		}
+
+		/// <summary>
+		/// Script command 048: 0 opens the menu; in it 1-4 move, 5 puts the selection in the first
+		/// free slot, 7 closes, 100 a touch (a grid selects, a slot takes the selection, a button's
+		/// name is the command).
+		/// </summary>
+		public static void SkillMenu(Plays owner, int key)
+		{
+			Menu m = owner.ࡀ;
+			if (key == 0 || m == null)
+			{
+				OpenSkillMenu();
+				return;
+			}
+			string cmd = key == 7 ? "关闭" : null;
+			int slot = -1;
+			if (key == 5)
+			{
+				for (slot = 0; slot < 5 && SetKey.SetKeyList[slot] != null; slot++)
+				{
+				}
+			}
+			if (key >= 1 && key <= 4)
+			{
+				itemSide = 1 - skillSide;
+				MoveItem(m, key);
+				skillSide = 1 - itemSide;
+			}
+			if (key == 100)
+			{
+				MenuItem it = (MenuItem)m.script.bk[m.script.ࡔ].ࡾ[m.pointIndex];
+				cmd = it.name;
+				if (it.ࡲ == 6 && it.menu != null)
+				{
+					m.PointLocalUpdata(m.pointIndex);
+					skillSide = it.menu.icons == ࠑ ? 1 : 0;
+				}
+				if (it.ࡲ == 9)
+				{
+					slot = ToInt(it.data);
+				}
+			}
+			if (slot >= 0)
+			{
+				if (skillSide == 0 && Menu.iconIndex < ࡐࡈ.Count)
+				{
+					SetKey.SetKeys(slot, (Skill)ࡐࡈ[Menu.iconIndex]);
+				}
+				if (skillSide == 1 && Arm.GetGoods(Menu.iconIndex) != null)
+				{
+					SetKey.SetKeys(slot, Arm.GetGoods(Menu.iconIndex));
+				}
+			}
+			if (cmd == "清空")
+			{
+				SetKey.ResetAll();
+			}
+			if (cmd == "关闭")
+			{
+				Menu.DelMenuID(Menu.menus.IndexOf(m));
+				return;
+			}
+			SkillText(m);
+		}
+
+		static void SkillText(Menu m)
+		{
+			ArrayList items = m.script.bk[m.script.ࡔ].ࡾ;
+			int t = -1;
+			for (int i = 0; i < items.Count; i++)
+			{
+				MenuItem it = (MenuItem)items[i];
+				if (it.ࡲ == 6 && it.menu != null)
+				{
+					it.menu.pointerAnimation = (it.menu.icons == ࠑ) == (skillSide == 1) ? it.menu.script : null;
+				}
+				if (it.name == "说明")
+				{
+					t = i;
+				}
+			}
+			string s = skillSide == 0 ? (Menu.iconIndex < ࡐࡈ.Count ? "&S" : "") : Arm.GetGoods(Menu.iconIndex) != null ? "&A" : "";
+			Menu.SetMenuTopTxt(t, s, -1, -1, true, Menu.iconIndex, 0, null);
+		}
+	}
+}

@@ -1,0 +1,397 @@
+using System;
+using System.Collections;
+
+namespace Torlero.Game
+{
+	/// <summary>
+	/// Bag, shop, quest and achievement menus (script menus "bag", "shop", "quest", "record" run by
+	/// items.ms, whose keys and touches call ItemMenu), buying, selling, crafting, mission kills.
+	/// </summary>
+	public partial class Win
+	{
+		/// <summary>
+		/// What the text box shows: 0 the bag grid, 1 the shop grid, 2 an equipment slot.
+		/// </summary>
+		public static int itemSide;
+
+		public static void OpenBag()
+		{
+			if (Menu.menus.Count == 0)
+			{
+				OpenItemMenu("bag", 0);
+			}
+		}
+
+		public static void OpenShop(string data)
+		{
+			if (Menu.menus.Count == 0)
+			{
+				ArrayList list = CreateGoodsInArray(data);
+				ࡐࡈ.Clear();
+				ࡐࡈ.AddRange(list);
+				OpenItemMenu("shop", 1);
+			}
+		}
+
+		static void OpenItemMenu(string name, int side)
+		{
+			Menu m = new Menu("items", name, 0, 0);
+			m.menuName = name;
+			m.SetTouchFrameID(-1, 0, 100);
+			Menu.AddMenu(m);
+			Menu.goodsFilter = -1;
+			Menu.iconIndex = 0;
+			itemSide = side;
+			ItemsText(m);
+		}
+
+		/// <summary>
+		/// '+'-separated item ids; the stock has the table values only (no random bonuses).
+		/// </summary>
+		public static ArrayList CreateGoodsInArray(string ids)
+		{
+			ArrayList list = new ArrayList();
+			string[] s = GetStrings(ids, '+');
+			for (int i = 0; s != null && i < s.Length; i++)
+			{
+				list.Add(new Arm(ToInt(s[i]), 1));
+			}
+			return list;
+		}
+
+		void KeyItems(int key)
+		{
+			if (zw == 2 && key == 48)
+			{
+				OpenBag();
+			}
+		}
+
+		/// <summary>
+		/// Script command 047: key 1-4 moves the cursor, 5 the menu's main action, 7 closes, 100 a
+		/// touch (the touched item's name is the command).
+		/// </summary>
+		public static void ItemMenu(Plays owner, int key)
+		{
+			Menu m = owner.ࡀ;
+			string cmd = null;
+			if (key == 100)
+			{
+				MenuItem it = (MenuItem)m.script.bk[m.script.ࡔ].ࡾ[m.pointIndex];
+				cmd = it.name;
+				if (it.ࡲ == 6 && it.menu != null)
+				{
+					m.PointLocalUpdata(m.pointIndex);
+					itemSide = it.menu.icons == ࠑ ? 0 : 1;
+				}
+				else if (it.ࡲ == 7 && Torlero.Game.RoleData.GetRoleData(Torlero.Game.RoleData.vm).ࡊ[ToInt(it.data)] != null)
+				{
+					itemSide = 2;
+				}
+				else if (it.ࡲ == 10 && it.menu != null)
+				{
+					int row = (Menu.touchY - m.posY - it.rect.y) / it.menu.lineHeight + it.menu.scrollTop;
+					if (row >= 0 && row < it.menu.items.Length)
+					{
+						it.menu.SetIndex(row);
+					}
+				}
+			}
+			else if (key == 5)
+			{
+				cmd = m.menuName == "bag" ? "使用" : m.menuName == "record" ? "领取" : m.menuName != "shop" ? null : itemSide == 1 ? "购买" : "出售";
+			}
+			else if (key == 7)
+			{
+				cmd = "关闭";
+			}
+			else if (key >= 1 && key <= 4)
+			{
+				MoveItem(m, key);
+			}
+			Arm arm = itemSide == 0 ? Arm.GetGoods(Menu.iconIndex) : null;
+			switch (cmd)
+			{
+			case "使用":
+				UseItem(arm);
+				break;
+			case "购买":
+				BuyItem();
+				break;
+			case "出售":
+				if (arm != null)
+				{
+					money += arm.GetBuyPrice();
+					Arm.MudGoods(Menu.iconIndex);
+					ShowMessage("出售:" + arm.name);
+				}
+				break;
+			case "合成":
+				if (arm != null)
+				{
+					Arm.SubGoods(arm, Menu.iconIndex);
+				}
+				break;
+			case "镶嵌":
+				SocketItem(arm);
+				break;
+			case "强化":
+				PowerItem(arm);
+				break;
+			case "任务":
+				OpenItemMenu("quest", itemSide);
+				break;
+			case "成就":
+				OpenItemMenu("record", itemSide);
+				break;
+			case "领取":
+				Achieve.GetAchieveBound(ListIndex(m));
+				break;
+			case "关闭":
+				Menu.DelMenuID(Menu.menus.IndexOf(m));
+				break;
+			}
+			Menu top = Menu.GetMenu();
+			if (top != null && top.menuName.Length > 0)
+			{
+				ItemsText(top);
+			}
+		}
+
+		static void MoveItem(Menu m, int key)
+		{
+			MenuItem it = m.GetMenuItem(10);
+			if (it != null && it.menu != null)
+			{
+				if (key == 1)
+				{
+					it.menu.ItemUP(0);
+				}
+				if (key == 2)
+				{
+					it.menu.ItemNext(it.menu.items.Length - it.menu.visibleCount);
+				}
+				return;
+			}
+			ArrayList items = m.script.bk[m.script.ࡔ].ࡾ;
+			for (int i = 0; i < items.Count; i++)
+			{
+				it = (MenuItem)items[i];
+				if (it.ࡲ == 6 && it.menu != null && (it.menu.icons == ࠑ) == (itemSide != 1))
+				{
+					int n = Menu.iconIndex + (key == 1 ? -it.menu.columns : key == 2 ? it.menu.columns : key == 3 ? -1 : 1);
+					if (n >= 0 && n < it.menu.icons.Count)
+					{
+						Menu.iconIndex = n;
+						Menu.scrollToIcon = true;
+					}
+					itemSide = it.menu.icons == ࠑ ? 0 : 1;
+					return;
+				}
+			}
+		}
+
+		static int ListIndex(Menu m)
+		{
+			MenuItem it = m.GetMenuItem(10);
+			return it != null && it.menu != null ? it.menu.selectedIndex : 0;
+		}
+
+		/// <summary>
+		/// Refreshes the money, hero stats, grid cursors and the "说明" text of an item menu.
+		/// </summary>
+		static void ItemsText(Menu m)
+		{
+			ArrayList items = m.script.bk[m.script.ࡔ].ࡾ;
+			int t = -1;
+			for (int i = 0; i < items.Count; i++)
+			{
+				MenuItem it = (MenuItem)items[i];
+				if (it.ࡲ == 6 && it.menu != null)
+				{
+					it.menu.pointerAnimation = (it.menu.icons == ࠑ) == (itemSide == 0) ? it.menu.script : null;
+				}
+				if (it.name == "金钱")
+				{
+					it.data = "金钱:" + money;
+				}
+				if (it.name == "属性")
+				{
+					it.data = "生命" + ࢴ.hp + "/" + ࢴ.maxHp + "  攻击" + ࢴ.attackPower + "  防御" + ࢴ.defendPower;
+				}
+				if (it.name == "说明")
+				{
+					t = i;
+				}
+			}
+			int sel = Menu.iconIndex;
+			string s;
+			switch (m.menuName)
+			{
+			case "quest":
+				sel = ListIndex(m);
+				s = sel < Mission.mstSql.Count ? "&M" : "暂无任务";
+				break;
+			case "record":
+				sel = ListIndex(m);
+				s = sel < Achieve.achieveList.Count ? "&C" : "";
+				break;
+			default:
+				Arm arm = Arm.GetGoods(sel);
+				if (arm != null && itemSide == 0)
+				{
+					if (arm.type == 0)
+					{
+						CurrentItem = arm;
+					}
+					if (arm.type == 1)
+					{
+						CurrentEquip = arm;
+					}
+				}
+				s = itemSide == 2 ? "&P" : itemSide == 1 ? (sel < ࡐࡈ.Count ? "&B" : "") : arm != null ? "&A" : "";
+				break;
+			}
+			Menu.SetMenuTopTxt(t, s, -1, -1, true, sel, s == "&B" ? 1 : 0, null);
+		}
+
+		/// <summary>
+		/// Consumables and equipment, as SetKey.UseSetKey checks them.
+		/// </summary>
+		static void UseItem(Arm arm)
+		{
+			if (arm == null)
+			{
+				return;
+			}
+			if (ࢴ.ru < arm.level)
+			{
+				ShowMessage("等级不足");
+				return;
+			}
+			if (arm.type != 0 && arm.type != 1)
+			{
+				ShowMessage("无法使用");
+				return;
+			}
+			Arm.UseGoods(ࢴ, arm);
+			Arm.MudGoods(Menu.iconIndex);
+			Achieve.calcUseItemCount++;
+			if (arm.hpRestore + arm.hpRestorePercent > 0)
+			{
+				Achieve.calcRecoverCount++;
+			}
+			ShowMessage((arm.type == 1 ? "装备:" : "使用:") + arm.name);
+		}
+
+		/// <summary>
+		/// The stock sells at its table price; selling gives Arm.GetBuyPrice back.
+		/// </summary>
+		static void BuyItem()
+		{
+			if (MyUtil.IsVectorOut(Menu.iconIndex, ࡐࡈ))
+			{
+				return;
+			}
+			Arm arm = (Arm)ࡐࡈ[Menu.iconIndex];
+			if (money < arm.price)
+			{
+				ShowMessage("金钱不足");
+				return;
+			}
+			if (Arm.IsGoodsFull())
+			{
+				ShowMessage("空间不足");
+				return;
+			}
+			money -= arm.price;
+			Arm.AddGoods(arm.id);
+			ShowMessage("购买:" + arm.name);
+		}
+
+		/// <summary>
+		/// Sockets the first gem (type 3) of the bag into the selected equipment.
+		/// </summary>
+		static void SocketItem(Arm arm)
+		{
+			if (arm == null || !arm.IsAddlist())
+			{
+				return;
+			}
+			int g = 0;
+			for (; g < ࠑ.Count && ((Arm)ࠑ[g]).type != 3; g++)
+			{
+			}
+			if (g == ࠑ.Count)
+			{
+				ShowMessage("没有宝石");
+				return;
+			}
+			Arm gem = (Arm)ࠑ[g];
+			int count = arm.count;
+			arm.GoodsAddList(gem.id);
+			arm.count = count;
+			Arm.MudGoods(g);
+			ShowMessage("镶嵌成功:" + gem.name);
+		}
+
+		/// <summary>
+		/// One try costs the item's price; PowerArm decides success by plusLevel.
+		/// </summary>
+		static void PowerItem(Arm arm)
+		{
+			if (arm == null || !arm.IisPower())
+			{
+				ShowMessage("无法强化");
+				return;
+			}
+			if (money < arm.price)
+			{
+				ShowMessage("金钱不足");
+				return;
+			}
+			money -= arm.price;
+			if (arm.PowerArm() == 0)
+			{
+				arm.plusLevel++;
+				ShowMessage("强化成功:+" + arm.plusLevel);
+			}
+			else
+			{
+				ShowMessage("强化失败");
+			}
+		}
+
+		/// <summary>
+		/// A killed character (table id) counts toward every taken mission that targets it; at
+		/// its count the mission is complete (status 2).
+		/// </summary>
+		public static void MissionKill(int id)
+		{
+			for (int i = 0; i < Mission.mstSql.Count; i++)
+			{
+				Mission ms = new Mission(((int[])Mission.mstSql[i])[0]);
+				if (ms.mstAchieveID == id && Mission.GetMissionState(ms.id) == 1)
+				{
+					Mission.SetMissionValue(ms.id, Mission.GetMissionValue(ms.id) + 1);
+					if (Mission.GetMissionValue(ms.id) >= ms.mstNum)
+					{
+						Mission.SetMissionState(ms.id, 2);
+						ShowMessage("任务完成:" + ms.mstNameStr);
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Achievements are checked about once a second of play.
+		/// </summary>
+		public static void AchieveRun()
+		{
+			if (zy % 18 == 0)
+			{
+				Achieve.UpdataAchieveDate();
+			}
+		}
+	}
+}

@@ -1,0 +1,242 @@
+using System;
+
+namespace Torlero.Game
+{
+	/// <summary>
+	/// Start and the mode loop: boot (mode 5 loading screen), title (mode 1), and what Run, Paint
+	/// and the input handlers do in each mode. Play mode (2) is RunPlay, PaintPlay, KeyPlay and
+	/// PointerPlay (Win.Map.cs); PaintSay is an optional hook for the dialogue box.
+	/// </summary>
+	public partial class Win
+	{
+		public static Plays loadUI;
+		public static int loadCount;
+
+		partial void RunPlay();
+
+		partial void PaintPlay(GraphicsJava g);
+
+		partial void PaintSay(GraphicsJava g);
+
+		partial void KeyPlay(int key, bool down);
+
+		partial void PointerPlay(int x, int y, int group, int pointerId);
+
+		public void Init()
+		{
+			LoadSeting();
+			Device.Init();
+			ScriptTxtBuffer.InitScriptTxtBuffer();
+			TouchGame.Init();
+			ࢰ = aav = new Animation("/ui.act", 1);
+			ani = aaw = new Animation("/icon.act", 1);
+			ࡶ = new Animation("/shadow.act", 1);
+			loadUI = new Plays("load", null);
+			InitTalk();
+			ChangeMode(5);
+			Script_LoadScript("/boot.ms");
+		}
+
+		/// <summary>
+		/// Mode 5 starts a new loading screen: progress from 0 and a new tip.
+		/// </summary>
+		public static void ChangeMode(int mode)
+		{
+			if (mode == 5)
+			{
+				loadCount = 0;
+				loadProgress = "0%";
+				LoadTxt.txt = null;
+			}
+			zw = mode;
+		}
+
+		public static void SoundSwitch(int n)
+		{
+			soundIsChecked = musicSwitch = n == -1 ? !soundIsChecked : n == 1;
+			SetValues("sound", soundIsChecked ? 1 : 0);
+			if (!soundIsChecked)
+			{
+				for (int i = 0; i < Sound.buffVector.Count; i++)
+				{
+					Sound.StopSound(((Sound)Sound.buffVector[i]).nameSound);
+				}
+			}
+			SaveSeting();
+			SaveSeting();
+			SoftMessage.AddMessage(soundIsChecked ? "声音：开" : "声音：关");
+		}
+
+		public void Run()
+		{
+			long now = DateTime.Now.Ticks / 10000;
+			if (lastTick != 0 && zw != 29)
+			{
+				playTime += now - lastTick;
+			}
+			lastTick = now;
+			zy++;
+			if (zw == 29)
+			{
+				return;
+			}
+			RunScripts();
+			RunTalk();
+			switch (zw)
+			{
+			case 5:
+				if (LoadTxt.txt == null && LoadTxt.VLoadTxt.Count > 0)
+				{
+					LoadTxt.ResetTxt();
+				}
+				if (loadCount < 100)
+				{
+					loadCount += 5;
+				}
+				loadProgress = loadCount + "%";
+				break;
+			case 2:
+				GameUI.RunScript();
+				RunPlay();
+				AchieveRun();
+				break;
+			}
+		}
+
+		public void Paint(GraphicsJava g)
+		{
+			switch (zw)
+			{
+			case 5:
+				loadUI.DrawAnimation(g, 0, 0, 0, 0);
+				loadUI.DrawData(g, 0, 0, loadUI);
+				break;
+			case 2:
+			case 29:
+				PaintPlay(g);
+				GameUI.Draw(g);
+				GameUI.DrawMainUI(g);
+				TouchGame.Draw(g);
+				break;
+			}
+			if (zw != 5)
+			{
+				Menu.DrawMenuList(g);
+			}
+			Info.DrawInfoList(g);
+			PaintSay(g);
+			if (Message.messages.Count > 0)
+			{
+				((Message)Message.messages[0]).DrawMessage(g);
+			}
+			SoftMessage.Draw(g);
+			MinMessage.Draw(g);
+		}
+
+		/// <summary>
+		/// Keys arrive as GameMain's codes and are translated as a J2ME canvas does; an Info box
+		/// takes them first, then the open menu (the title in mode 1), then play.
+		/// </summary>
+		public void KeyPressed(int key)
+		{
+			key = MCanvas.TransKey(key);
+			SoftMessage.KeyPressed(key);
+			if (TalkKeyPressed(key))
+			{
+				return;
+			}
+			if (Info.VInfo.Count > 0)
+			{
+				Info.KeyPressedInfo(key);
+				return;
+			}
+			if (Menu.menus.Count > 0 && zw != 5)
+			{
+				Menu.KeyPressedCmd(key);
+				return;
+			}
+			KeyItems(key);
+			if (zw == 2)
+			{
+				KeyPlay(key, true);
+			}
+		}
+
+		public void KeyReleased(int key)
+		{
+			key = MCanvas.TransKey(key);
+			if (zw == 2)
+			{
+				KeyPlay(key, false);
+			}
+		}
+
+		public void PointerPressed(int x, int y, int group, int pointerId)
+		{
+			clickX = x;
+			clickY = y;
+			SoftMessage.touch(x, y);
+			if (TalkPointer(x, y))
+			{
+				return;
+			}
+			if (zw == 29)
+			{
+				TouchGame.PointerPressed(x, y);
+				return;
+			}
+			if (Info.VInfo.Count > 0)
+			{
+				TouchGame.TouchGameState(x, y);
+				return;
+			}
+			Pointer(x, y, 0, pointerId);
+		}
+
+		public void PointerReleased(int x, int y, int group, int pointerId)
+		{
+			Pointer(x, y, 1, pointerId);
+		}
+
+		public void PointerDragged(int x, int y, int group, int pointerId)
+		{
+			Pointer(x, y, 2, pointerId);
+		}
+
+		/// <summary>
+		/// group 0 press, 1 release, 2 drag (Menu and GameUI count 1 press, 2 release, 3 drag).
+		/// On the title, TouchGame.TruchMain picks entries by touch.
+		/// </summary>
+		void Pointer(int x, int y, int group, int pointerId)
+		{
+			if (zw == 5 || zw == 29 || Info.VInfo.Count > 0)
+			{
+				return;
+			}
+			if (zw == 1 && Menu.menus.Count <= 1)
+			{
+				if (group == 0)
+				{
+					TouchGame.TruchMain(x, y);
+				}
+				return;
+			}
+			if (Menu.menus.Count > 0)
+			{
+				Menu.PointMenuList(x, y, group + 1);
+				return;
+			}
+			if (zw != 2)
+			{
+				if (group == 0)
+				{
+					TouchGame.TouchGameState(x, y);
+				}
+				return;
+			}
+			GameUI.PointMenuUI(x, y, group + 1);
+			PointerPlay(x, y, group, pointerId);
+			TouchGame.touch(x, y, group, pointerId);
+		}
+	}
+}

@@ -1,0 +1,135 @@
+using Torlero.Game;
+using Xunit;
+
+// item.dat: 0 小血瓶 (20), 2 铁剑 (weapon, attack 10, 100), 4 铁矿 (3 make 5 精铁).
+[Collection("game")]
+public class ItemTests
+{
+	public static void Tables()
+	{
+		TestGame.Root();
+		Plays.InitData("/role.dat");
+		ExcepState.InitData("/state.dat");
+		Arm.InitData("/item.dat");
+		Arm.qualityData = new FinalData("/quality.dat");
+		Arm.propData = new FinalData("/prop.dat");
+		Mission.InitData("/mission.dat");
+		Mission.mstSql.Clear();
+		for (int i = 0; i < Mission.AMSSqlTable.ࢮ; i++)
+		{
+			Mission.SetMissionValue(i, 0);
+		}
+		Achieve.achieveList.Clear();
+		Achieve.InitData("/achieve.dat");
+		Achieve.ResetAllData();
+		RoleData.InitRoleData("0");
+		Win.ࢴ = new Plays(0);
+		Win.ࠑ.Clear();
+		Win.money = 0;
+		Menu.DelMenu();
+		SoftMessage.msgBuff.Clear();
+	}
+
+	// The open menu's script runs `047,key` (Win.ItemMenu).
+	static void Key(int key)
+	{
+		Win.ItemMenu(Menu.GetMenu().script, key);
+	}
+
+	static void Button(string name)
+	{
+		Menu m = Menu.GetMenu();
+		System.Collections.ArrayList items = m.script.bk[m.script.ࡔ].ࡾ;
+		for (int i = 0; i < items.Count; i++)
+		{
+			if (((MenuItem)items[i]).name == name)
+			{
+				m.pointIndex = i;
+			}
+		}
+		Key(100);
+	}
+
+	[Fact]
+	public void EquipSwapsAndChangesStats()
+	{
+		Tables();
+		int attack = Win.ࢴ.attackPower;
+		Arm.AddGoods(2);
+		Arm.AddGoods(2);
+		Arm a = (Arm)Win.ࠑ[0], b = (Arm)Win.ࠑ[1];
+		Win.OpenBag();
+		Key(5);
+		Assert.Equal(attack + a.attack, Win.ࢴ.attackPower);
+		Assert.Same(a, RoleData.GetRoleData(0).ࡊ[0]);
+		Assert.Equal(new object[] { b }, Win.ࠑ.ToArray());
+		Key(5);
+		Assert.Equal(attack + b.attack, Win.ࢴ.attackPower);
+		Assert.Same(b, RoleData.GetRoleData(0).ࡊ[0]);
+		Assert.Equal(new object[] { a }, Win.ࠑ.ToArray());
+		Assert.Equal(1, a.count);
+	}
+
+	[Fact]
+	public void PotionHealsAndIsUsedUp()
+	{
+		Tables();
+		Arm.AddGoods(0);
+		Win.ࢴ.hp = 10;
+		Win.OpenBag();
+		Key(5);
+		Assert.Equal(60, Win.ࢴ.hp);
+		Assert.Empty(Win.ࠑ);
+	}
+
+	[Fact]
+	public void BuyNeedsMoneyAndSellPaysBack()
+	{
+		Tables();
+		Win.OpenShop("2+0");
+		Win.money = 99;
+		Key(5);
+		Assert.Equal(99, Win.money);
+		Assert.Empty(Win.ࠑ);
+		Win.money = 100;
+		Key(5);
+		Assert.Equal(0, Win.money);
+		Arm sword = (Arm)Win.ࠑ[0];
+		Assert.Equal(2, sword.id);
+		Win.itemSide = 0;
+		Menu.iconIndex = 0;
+		Button("出售");
+		Assert.Empty(Win.ࠑ);
+		Assert.Equal(sword.GetBuyPrice(), Win.money);
+	}
+
+	[Fact]
+	public void FullBagRefusesToBuy()
+	{
+		Tables();
+		for (int i = 0; i < Arm.ࡤ; i++)
+		{
+			Arm.AddGoods(2);
+		}
+		Win.money = 500;
+		Win.OpenShop("0");
+		Key(5);
+		Assert.Equal(500, Win.money);
+		Assert.Equal(56, Win.ࠑ.Count);
+	}
+
+	[Fact]
+	public void CombineNeedsEnoughMaterials()
+	{
+		Tables();
+		Arm.AddGoods(4, 2);
+		Win.OpenBag();
+		Button("合成");
+		Assert.Single(Win.ࠑ);
+		Assert.Equal(2, ((Arm)Win.ࠑ[0]).count);
+		Arm.AddGoods(4);
+		Button("合成");
+		Assert.Single(Win.ࠑ);
+		Assert.Equal(5, ((Arm)Win.ࠑ[0]).id);
+	}
+}

@@ -1,0 +1,60 @@
+using Torlero.Game;
+using Xunit;
+
+[Collection("game")]
+public class MapTests
+{
+	// map1: 40x24 tiles of 32, border and tiles (3..8, row 6) blocked.
+	static Plays Hero(int x, int y)
+	{
+		TestGame.Root();
+		Win.ࢴ = new Plays();
+		Win.LoadMap("map1");
+		Win.ࢴ.cj = x;
+		Win.ࢴ.ࡗ = y;
+		Win.ࢴ.speed = 6;
+		return Win.ࢴ;
+	}
+
+	[Fact]
+	public void BlockedTileStopsTheHero()
+	{
+		Plays p = Hero(200, 228);
+		Assert.Equal(1280, Win.ࡷ࢛);
+		new Win().MoveMapAndRole(p, 1, true);
+		Assert.Equal(228, p.ࡗ);
+		new Win().MoveMapAndRole(p, 0, true);
+		Assert.Equal(234, p.ࡗ);
+	}
+
+	[Fact]
+	public void CollZoneStopsTheHero()
+	{
+		Plays p = Hero(296, 420);
+		Script.AddScript(new Script(4, 300, 400, 64, 64, "coll"));
+		new Win().MoveMapAndRole(p, 2, true);
+		Assert.Equal(296, p.cj);
+		new Win().MoveMapAndRole(p, 3, true);
+		Assert.Equal(290, p.cj);
+	}
+
+	[Fact]
+	public void DoorFiresAfterItsWait()
+	{
+		Hero(1130, 290);
+		Script door = new Script(1, 1100, 260, 64, 64, "s2");
+		Script.AddScript(door);
+		Win.zw = 2;
+		Win.TempScritps.Clear();
+		for (int i = 0; i < 20; i++)
+		{
+			Script.ScriptChick(0, 1);
+		}
+		Assert.False(door.triggered);
+		Assert.Empty(Win.TempScritps);
+		Script.ScriptChick(0, 1);
+		Assert.True(door.triggered);
+		Assert.Single(Win.TempScritps);
+		Win.TempScritps.Clear();
+	}
+}

@@ -1,0 +1,92 @@
+using System.IO;
+using Torlero.Game;
+using UnityEngine;
+using Xunit;
+
+[Collection("game")]
+public class SaveTests
+{
+	static void Boot()
+	{
+		TestGame.Start();
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "save-tests");
+		File.Delete(Application.persistentDataPath + Win.SavePath);
+		GamePublicPic.AddPublicPic(-1, "-");
+		GamePublicPic.AddPublicPic(5, "/role.dat+/state.dat+/item.dat+/skill.dat+/mission.dat+/attack.dat+/achieve.dat+/quality.dat+/prop.dat+/exp.dat");
+		GamePublicPic.AddPublicPic(-2, "-");
+	}
+
+	[Fact]
+	public void SaveReadsBackEqual()
+	{
+		Boot();
+		Torlero.Game.RoleData.InitRoleData("0");
+		Plays p = Win.ࢴ = new Plays(0);
+		Win.LoadMap("map1");
+		Win.mapName = "map1";
+		Script.AddScript(new Script(1, 1100, 260, 64, 64, "s2"));
+		p.cj = 300;
+		p.ࡗ = 320;
+		p.ru = 4;
+		p.attackPower = 77;
+		Win.ࠑ.Clear();
+		Arm.AddGoods(0, 3);
+		Arm sword = new Arm(2);
+		sword.GoodsAddPro(4, 9);
+		Arm.AddGoods(sword);
+		Arm.UseGoods(p, new Arm(3, 1));
+		SetKey.ResetAll();
+		SetKey.SetKeys(0, Arm.GetGoods(0));
+		Win.money = 1234;
+		Win.SetValues("M0", 1);
+		Win.SetState("M0", 2);
+		Win.playTime = 5000000000L;
+		Win.SaveGame();
+		byte[] saved = GameMain.load(Win.SavePath);
+
+		Win.ࢴ = new Plays(0);
+		Win.ࠑ.Clear();
+		Win.money = 0;
+		Win.vars.Clear();
+		Win.LoadMap("map2");
+		Win.LoadGame();
+
+		p = Win.ࢴ;
+		Assert.Equal(2, Win.zw);
+		Assert.Equal("map1", Win.mapName);
+		Assert.Equal(1280, Win.ࡷ࢛);
+		Assert.Equal(new[] { 300, 320, 4, 77 }, new[] { p.cj, p.ࡗ, p.ru, p.attackPower });
+		Assert.Contains((object)p, Win.zo.ToArray());
+		Assert.Equal("s2", ((Script)Assert.Single(Script.scripts)).name);
+		Assert.Equal(2, Win.ࠑ.Count);
+		Assert.Equal(3, Arm.GetGoods(0).count);
+		Assert.Equal(sword.attack, Arm.GetGoods(1).attack);
+		Assert.Equal(3, Torlero.Game.RoleData.GetRoleData(0).ࡊ[1].id);
+		Assert.Same(Arm.GetGoods(0), SetKey.SetKeyList[0].arm);
+		Assert.Equal(1234, Win.money);
+		Assert.Equal(new[] { 1, 2 }, new[] { Win.GetValue("M0"), Win.GetState("M0") });
+		Assert.Equal(5000000000L, Win.playTime);
+		Win.SaveGame();
+		Assert.Equal(saved.Length, GameMain.load(Win.SavePath).Length);
+	}
+
+	[Fact]
+	public void ContinueWithoutSaveStaysOnTitle()
+	{
+		Boot();
+		Win.ChangeMode(1);
+		SoftMessage.msgBuff.Clear();
+		Win.LoadGame();
+		Assert.Equal(1, Win.zw);
+		Assert.Single(SoftMessage.msgBuff);
+	}
+
+	[Fact]
+	public void SaveOverLongerFileLeavesNoTail()
+	{
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "save-tests");
+		GameMain.save(new byte[] { 1, 2, 3, 4, 5, 6 }, "/tail.dat");
+		GameMain.save(new byte[] { 9, 8 }, "/tail.dat");
+		Assert.Equal(new byte[] { 9, 8 }, GameMain.load("/tail.dat"));
+	}
+}

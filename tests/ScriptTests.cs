@@ -1,0 +1,78 @@
+using Torlero.Game;
+using Xunit;
+
+[Collection("game")]
+public class ScriptTests
+{
+    static Plays Run(int entry, params string[] lines)
+    {
+        Plays p = new Plays();
+        p.dc = lines;
+        p.StartScript(entry);
+        Win.ScriptRun(p);
+        return p;
+    }
+
+    [Fact]
+    public void VariableIfAndJumpReachTheRightLine()
+    {
+        Plays p = Run(0,
+            "004,st_a,5",
+            "006,st_a>3&st_a<10,BIG",
+            "004,st_r,1",
+            "002",
+            "008,BIG",
+            "004,st_r,st_a*2+1",
+            "007,END",
+            "004,st_r,99",
+            "008,END",
+            "005,st_a,#st_a+7",
+            "002");
+        Assert.Equal(11, Win.GetValue("st_r"));
+        Assert.Equal(7, Win.GetState("st_a"));
+        Assert.Equal(0, p.ࢣ);
+    }
+
+    [Fact]
+    public void EntryNumberStartsAtItsEntry()
+    {
+        string[] lines = { "001,0", "004,st_e,100", "002", "001,3", "004,st_e,3", "009,2", "004,st_e,4", "002" };
+        Win.SetValues("st_e", 0);
+        Plays p = Run(3, lines);
+        Assert.Equal(3, Win.GetValue("st_e"));
+        Assert.Equal(6, p.scriptTextPos);
+        Win.ScriptRun(p);
+        Assert.Equal(3, Win.GetValue("st_e"));
+        Win.ScriptRun(p);
+        Assert.Equal(4, Win.GetValue("st_e"));
+        Assert.Equal(0, p.ࢣ);
+        Run(7, lines);
+        Assert.Equal(4, Win.GetValue("st_e"));
+    }
+
+    [Fact]
+    public void DebugPanelExpressionWithAndPrintsItsValue()
+    {
+        Win.SetValues("st_x", 4);
+        Win.SetValues("st_y", 2);
+        Assert.Equal("1", Win.PrintScript(null, "000" + "st_x>3&st_y=2"));
+        Assert.Equal("0", Win.PrintScript(null, "000" + "st_x>3&st_y=3"));
+        Assert.Equal("10", Win.PrintScript(null, "000" + "(st_x+1)*st_y"));
+        Assert.Equal(2, Win.GetOpIndex("ab<3"));
+        Assert.Equal(-1, Win.GetOpIndex("role"));
+    }
+
+    [Fact]
+    public void SceneScriptRunsFromTheQueue()
+    {
+        Win.scripts["/st_scene.ms"] = new string[] { "004,st_s,1", "009,1", "004,st_s,2" };
+        Win.TempScritps.Clear();
+        Win.Script_LoadScript("/st_scene.ms");
+        Assert.Single(Win.TempScritps);
+        Win.RunScripts();
+        Assert.Equal(1, Win.GetValue("st_s"));
+        Win.RunScripts();
+        Assert.Equal(2, Win.GetValue("st_s"));
+        Assert.Empty(Win.TempScritps);
+    }
+}

@@ -1,0 +1,61 @@
+using System.Linq;
+using Torlero.Game;
+using UnityEngine;
+using Xunit;
+
+[Collection("game")]
+public class TalkTests
+{
+	[Fact]
+	public void DialogueAdvancesLineByLineAndEnds()
+	{
+		TestGame.Start();
+		TestGame.Run("frames 30");
+		Win.says.Clear();
+		Say s = new Say("村民", new string('一', 40) + new string('二', 40) + new string('三', 10), 0, 0);
+		Assert.Equal(3, s.texts.Length);
+		Win.says.Add(s);
+		TestGame.Run("frames 1");
+		Assert.Equal(1, Win.showTalkCount);
+		Assert.Contains(GUI.drawn, d => d.StartsWith("label \"村民\""));
+		TestGame.Run("press J");
+		Assert.True(s.texts[0].done);
+		Assert.False(s.texts[1].done);
+		TestGame.Run("touch down 400 240", "touch up 400 240");
+		Assert.True(s.texts[1].done);
+		Assert.Equal(0, s.currentLine);
+		TestGame.Run("press J");
+		Assert.Equal(1, s.currentLine);
+		Assert.False(s.IsOver());
+		TestGame.Run("press J");
+		Assert.True(s.IsOver());
+		Assert.Single(Win.says);
+		TestGame.Run("press J");
+		Assert.Empty(Win.says);
+		Assert.Equal(0, Win.showTalkCount);
+	}
+
+	[Fact]
+	public void InfoBoxWithoutScriptClosesOnOk()
+	{
+		TestGame.Start();
+		Info.VInfo.Clear();
+		Info.AddInfo(new Info("提示", "第一行|第二行", 300));
+		TestGame.Run("frames 1");
+		Assert.Contains(GUI.drawn, d => d.StartsWith("label \"提示\""));
+		TestGame.Run("touch down 10 470", "touch up 10 470");
+		Assert.Empty(Info.VInfo);
+	}
+
+	[Fact]
+	public void ColorFontColoursItsSpans()
+	{
+		TestGame.Start();
+		ColorFont f = new ColorFont("ab{1cd}e|{4f}g");
+		Assert.Equal(new[] { "abcde", "fg" }, f.lines);
+		int w = 0xffffff, c1 = ColorFont.fontColors[1], c4 = ColorFont.fontColors[4];
+		Assert.Equal(new[] { w, w, c1, c1, w }, f.colors[0]);
+		Assert.Equal(new[] { c4, w }, f.colors[1]);
+		Assert.True(new ColorFont("a{1b").colors[0].All(c => c == w));
+	}
+}
