@@ -1,19 +1,15 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using Xunit;
 
 // Runs the game as the host does: GameMain through the Unity stand-in, driven by host commands,
 // with the repository root as the working directory so Assets/Resources is found.
 public static class TestGame
 {
-    public static void Root()
+    public static void Root([CallerFilePath] string here = "")
     {
-        string dir = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(dir, "Game.csproj")))
-        {
-            dir = Path.GetDirectoryName(dir);
-        }
-        Directory.SetCurrentDirectory(dir);
+        Directory.SetCurrentDirectory(Path.GetDirectoryName(Path.GetDirectoryName(here)));
     }
 
     // A fresh GameMain, run until the engine has started.

@@ -17,7 +17,7 @@ namespace Torlero.Game
 		public static int shakeX, shakeY, shakeTime, shakeDX, shakeDY, shakeAgb, shakeAgc, skillSide;
 
 		/// <summary>
-		/// The hero's attack key uses this attack-table row; enemies use row 1, bosses row 7.
+		/// The hero's attack key uses this attack-table row; enemies use row 1, bosses (ca 1) row 5.
 		/// </summary>
 		public static int roleAttackId = 0;
 
@@ -179,7 +179,7 @@ namespace Torlero.Game
 			{
 				if (p.coolDown == 0 && p.IsAttack())
 				{
-					p.SetAction(7, -1, p.ca == 1 ? 7 : 1);
+					p.SetAction(7, -1, p.ca == 1 ? 5 : 1);
 					p.coolDown = p.aiDelay * 6;
 				}
 			}

@@ -103,23 +103,26 @@ namespace Torlero.Game
 			}
 		}
 
+		/// <summary>
+		/// Paused (mode 29), the screen of the mode it left (zd) stays drawn.
+		/// </summary>
 		public void Paint(GraphicsJava g)
 		{
-			switch (zw)
+			int mode = zw == 29 ? zd : zw;
+			switch (mode)
 			{
 			case 5:
 				loadUI.DrawAnimation(g, 0, 0, 0, 0);
 				loadUI.DrawData(g, 0, 0, loadUI);
 				break;
 			case 2:
-			case 29:
 				PaintPlay(g);
 				GameUI.Draw(g);
 				GameUI.DrawMainUI(g);
 				TouchGame.Draw(g);
 				break;
 			}
-			if (zw != 5)
+			if (mode != 5)
 			{
 				Menu.DrawMenuList(g);
 			}
