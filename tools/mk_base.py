@@ -24,13 +24,17 @@ table("role", [  # id type level maxHp maxMp attack defence speed magic
     [1, 2, 1, 50, 0, 0, 0, 2, 0],
     [2, 1, 1, 30, 0, 6, 2, 3, 0],
     [3, 1, 5, 300, 50, 15, 8, 3, 10]],
-    [["勇者", "hero", "-"], ["村民", "npc1", "npc1"], ["小怪", "enemy1", "-"], ["首领", "boss1", "-"]])
+    [["勇者", "hero", "hero"], ["村民", "npc1", "npc1"], ["小怪", "enemy1", "-"], ["首领", "boss1", "-"]])
 
 # labels (GetItemName) of items and skills are numbered column + 1, of achievements column + 2
 STATES = "无 眩晕 中毒 燃烧 破甲 虚弱 诅咒 迟缓 冰冻 混乱 石化 流血 无敌 隐身 减速 狂暴 坚守 麻痹 沉默 怒气".split()
 COLORS = {2: (0, 200, 0), 3: (255, 80, 0), 8: (80, 160, 255), 11: (200, 0, 0), 15: (255, 0, 0), 19: (255, 0, 0)}
-table("state", [[i, 100, 100] + [10] * 3 + [5 if i in (2, 3, 11) else 0, 10, 0, 10, 150 if i in (15, 19) else 100]
-                + [10] * 7 + [100, *COLORS.get(i, (0, 0, 0)), 0, 0] for i in range(len(STATES))],
+FLAGS = {1: (1, 0, 1, 1), 8: (0, 1, 0, 0), 10: (0, 1, 0, 0), 17: (1, 0, 1, 0), 18: (0, 0, 1, 0)}
+# 0 id 1 accuracy 2 time 3 tick 4 defence% 5 slow 6 damage/tick 7 icon 8 mp 9 end icon 10 attack% 11 end time
+# 12 icon offset 13-16 no move/frozen/no attack/no AI 17 - 18 alpha 19-21 rgb 22 exp 23 gold
+table("state", [[i, 100, 100, 10, 150 if i == 16 else 100, 2 if i in (14, 17) else 0, 5 if i in (2, 3, 11) else 0,
+                 0, 0, 0, 150 if i in (15, 19) else 100, 0, 0, *FLAGS.get(i, (0, 0, 0, 0)), 0, 100,
+                 *COLORS.get(i, (0, 0, 0)), 0, 0] for i in range(len(STATES))],
       [[s, s + "状态"] for s in STATES])
 
 ITEM_LABELS = ("编号 类型 子类 职业 部位 等级 生命% 法力% 生命 法力 攻击+ 防御+ 生命上限 法力上限 暴击 闪避 攻击 防御 "
@@ -69,12 +73,13 @@ table("mission", [  # id group target count value bound repeat prop money exp sk
     [["清除小怪", "去村外打倒3只小怪", "金钱100 经验50"], ["击败首领", "打倒村外的首领", "金钱500 经验200"]])
 
 
-def attack(i, power, dir_=-1):
-    return [i, 1, 3, 2, dir_, 4, 6, 3, 1, 1, 0, 0, 0, 0, 0, 100, 100, power, 0]
-
-
-table("attack", [attack(0, 10), attack(1, 6), attack(2, 20), attack(3, 15), attack(4, 25)],
-      [["普通攻击", "挥剑"], ["撞击", "小怪的撞击"], ["火球", "火球术"], ["旋风斩", "旋风斩"], ["雷击", "雷击"]])
+# 0 id 1 fall frames 2 knock-back frames 3 hit pause 4 direction 5 push 6 hit lock 7 hurt frames 8 attacker stop
+# 9 target state 10 follow-up state 11 kind 12 fn (0 hero side, 1 enemies) 13 lift 14 grab 15 status % 16 status
+# 17 power 18 lift frames
+table("attack", [[0, 5, 4, 2, -1, 4, 6, 3, 1, 2, 3, 0, 1, 0, 0, 0, 0, 10, 0], [1, 5, 4, 2, -1, 4, 8, 3, 1, 2, 3, 0, 0, 0, 0, 0, 0, 6, 0],
+                 [2, 5, 4, 2, -1, 6, 8, 3, 2, 4, 0, 0, 1, 12, 0, 50, 3, 20, 3], [3, 5, 4, 2, -1, 6, 8, 3, 2, 4, 0, 0, 1, 12, 0, 0, 0, 15, 3],
+                 [4, 5, 4, 2, -1, 6, 8, 3, 2, 4, 0, 0, 1, 12, 0, 50, 17, 25, 3], [5, 5, 4, 3, -1, 8, 8, 4, 2, 4, 0, 0, 0, 10, 0, 30, 2, 15, 3]],
+      [["普通攻击", "挥剑"], ["撞击", "小怪的撞击"], ["火球", "火球术"], ["旋风斩", "旋风斩"], ["雷击", "雷击"], ["重击", "首领的重击"]])
 
 
 def achieve(i, type_, col, value, money, exp_):
@@ -94,7 +99,7 @@ table("achieve", [achieve(0, 0, 3, 2, 50, 20), achieve(1, 1, 4, 1000, 100, 50),
 
 table("quality", [[0, 1000, 0, 1, 0], [1, 500, 1, 2, 1], [2, 200, 1, 3, 1], [3, 50, 2, 3, 2], [4, 10, 2, 4, 3]])
 table("prop", [[i, 50, 10, 0, 0] for i in range(10)])
-table("exp", [[lv, 100 * (lv + 1) ** 2] for lv in range(10)])
+table("exp", [[lv, 30 * lv * lv] for lv in range(10)])
 
 # --- characters: 48x64 modules stand/walk/hurt/attack; actions 0 stand 1 walk 2 hurt 3 hurt2
 # 4 fly 5 lie 6 fall 7 attack 8/9 skills; box A = attack box, box B = body box (feet at 0,0) ---

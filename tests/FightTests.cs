@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Generic;
+using Torlero.Game;
+using Xunit;
+
+// Win.GetRandom(min, max) is min + MCanvas.random.Next(max - min): this Random hands out fixed draws.
+public class FixedRandom : Random
+{
+	readonly Queue<int> draws;
+
+	public FixedRandom(params int[] d)
+	{
+		draws = new Queue<int>(d);
+	}
+
+	public override int Next(int max)
+	{
+		return draws.Count > 0 ? draws.Dequeue() : 0;
+	}
+}
+
+// role.dat: 0 hero (attack 10), 2 小怪 (30 hp, defence 2, level 1); attack.dat 0 = the hero's attack.
+[Collection("game")]
+public class FightTests
+{
+	public static Plays Setup()
+	{
+		ItemTests.Tables();
+		Attack.InitData("/attack.dat");
+		Exp.InitData("/exp.dat");
+		Skill.InitData("/skill.dat");
+		Win.abf = Win.abf ?? new Win();
+		Win.zw = 2;
+		Win.zo.Clear();
+		Win.zo.Add(Win.ࢴ);
+		Win.attackNums.Clear();
+		Win.TempScritps.Clear();
+		Win.shakeTime = 0;
+		Win.ࢌࢁ = false;
+		Win.isSleep = false;
+		Win.showTalkCount = 0;
+		return Win.ࢴ;
+	}
+
+	// An enemy hit by the hero's attack row, with the given draws (dodge roll, critical roll, ...).
+	static Plays Hit(int passRate, params int[] draws)
+	{
+		Plays hero = Setup();
+		Plays e = new Plays(2);
+		e.rt = passRate;
+		Win.zo.Add(e);
+		MCanvas.random = new FixedRandom(draws);
+		e.InitSuffer(new Attack(0, hero), null, hero);
+		return e;
+	}
+
+	static int[] LastNum()
+	{
+		return (int[])Win.attackNums[Win.attackNums.Count - 1];
+	}
+
+	[Fact]
+	public void HitTakesHpByTheFormula()
+	{
+		Plays e = Hit(0, 99, 99);
+		int damage = Win.GetAttack2(Win.ࢴ.GetAttack(), e.defendPower);
+		Assert.Equal(30 - damage, e.hp);
+		Assert.Equal(new[] { 0, damage, 3 }, new[] { LastNum()[0], LastNum()[3], LastNum()[5] });
+		Assert.Equal(0, Win.shakeTime);
+	}
+
+	[Fact]
+	public void DodgeTakesNothing()
+	{
+		Plays e = Hit(30, 10);
+		Assert.Equal(30, e.hp);
+		Assert.Equal(new[] { 1, 2 }, new[] { LastNum()[0], LastNum()[4] });
+	}
+
+	[Fact]
+	public void CriticalAddsAndShakes()
+	{
+		Plays e = Hit(0, 99, 0);
+		int damage = Win.GetAttack2(Win.ࢴ.GetAttack(), e.defendPower);
+		damage += Win.GetNumCent(damage, Win.ࢺ);
+		Assert.Equal(30 - damage, e.hp);
+		Assert.Equal(4, LastNum()[5]);
+		Assert.Equal(6, Win.shakeTime);
+	}
+
+	[Fact]
+	public void KillPaysExperienceAndDrops()
+	{
+		Plays hero = Setup();
+		Plays e = new Plays(2);
+		e.hp = 1;
+		Win.zo.Add(e);
+		MCanvas.random = new FixedRandom(99, 99, 3, 0, 0);
+		e.InitSuffer(new Attack(0, hero), null, hero);
+		Assert.True(e.isDead);
+		Assert.Equal(10, hero.ࡄ);
+		Praticle money = (Praticle)Win.zo[2], item = (Praticle)Win.zo[3];
+		Assert.Equal(new[] { 6, -8, 6, 0 }, new[] { money.motion, money.itemId, item.motion, item.itemId });
+		e.InitSuffer(new Attack(0, hero), null, hero);
+		Assert.Equal(4, Win.zo.Count);
+	}
+
+	[Fact]
+	public void StatusEffectRunsOut()
+	{
+		Plays hero = Setup();
+		hero.AddException(2, 20);
+		ExcepState poison = hero.IsExceptions(2);
+		int hp = hero.hp;
+		for (int i = 0; i < 19; i++)
+		{
+			hero.RunException(new GraphicsJava(), 0, 0);
+		}
+		Assert.True(hero.IsException(2));
+		hero.RunException(new GraphicsJava(), 0, 0);
+		Assert.False(hero.IsException(2));
+		Assert.Equal(hp - 2 * poison.gw, hero.hp);
+	}
+
+	[Fact]
+	public void LevelUpAtTheTablesThreshold()
+	{
+		Plays hero = Setup();
+		hero.ru = 1;
+		hero.ࡄ = Exp.GetNextExp(1) - 1;
+		Win.LevelUp();
+		Assert.Equal(1, hero.ru);
+		hero.ࡄ++;
+		Win.LevelUp();
+		Assert.Equal(2, hero.ru);
+		Assert.Equal(0, hero.ࡄ);
+	}
+
+	[Fact]
+	public void HeroDeathStartsGameOverOnce()
+	{
+		Plays hero = Setup();
+		Plays e = new Plays(2);
+		hero.hp = 1;
+		MCanvas.random = new FixedRandom(99, 99);
+		hero.InitSuffer(new Attack(1, e), null, e);
+		int deaths = Achieve.calcRoleDeadCount;
+		for (int i = 0; i < 100; i++)
+		{
+			hero.Updata();
+			hero.UpData2();
+		}
+		Assert.True(hero.isDead);
+		Assert.Equal(deaths + 1, Achieve.calcRoleDeadCount);
+		Assert.Single(Win.TempScritps);
+		Assert.Same(Win.LoadStaticScript("/over.ms"), ((Plays)Win.TempScritps[0]).dc);
+		Win.TempScritps.Clear();
+	}
+}
