@@ -50,7 +50,7 @@ public class SkillTests
 		Skill.UseSkill(0, 20);
 		Assert.Equal(5, hero.mp);
 		Assert.Equal(0, Skill.CD[0]);
-		Assert.Equal(0, hero.ࢣ);
+		Assert.Equal(4, hero.sType);
 	}
 
 	[Fact]

@@ -151,15 +151,14 @@ namespace Torlero.Game
 				SetState(name, i.ReadInt());
 			}
 			LoadMap(map);
-			mapName = map;
 			for (int k = i.ReadInt(); k > 0; k--)
 			{
 				int[] z = ReadInts(i);
 				Script.AddScript(new Script(z[0], z[1], z[2], z[3], z[4], i.ReadUTF()));
 			}
 			playTime = i.ReadLong();
-			p.cj = p.cf = s[1];
-			p.ࡗ = p.cg = s[2];
+			p.cj = s[1];
+			p.ࡗ = s[2];
 			abf.Script_SetNpcLocal(p.cj, p.ࡗ);
 			ChangeMode(2);
 		}
