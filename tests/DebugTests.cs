@@ -8,6 +8,7 @@ public class DebugTests
 	static void OpenPanel()
 	{
 		UnityEngine.Debug.isDebugBuild = true;
+		Win.TempScritps.Clear();
 		TestGame.Start();
 		UnityEngine.Debug.isDebugBuild = false;
 		Assert.True(Win.bShowTestUI);

@@ -82,6 +82,28 @@ public class SaveTests
 	}
 
 	[Fact]
+	public void SoundOffOnTitleStopsSoundsAndIsKept()
+	{
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "save-tests");
+		File.Delete(Application.persistentDataPath + Win.SetingPath);
+		Win.soundIsChecked = Win.musicSwitch = true;
+		SoftMessage.msgBuff.Clear();
+		Menu.menus.Clear();
+		Win.TempScritps.Clear();
+		TestGame.Start();
+		TestGame.Run("frames 60");
+		Assert.True(GameSound.audioSources[Sound.GetSoundID("/bgm1.wav")].isPlaying);
+		Assert.True(GameSound.audioSources[Sound.GetSoundID("/bgm1.wav")].loop);
+		TestGame.Run("click 400 370", "click 400 370", "click 400 220", "click 400 220", "frames 5");
+		Assert.False(Win.soundIsChecked || Win.musicSwitch);
+		Assert.DoesNotContain(GameSound.audioSources, a => a.isPlaying);
+		Win.soundIsChecked = Win.musicSwitch = true;
+		Win.LoadSeting();
+		Assert.False(Win.soundIsChecked || Win.musicSwitch);
+		File.Delete(Application.persistentDataPath + Win.SetingPath);
+	}
+
+	[Fact]
 	public void SaveOverLongerFileLeavesNoTail()
 	{
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "save-tests");

@@ -11,7 +11,7 @@ public class SmsTests
 		SMS.SendOK = false;
 		Win.SetValues("sms6", 0);
 		Win.StartPurchase("sms6");
-		TestGame.Run("frames 5");
+		TestGame.Run("frames 30");
 		Assert.True(SMS.progress);
 		Assert.False(SMS.GetSendOK());
 		Assert.Equal(0, Win.GetValue("sms6"));

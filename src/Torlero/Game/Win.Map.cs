@@ -209,19 +209,21 @@ namespace Torlero.Game
 		{
 			mapBuffer.DarwMap(g, 0, 0);
 			Script.Draw(g, agb, agc);
-			for (int i = 1; i < zo.Count; i++)
+			// Sorted by y in a copy: the fight code takes zo[0] for the hero.
+			ArrayList sorted = new ArrayList(zo);
+			for (int i = 1; i < sorted.Count; i++)
 			{
-				Animation a = (Animation)zo[i];
+				Animation a = (Animation)sorted[i];
 				int j = i;
-				for (; j > 0 && DrawY((Animation)zo[j - 1]) > DrawY(a); j--)
+				for (; j > 0 && DrawY((Animation)sorted[j - 1]) > DrawY(a); j--)
 				{
-					zo[j] = zo[j - 1];
+					sorted[j] = sorted[j - 1];
 				}
-				zo[j] = a;
+				sorted[j] = a;
 			}
-			for (int i = 0; i < zo.Count; i++)
+			for (int i = 0; i < sorted.Count; i++)
 			{
-				((Animation)zo[i]).Draw(g);
+				((Animation)sorted[i]).Draw(g);
 			}
 			for (int i = 0; i < zo.Count; i++)
 			{

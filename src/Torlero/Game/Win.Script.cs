@@ -280,6 +280,9 @@ namespace Torlero.Game
 			case 47:
 				ItemMenu(p, GetIntParam(line, 1, p));
 				break;
+			case 48:
+				SkillMenu(p, GetIntParam(line, 1, p));
+				break;
 			case 50:
 				Sound.PlaySound(GetStringParam(line, 1), GetIntParam(line, 2, p));
 				break;
