@@ -17,6 +17,7 @@ public static class TestGame
     {
         Root();
         UnityEngine.Application.quitRequested = false;
+        Torlero.Game.Win.TempScritps.Clear();
         Program.Start(name);
         Run("frames 2");
     }

@@ -23,8 +23,9 @@ table("role", [  # id type level maxHp maxMp attack defence speed magic
     [0, 0, 1, 100, 50, 10, 5, 6, 5],
     [1, 2, 1, 50, 0, 0, 0, 2, 0],
     [2, 1, 1, 30, 0, 6, 2, 3, 0],
-    [3, 1, 5, 300, 50, 15, 8, 3, 10]],
-    [["勇者", "hero", "hero"], ["村民", "npc1", "npc1"], ["小怪", "enemy1", "-"], ["首领", "boss1", "-"]])
+    [3, 1, 5, 300, 50, 15, 8, 3, 10],
+    [4, 2, 1, 50, 0, 0, 0, 2, 0]],
+    [["勇者", "hero", "hero"], ["村民", "npc1", "npc1"], ["小怪", "enemy1", "-"], ["首领", "boss1", "-"], ["商人", "npc1", "npc2"]])
 
 # labels (GetItemName) of items and skills are numbered column + 1, of achievements column + 2
 STATES = "无 眩晕 中毒 燃烧 破甲 虚弱 诅咒 迟缓 冰冻 混乱 石化 流血 无敌 隐身 减速 狂暴 坚守 麻痹 沉默 怒气".split()

@@ -1,11 +1,12 @@
 using System;
+using System.Collections;
 using System.IO;
 
 namespace Torlero.Game
 {
 	/// <summary>
 	/// The save (/save.dat: map, hero, bag, equipment, quick slots, money, achievements, quests,
-	/// variables, map zones, play time) and the settings (/seting.dat), big-endian through GameMain.save/load.
+	/// variables, map zones, the scene's characters, play time) and the settings (/seting.dat), big-endian through GameMain.save/load.
 	/// </summary>
 	public partial class Win
 	{
@@ -60,6 +61,19 @@ namespace Torlero.Game
 			{
 				WriteInts(o, new int[] { z.type, z.areaX, z.areaY, z.areaWidth, z.areaHeight });
 				o.writeUTF(z.name);
+			}
+			ArrayList actors = new ArrayList();
+			foreach (Animation a in zo)
+			{
+				if (a != ࢴ && a.playType == 0 && !((Plays)a).isDead)
+				{
+					actors.Add(a);
+				}
+			}
+			o.writeInt(actors.Count);
+			foreach (Plays a in actors)
+			{
+				WriteInts(o, new int[] { a.ࡹ, a.cj, a.ࡗ, a.hp });
 			}
 			o.writeLong(playTime);
 			GameMain.save(o.toByteArray(), SavePath);
@@ -155,6 +169,15 @@ namespace Torlero.Game
 			{
 				int[] z = ReadInts(i);
 				Script.AddScript(new Script(z[0], z[1], z[2], z[3], z[4], i.ReadUTF()));
+			}
+			for (int k = i.ReadInt(); k > 0; k--)
+			{
+				int[] a = ReadInts(i);
+				Plays n = new Plays(a[0]);
+				n.cj = a[1];
+				n.ࡗ = a[2];
+				n.hp = a[3];
+				SpriteAdd(n);
 			}
 			playTime = i.ReadLong();
 			p.cj = s[1];

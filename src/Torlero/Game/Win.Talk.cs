@@ -165,6 +165,14 @@ namespace Torlero.Game
 			SMS.SetScreen(0);
 		}
 
+		/// <summary>
+		/// The bubble's tail under its bottom edge (y + h + 15), leaning left for style 2.
+		/// </summary>
+		public static void DrawGameRectEx(GraphicsJava g, int x, int y, int w, int h, int style)
+		{
+			g.DrawRect(style == 2 ? x - 10 : x, y + h + 15, 10, 8);
+		}
+
 		public static Plays GetSprite(int index)
 		{
 			for (int i = 0; i < zo.Count; i++)

@@ -16,7 +16,7 @@ namespace Torlero.Game
 		public static bool isDirectCanvas, isSleep, acj, aej, bShowTestUI, musicSwitch = true, soundIsChecked = true;
 		public static object ࡻ;
 		public static string strP1 = "", strLua = "", loadProgress;
-		public ArrayList ࢩࣈ = new ArrayList();
+		public ArrayList ࢩࣈ = says;
 		public bool aij;
 		public object ࡩࠕ;
 		public Menu ࠒ;
@@ -296,11 +296,6 @@ namespace Torlero.Game
 		}
 
 		public static void DrawImageRect(GraphicsJava g, int x, int y, int w, int h, int style)
-		{
-			g.DrawRect(x, y, w, h);
-		}
-
-		public static void DrawGameRectEx(GraphicsJava g, int x, int y, int w, int h, int style)
 		{
 			g.DrawRect(x, y, w, h);
 		}
