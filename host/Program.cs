@@ -87,6 +87,8 @@ public static class Program
             case "show":
                 foreach (string s in GUI.drawn)
                     Console.WriteLine(s);
+                foreach (AudioSource a in behaviour.gameObject.GetComponents<AudioSource>().Where(a => a.isPlaying))
+                    Console.WriteLine("sound " + a.clip?.name + (a.loop ? " (loop)" : ""));
                 break;
             case "quit":
                 Application.quitRequested = true;

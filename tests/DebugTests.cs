@@ -23,9 +23,11 @@ public class DebugTests
 		OpenPanel();
 		Win.SetValues("t1", 4);
 		GameMain.str1 = "";
-		TestGame.Run("click 160 40", "type t1*2+1");
-		Assert.Equal("t1*2+1", Win.strP1);
+		TestGame.Run("click 160 40", "type (t1*2+1)&");
+		Assert.Equal("(t1*2+1)&", Win.strP1);
 		Assert.Equal("9", GameMain.str3);
+		TestGame.Run("type t1>5");
+		Assert.Equal("0", GameMain.str3);
 	}
 
 	[Fact]

@@ -17,6 +17,25 @@ public class MapTests
 	}
 
 	[Fact]
+	public void NewGameWalksAndPauses()
+	{
+		TestGame.Start();
+		Win.soundIsChecked = Win.musicSwitch = true;
+		TestGame.Run("frames 60", "click 400 230", "frames 60");
+		Assert.Equal(2, Win.zw);
+		Assert.Equal(200, Win.ࢴ.cj);
+		TestGame.Run("key down D", "frames 10", "key up D");
+		Assert.True(Win.ࢴ.cj > 250);
+		Assert.Contains(GameSound.audioSources, a => a.loop && a.isPlaying);
+		GameMain.instance.Pause();
+		Assert.Equal(29, Win.zw);
+		Assert.DoesNotContain(GameSound.audioSources, a => a.loop && a.isPlaying);
+		TestGame.Run("click 400 240", "frames 1");
+		Assert.Equal(2, Win.zw);
+		Assert.Contains(GameSound.audioSources, a => a.loop && a.isPlaying);
+	}
+
+	[Fact]
 	public void BlockedTileStopsTheHero()
 	{
 		Plays p = Hero(200, 228);

@@ -9,7 +9,6 @@ public class SaveTests
 	static void Boot()
 	{
 		TestGame.Start();
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "save-tests");
 		File.Delete(Application.persistentDataPath + Win.SavePath);
 		GamePublicPic.AddPublicPic(-1, "-");
 		GamePublicPic.AddPublicPic(5, "/role.dat+/state.dat+/item.dat+/skill.dat+/mission.dat+/attack.dat+/achieve.dat+/quality.dat+/prop.dat+/exp.dat");
@@ -82,18 +81,21 @@ public class SaveTests
 	}
 
 	[Fact]
-	public void SoundOffOnTitleStopsSoundsAndIsKept()
+	public void MusicPausesAndSoundOffIsKept()
 	{
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "save-tests");
-		File.Delete(Application.persistentDataPath + Win.SetingPath);
-		Win.soundIsChecked = Win.musicSwitch = true;
 		SoftMessage.msgBuff.Clear();
 		Menu.menus.Clear();
-		Win.TempScritps.Clear();
 		TestGame.Start();
+		File.Delete(Application.persistentDataPath + Win.SetingPath);
+		Win.soundIsChecked = Win.musicSwitch = true;
 		TestGame.Run("frames 60");
 		Assert.True(GameSound.audioSources[Sound.GetSoundID("/bgm1.wav")].isPlaying);
 		Assert.True(GameSound.audioSources[Sound.GetSoundID("/bgm1.wav")].loop);
+		GameMain.instance.Pause();
+		Assert.DoesNotContain(GameSound.audioSources, a => a.isPlaying);
+		TestGame.Run("click 400 100");
+		Assert.True(GameSound.audioSources[Sound.GetSoundID("/bgm1.wav")].isPlaying);
+		Assert.Equal(1, Win.zw);
 		TestGame.Run("click 400 370", "click 400 370", "click 400 220", "click 400 220", "frames 5");
 		Assert.False(Win.soundIsChecked || Win.musicSwitch);
 		Assert.DoesNotContain(GameSound.audioSources, a => a.isPlaying);
@@ -101,12 +103,13 @@ public class SaveTests
 		Win.LoadSeting();
 		Assert.False(Win.soundIsChecked || Win.musicSwitch);
 		File.Delete(Application.persistentDataPath + Win.SetingPath);
+		Win.soundIsChecked = Win.musicSwitch = true;
 	}
 
 	[Fact]
 	public void SaveOverLongerFileLeavesNoTail()
 	{
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "save-tests");
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "torlero-tests");
 		GameMain.save(new byte[] { 1, 2, 3, 4, 5, 6 }, "/tail.dat");
 		GameMain.save(new byte[] { 9, 8 }, "/tail.dat");
 		Assert.Equal(new byte[] { 9, 8 }, GameMain.load("/tail.dat"));

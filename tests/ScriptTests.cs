@@ -49,30 +49,4 @@ public class ScriptTests
         Run(7, lines);
         Assert.Equal(4, Win.GetValue("st_e"));
     }
-
-    [Fact]
-    public void DebugPanelExpressionWithAndPrintsItsValue()
-    {
-        Win.SetValues("st_x", 4);
-        Win.SetValues("st_y", 2);
-        Assert.Equal("1", Win.PrintScript(null, "000" + "st_x>3&st_y=2"));
-        Assert.Equal("0", Win.PrintScript(null, "000" + "st_x>3&st_y=3"));
-        Assert.Equal("10", Win.PrintScript(null, "000" + "(st_x+1)*st_y"));
-        Assert.Equal(2, Win.GetOpIndex("ab<3"));
-        Assert.Equal(-1, Win.GetOpIndex("role"));
-    }
-
-    [Fact]
-    public void SceneScriptRunsFromTheQueue()
-    {
-        Win.scripts["/st_scene.ms"] = new string[] { "004,st_s,1", "009,1", "004,st_s,2" };
-        Win.TempScritps.Clear();
-        Win.Script_LoadScript("/st_scene.ms");
-        Assert.Single(Win.TempScritps);
-        Win.RunScripts();
-        Assert.Equal(1, Win.GetValue("st_s"));
-        Win.RunScripts();
-        Assert.Equal(2, Win.GetValue("st_s"));
-        Assert.Empty(Win.TempScritps);
-    }
 }

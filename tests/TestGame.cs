@@ -4,7 +4,8 @@ using System.Runtime.CompilerServices;
 using Xunit;
 
 // Runs the game as the host does: GameMain through the Unity stand-in, driven by host commands,
-// with the repository root as the working directory so Assets/Resources is found.
+// with the repository root as the working directory so Assets/Resources is found and its own
+// persistentDataPath (host sessions keep theirs).
 public static class TestGame
 {
     public static void Root([CallerFilePath] string here = "")
@@ -17,6 +18,7 @@ public static class TestGame
     {
         Root();
         UnityEngine.Application.quitRequested = false;
+        UnityEngine.Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "torlero-tests");
         Torlero.Game.Win.TempScritps.Clear();
         Program.Start(name);
         Run("frames 2");

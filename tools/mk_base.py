@@ -176,6 +176,9 @@ sprite("shadow", 40, 12, 1, 1, -20, -6)
 for n in ("cz", "sji", "lizi"):
     sprite(n, 16, 16, 16, 17, -8, -8)
 sprite("ahelp", 64, 64, 4, 4, -32, -32)
+# HUD save button (boot overlay; a tap runs savebtn.ms entry 100)
+png("savebtn", 80, 40)
+act("savebtn", ["savebtn.png"], [(0, 0, 80, 40, 0)], [(Z, Z, [(0, 0, 0, 0)])], [[0]], {0: [("保存", "保存", 12, (0, 0, 80, 40))]})
 png("ys10", 64, 64)
 for n in ("s_btn", "s_hu", "bgm1", "bgm2", "bgm3"):
     wav(n)

@@ -16,8 +16,12 @@ namespace UnityEngine
         {
             Component c = (Component)Activator.CreateInstance(type);
             c.gameObject = this;
+            components.Add(c);
             return c;
         }
+
+        System.Collections.Generic.List<Component> components = new System.Collections.Generic.List<Component>();
+        public T[] GetComponents<T>() { return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<T>(components)); }
 
         public Component AddComponent(string className)
         {

@@ -50,7 +50,7 @@ namespace	Torlero.Game
 				}
 
 		/// <summary>
-		/// Returns at once when music is switched off; otherwise it does nothing.
+		/// Returns at once when music is switched off; otherwise replays the looping sound Stop paused.
 		/// </summary>
 		public void Start(int iType)
 				{
@@ -58,10 +58,23 @@ namespace	Torlero.Game
 					{
 							return;
 					}
+					if(iCurrMusicIndex>=0)
+					{
+							Sound.PlaySound(((Sound)Sound.buffVector[iCurrMusicIndex]).nameSound,-1);
+					}
 				}
 
 		 public	void	Stop()
 				{
+					iCurrMusicIndex=-1;
+					for(int	i=0;i<Sound.buffVector.Count;i++)
+					{
+							if(((Sound)Sound.buffVector[i]).type==-1&&GameSound.audioSources[i].isPlaying)
+							{
+									iCurrMusicIndex=i;
+									GameSound.audioSources[i].Stop();
+							}
+					}
 				}
 		}
 }

@@ -63,7 +63,6 @@ namespace Torlero.Game
 				}
 			}
 			SaveSeting();
-			SaveSeting();
 			SoftMessage.AddMessage(soundIsChecked ? "声音：开" : "声音：关");
 		}
 
