@@ -1,7 +1,7 @@
 """Fight and skill data (Win.Fight.cs): the skill menu "skill" (skills grid 技能菜单, bag grid,
-six quick slots, run by skill.ms: 048 = Win.SkillMenu), the HUD skill button, the hero's skill
-script (entries = the skills' spAct), the game-over scene, the damage fonts num3/num4 and the
-mark strips mark0-2 (NumImage 3-7)."""
+six quick slots, run by skill.ms: 048 = Win.SkillMenu), the HUD skill button with the MP number,
+the hero's skill script (entries = the skills' spAct), the game-over scene, the damage fonts
+num3/num4 and the mark strips mark0-2 (NumImage 3-7)."""
 from mkres import act, png, write
 
 Z = (0, 0, 0, 0)
@@ -31,7 +31,7 @@ write("skill_ms.bytes", "".join("001,%d\n048,%d\n" % (e, k) for e, k in
 
 png("skillbtn", 80, 40)
 act("skillbtn", ["skillbtn.png"], [(0, 0, 80, 40, 0)], [(Z, Z, [(0, 0, 0, 0)])], [[0]],
-    {0: [("技能", "技能", 12, (0, 0, 80, 40))]})
+    {0: [("技能", "技能", 12, (0, 0, 80, 40)), ("法力", "mp", 2, (30, 42, 50, 16))]})
 write("skillbtn_ms.bytes", "001,100\n048,0\n".encode())
 
 # hero skills: spAct 20-22 play action 8/9 with attack rows 2-4 (the action ends in Win.RunFight)

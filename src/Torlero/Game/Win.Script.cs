@@ -272,7 +272,16 @@ namespace Torlero.Game
 				money += GetIntParam(line, 1, p);
 				break;
 			case 45:
-				OpenShop(GetStringParam(line, 1));
+				if (p.yTranStepTime == 0)
+				{
+					OpenShop(GetStringParam(line, 1));
+					p.yTranStepTime = 1;
+				}
+				if (Menu.menus.Count > 0)
+				{
+					return false;
+				}
+				p.yTranStepTime = 0;
 				break;
 			case 46:
 				OpenBag();
