@@ -75,12 +75,12 @@ public class SkillTests
 		Arm.AddGoods(0);
 		Arm.AddGoods(0);
 		Arm potion = (Arm)Win.ࠑ[0];
-		SetKey.SetKeys(0, potion);
+		SetKey.SetKeys(2, potion);
 		hero.hp = 10;
-		Win.KeyFight(49, true);
+		Win.KeyFight(55, true);
 		Assert.Equal(1, potion.count);
 		Assert.Equal(60, hero.hp);
-		SetKey.SetKeys(0, potion);
-		Assert.Null(SetKey.SetKeyList[0]);
+		SetKey.SetKeys(2, potion);
+		Assert.Null(SetKey.SetKeyList[2]);
 	}
 }

@@ -374,7 +374,7 @@ namespace Torlero.Game
 						speedY = 150;
 						trail = new System.Collections.ArrayList();
 					}
-					if (trail != null && !hit)
+					if (trail != null && !hit && speedX <= 100)
 					{
 						double angle = MyUtil.getAngle(new Point(posX, posY), new Point(Win.ࢴ.cj, ((Animation)Win.ࢴ).ࡗ - speedY));
 						Point next = MyUtil.getNextP(posX, posY, speedX, angle);

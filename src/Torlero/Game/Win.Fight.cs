@@ -36,9 +36,12 @@ namespace Torlero.Game
 			attackNums.Add(new int[] { kind, x, y, value, sub, style, extra, 0 });
 		}
 
+		/// <summary>
+		/// The rage gauge (0-100, touch item 11 spends it): a hit given or taken adds 10.
+		/// </summary>
 		public static void PowerGet(int n)
 		{
-			ࠇࠃ = GetMin(100, ࠇࠃ + n);
+			ࠇࠃ = GetMin(100, ࠇࠃ + n * 10);
 		}
 
 		public static void ScreenShakes(int x, int y)
@@ -136,7 +139,8 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// Play keys: 5 and J (53) attack, 1/3/7/9 use quick slots 0-3, X (120) opens the skill menu.
+		/// Play keys: 5 and J (53) attack, 1/3/7/9 use quick slots 0-3 (as touch items 1-4), X (120)
+		/// opens the skill menu.
 		/// </summary>
 		public static void KeyFight(int key, bool down)
 		{
@@ -154,7 +158,7 @@ namespace Torlero.Game
 			case 51:
 			case 55:
 			case 57:
-				SetKey.UseSetKey((key - 49) / 2);
+				SetKey.UseSetKey("1379".IndexOf((char)key));
 				break;
 			case 120:
 				OpenSkillMenu();

@@ -60,7 +60,7 @@ namespace Torlero.Game
 
 		void KeyItems(int key)
 		{
-			if (zw == 2 && key == 48)
+			if (zw == 2 && key == 122)
 			{
 				OpenBag();
 			}
