@@ -156,4 +156,24 @@ public class FightTests
 		Assert.Same(Win.LoadStaticScript("/over.ms"), ((Plays)Win.TempScritps[0]).dc);
 		Win.TempScritps.Clear();
 	}
+
+	// The rage button (touch item 11) with a full gauge: red half-transparent copies of the hero
+	// (effect 19's afterimages) that nothing hits and that go once the rage is over.
+	[Fact]
+	public void RageLeavesRedAfterimages()
+	{
+		Win.TempScritps.Clear();
+		Menu.DelMenuID(-1);
+		TestGame.Start();
+		TestGame.Run("frames 60", "click 400 230", "frames 60");
+		Win.ࠇࠃ = 100;
+		TestGame.Run("click 760 40", "frames 6");
+		Plays copy = (Plays)Win.zo[Win.zo.Count - 1];
+		Assert.Equal(10, copy.ࢰ);
+		Assert.False(Win.ࢴ.IsFights(copy));
+		Assert.Contains(UnityEngine.GUI.drawn, s => s.StartsWith("tex " + Win.ࢴ.picName + " ") && s.Contains("color 1,0,0,0.5"));
+		TestGame.Run("frames 120");
+		Assert.DoesNotContain(Win.zo.ToArray(), a => ((Animation)a).playType == 0 && ((Plays)a).ࢰ == 10);
+		Assert.DoesNotContain(UnityEngine.GUI.drawn, s => s.Contains("color 1,0,0,0.5"));
+	}
 }

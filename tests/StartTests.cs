@@ -22,4 +22,29 @@ public class StartTests
 			Assert.Contains(UnityEngine.GUI.drawn, s => s.Contains("\"" + entry + "\""));
 		}
 	}
+
+	// Play, lose (over.ms back to the title), 新游戏: nothing of the last game is kept.
+	[Fact]
+	public void NewGameAfterGameOverStartsClean()
+	{
+		Win.TempScritps.Clear();
+		Menu.DelMenuID(-1);
+		TestGame.Start();
+		TestGame.Run("frames 60", "click 400 230", "frames 60");
+		Win.money = 500;
+		Arm.AddGoods(0, 3);
+		Win.ࠇࠃ = 100;
+		Win.SetValues("M0", 2);
+		Skill.CD[0] = 50;
+		Win.Script_LoadScript("/over.ms");
+		TestGame.Run("frames 30", "click 400 240", "frames 5");
+		Assert.Equal(1, Win.zw);
+		TestGame.Run("click 400 230", "frames 60");
+		Assert.Equal(2, Win.zw);
+		Assert.Equal(0, Win.money);
+		Assert.Empty(Win.ࠑ);
+		Assert.Equal(0, Win.ࠇࠃ);
+		Assert.Equal(0, Win.GetValue("M0"));
+		Assert.Equal(0, Skill.CD[0]);
+	}
 }

@@ -176,6 +176,9 @@ namespace Torlero.Game
 			case 17:
 				Script_LoadScript(GetStringParam(line, 1));
 				break;
+			case 18:
+				NewGame();
+				break;
 			case 19:
 				p.ck = GetIntParam(line, 1, p);
 				p.SetAction(p.ck);

@@ -51,6 +51,25 @@ namespace Torlero.Game
 			zw = mode;
 		}
 
+		/// <summary>
+		/// Script 018 (the title's 新游戏, after 016 rebuilt the roles): nothing of the last game stays.
+		/// </summary>
+		public static void NewGame()
+		{
+			money = achievePoint = ࠇࠃ = 0;
+			playTime = 0;
+			ࠑ.Clear();
+			attackNums.Clear();
+			Arm.ev = Arm.ࠅ = Arm.ࢱ = Arm.ew = 0;
+			SetKey.ResetAll();
+			Skill.InitData("/skill.dat");
+			Skill.SKILL_POINT = 0;
+			Achieve.ResetAllData();
+			Mission.mstSql.Clear();
+			vars.Clear();
+			Mission.InitData("/mission.dat");
+		}
+
 		public static void SoundSwitch(int n)
 		{
 			soundIsChecked = musicSwitch = n == -1 ? !soundIsChecked : n == 1;

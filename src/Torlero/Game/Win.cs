@@ -90,8 +90,26 @@ namespace Torlero.Game
 		}
 
 		// ---- script interpreter (Win.Script.cs) ----
-		public static void Script_AddNpc3(string name, int a1, int a2, int a3, int a4, int a5, Plays owner, int b1, int b2, int b3, int b4, int c1 = 0, int c2 = 0, bool c3 = false, int d1 = 0, int d2 = 0, int d3 = 0, int d4 = 0, int d5 = 0, int d6 = 0, int d7 = 0, bool e1 = false, int f1 = 0, int f2 = 0, int f3 = 0, int f4 = 0, int f5 = 0, int f6 = 0, string color = null, int g1 = 0)
+		/// <summary>
+		/// A copy of name in owner's frame and facing, offset dx,dy,dh, tinted color at alpha: a stopped
+		/// effect (type 10) that is not hit, not saved (isDead) and is gone after 6 frames.
+		/// </summary>
+		public static void Script_AddNpc3(string name, int a1, int a2, int a3, int action, int a5, Plays owner, int b1, int dx, int dy, int dh, int c1 = 0, int c2 = 0, bool c3 = false, int d1 = 0, int d2 = 0, int d3 = 0, int d4 = 0, int d5 = 0, int d6 = 0, int d7 = 0, bool e1 = false, int f1 = 0, int f2 = 0, int f3 = 0, int f4 = 0, int f5 = 0, int alpha = 100, string color = null, int g1 = 0)
 		{
+			Plays p = new Plays(name, null);
+			p.ࢰ = 10;
+			p.ࠂ = p.isDead = true;
+			p.canBeHit = false;
+			p.lifeTime = 6;
+			p.cj = owner.cj + dx;
+			p.ࡗ = owner.ࡗ + dy;
+			p.height = owner.height + dh;
+			p.cd = owner.cd;
+			p.ࡧ = owner.ࡧ;
+			p.SetAction(action);
+			p.cx = color == null ? 0 : Convert.ToInt32(color, 16);
+			p.cy = alpha;
+			SpriteAdd(p);
 		}
 
 		public static string[] LoadStaticScript(string path)
