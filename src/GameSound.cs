@@ -24,7 +24,7 @@ public class GameSound
 			// Stored volume is a percentage; 80 becomes 0.8 for AudioSource.
 			float num = (float)sound.volume / 100f;
 			audioSources[i].volume = num;
-			// A loopTime of -1 marks a sound that loops until stopped.
+			// A type of -1 marks a sound that loops until stopped.
 			if (sound.type == -1)
 			{
 				audioSources[i].loop = true;

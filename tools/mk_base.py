@@ -2,9 +2,7 @@
 pad, title, loading screen, menu/HUD art, number fonts, box frames, scroll parts, characters,
 particles, sounds. Art is blank placeholders of the right size. Scripts (.ms) are text assets
 written by hand beside these files."""
-from mkres import act, auto_widths, dat, png, wav
-
-Z = (0, 0, 0, 0)
+from mkres import Z, act, auto_widths, dat, hud_button, item_rect, png, wav
 
 
 def table(name, rows, index=None, labels=None):
@@ -113,11 +111,6 @@ for pic in ("hero", "npc1", "enemy1", "boss1"):
         [[0], [0, 1], [2], [2], [4], [4], [4], [0, 3, 3], [3, 3], [3, 3]])
 
 
-def item_rect(name, data, link, x, y, w, h):
-    """A menu item whose rectangle is given in screen pixels, stored relative to the centre."""
-    return (name, data, link, (x - 400, y - 240, w, h))
-
-
 # --- touch pad (TouchGame: drawn at the screen centre; frame 0 items are the buttons in the
 # order TouchGame.touch reads them; frame 4 items are the title entries for TruchMain) ---
 TITLE = ["新游戏", "继续游戏", "帮助", "声音开关", "退出"]
@@ -177,8 +170,7 @@ for n in ("cz", "sji", "lizi"):
     sprite(n, 16, 16, 16, 17, -8, -8)
 sprite("ahelp", 64, 64, 4, 4, -32, -32)
 # HUD save button (boot overlay; a tap runs savebtn.ms entry 100)
-png("savebtn", 80, 40)
-act("savebtn", ["savebtn.png"], [(0, 0, 80, 40, 0)], [(Z, Z, [(0, 0, 0, 0)])], [[0]], {0: [("保存", "保存", 12, (0, 0, 80, 40))]})
+hud_button("savebtn", [("保存", "保存", 12, (0, 0, 80, 40))])
 png("ys10", 64, 64)
 for n in ("s_btn", "s_hu", "bgm1", "bgm2", "bgm3"):
     wav(n)

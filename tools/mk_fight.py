@@ -2,36 +2,15 @@
 six quick slots, run by skill.ms: 048 = Win.SkillMenu), the HUD skill button with the MP number,
 the hero's skill script (entries = the skills' spAct), the game-over scene, the damage fonts
 num3/num4 and the mark strips mark0-2 (NumImage 3-7)."""
-from mkres import act, png, write
+from mkres import grid, hud_button, item_rect as r, menu, menu_ms, png, write
 
-Z = (0, 0, 0, 0)
-
-
-def r(name, data, link, x, y, w, h):
-    return (name, data, link, (x - 400, y - 240, w, h))
-
-
-def button(name, x, y, w=90, h=40):
-    return [r("x", "34507A", 1, x, y, w, h), r(name, name, 12, x, y, w, h)]
-
-
-def grid(name, kind, rows, cols, x, y):
-    return r(name, "%d,%d,36,36,%s,%d,0,cell,2,2,-1,-,1" % (rows, cols, kind, rows), 6, x, y, cols * 36, rows * 36)
-
-
-items = [r("x", "18202E", 1, 20, 20, 760, 440), r("x", "技能", 12, 20, 25, 760, 30),
-         grid("技能菜单", "set", 3, 8, 40, 70), grid("物品", "arm", 4, 8, 40, 200)]
+items = [grid("技能菜单", "set", 3, 8, 40, 70), grid("物品", "arm", 4, 8, 40, 200)]
 for i in range(6):
     items += [r("x", "405060", 1, 380 + 60 * i, 70, 40, 40), r("槽%d" % (i + 1), str(i), 9, 380 + 60 * i, 70, 40, 40)]
-items += [r("说明", "", 3, 380, 130, 380, 250)] + button("清空", 40, 400) + button("关闭", 145, 400)
-png("skill", 760, 440)
-act("skill", ["skill.png"], [(0, 0, 760, 440, 0)], [(Z, Z, [(0, -380, -220, 0)])], [[0]], {0: items})
-write("skill_ms.bytes", "".join("001,%d\n048,%d\n" % (e, k) for e, k in
-                                ((1, 1), (2, 2), (3, 3), (4, 4), (5, 5), (7, 7), (10, 7), (100, 100))).encode())
+menu("skill", "技能", items + [r("说明", "", 3, 380, 130, 380, 250)], ["清空", "关闭"])
+menu_ms("skill", 48)
 
-png("skillbtn", 80, 40)
-act("skillbtn", ["skillbtn.png"], [(0, 0, 80, 40, 0)], [(Z, Z, [(0, 0, 0, 0)])], [[0]],
-    {0: [("技能", "技能", 12, (0, 0, 80, 40)), ("法力", "mp", 2, (30, 42, 50, 16))]})
+hud_button("skillbtn", [("技能", "技能", 12, (0, 0, 80, 40)), ("法力", "mp", 2, (30, 42, 50, 16))])
 write("skillbtn_ms.bytes", "001,100\n048,0\n".encode())
 
 # hero skills: spAct 20-22 play action 8/9 with attack rows 2-4 (the action ends in Win.RunFight)

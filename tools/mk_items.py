@@ -1,31 +1,7 @@
 """Item menus (Win.Items.cs): bag, shop, quest and achievement script menus drawn at the screen
 centre (items given in screen pixels), all run by items.ms (047 = Win.ItemMenu); the grid cell
 skin; the HUD bag button (tap: 046). Buttons are centred texts whose name is the command."""
-from mkres import act, png, write
-
-Z = (0, 0, 0, 0)
-
-
-def r(name, data, link, x, y, w, h):
-    return (name, data, link, (x - 400, y - 240, w, h))
-
-
-def button(name, x, y, w=90, h=40):
-    return [r("x", "34507A", 1, x, y, w, h), r(name, name, 12, x, y, w, h)]
-
-
-def grid(name, kind, rows, cols, x, y):
-    # x,y,w,h,kind,showCount,cursor,skin,lines,cols,extraValue,extraText,cursorModule
-    return r(name, "%d,%d,36,36,%s,%d,0,cell,2,2,-1,-,1" % (rows, cols, kind, rows), 6, x, y, cols * 36, rows * 36)
-
-
-def menu(name, title, items, buttons):
-    png(name, 760, 440)
-    items = [r("x", "18202E", 1, 20, 20, 760, 440), r("x", title, 12, 20, 25, 760, 30)] + items
-    for i, b in enumerate(buttons):
-        items += button(b, 40 + i * 105, 400)
-    act(name, [name + ".png"], [(0, 0, 760, 440, 0)], [(Z, Z, [(0, -380, -220, 0)])], [[0]], {0: items})
-
+from mkres import Z, act, grid, hud_button, item_rect as r, menu, menu_ms, png, write
 
 menu("bag", "背包", [grid("格子", "arm", 7, 8, 40, 70)] +
      [x for i, s in enumerate("武器 衣服 法宝".split())
@@ -41,8 +17,7 @@ menu("record", "成就", [r("成就菜单", "成就,4,30,-", 10, 40, 70, 300, 12
                       r("统计", "Z统计,ach", 0, 360, 200, 400, 190)],
      "领取 关闭".split())
 
-write("items_ms.bytes", "".join("001,%d\n047,%d\n" % (e, k) for e, k in
-                                ((1, 1), (2, 2), (3, 3), (4, 4), (5, 5), (7, 7), (10, 7), (100, 100))).encode())
+menu_ms("items", 47)
 
 # grid skin: module 0 cell, module 1 cursor (action 1)
 png("cell", 72, 36)
@@ -50,7 +25,5 @@ act("cell", ["cell.png"], [(0, 0, 36, 36, 0), (36, 0, 36, 36, 0)],
     [(Z, Z, [(0, 0, 0, 0)]), (Z, Z, [(1, 0, 0, 0)])], [[0], [1]])
 
 # HUD bag button (GameUI overlay, items relative to its position)
-png("bagbtn", 80, 40)
-act("bagbtn", ["bagbtn.png"], [(0, 0, 80, 40, 0)], [(Z, Z, [(0, 0, 0, 0)])], [[0]],
-    {0: [("背包", "背包", 12, (0, 0, 80, 40))]})
+hud_button("bagbtn", [("背包", "背包", 12, (0, 0, 80, 40))])
 write("bagbtn_ms.bytes", "001,100\n046\n".encode())

@@ -88,3 +88,44 @@ def auto_widths(rows):
         lo, hi = min(col), max(col)
         ws.append(1 if -128 <= lo and hi <= 127 else 2 if lo >= 0 and hi <= 65535 else 4)
     return ws
+
+
+# --- menus (a Menu at 0,0 is centred: items are stored relative to the screen centre) ---
+Z = (0, 0, 0, 0)
+
+
+def item_rect(name, data, link, x, y, w, h):
+    """A menu item whose rectangle is given in screen pixels, stored relative to the centre."""
+    return (name, data, link, (x - 400, y - 240, w, h))
+
+
+def button(name, x, y, w=90, h=40):
+    """A box and its centred text; the name is the command."""
+    return [item_rect("x", "34507A", 1, x, y, w, h), item_rect(name, name, 12, x, y, w, h)]
+
+
+def grid(name, kind, rows, cols, x, y):
+    """An icon grid (item type 6) of 36-pixel cells in the "cell" skin; its data is
+    rows,cols,cell w,cell h,kind,visible rows,cell module,skin,margin x,margin y,lock,-,cursor action."""
+    return item_rect(name, "%d,%d,36,36,%s,%d,0,cell,2,2,-1,-,1" % (rows, cols, kind, rows), 6, x, y, cols * 36, rows * 36)
+
+
+def menu(name, title, items, buttons):
+    """A 760 x 440 script menu: background, title, the items, then a row of buttons."""
+    png(name, 760, 440)
+    items = [item_rect("x", "18202E", 1, 20, 20, 760, 440), item_rect("x", title, 12, 20, 25, 760, 30)] + items
+    for i, b in enumerate(buttons):
+        items += button(b, 40 + i * 105, 400)
+    act(name, [name + ".png"], [(0, 0, 760, 440, 0)], [(Z, Z, [(0, -380, -220, 0)])], [[0]], {0: items})
+
+
+def menu_ms(name, code):
+    """A menu's script: entries 1-5 and 7 (keys), 10 (back, as 7) and 100 (touch) run `code,key`."""
+    write(name + "_ms.bytes", "".join("001,%d\n%03d,%d\n" % (e, code, k) for e, k in
+                                      ((1, 1), (2, 2), (3, 3), (4, 4), (5, 5), (7, 7), (10, 7), (100, 100))).encode())
+
+
+def hud_button(name, items):
+    """An 80 x 40 HUD overlay (GameUI); its items are relative to its corner."""
+    png(name, 80, 40)
+    act(name, [name + ".png"], [(0, 0, 80, 40, 0)], [(Z, Z, [(0, 0, 0, 0)])], [[0]], {0: items})

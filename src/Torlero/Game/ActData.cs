@@ -136,7 +136,7 @@ namespace Torlero.Game
 						int num12 = dataInputStream.ReadShort();
 						if (num12 > 0)
 						{
-							// Frames with no menu items keep a null menuList.
+							// Frames with no menu items keep a null ࡾ.
 							bk[num11].ࡾ = new System.Collections.ArrayList();
 						}
 						for (int num13 = 0; num13 < num12; num13++)

@@ -186,7 +186,7 @@ namespace Torlero.Game
 
 		internal int xBody = 16;
 
-		internal int yBody = 50;
+		internal int ࢴ = 50;
 
 		public int cy = 100;
 
@@ -353,7 +353,7 @@ namespace Torlero.Game
 			if (rect != null)
 			{
 				this.xBody = rect.w;
-				this.yBody = rect.h;
+				this.ࢴ = rect.h;
 			}
 		}
 
@@ -448,7 +448,7 @@ namespace Torlero.Game
 			{
 				return;
 			}
-			// Steps its own actFrame counter, which is separate from curFrame. It wraps to 0 after
+			// Steps its own actFrame counter, which is separate from ࡧ. It wraps to 0 after
 			// the last frame of the action being drawn.
 			int key = this.GetActionFrameID(actID, this.actFrame);
 			this.Draw(g, x, y, key, this.imgs, flip);
@@ -533,7 +533,7 @@ namespace Torlero.Game
 				{
 					alpha = this.cy;
 				}
-				// Stretching is kept centred: xAdd = 6 makes the piece 6 wider and moves it 3 to
+				// Stretching is kept centred: cw = 6 makes the piece 6 wider and moves it 3 to
 				// the left.
 				if (this.cw != 0)
 				{
@@ -545,7 +545,7 @@ namespace Torlero.Game
 					operH += this.ࠨ;
 					oy -= this.ࠨ / 2;
 				}
-				// Each piece's centre is rotated around rotateX,rotateY, and the piece is then
+				// Each piece's centre is rotated around rotateX,cv, and the piece is then
 				// placed so that its centre lands on the rotated point.
 				if (this.ct != 0)
 				{
@@ -924,8 +924,8 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// Past the end, playback jumps to loopFrame, which is clamped to the last frame. With 6
-		/// frames and loopFrame 9, it holds frame 5.
+		/// Past the end, playback jumps to ࡢ, which is clamped to the last frame. With 6
+		/// frames and ࡢ 9, it holds frame 5.
 		/// </summary>
 		public virtual void Reset()
 		{
@@ -1118,7 +1118,7 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// A script only restarts if it is not already running (aniState 1), unless ifContinue
+		/// A script only restarts if it is not already running (ࢣ 1), unless ifContinue
 		/// forces it back to the first line.
 		/// </summary>
 		public void StartScript(bool ifContinue)

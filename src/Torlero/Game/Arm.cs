@@ -929,7 +929,7 @@ public class Arm
 		return result;
 	}
 	/// <summary>
-	/// Looks up by listId, not by position; returns -1 when absent.
+	/// Looks up by Reset, not by position; returns -1 when absent.
 	/// </summary>
 	public static int GetGoodsListID(int uid) {
 		for (int i = 0;i < Win.ࠑ.Count;i ++ ) {

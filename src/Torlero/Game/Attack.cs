@@ -15,17 +15,17 @@ namespace Torlero.Game {
 		internal int ࡠ;
 		internal int levelRequired;
 		internal int itemValue;
-		internal int apDefCost;
+		internal int fk;
 		internal int mpCost;
 		internal int itemValue2;
 		internal int strCost;
 		internal int lukCost;
-		internal int hitCount;
-		internal int areaCount;
-		internal int pointType;
-		internal int defenseType;
+		internal int fj;
+		internal int fh;
+		internal int ࡿ;
+		internal int ࢄ;
 		internal int fn;
-		internal int wave;
+		internal int fl;
 		internal bool ࡐ;
 		internal int strDivisor;
 		internal int apDefDivisor;
@@ -41,7 +41,7 @@ namespace Torlero.Game {
 		internal int exceptionRate; // 發動機率
 		internal int exceptionPower = 100; // 發動威力
 		internal ArrayList ࡢ = new ArrayList();
-		internal int fh, fj, fk, fl, fm, ࠒ, ࠕ, ࡆ, ࡿ, ࢄ, ࢋ, ࢧ, ࢻ;
+		internal int ࠕ;
 
 		/// <summary>
 		/// Only the low eight bits of the id are kept in baseId, so an id above 255 never equals
@@ -79,26 +79,22 @@ namespace Torlero.Game {
 			ࡠ = attackId;
 			levelRequired = Attack.data.GetValue(attackId, 1);
 			itemValue = Attack.data.GetValue(attackId, 2);
-			apDefCost = Attack.data.GetValue(attackId, 3);
+			fk = Attack.data.GetValue(attackId, 3);
 			direction = Attack.data.GetValue(attackId, 4);
 			itemValue2 = Attack.data.GetValue(attackId, 5);
 			strCost = Attack.data.GetValue(attackId, 6);
 			lukCost = Attack.data.GetValue(attackId, 7);
-			hitCount = Attack.data.GetValue(attackId, 8);
-			areaCount = Attack.data.GetValue(attackId, 9);
-			pointType = Attack.data.GetValue(attackId, 10);
-			defenseType = Attack.data.GetValue(attackId, 11);
+			fj = Attack.data.GetValue(attackId, 8);
+			fh = Attack.data.GetValue(attackId, 9);
+			ࡿ = Attack.data.GetValue(attackId, 10);
+			ࢄ = Attack.data.GetValue(attackId, 11);
 			fn = Attack.data.GetValue(attackId, 12);
-			wave = Attack.data.GetValue(attackId, 13);
+			fl = Attack.data.GetValue(attackId, 13);
 			ࡐ = Attack.data.GetValueBoolean(attackId, 14);
 			strDivisor = Attack.data.GetValue(attackId, 15);
 			apDefDivisor = Attack.data.GetValue(attackId, 16);
 			ࣈ = Attack.data.GetValue(attackId, 17);
 			extra = Attack.data.GetValue(attackId, 18);
-			// Placeholder columns carry the hit's reaction: 1 fall, 2 knock frames, 3 hit pause, 5 push,
-			// 6 hit lock, 7 hurt, 8 attacker stop, 9 target state, 10 follow-up, 11 kind, 13 lift, 18 lift frames.
-			ࡆ = levelRequired; ࢋ = itemValue; fk = apDefCost; ࢧ = itemValue2; fm = strCost; ࠒ = lukCost;
-			fj = hitCount; fh = areaCount; ࡿ = pointType; ࢄ = defenseType; fl = wave; ࢻ = extra;
 			// Column 16 is the status effect (0 none) and 15 its chance.
 			ࡄ = -1;
 			if (apDefDivisor > 0) {

@@ -9,11 +9,11 @@ namespace Torlero.Game {
 		internal int spare;
 		internal int value3;
 		internal int value4;
-		internal int value5;
+		internal int ࡥ;
 		internal int gw; //  hp
-		internal int value7;
+		internal int ࡅ;
 		internal int mp; //  mp
-		internal int value9;
+		internal int he;
 		internal int attack; //  Num Of Attack
 		internal int value11;
 		internal int value12;
@@ -32,7 +32,6 @@ namespace Torlero.Game {
 		internal int red; // for color
 		internal int green;
 		internal int blue;
-		internal int gx, gy, gz, ha, hc, he, ࠅ, ࠊ, ࡅ, ࡥ, ࢯ;
 
 		/// <summary>
 		/// Columns are read in order from 1 through 23, so any column added to the table must be
@@ -45,11 +44,11 @@ namespace Torlero.Game {
 			ࡤ = ExcepState.data.GetValue(stateId, column++);      // RHIT
 			value3 = ExcepState.data.GetValue(stateId, column++);
 			value4 = ExcepState.data.GetValue(stateId, column++);
-			value5 = ExcepState.data.GetValue(stateId, column++);
+			ࡥ = ExcepState.data.GetValue(stateId, column++);
 			gw = ExcepState.data.GetValue(stateId, column++);      // HP
-			value7 = ExcepState.data.GetValue(stateId, column++);
+			ࡅ = ExcepState.data.GetValue(stateId, column++);
 			mp = ExcepState.data.GetValue(stateId, column++);      // MP
-			value9 = ExcepState.data.GetValue(stateId, column++);
+			he = ExcepState.data.GetValue(stateId, column++);
 			attack = ExcepState.data.GetValue(stateId, column++);      // ATACK
 			value11 = ExcepState.data.GetValue(stateId, column++);
 			value12 = ExcepState.data.GetValue(stateId, column++);
@@ -64,10 +63,6 @@ namespace Torlero.Game {
 			blue = ExcepState.data.GetValue(stateId, column++);
 			exp = ExcepState.data.GetValue(stateId, column++);      // EXP
 			gold = ExcepState.data.GetValue(stateId, column++);      // GOLD
-			// Placeholder columns: 3 tick interval, 4 defence up %, 5 slow, 7 icon action, 9 icon action near
-			// the end, 11 its time, 12 icon offset, 13 no moving, 14 frozen, 15 no attacking, 16 no AI.
-			ha = value3; gx = value4; ࡥ = value5; ࡅ = value7; he = value9; ࠊ = value11;
-			hc = value12; gy = value13; gz = value14; ࠅ = value15; ࢯ = value16;
 			color = GetColor(this.red, this.green, this.blue, this.alpha); // Color
 			// The starting hit rate is kept so the current one can be changed later and restored.
 			hf = ࡤ;

@@ -20,7 +20,7 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// Returns null when k is outside MenuItem or MenuItem is absent.
+		/// Returns null when k is outside ࡾ or ࡾ is absent.
 		/// </summary>
 		public Torlero.Game.MenuItem GetMenuItem(int k)
 		{
@@ -40,7 +40,7 @@ namespace Torlero.Game
 			for (int i = 0; i < ࡾ.Count; i++)
 			{
 				Torlero.Game.MenuItem mItem;
-				// Returns the first item with a matching id; items without an id are skipped.
+				// Returns the first item with a matching name; items without a name are skipped.
 				if ((mItem = (Torlero.Game.MenuItem)ࡾ[i]).name != null && mItem.name.Equals((object)idStr))
 				{
 					return mItem;
@@ -50,7 +50,7 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// Throws when _Index is outside FRECT.
+		/// Throws when _Index is outside rect.
 		/// </summary>
 		public FrameRect GetRect(int _Index)
 		{

@@ -247,8 +247,7 @@ namespace Torlero.Game
 				for (int j = 0; j < ui.bk[menuIndex].ࡾ.Count; j++)
 				{
 					Torlero.Game.MenuItem menuItem = (Torlero.Game.MenuItem)ui.bk[menuIndex].ࡾ[j];
-					// The touch point is a 10x10 box centred on (px, py). The rect's right and
-					// bottom fields are used as its origin here.
+					// The touch point is a 10x10 box centred on (px, py).
 					if (MyUtil.Collision(menuItem.rect.x + wPosX, menuItem.rect.y + wPosY, menuItem.rect.w, menuItem.rect.h, px - 10 / 2, py - 10 / 2, 10, 10))
 					{
 						switch (pointState)

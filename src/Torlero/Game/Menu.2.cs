@@ -653,7 +653,7 @@ namespace Torlero.Game
                         StringBuilder rsb = new StringBuilder();
                         rsb.Append(Skill.SKILL_KEY[rvid]);
                         Win.DrawImageNum(g, rsb.ToString(), x + rt, y + rtb, 0);
-                        // The skill under the cursor becomes Menu.selectedSkill, read from the
+                        // The skill under the cursor becomes Menu.skillId, read from the
                         // data of the item the cursor points to in the current frame.
                         if (MyUtil.IsVectorOut(ani.ࡀ.pointIndex, ani.bk[ani.ࡔ].ࡾ))
                         {

@@ -1322,7 +1322,7 @@ namespace Torlero.Game
             Torlero.Game.ExcepState excep = IsExceptions(16);
             if (excep != null)
             {
-                return this.defendPower * excep.gx / 100;
+                return this.defendPower * excep.value4 / 100;
             }
             return 0;
         }
@@ -1399,7 +1399,7 @@ namespace Torlero.Game
                     return;
                 }
                 int textX = this.cj + Win.agb - this.sayFont.width / 2;
-                int textY = this.ࡗ + Win.agc - this.sayFont.height - this.yBody + this.height - 30;
+                int textY = this.ࡗ + Win.agc - this.sayFont.height - this.ࢴ + this.height - 30;
                 int boxX = textX;
                 int boxY = textY;
                 int boxW = this.sayFont.width + 10;
@@ -1711,7 +1711,7 @@ namespace Torlero.Game
         }
 
         /// <summary>
-        /// Critical chance is powerRate + 5 percent, so even a powerRate of 0 crits 5% of the time.
+        /// Critical chance is rs + 5 percent, so even an rs of 0 crits 5% of the time.
         /// </summary>
         public bool IisPowerAttack()
         {
@@ -2666,7 +2666,7 @@ namespace Torlero.Game
                 for (int i = 0; i < this.exceptions.Count; i++)
                 {
                     Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
-                    if (excep.ࢯ == 1)
+                    if (excep.value16 == 1)
                     {
                         return false;
                     }
@@ -2884,7 +2884,7 @@ namespace Torlero.Game
             }
             // Hit lock and the attack id are stored before the dodge roll, so a dodged attack
             // still cannot re-hit during the lock.
-            this.hitLock = hit.fm;
+            this.hitLock = hit.strCost;
             this.lastAttackId = hit.ࡠ;
             // A held fighter cannot dodge.
             if (IsPass() == true && this.isHeld == false)
@@ -2966,9 +2966,9 @@ namespace Torlero.Game
                         break;
                     }
             }
-            this.stateLength = hit.ࢋ;
+            this.stateLength = hit.itemValue;
             this.hitPause = hit.fk;
-            this.hurtLength = hit.ࠒ;
+            this.hurtLength = hit.lukCost;
             if (attacker != null)
             {
                 attacker.hitStop = hit.fj;
@@ -3116,10 +3116,10 @@ namespace Torlero.Game
                             this.isGrabbed = true;
                             this.ࡢ = 0;
                         }
-                        this.pushX = hit.ࢧ;
+                        this.pushX = hit.itemValue2;
                         this.liftSpeed = hit.fl;
-                        this.liftLength = hit.ࢻ;
-                        this.fallLength = hit.ࡆ;
+                        this.liftLength = hit.extra;
+                        this.fallLength = hit.levelRequired;
                         if (hit.ࢄ != 15)
                         {
                             // A fighter already lying down only replays the impact. An airborne
@@ -3735,7 +3735,7 @@ namespace Torlero.Game
         {
             int barX = -38;
             int barY = -9;
-            int top = this.yBody + 3;
+            int top = this.ࢴ + 3;
             if (Win.ࢰ != null)
             {
                 Win.ࢰ.DrawAnimation(g, x + this.shakeX, y + this.height - top, 1, 0);
@@ -4006,22 +4006,22 @@ namespace Torlero.Game
                 if (Torlero.Game.Plays.exceptionAni != null && excep.ࡅ > 0)
                 {
                     int offset = 0;
-                    switch ((int)excep.hc)
+                    switch ((int)excep.value12)
                     {
                         case 1:
                             {
-                                offset = this.yBody;
+                                offset = this.ࢴ;
                                 break;
                             }
 
                         case 2:
                             {
-                                offset = this.yBody / 2;
+                                offset = this.ࢴ / 2;
                                 break;
                             }
                     }
 
-                    if (excep.ࡤ < excep.ࠊ && excep.he != 0)
+                    if (excep.ࡤ < excep.value11 && excep.he != 0)
                     {
                         excep.ࡅ = excep.he;
                     }
@@ -4041,7 +4041,7 @@ namespace Torlero.Game
                         {
                             // Damage over time only ticks while HP is above the tick, so it never
                             // kills.
-                            if (excep.ࡤ % excep.ha == 0 && this.hp > excep.gw)
+                            if (excep.ࡤ % excep.value3 == 0 && this.hp > excep.gw)
                             {
                                 this.hp = this.hp - excep.gw;
                                 Win.AddAttackNum(0, this.cj, this.ࡗ, excep.gw, 0, 0, 0);
@@ -4099,7 +4099,7 @@ namespace Torlero.Game
         }
 
         /// <summary>
-        /// Ids outside 0..gs.ࢮ are ignored. A repeat of an active effect only refreshes its time,
+        /// Ids outside 0..ExcepState.data.ࢮ are ignored. A repeat of an active effect only refreshes its time,
         /// and only when time is non-zero.
         /// </summary>
         public void AddException(int id, int time, int power)
@@ -4262,7 +4262,7 @@ namespace Torlero.Game
             for (int i = 0; i < this.exceptions.Count; i++)
             {
                 Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
-                if (excep.gz == 1)
+                if (excep.value14 == 1)
                 {
                     return false;
                 }
@@ -4279,7 +4279,7 @@ namespace Torlero.Game
             for (int i = 0; i < this.exceptions.Count; i++)
             {
                 Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
-                if (excep.ࠅ == 1)
+                if (excep.value15 == 1)
                 {
                     return false;
                 }
@@ -4296,7 +4296,7 @@ namespace Torlero.Game
             for (int i = 0; i < this.exceptions.Count; i++)
             {
                 Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
-                if (excep.gy == 1)
+                if (excep.value13 == 1)
                 {
                     return false;
                 }

@@ -399,13 +399,13 @@ namespace Torlero.Game
 					}
 					// Only the first overlap with the player's box counts, and each one spawns a
 					// single spark at the player.
-					if (Win.Collision(posX, posY + jumpOffset, 10, 10, Win.ࢴ.cj - ((Animation)Win.ࢴ).xBody / 2, ((Animation)Win.ࢴ).ࡗ + Win.ࢴ.height - ((Animation)Win.ࢴ).yBody, ((Animation)Win.ࢴ).xBody, ((Animation)Win.ࢴ).yBody) && !hit)
+					if (Win.Collision(posX, posY + jumpOffset, 10, 10, Win.ࢴ.cj - ((Animation)Win.ࢴ).xBody / 2, ((Animation)Win.ࢴ).ࡗ + Win.ࢴ.height - ((Animation)Win.ࢴ).ࢴ, ((Animation)Win.ࢴ).xBody, ((Animation)Win.ࢴ).ࢴ) && !hit)
 					{
 						hit = true;
 						Win.ࡹࢭ++;
 						Praticle spark = new Praticle("/lizi", 0);
 						spark.posX = Win.ࢴ.cj + 10;
-						spark.posY = ((Animation)Win.ࢴ).ࡗ + Win.ࢴ.height - ((Animation)Win.ࢴ).yBody + Win.GetRandom(0, ((Animation)Win.ࢴ).yBody);
+						spark.posY = ((Animation)Win.ࢴ).ࡗ + Win.ࢴ.height - ((Animation)Win.ࢴ).ࢴ + Win.GetRandom(0, ((Animation)Win.ࢴ).ࢴ);
 						spark.ࡏ = 1;
 						spark.Init(1);
 						Win.SpriteAdd(spark);

@@ -181,7 +181,7 @@ namespace Torlero.Game
 			for (int i = 0; i < buffVector.Count; i++)
 			{
 				Sound sou = (Sound) buffVector[i];
-				// Matches on loadPath rather than name, and returns the list position.
+				// Matches on fileName rather than name, and returns the list position.
 				if (sou.fileName.Equals(soundPath))
 				{
 					re_ID = i;

@@ -492,7 +492,7 @@ public class TouchGame
 	public static void TouchGameState(int x, int y)
 	{
 		// Fallback corner hotspots, 100 pixels square at the bottom-left and bottom-right, active
-		// in the listed states or while Info.im holds entries.
+		// in the listed states or while Info.VInfo holds entries.
 		if (Win.zw == -1 || Win.zw == 6 || Win.zw == 7 || Win.zw == 17 || Win.zw == 15 || Win.zw == 25 || !Win.aej || Info.VInfo.Count != 0)
 		{
 			int num = 10;
@@ -633,7 +633,7 @@ public class TouchGame
 					MenuItem menuItem = (MenuItem)TouchGame.touchUI.bk[frame].ࡾ[i];
 					if (MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem.rect.x + TouchGame.touchUI.cf, (int)menuItem.rect.y + TouchGame.touchUI.cg, menuItem.rect.w, menuItem.rect.h))
 					{
-						// Item 5 counts as hit only when the Menu.ࡇ stack is empty.
+						// Item 5 counts as hit only when the Menu.menus stack is empty.
 						if (i == 5)
 						{
 							if (Menu.menus.Count == 0)

@@ -4,9 +4,8 @@ using System.Collections;
 namespace Torlero.Game
 {
 	/// <summary>
-	/// Combat: damage, floating numbers, death and drops, experience, the hero's attack key, the
-	/// enemies' attacks, screen shake; skills: the quick-slot keys, cooldowns and the skill menu
-	/// ("skill" script menu run by skill.ms, whose keys and touches call SkillMenu).
+	/// Combat: damage, floating numbers, death and drops, experience, the play keys, the enemies'
+	/// attacks, screen shake; skills: cooldowns and the skill menu (run by ItemMenu).
 	/// </summary>
 	public partial class Win
 	{
@@ -14,12 +13,7 @@ namespace Torlero.Game
 		/// Floating numbers and marks: {kind, x, y, value, sub, style, extra, age}.
 		/// </summary>
 		public static ArrayList attackNums = new ArrayList();
-		public static int shakeX, shakeY, shakeTime, shakeDX, shakeDY, shakeAgb, shakeAgc, skillSide;
-
-		/// <summary>
-		/// The hero's attack key uses this attack-table row; enemies use row 1, bosses (ca 1) row 5.
-		/// </summary>
-		public static int roleAttackId = 0;
+		public static int shakeX, shakeY, shakeTime, shakeDX, shakeDY, shakeAgb, shakeAgc;
 
 		public static int GetAttack1(int atk, int def)
 		{
@@ -130,17 +124,20 @@ namespace Torlero.Game
 			return ࢴ.dc != null && GetEntryLine(ࢴ.dc, useType) > 0;
 		}
 
+		/// <summary>
+		/// The hero attacks with attack-table row 0; enemies use row 1, bosses (ca 1) row 5.
+		/// </summary>
 		public static void RoleAttack()
 		{
 			if (IsRoleAttack() && ࢴ.IsAttack())
 			{
-				ࢴ.SetAction(7, -1, roleAttackId);
+				ࢴ.SetAction(7, -1, 0);
 			}
 		}
 
 		/// <summary>
 		/// Play keys: 5 and J (53) attack, 1/3/7/9 use quick slots 0-3 (as touch items 1-4), X (120)
-		/// opens the skill menu.
+		/// opens the skill menu, Z (122) the bag.
 		/// </summary>
 		public static void KeyFight(int key, bool down)
 		{
@@ -162,6 +159,9 @@ namespace Torlero.Game
 				break;
 			case 120:
 				OpenSkillMenu();
+				break;
+			case 122:
+				OpenBag();
 				break;
 			}
 		}
@@ -247,6 +247,7 @@ namespace Torlero.Game
 					attackNums.RemoveAt(i);
 				}
 			}
+			// The last shake is taken back unless SetCamera has moved the view since.
 			int bx = agb == shakeAgb ? agb - shakeDX : agb, by = agc == shakeAgc ? agc - shakeDY : agc;
 			shakeDX = shakeDY = 0;
 			if (shakeTime > 0)
@@ -302,98 +303,22 @@ namespace Torlero.Game
 					ࡐࡈ.Add(new Skill(i));
 				}
 			}
-			Menu m = new Menu("skill", "skill", 0, 0);
-			m.menuName = "skill";
-			m.SetTouchFrameID(-1, 0, 100);
-			Menu.AddMenu(m);
-			Menu.goodsFilter = -1;
-			Menu.iconIndex = 0;
-			skillSide = 0;
-			SkillText(m);
+			OpenItemMenu("skill", "skill", 1);
 		}
 
 		/// <summary>
-		/// Script command 048: 0 opens the menu; in it 1-4 move, 5 puts the selection in the first
-		/// free slot, 7 closes, 100 a touch (a grid selects, a slot takes the selection, a button's
-		/// name is the command).
+		/// Script command 048: 0 (the HUD button) opens the skill menu, other keys are ItemMenu's.
 		/// </summary>
 		public static void SkillMenu(Plays owner, int key)
 		{
-			Menu m = owner.ࡀ;
-			if (key == 0 || m == null)
+			if (key == 0)
 			{
 				OpenSkillMenu();
-				return;
 			}
-			string cmd = key == 7 ? "关闭" : null;
-			int slot = -1;
-			if (key == 5)
+			else
 			{
-				for (slot = 0; slot < 5 && SetKey.SetKeyList[slot] != null; slot++)
-				{
-				}
+				ItemMenu(owner, key);
 			}
-			if (key >= 1 && key <= 4)
-			{
-				itemSide = 1 - skillSide;
-				MoveItem(m, key);
-				skillSide = 1 - itemSide;
-			}
-			if (key == 100)
-			{
-				MenuItem it = (MenuItem)m.script.bk[m.script.ࡔ].ࡾ[m.pointIndex];
-				cmd = it.name;
-				if (it.ࡲ == 6 && it.menu != null)
-				{
-					m.PointLocalUpdata(m.pointIndex);
-					skillSide = it.menu.icons == ࠑ ? 1 : 0;
-				}
-				if (it.ࡲ == 9)
-				{
-					slot = ToInt(it.data);
-				}
-			}
-			if (slot >= 0)
-			{
-				if (skillSide == 0 && Menu.iconIndex < ࡐࡈ.Count)
-				{
-					SetKey.SetKeys(slot, (Skill)ࡐࡈ[Menu.iconIndex]);
-				}
-				if (skillSide == 1 && Arm.GetGoods(Menu.iconIndex) != null)
-				{
-					SetKey.SetKeys(slot, Arm.GetGoods(Menu.iconIndex));
-				}
-			}
-			if (cmd == "清空")
-			{
-				SetKey.ResetAll();
-			}
-			if (cmd == "关闭")
-			{
-				Menu.DelMenuID(Menu.menus.IndexOf(m));
-				return;
-			}
-			SkillText(m);
-		}
-
-		static void SkillText(Menu m)
-		{
-			ArrayList items = m.script.bk[m.script.ࡔ].ࡾ;
-			int t = -1;
-			for (int i = 0; i < items.Count; i++)
-			{
-				MenuItem it = (MenuItem)items[i];
-				if (it.ࡲ == 6 && it.menu != null)
-				{
-					it.menu.pointerAnimation = (it.menu.icons == ࠑ) == (skillSide == 1) ? it.menu.script : null;
-				}
-				if (it.name == "说明")
-				{
-					t = i;
-				}
-			}
-			string s = skillSide == 0 ? (Menu.iconIndex < ࡐࡈ.Count ? "&S" : "") : Arm.GetGoods(Menu.iconIndex) != null ? "&A" : "";
-			Menu.SetMenuTopTxt(t, s, -1, -1, true, Menu.iconIndex, 0, null);
 		}
 	}
 }

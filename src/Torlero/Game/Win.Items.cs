@@ -3,13 +3,14 @@ using System.Collections;
 namespace Torlero.Game
 {
 	/// <summary>
-	/// Bag, shop, quest and achievement menus (script menus "bag", "shop", "quest", "record" run by
-	/// items.ms, whose keys and touches call ItemMenu), buying, selling, crafting, mission kills.
+	/// Bag, shop, quest, achievement and skill menus (script menus run by items.ms and skill.ms,
+	/// whose keys and touches call ItemMenu), buying, selling, crafting, mission kills.
 	/// </summary>
 	public partial class Win
 	{
 		/// <summary>
-		/// What the text box shows: 0 the bag grid, 1 the shop grid, 2 an equipment slot.
+		/// Where the cursor is: 0 the bag grid, 1 the ࡐࡈ grid (shop stock or skills), 2 an
+		/// equipment slot.
 		/// </summary>
 		public static int itemSide;
 
@@ -17,7 +18,7 @@ namespace Torlero.Game
 		{
 			if (Menu.menus.Count == 0)
 			{
-				OpenItemMenu("bag", 0);
+				OpenItemMenu("items", "bag", 0);
 			}
 		}
 
@@ -25,16 +26,15 @@ namespace Torlero.Game
 		{
 			if (Menu.menus.Count == 0)
 			{
-				ArrayList list = CreateGoodsInArray(data);
 				ࡐࡈ.Clear();
-				ࡐࡈ.AddRange(list);
-				OpenItemMenu("shop", 1);
+				ࡐࡈ.AddRange(CreateGoodsInArray(data));
+				OpenItemMenu("items", "shop", 1);
 			}
 		}
 
-		static void OpenItemMenu(string name, int side)
+		static void OpenItemMenu(string ms, string name, int side)
 		{
-			Menu m = new Menu("items", name, 0, 0);
+			Menu m = new Menu(ms, name, 0, 0);
 			m.menuName = name;
 			m.SetTouchFrameID(-1, 0, 100);
 			Menu.AddMenu(m);
@@ -58,22 +58,16 @@ namespace Torlero.Game
 			return list;
 		}
 
-		void KeyItems(int key)
-		{
-			if (zw == 2 && key == 122)
-			{
-				OpenBag();
-			}
-		}
-
 		/// <summary>
-		/// Script command 047: key 1-4 moves the cursor, 5 the menu's main action, 7 closes, 100 a
-		/// touch (the touched item's name is the command).
+		/// Script command 047: key 1-4 moves the cursor, 5 the menu's main action (in the skill
+		/// menu: the selection into the first free slot), 7 closes, 100 a touch (the touched item's
+		/// name is the command, a slot takes the selection).
 		/// </summary>
 		public static void ItemMenu(Plays owner, int key)
 		{
 			Menu m = owner.ࡀ;
 			string cmd = null;
+			int slot = -1;
 			if (key == 100)
 			{
 				MenuItem it = (MenuItem)m.script.bk[m.script.ࡔ].ࡾ[m.pointIndex];
@@ -87,6 +81,10 @@ namespace Torlero.Game
 				{
 					itemSide = 2;
 				}
+				else if (it.ࡲ == 9)
+				{
+					slot = ToInt(it.data);
+				}
 				else if (it.ࡲ == 10 && it.menu != null)
 				{
 					int row = (Menu.touchY - m.posY - it.rect.y) / it.menu.lineHeight + it.menu.scrollTop;
@@ -94,6 +92,12 @@ namespace Torlero.Game
 					{
 						it.menu.SetIndex(row);
 					}
+				}
+			}
+			else if (key == 5 && m.menuName == "skill")
+			{
+				for (slot = 0; slot < 5 && SetKey.SetKeyList[slot] != null; slot++)
+				{
 				}
 			}
 			else if (key == 5)
@@ -109,6 +113,14 @@ namespace Torlero.Game
 				MoveItem(m, key);
 			}
 			Arm arm = itemSide == 0 ? Arm.GetGoods(Menu.iconIndex) : null;
+			if (slot >= 0 && itemSide == 1 && Menu.iconIndex < ࡐࡈ.Count)
+			{
+				SetKey.SetKeys(slot, (Skill)ࡐࡈ[Menu.iconIndex]);
+			}
+			else if (slot >= 0 && arm != null)
+			{
+				SetKey.SetKeys(slot, arm);
+			}
 			switch (cmd)
 			{
 			case "使用":
@@ -138,13 +150,16 @@ namespace Torlero.Game
 				PowerItem(arm);
 				break;
 			case "任务":
-				OpenItemMenu("quest", itemSide);
+				OpenItemMenu("items", "quest", itemSide);
 				break;
 			case "成就":
-				OpenItemMenu("record", itemSide);
+				OpenItemMenu("items", "record", itemSide);
 				break;
 			case "领取":
 				Achieve.GetAchieveBound(ListIndex(m));
+				break;
+			case "清空":
+				SetKey.ResetAll();
 				break;
 			case "关闭":
 				Menu.DelMenuID(Menu.menus.IndexOf(m));
@@ -197,7 +212,7 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// Refreshes the money, hero stats, grid cursors and the "说明" text of an item menu.
+		/// Refreshes the money, hero stats, grid cursors and the "说明" text of the menu.
 		/// </summary>
 		static void ItemsText(Menu m)
 		{
@@ -235,6 +250,9 @@ namespace Torlero.Game
 				sel = ListIndex(m);
 				s = sel < Achieve.achieveList.Count ? "&C" : "";
 				break;
+			case "skill":
+				s = itemSide == 1 ? (sel < ࡐࡈ.Count ? "&S" : "") : Arm.GetGoods(sel) != null ? "&A" : "";
+				break;
 			default:
 				Arm arm = Arm.GetGoods(sel);
 				if (arm != null && itemSide == 0)
@@ -255,7 +273,7 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// Consumables and equipment, as SetKey.UseSetKey checks them.
+		/// Consumables and equipment, with SetKey.UseSetKey's level and type checks.
 		/// </summary>
 		static void UseItem(Arm arm)
 		{

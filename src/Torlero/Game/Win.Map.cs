@@ -11,7 +11,6 @@ namespace Torlero.Game
 	{
 		public static CarmackMapBuffer mapBuffer;
 		public static int mapTile = 32;
-		public static ArrayList doors = new ArrayList();
 
 		public static void LoadMap(string name)
 		{
@@ -40,7 +39,6 @@ namespace Torlero.Game
 			mapBuffer = new CarmackMapBuffer(MCanvas.ࢇ, MCanvas.ll, mapTile);
 			mapBuffer.SetMap(LoadImage("/" + d.GetItemName(0) + ".png"), tiles, flips);
 			Script.Remove();
-			doors.Clear();
 			zo.Clear();
 			if (ࢴ != null)
 			{
@@ -61,6 +59,11 @@ namespace Torlero.Game
 			agc = -mapBuffer.scrollY;
 		}
 
+		public void Script_SetScreenLocal(int x, int y, int oldX, int oldY)
+		{
+			Script_SetScreenLocal(x, y, oldX, oldY, true);
+		}
+
 		public void Script_SetScreenLocal(int x, int y, int oldX, int oldY, bool follow)
 		{
 			if (follow)
@@ -75,35 +78,22 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// way: 0 down, 1 up, 2 right, 3 left, by p.speed.
+		/// way: 0 down, 1 up, 2 right, 3 left (Plays.Move's with 0/1 and 2/3 swapped), by p.speed.
 		/// </summary>
 		public void MoveMapAndRole(Plays p, int way, bool check)
 		{
-			int step = p.speed;
-			if (check && !CheckNpcMove(p, way, step))
-			{
-				return;
-			}
-			switch (way)
-			{
-			case 0:
-				p.ࡗ += step;
-				p.cg += step;
-				break;
-			case 1:
-				p.ࡗ -= step;
-				p.cg -= step;
-				break;
-			case 2:
-				p.cj += step;
-				p.cf += step;
-				break;
-			case 3:
-				p.cj -= step;
-				p.cf -= step;
-				break;
-			}
+			p.Move(Plays.GetCurrentDir(way), p.speed, check);
 			SetCamera();
+		}
+
+		public static bool CheckNpcMove(Plays p, int way)
+		{
+			return CheckNpcMove(p, way, p.speed);
+		}
+
+		public static bool CheckNpcMove(Plays p, int way, int step)
+		{
+			return CheckNpcMove(p.cj, p.ࡗ, step, way);
 		}
 
 		/// <summary>
@@ -134,15 +124,45 @@ namespace Torlero.Game
 			return Script.isCollScript(x + agb, y + agc);
 		}
 
+		/// <summary>
+		/// Script.AddScript hands every door's centre here; nothing in the game reads them, so
+		/// none are kept.
+		/// </summary>
 		public static void AddDoor(int x, int y, int type)
 		{
-			doors.Add(new Point(x, y));
+		}
+
+		public static void SpriteAdd(Animation a)
+		{
+			zo.Add(a);
+		}
+
+		/// <summary>
+		/// A copy of name in owner's frame and facing, offset dx,dy,dh, tinted color at alpha: a stopped
+		/// effect (type 10) that is not hit, not saved (isDead) and is gone after 6 frames.
+		/// </summary>
+		public static void Script_AddNpc3(string name, int a1, int a2, int a3, int action, int a5, Plays owner, int b1, int dx, int dy, int dh, int c1 = 0, int c2 = 0, bool c3 = false, int d1 = 0, int d2 = 0, int d3 = 0, int d4 = 0, int d5 = 0, int d6 = 0, int d7 = 0, bool e1 = false, int f1 = 0, int f2 = 0, int f3 = 0, int f4 = 0, int f5 = 0, int alpha = 100, string color = null, int g1 = 0)
+		{
+			Plays p = new Plays(name, null);
+			p.ࢰ = 10;
+			p.ࠂ = p.isDead = true;
+			p.canBeHit = false;
+			p.lifeTime = 6;
+			p.cj = owner.cj + dx;
+			p.ࡗ = owner.ࡗ + dy;
+			p.height = owner.height + dh;
+			p.cd = owner.cd;
+			p.ࡧ = owner.ࡧ;
+			p.SetAction(action);
+			p.cx = color == null ? 0 : Convert.ToInt32(color, 16);
+			p.cy = alpha;
+			SpriteAdd(p);
 		}
 
 		/// <summary>
 		/// Mode 2: the world list (update, hero walking, removal), then the zones.
 		/// </summary>
-		partial void RunPlay()
+		void RunPlay()
 		{
 			for (int i = 0; i < zo.Count; i++)
 			{
@@ -159,25 +179,23 @@ namespace Torlero.Game
 			}
 			if (ࢴ.state == 1 && IsKeyWay() && ࢴ.IsUpdata())
 			{
-				int speed = ࢴ.speed;
-				ࢴ.speed = ࢴ.GetSpeed();
+				int step = ࢴ.GetSpeed();
 				if (MCanvas.ࢩ)
 				{
-					RoleWalk(1);
+					RoleWalk(1, step);
 				}
 				if (MCanvas.ࢤ)
 				{
-					RoleWalk(0);
+					RoleWalk(0, step);
 				}
 				if (MCanvas.ࢦ)
 				{
-					RoleWalk(3);
+					RoleWalk(3, step);
 				}
 				if (MCanvas.ࢋ)
 				{
-					RoleWalk(2);
+					RoleWalk(2, step);
 				}
-				ࢴ.speed = speed;
 			}
 			for (int i = zo.Count - 1; i >= 0; i--)
 			{
@@ -199,13 +217,14 @@ namespace Torlero.Game
 		/// <summary>
 		/// SetDir turns the way round under effect 9.
 		/// </summary>
-		void RoleWalk(int way)
+		static void RoleWalk(int way, int step)
 		{
 			ࢴ.SetDir(way);
-			MoveMapAndRole(ࢴ, ࢴ.dir, true);
+			ࢴ.Move(Plays.GetCurrentDir(ࢴ.dir), step, true);
+			SetCamera();
 		}
 
-		partial void PaintPlay(GraphicsJava g)
+		void PaintPlay(GraphicsJava g)
 		{
 			mapBuffer.DarwMap(g, 0, 0);
 			Script.Draw(g, agb, agc);
@@ -240,7 +259,7 @@ namespace Torlero.Game
 			return a.playType == 0 ? a.ࡗ : ((Praticle)a).posY;
 		}
 
-		partial void KeyPlay(int key, bool down)
+		void KeyPlay(int key, bool down)
 		{
 			KeyFight(key, down);
 			switch (key)
@@ -263,7 +282,7 @@ namespace Torlero.Game
 		/// <summary>
 		/// The single-pointer path; TouchGame.touch (the stick) must run after it.
 		/// </summary>
-		partial void PointerPlay(int x, int y, int group, int pointerId)
+		void PointerPlay(int x, int y, int group, int pointerId)
 		{
 			switch (group)
 			{

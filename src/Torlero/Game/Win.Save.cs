@@ -6,7 +6,8 @@ namespace Torlero.Game
 {
 	/// <summary>
 	/// The save (/save.dat: map, hero, bag, equipment, quick slots, money, achievements, quests,
-	/// variables, map zones, the scene's characters, play time) and the settings (/seting.dat), big-endian through GameMain.save/load.
+	/// variables, map zones, the scene's characters, play time) and the settings (/seting.dat),
+	/// big-endian through GameMain.save/load.
 	/// </summary>
 	public partial class Win
 	{
@@ -116,6 +117,7 @@ namespace Torlero.Game
 			Torlero.Game.RoleData.vm = i.ReadInt();
 			Torlero.Game.RoleData.InitRoleData(new int[] { Torlero.Game.RoleData.vm });
 			Arm[] equip = Torlero.Game.RoleData.GetRoleData(Torlero.Game.RoleData.vm).ࡊ;
+			// The saved stats hold the equipment's bonuses; only Arm's static effects are put back.
 			Arm.ev = Arm.ࠅ = Arm.ࢱ = Arm.ew = 0;
 			for (int k = 0; k < equip.Length; k++)
 			{

@@ -1,10 +1,10 @@
-using System;
 using System.Collections;
 
 namespace Torlero.Game
 {
 	/// <summary>
-	/// The .ms interpreter: a line is a 3-digit code, then ','-separated parameters (table in the README).
+	/// The .ms interpreter, script loading and variables: a line is a 3-digit code, then
+	/// ','-separated parameters (table in the README).
 	/// </summary>
 	public partial class Win
 	{
@@ -365,6 +365,9 @@ namespace Torlero.Game
 			}
 		}
 
+		/// <summary>
+		/// A zone script (types 2, 3): runs at once on the one zone runner.
+		/// </summary>
 		public static void LoadScript(string path)
 		{
 			if (zoneRunner == null)
@@ -375,6 +378,35 @@ namespace Torlero.Game
 			zoneRunner.count = 0;
 			zoneRunner.StartScript(true);
 			ScriptRun(zoneRunner);
+		}
+
+		public static string[] LoadStaticScript(string path)
+		{
+			string[] lines = (string[])scripts[path];
+			if (lines == null)
+			{
+				string text = LoadTxtFile(path);
+				if (text == null)
+				{
+					return null;
+				}
+				ArrayList list = new ArrayList();
+				foreach (string s in text.Replace("\r", "").Split('\n'))
+				{
+					if (s.Length > 0)
+					{
+						list.Add(s);
+					}
+				}
+				lines = (string[])list.ToArray(typeof(string));
+				scripts[path] = lines;
+			}
+			return lines;
+		}
+
+		public static void InitStaticScript(string name)
+		{
+			LoadStaticScript(abm + "/" + name + ".ms");
 		}
 
 		public static void RunScripts()
@@ -517,6 +549,46 @@ namespace Torlero.Game
 			case "point": return ctx == null || ctx.ࡀ == null ? 0 : ctx.ࡀ.pointIndex;
 			}
 			return GetValue(name);
+		}
+
+		public static Var GetVar(string name, bool add)
+		{
+			Var v = (Var)vars[name];
+			if (v == null && add)
+			{
+				v = new Var();
+				v.name = name;
+				v.index = vars.Count;
+				vars[name] = v;
+			}
+			return v;
+		}
+
+		public static void Script_AddValue(string name, int value)
+		{
+			SetValues(name, value);
+		}
+
+		public static int GetValue(string name)
+		{
+			Var v = GetVar(name, false);
+			return v == null ? 0 : v.value;
+		}
+
+		public static void SetValues(string name, int value)
+		{
+			GetVar(name, true).value = value;
+		}
+
+		public static int GetState(string name)
+		{
+			Var v = GetVar(name, false);
+			return v == null ? 0 : v.type;
+		}
+
+		public static void SetState(string name, int value)
+		{
+			GetVar(name, true).type = value;
 		}
 	}
 }

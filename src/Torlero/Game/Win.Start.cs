@@ -5,22 +5,14 @@ namespace Torlero.Game
 	/// <summary>
 	/// Start and the mode loop: boot (mode 5 loading screen), title (mode 1), and what Run, Paint
 	/// and the input handlers do in each mode. Play mode (2) is RunPlay, PaintPlay, KeyPlay and
-	/// PointerPlay (Win.Map.cs); PaintSay is an optional hook for the dialogue box.
+	/// PointerPlay (Win.Map.cs); PaintSay (Win.Talk.cs) draws the dialogue box.
 	/// </summary>
 	public partial class Win
 	{
 		public static Plays loadUI;
 		public static int loadCount;
 
-		partial void RunPlay();
-
-		partial void PaintPlay(GraphicsJava g);
-
 		partial void PaintSay(GraphicsJava g);
-
-		partial void KeyPlay(int key, bool down);
-
-		partial void PointerPlay(int x, int y, int group, int pointerId);
 
 		public void Init()
 		{
@@ -32,7 +24,7 @@ namespace Torlero.Game
 			ani = aaw = new Animation("/icon.act", 1);
 			ࡶ = new Animation("/shadow.act", 1);
 			loadUI = new Plays("load", null);
-			InitTalk();
+			bShowTestUI = UnityEngine.Debug.isDebugBuild;
 			ChangeMode(5);
 			Script_LoadScript("/boot.ms");
 		}
@@ -155,8 +147,8 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// Keys arrive as GameMain's codes and are translated as a J2ME canvas does; an Info box
-		/// takes them first, then the open menu (the title in mode 1), then play.
+		/// Keys arrive as GameMain's codes and are translated as a J2ME canvas does; a dialogue or
+		/// prompt takes them first, then an Info box, then the open menu (the title in mode 1), then play.
 		/// </summary>
 		public void KeyPressed(int key)
 		{
@@ -176,7 +168,6 @@ namespace Torlero.Game
 				Menu.KeyPressedCmd(key);
 				return;
 			}
-			KeyItems(key);
 			if (zw == 2)
 			{
 				KeyPlay(key, true);

@@ -18,11 +18,6 @@ namespace Torlero.Game
 			get { return Menu.menus.Count + Info.VInfo.Count; }
 		}
 
-		public static void InitTalk()
-		{
-			bShowTestUI = UnityEngine.Debug.isDebugBuild;
-		}
-
 		/// <summary>
 		/// Open dialogues freeze the world; a purchase ends when the answer has come.
 		/// </summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Text;
 
 namespace Torlero.Game
 {
@@ -51,7 +50,7 @@ namespace Torlero.Game
 		public static int aaa, money, achievePoint;
 		public static long playTime, lastTick;
 
-		// ---- engine entry points (start / mode loop) ----
+		// ---- pause, direction keys, menus ----
 		public void HideNotify()
 		{
 			if (zw != 29)
@@ -85,124 +84,15 @@ namespace Torlero.Game
 			return MCanvas.ࢩ || MCanvas.ࢤ || MCanvas.ࢦ || MCanvas.ࢋ;
 		}
 
+		/// <summary>
+		/// Never called: the only list menus are type-10 items' children, which get no keys (they
+		/// are never in Menu.menus and Menu.childItem stays -1); ItemMenu (047) moves them.
+		/// </summary>
 		public void MenuMessage(Menu m, int selectedIndex)
 		{
 		}
 
-		// ---- script interpreter (Win.Script.cs) ----
-		/// <summary>
-		/// A copy of name in owner's frame and facing, offset dx,dy,dh, tinted color at alpha: a stopped
-		/// effect (type 10) that is not hit, not saved (isDead) and is gone after 6 frames.
-		/// </summary>
-		public static void Script_AddNpc3(string name, int a1, int a2, int a3, int action, int a5, Plays owner, int b1, int dx, int dy, int dh, int c1 = 0, int c2 = 0, bool c3 = false, int d1 = 0, int d2 = 0, int d3 = 0, int d4 = 0, int d5 = 0, int d6 = 0, int d7 = 0, bool e1 = false, int f1 = 0, int f2 = 0, int f3 = 0, int f4 = 0, int f5 = 0, int alpha = 100, string color = null, int g1 = 0)
-		{
-			Plays p = new Plays(name, null);
-			p.ࢰ = 10;
-			p.ࠂ = p.isDead = true;
-			p.canBeHit = false;
-			p.lifeTime = 6;
-			p.cj = owner.cj + dx;
-			p.ࡗ = owner.ࡗ + dy;
-			p.height = owner.height + dh;
-			p.cd = owner.cd;
-			p.ࡧ = owner.ࡧ;
-			p.SetAction(action);
-			p.cx = color == null ? 0 : Convert.ToInt32(color, 16);
-			p.cy = alpha;
-			SpriteAdd(p);
-		}
-
-		public static string[] LoadStaticScript(string path)
-		{
-			string[] lines = (string[])scripts[path];
-			if (lines == null)
-			{
-				string text = LoadTxtFile(path);
-				if (text == null)
-				{
-					return null;
-				}
-				ArrayList list = new ArrayList();
-				foreach (string s in text.Replace("\r", "").Split('\n'))
-				{
-					if (s.Length > 0)
-					{
-						list.Add(s);
-					}
-				}
-				lines = (string[])list.ToArray(typeof(string));
-				scripts[path] = lines;
-			}
-			return lines;
-		}
-
-		public static void InitStaticScript(string name)
-		{
-			LoadStaticScript(abm + "/" + name + ".ms");
-		}
-
-		public static Var GetVar(string name, bool add)
-		{
-			Var v = (Var)vars[name];
-			if (v == null && add)
-			{
-				v = new Var();
-				v.name = name;
-				v.index = vars.Count;
-				vars[name] = v;
-			}
-			return v;
-		}
-
-		public static void Script_AddValue(string name, int value)
-		{
-			GetVar(name, true).value = value;
-		}
-
-		public static int GetValue(string name)
-		{
-			Var v = GetVar(name, false);
-			return v == null ? 0 : v.value;
-		}
-
-		public static void SetValues(string name, int value)
-		{
-			GetVar(name, true).value = value;
-		}
-
-		public static int GetState(string name)
-		{
-			Var v = GetVar(name, false);
-			return v == null ? 0 : v.type;
-		}
-
-		public static void SetState(string name, int value)
-		{
-			GetVar(name, true).type = value;
-		}
-
-		// ---- map, camera, movement ----
-		public void Script_SetScreenLocal(int x, int y, int oldX, int oldY)
-		{
-			Script_SetScreenLocal(x, y, oldX, oldY, true);
-		}
-
-		public static bool CheckNpcMove(Plays p, int way)
-		{
-			return CheckNpcMove(p, way, p.speed);
-		}
-
-		public static bool CheckNpcMove(Plays p, int way, int step)
-		{
-			return CheckNpcMove(p.cj, p.ࡗ, step, way);
-		}
-
-		public static void SpriteAdd(Animation a)
-		{
-			zo.Add(a);
-		}
-
-		// ---- items, shop, messages ----
+		// ---- items, messages ----
 		public void AmdUseGood(Plays p, int kind)
 		{
 			for (int i = 0; i < ࠑ.Count; i++)
@@ -222,7 +112,7 @@ namespace Torlero.Game
 			SoftMessage.AddMessage(s);
 		}
 
-		// ---- save, settings ----
+		// ---- play time ----
 		public static int GetGamePlayTime(int unit)
 		{
 			long s = playTime / 1000;
@@ -345,12 +235,14 @@ namespace Torlero.Game
 			}
 		}
 
+		/// <summary>
+		/// Items and skills (kind 0, 1) share the one icon sheet (ani = aaw).
+		/// </summary>
 		public static void DrawIcon(GraphicsJava g, int kind, int index, int x, int y)
 		{
-			Animation a = kind == 0 ? ani : aaw;
-			if (a != null)
+			if (ani != null)
 			{
-				a.DrawModule(g, x, y, index, 0);
+				ani.DrawModule(g, x, y, index, 0);
 			}
 		}
 

@@ -5,10 +5,6 @@ namespace Torlero.Game
 	/// </summary>
 	public class XMidlet
 	{
-		public XMidlet()
-		{
-		}
-
 		public void StartApp()
 		{
 			Win.abf = new Win();
