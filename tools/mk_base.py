@@ -135,7 +135,7 @@ act("touchui", ["touchui.png"], [(0, 0, 160, 160, 0), (160, 0, 64, 64, 0), (160,
 png("title", 800, 480)
 act("title", ["title.png"], [(0, 0, 800, 480, 0)], [(Z, Z, [(0, -400, -240, 0)])] * len(TITLE),
     [[0]] + [[i] for i in range(len(TITLE))],
-    {i: [item_rect("标题", "Torlero", 12, 200, 60, 400, 60), item_rect("光标", "2376C4", 1, TX, TY + 50 * i, TW, TH),
+    {i: [item_rect("标题", "勇者", 12, 200, 60, 400, 60), item_rect("光标", "2376C4", 1, TX, TY + 50 * i, TW, TH),
          item_rect("箭头", "▶", 12, TX - 40, TY + 50 * i, 40, TH)] +
         [item_rect("项%d" % (j + 1), t, 12, TX, TY + 50 * j, TW, TH) for j, t in enumerate(TITLE)] for i in range(len(TITLE))})
 
