@@ -1,7 +1,7 @@
 using Torlero.Game;
 using Xunit;
 
-// item.dat: 0 小血瓶 (20), 2 铁剑 (weapon, attack 10, 100), 4 铁矿 (3 make 5 精铁).
+// item.dat: 0 小血瓶 (20), 2 铁剑 (weapon, attack 10, 100), 4 铁矿 (3 make 5 精铁), 6 红宝石 (gem, attack 2).
 [Collection("game")]
 public class ItemTests
 {
@@ -68,6 +68,53 @@ public class ItemTests
 		Assert.Same(b, RoleData.GetRoleData(0).ࡊ[0]);
 		Assert.Equal(new object[] { a }, Win.ࠑ.ToArray());
 		Assert.Equal(1, a.count);
+	}
+
+	[Fact]
+	public void TakingOffTheWeaponSlotReturnsItUnlessTheBagIsFull()
+	{
+		Tables();
+		int attack = Win.ࢴ.attackPower;
+		Arm.AddGoods(2);
+		Arm sword = (Arm)Win.ࠑ[0];
+		Win.OpenBag();
+		Key(5);
+		Button("武器");
+		Button("使用");
+		Assert.Equal(attack, Win.ࢴ.attackPower);
+		Assert.Null(RoleData.GetRoleData(0).ࡊ[0]);
+		Assert.Equal(new object[] { sword }, Win.ࠑ.ToArray());
+		Win.itemSide = 0;
+		Key(5);
+		for (int i = 0; i < Arm.ࡤ; i++)
+		{
+			Arm.AddGoods(2);
+		}
+		Button("武器");
+		Button("使用");
+		Assert.Same(sword, RoleData.GetRoleData(0).ࡊ[0]);
+		Assert.Equal(attack + sword.attack, Win.ࢴ.attackPower);
+		Assert.Equal(Arm.ࡤ, Win.ࠑ.Count);
+		Assert.Equal("空间不足", ((SoftMessage)SoftMessage.msgBuff[SoftMessage.msgBuff.Count - 1]).message.lines[0]);
+	}
+
+	[Fact]
+	public void BoughtSwordsCanHaveAHoleThatTakesAGem()
+	{
+		Tables();
+		Arm sword = null;
+		for (int i = 0; i < 100 && (sword == null || sword.holes.Length == 0); i++)
+		{
+			sword = new Arm(2);
+		}
+		Assert.NotEmpty(sword.holes);
+		int attack = sword.attack;
+		Arm.AddGoods(6);
+		Win.ࠑ.Insert(0, sword);
+		Win.OpenBag();
+		Button("镶嵌");
+		Assert.Equal(attack + 2, sword.attack);
+		Assert.Equal(new object[] { sword }, Win.ࠑ.ToArray());
 	}
 
 	[Fact]

@@ -10,7 +10,7 @@ namespace Torlero.Game
 	{
 		/// <summary>
 		/// Where the cursor is: 0 the bag grid, 1 the ࡐࡈ grid (shop stock or skills), 2 an
-		/// equipment slot.
+		/// equipment slot (Menu.iconIndex is then the slot number).
 		/// </summary>
 		public static int itemSide;
 
@@ -80,6 +80,7 @@ namespace Torlero.Game
 				else if (it.ࡲ == 7 && Torlero.Game.RoleData.GetRoleData(Torlero.Game.RoleData.vm).ࡊ[ToInt(it.data)] != null)
 				{
 					itemSide = 2;
+					Menu.iconIndex = ToInt(it.data);
 				}
 				else if (it.ࡲ == 9)
 				{
@@ -273,10 +274,16 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// Consumables and equipment, with SetKey.UseSetKey's level and type checks.
+		/// Consumables and equipment, with SetKey.UseSetKey's level and type checks; with an
+		/// equipment slot selected, takes that piece off.
 		/// </summary>
 		static void UseItem(Arm arm)
 		{
+			if (itemSide == 2)
+			{
+				TakeOff(Menu.iconIndex);
+				return;
+			}
 			if (arm == null)
 			{
 				return;
@@ -299,6 +306,29 @@ namespace Torlero.Game
 				Achieve.calcRecoverCount++;
 			}
 			ShowMessage((arm.type == 1 ? "装备:" : "使用:") + arm.name);
+		}
+
+		/// <summary>
+		/// The piece in the slot goes back to the bag with its stats removed, as Arm.UseGoods swaps.
+		/// </summary>
+		static void TakeOff(int slot)
+		{
+			Arm[] equip = Torlero.Game.RoleData.GetRoleData(Torlero.Game.RoleData.vm).ࡊ;
+			Arm arm = equip[slot];
+			if (arm == null)
+			{
+				return;
+			}
+			if (Arm.IsGoodsFull())
+			{
+				ShowMessage("空间不足");
+				return;
+			}
+			Arm.AddGoods(arm);
+			Arm.ArmData(ࢴ, arm, -1);
+			equip[slot] = null;
+			Arm.TransRoleArm(ࢴ, null);
+			ShowMessage("卸下:" + arm.name);
 		}
 
 		/// <summary>
