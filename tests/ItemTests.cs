@@ -36,7 +36,7 @@ public class ItemTests
 		Win.ItemMenu(Menu.GetMenu().script, key);
 	}
 
-	static void Button(string name)
+	internal static void Button(string name)
 	{
 		Menu m = Menu.GetMenu();
 		System.Collections.ArrayList items = m.script.bk[m.script.ࡔ].ࡾ;

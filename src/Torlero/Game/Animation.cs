@@ -190,7 +190,7 @@ namespace Torlero.Game
 
 		public int cy = 100;
 
-		internal int ࡹ, ࡏ, bz, ca, ce, ch, ck, cl, ࡸ, ࢽ;
+		internal int ࡹ, ࡏ, ca, ce, ch, ck, cl, ࡸ, ࢽ;
 
 	    public Animation()
 		{

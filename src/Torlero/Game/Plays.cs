@@ -2623,17 +2623,17 @@ namespace Torlero.Game
         }
 
         /// <summary>
-        /// A player in a skill state (bz above 99) adds the skill's level percent of base attack,
-        /// then buffs and equipment.
+        /// A player running a skill's script entry (count above 99) adds the skill's level percent
+        /// of base attack, then buffs and equipment.
         /// </summary>
         public int GetAttack()
         {
             int result = this.attackPower;
             if (this.ࡹ == 0)
             {
-                if (this.bz > 99)
+                if (this.count > 99 && this.ࢣ == 1)
                 {
-                    int skillId = Torlero.Game.Skill.GetIDinState(this.bz);
+                    int skillId = Torlero.Game.Skill.GetIDinState(this.count);
                     int skillAttack = Torlero.Game.Skill.GetLevelAttack(skillId);
                     skillAttack = Win.GetNumCent(this.attackPower, skillAttack);
                     result = result + skillAttack;

@@ -237,7 +237,7 @@ namespace Torlero.Game
 			if (SetKeyList[iSetkey_index].bSort == USE_SKILL)
 			{
 				movIndex = SetKeyList[iSetkey_index].skill.icon;
-				if (MyUtil.IsArrayOut(iSetkey_index, Skill.useSkillCD))
+				if (MyUtil.IsArrayOut(SetKeyList[iSetkey_index].skill.indexOfIni, Skill.useSkillCD))
 				{
 					return;
 				}

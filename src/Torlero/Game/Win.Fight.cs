@@ -307,6 +307,38 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
+		/// The skill menu's 升级: one level of the selected skill for a skill point and its
+		/// getPrice(), up to its maxLevel.
+		/// </summary>
+		static void LearnSkill()
+		{
+			if (itemSide != 1 || Menu.iconIndex >= ࡐࡈ.Count)
+			{
+				return;
+			}
+			Skill s = (Skill)ࡐࡈ[Menu.iconIndex];
+			if (Skill.useSkillCD[s.indexOfIni] >= s.maxLevel)
+			{
+				ShowMessage("已满级");
+				return;
+			}
+			if (Skill.SKILL_POINT < 1)
+			{
+				ShowMessage("技能点不足");
+				return;
+			}
+			if (money < s.getPrice())
+			{
+				ShowMessage("金钱不足");
+				return;
+			}
+			money -= s.getPrice();
+			Skill.SKILL_POINT--;
+			Skill.useSkillCD[s.indexOfIni]++;
+			ShowMessage(s.wy + " LV" + Skill.useSkillCD[s.indexOfIni]);
+		}
+
+		/// <summary>
 		/// Script command 048: 0 (the HUD button) opens the skill menu, other keys are ItemMenu's.
 		/// </summary>
 		public static void SkillMenu(Plays owner, int key)

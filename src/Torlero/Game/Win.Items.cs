@@ -158,6 +158,9 @@ namespace Torlero.Game
 			case "领取":
 				Achieve.GetAchieveBound(ListIndex(m));
 				break;
+			case "升级":
+				LearnSkill();
+				break;
 			case "清空":
 				SetKey.ResetAll();
 				break;
@@ -228,6 +231,10 @@ namespace Torlero.Game
 				if (it.name == "金钱")
 				{
 					it.data = "金钱:" + money;
+				}
+				if (it.name == "技能点")
+				{
+					it.data = "技能点:" + Skill.SKILL_POINT;
 				}
 				if (it.name == "属性")
 				{
