@@ -90,6 +90,9 @@ public static class Program
                 foreach (AudioSource a in behaviour.gameObject.GetComponents<AudioSource>().Where(a => a.isPlaying))
                     Console.WriteLine("sound " + a.clip?.name + (a.loop ? " (loop)" : ""));
                 break;
+            case "pause":
+                Call("Pause");
+                break;
             case "quit":
                 Application.quitRequested = true;
                 break;

@@ -21,17 +21,23 @@ public class MapTests
 	{
 		TestGame.Start();
 		Win.soundIsChecked = Win.musicSwitch = true;
-		TestGame.Run("frames 60", "click 400 230", "frames 60");
+		// Paused on the title, a key only resumes: S does not move the cursor, J does not choose.
+		TestGame.Run("frames 60", "pause", "press S", "pause", "press J", "frames 5");
+		Assert.Equal(1, Win.zw);
+		Assert.Contains(UnityEngine.GUI.drawn, s => s.StartsWith("label \"▶\" 270,220,"));
+		TestGame.Run("click 400 230", "frames 60");
 		Assert.Equal(2, Win.zw);
 		Assert.Equal(200, Win.ࢴ.cj);
 		TestGame.Run("key down D", "frames 10", "key up D");
 		Assert.True(Win.ࢴ.cj > 250);
 		Assert.Contains(GameSound.audioSources, a => a.loop && a.isPlaying);
-		GameMain.instance.Pause();
+		int x = Win.ࢴ.cj;
+		TestGame.Run("pause", "frames 30");
 		Assert.Equal(29, Win.zw);
 		Assert.DoesNotContain(GameSound.audioSources, a => a.loop && a.isPlaying);
-		TestGame.Run("click 400 240", "frames 1");
+		TestGame.Run("key down D", "frames 10", "key up D");
 		Assert.Equal(2, Win.zw);
+		Assert.Equal(x, Win.ࢴ.cj);
 		Assert.Contains(GameSound.audioSources, a => a.loop && a.isPlaying);
 	}
 

@@ -5,16 +5,15 @@ using Xunit;
 [Collection("game")]
 public class SmsTests
 {
+	// 060,sms6 (the forest merchant): the stand-in activity answers the send "ERR" at once.
 	static void Buy()
 	{
 		TestGame.Start();
 		SMS.SendOK = false;
 		Win.SetValues("sms6", 0);
 		Win.StartPurchase("sms6");
-		TestGame.Run("frames 30");
-		Assert.True(SMS.progress);
+		Assert.False(SMS.progress);
 		Assert.False(SMS.GetSendOK());
-		Assert.Equal(0, Win.GetValue("sms6"));
 	}
 
 	[Fact]
@@ -29,13 +28,12 @@ public class SmsTests
 	}
 
 	[Fact]
-	public void ErrFailsWithItsMessage()
+	public void SendEndsUnpaidWithItsMessage()
 	{
 		Buy();
-		GameMain.instance.messgae("ERR");
 		TestGame.Run("frames 1");
 		Assert.False(SMS.GetSendOK());
-		Assert.False(SMS.progress);
+		Assert.Null(Win.buyInfo);
 		Assert.Equal(0, Win.GetValue("sms6"));
 		Assert.Contains(SoftMessage.msgBuff.ToArray(), m => ((SoftMessage)m).message.lines[0] == "购买失败");
 	}

@@ -23,14 +23,18 @@ public class StartTests
 		}
 	}
 
-	// Play, lose (over.ms back to the title), 新游戏: nothing of the last game is kept.
+	// Play, lose (over.ms back to the title), 新游戏: nothing of the last game is kept, the help
+	// pointer included (one per new game, closed by J).
 	[Fact]
 	public void NewGameAfterGameOverStartsClean()
 	{
 		Win.TempScritps.Clear();
 		Menu.DelMenuID(-1);
+		Achieve.achieveList.Clear();
+		System.Predicate<object> pointer = m => ((SoftMessage)m).message.lines[0] == "点这里攻击";
 		TestGame.Start();
 		TestGame.Run("frames 60", "click 400 230", "frames 60");
+		Assert.Single(SoftMessage.msgBuff.ToArray(), pointer);
 		Win.money = 500;
 		Arm.AddGoods(0, 3);
 		Win.ࠇࠃ = 100;
@@ -39,8 +43,12 @@ public class StartTests
 		Win.Script_LoadScript("/over.ms");
 		TestGame.Run("frames 30", "click 400 240", "frames 5");
 		Assert.Equal(1, Win.zw);
+		Assert.Empty(SoftMessage.msgBuff);
 		TestGame.Run("click 400 230", "frames 60");
 		Assert.Equal(2, Win.zw);
+		Assert.Single(SoftMessage.msgBuff.ToArray(), pointer);
+		TestGame.Run("press J");
+		Assert.DoesNotContain(SoftMessage.msgBuff.ToArray(), pointer);
 		Assert.Equal(0, Win.money);
 		Assert.Empty(Win.ࠑ);
 		Assert.Equal(0, Win.ࠇࠃ);

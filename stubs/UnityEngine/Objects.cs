@@ -1,5 +1,8 @@
 // Plain stand-in for Unity's engine object types (Object, GameObject, components, assets); no renderer.
+// AndroidJavaObject/AndroidJavaClass stand in for the Android activity: it has no billing service and
+// answers every purchase send "ERR" through the game object's messgae, as the activity does.
 using System;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -10,7 +13,18 @@ namespace UnityEngine
 
     public class GameObject : Object
     {
-        public GameObject(string name) { this.name = name; }
+        public GameObject(string name) { this.name = name; scene.Add(this); }
+
+        // Every object made; Find returns the newest of that name.
+        static System.Collections.Generic.List<GameObject> scene = new System.Collections.Generic.List<GameObject>();
+        public static GameObject Find(string name) { return scene.FindLast(g => g.name == name); }
+
+        // Calls the method of that name, private or not, on each MonoBehaviour of the object.
+        public void SendMessage(string methodName, object value)
+        {
+            foreach (MonoBehaviour b in GetComponents<MonoBehaviour>())
+                b.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(b, new[] { value });
+        }
 
         public Component AddComponent(Type type)
         {
@@ -94,11 +108,18 @@ namespace UnityEngine
         public void Stop() { isPlaying = false; }
     }
 
+    // UnityPlayer.currentActivity is the activity; its only method here is "send" (an SMS purchase),
+    // answered at once "ERR" as UnitySendMessage("GameMain", "messgae", "ERR"): a purchase ends unpaid.
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { throw new Exception("JNI: no Java VM"); }
-        public T GetStatic<T>(string fieldName) { throw new Exception("JNI: no Java VM"); }
-        public void Call(string methodName, params object[] args) { throw new Exception("JNI: no Java VM"); }
+        public AndroidJavaObject(string className, params object[] args) { }
+        public T GetStatic<T>(string fieldName) { return (T)(object)new AndroidJavaObject(fieldName); }
+        public void Call(string methodName, params object[] args)
+        {
+            if (methodName != "send")
+                throw new Exception("JNI: no method " + methodName);
+            GameObject.Find("GameMain")?.SendMessage("messgae", "ERR");
+        }
         public void Dispose() { }
     }
 

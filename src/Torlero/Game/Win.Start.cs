@@ -30,7 +30,8 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// Mode 5 starts a new loading screen: progress from 0 and a new tip.
+		/// Mode 5 starts a new loading screen: progress from 0 and a new tip; mode 1 (the title) drops
+		/// the soft messages left from play, such as the help pointer.
 		/// </summary>
 		public static void ChangeMode(int mode)
 		{
@@ -39,6 +40,10 @@ namespace Torlero.Game
 				loadCount = 0;
 				loadProgress = "0%";
 				LoadTxt.txt = null;
+			}
+			if (mode == 1)
+			{
+				SoftMessage.msgBuff.Clear();
 			}
 			zw = mode;
 		}
@@ -149,10 +154,16 @@ namespace Torlero.Game
 		/// <summary>
 		/// Keys arrive as GameMain's codes and are translated as a J2ME canvas does; a dialogue or
 		/// prompt takes them first, then an Info box, then the open menu (the title in mode 1), then play.
+		/// Paused (mode 29), a key only resumes, as a tap does.
 		/// </summary>
 		public void KeyPressed(int key)
 		{
 			key = MCanvas.TransKey(key);
+			if (zw == 29)
+			{
+				TouchGame.PointerPressed(clickX, clickY);
+				return;
+			}
 			SoftMessage.KeyPressed(key);
 			if (TalkKeyPressed(key))
 			{

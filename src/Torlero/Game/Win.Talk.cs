@@ -147,7 +147,7 @@ namespace Torlero.Game
 		public static void AddHelpPointer(string text, int action, int x, int y, int w, int h)
 		{
 			stateType = 1;
-			SoftMessage.AddMessage(new SoftMessage(text, -1, "", action, new Rection(x, y, w, h)));
+			SoftMessage.AddMessage(new SoftMessage(text, -1, "", action, new Rection(x, y, w, h)) { code = MCanvas.KEY_NUM5 });
 		}
 
 		/// <summary>
