@@ -69,6 +69,18 @@ public class FightTests
 		Assert.Equal(0, Win.shakeTime);
 	}
 
+	// The attack row names its hit sound, registered by boot.ms.
+	[Fact]
+	public void HitPlaysItsSound()
+	{
+		Menu.DelMenuID(-1);
+		TestGame.Start();
+		TestGame.Run("frames 60");
+		Win.soundIsChecked = true;
+		Hit(0, 99, 99);
+		Assert.True(GameSound.audioSources[Sound.GetSoundID("/s_hit.wav")].isPlaying);
+	}
+
 	[Fact]
 	public void DodgeTakesNothing()
 	{

@@ -102,6 +102,8 @@ public class SaveTests
 		Win.soundIsChecked = Win.musicSwitch = true;
 		Win.LoadSeting();
 		Assert.False(Win.soundIsChecked || Win.musicSwitch);
+		Win.SoundSwitch(-1);
+		Assert.True(GameSound.audioSources[Sound.GetSoundID("/bgm1.wav")].isPlaying);
 		File.Delete(Application.persistentDataPath + Win.SetingPath);
 		Win.soundIsChecked = Win.musicSwitch = true;
 	}

@@ -74,11 +74,11 @@ table("mission", [  # id group target count value bound repeat prop money exp sk
 
 # 0 id 1 fall frames 2 knock-back frames 3 hit pause 4 direction 5 push 6 hit lock 7 hurt frames 8 attacker stop
 # 9 target state 10 follow-up state 11 kind 12 fn (0 hero side, 1 enemies) 13 lift 14 grab 15 status % 16 status
-# 17 power 18 lift frames
+# 17 power 18 lift frames; index: hit sound (a boot.ms 011 name), detail
 table("attack", [[0, 5, 4, 2, -1, 4, 6, 3, 1, 2, 3, 0, 1, 0, 0, 0, 0, 10, 0], [1, 5, 4, 2, -1, 4, 8, 3, 1, 2, 3, 0, 0, 0, 0, 0, 0, 6, 0],
                  [2, 5, 4, 2, -1, 6, 8, 3, 2, 4, 0, 0, 1, 12, 0, 50, 3, 20, 3], [3, 5, 4, 2, -1, 6, 8, 3, 2, 4, 0, 0, 1, 12, 0, 0, 0, 15, 3],
                  [4, 5, 4, 2, -1, 6, 8, 3, 2, 4, 0, 0, 1, 12, 0, 50, 17, 25, 3], [5, 5, 4, 3, -1, 8, 8, 4, 2, 4, 0, 0, 0, 10, 0, 30, 2, 15, 3]],
-      [["普通攻击", "挥剑"], ["撞击", "小怪的撞击"], ["火球", "火球术"], ["旋风斩", "旋风斩"], ["雷击", "雷击"], ["重击", "首领的重击"]])
+      [["打击", "挥剑"], ["打击", "小怪的撞击"], ["打击", "火球术"], ["打击", "旋风斩"], ["打击", "雷击"], ["打击", "首领的重击"]])
 
 
 def achieve(i, type_, col, value, money, exp_):
@@ -172,5 +172,5 @@ sprite("ahelp", 64, 64, 4, 4, -32, -32)
 # HUD save button (boot overlay; a tap runs savebtn.ms entry 100)
 hud_button("savebtn", [("保存", "保存", 12, (0, 0, 80, 40))])
 png("ys10", 64, 64)
-for n in ("s_btn", "s_hu", "bgm1", "bgm2", "bgm3"):
+for n in ("s_btn", "s_hu", "s_hit", "bgm1", "bgm2", "bgm3"):
     wav(n)

@@ -68,10 +68,15 @@ namespace Torlero.Game
 			SetValues("sound", soundIsChecked ? 1 : 0);
 			if (!soundIsChecked)
 			{
+				Sound.bgSound.Stop();
 				for (int i = 0; i < Sound.buffVector.Count; i++)
 				{
 					Sound.StopSound(((Sound)Sound.buffVector[i]).nameSound);
 				}
+			}
+			else
+			{
+				Sound.bgSound.Start(-1);
 			}
 			SaveSeting();
 			SoftMessage.AddMessage(soundIsChecked ? "声音：开" : "声音：关");
