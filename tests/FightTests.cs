@@ -117,6 +117,47 @@ public class FightTests
 		Assert.Equal(4, Win.zo.Count);
 	}
 
+	// 皮甲 (item 3) carries dodge: worn, the hero dodges a hit the roll puts under it.
+	[Fact]
+	public void ArmourDodgeLetsTheHeroDodge()
+	{
+		Plays hero = Setup();
+		Arm.AddGoods(3);
+		Win.OpenBag();
+		Win.ItemMenu(Menu.GetMenu().script, 5);
+		Menu.DelMenu();
+		MCanvas.random = new FixedRandom(5);
+		hero.InitSuffer(new Attack(1, new Plays(2)), null, new Plays(2));
+		Assert.Equal(hero.maxHp, hero.hp);
+		Assert.Equal(new[] { 1, 2 }, new[] { LastNum()[0], LastNum()[4] });
+	}
+
+	// Floating numbers go to screen positions (the camera's Win.agb/agc added): a burn tick over
+	// its enemy, the pick-up mark where the drop is taken.
+	[Fact]
+	public void BurnAndPickUpNumbersSitOnScreen()
+	{
+		Plays hero = Setup();
+		Win.agb = -100;
+		Win.agc = -40;
+		Plays e = new Plays(2);
+		e.cj = 300;
+		e.ࡗ = 200;
+		e.AddException(3, 20);
+		e.RunException(new GraphicsJava(), 0, 0);
+		Assert.Equal(new[] { 200, 160 }, new[] { LastNum()[1], LastNum()[2] });
+		Win.AddDrop(e, -5);
+		Praticle money = (Praticle)Win.zo[Win.zo.Count - 1];
+		hero.cj = 300;
+		hero.ࡗ = 210;
+		for (int i = 0; i < 100 && money.motion == 6; i++)
+		{
+			money.Draw(new GraphicsJava());
+		}
+		Assert.Equal(new[] { money.posX - 100, money.posY - 45 }, new[] { LastNum()[1], LastNum()[2] });
+		Win.agb = Win.agc = 0;
+	}
+
 	[Fact]
 	public void StatusEffectRunsOut()
 	{
@@ -167,6 +208,26 @@ public class FightTests
 		Assert.Single(Win.TempScritps);
 		Assert.Same(Win.LoadStaticScript("/over.ms"), ((Plays)Win.TempScritps[0]).dc);
 		Win.TempScritps.Clear();
+	}
+
+	// The play HUD's bars (type 13 items over hp, mp and rage) show the hero and the gauge; key 0
+	// with a full gauge starts the rage.
+	[Fact]
+	public void HudBarsAndRageKey()
+	{
+		Win.TempScritps.Clear();
+		Menu.DelMenuID(-1);
+		TestGame.Start();
+		TestGame.Run("frames 60", "click 400 230", "frames 60");
+		Win.ࢴ.hp = Win.ࢴ.maxHp / 2;
+		Win.ࢴ.mp = 0;
+		Win.ࠇࠃ = 100;
+		TestGame.Run("frames 1");
+		Assert.Contains("tex hud uv 0,0.75,0.5,0.25 56,13,75,10", UnityEngine.GUI.drawn);
+		Assert.Contains("tex hud uv 0,0.5,0,0.25 56,31,0,10", UnityEngine.GUI.drawn);
+		Assert.Contains("tex hud uv 0,0.25,1,0.25 56,49,150,10", UnityEngine.GUI.drawn);
+		TestGame.Run("press Alpha0");
+		Assert.True(Win.ࢴ.IsException(19));
 	}
 
 	// The rage button (touch item 11) with a full gauge: red half-transparent copies of the hero

@@ -44,6 +44,40 @@ public class QuestTests
 		Assert.Equal(3, Mission.GetMissionState(0));
 	}
 
+	// npc1 hands out mission 1 with mission 0's pay; the forest's boss (003's boss flag) plays 背景3
+	// and its kill counts and completes mission 1.
+	[Fact]
+	public void ForestBossCompletesMissionOne()
+	{
+		Menu.DelMenuID(-1);
+		TestGame.Start();
+		TestGame.Run("frames 60", "click 400 230", "frames 60");
+		Win.soundIsChecked = true;
+		Mission.AddMission(0);
+		Mission.SetMissionState(0, 2);
+		Plays npc = Win.GetSprite(1);
+		npc.StartScript(9);
+		for (int i = 0; i < 3; i++)
+		{
+			Win.says.Clear();
+			Win.abf.NpcScriptRun(npc);
+		}
+		Menu.DelMenuID(-1);
+		Assert.Equal(1, Mission.GetMissionState(1));
+		Win.Script_LoadScript("/s2.ms");
+		TestGame.Run("frames 5");
+		Plays boss = Win.GetSprite(3);
+		Assert.Equal(1, boss.ca);
+		Assert.True(GameSound.audioSources[Sound.GetSoundID("/bgm3.wav")].isPlaying);
+		int kills = Achieve.calcKillBossCount;
+		boss.hp = 1;
+		MCanvas.random = new FixedRandom(99, 99);
+		boss.InitSuffer(new Attack(0, Win.ࢴ), null, Win.ࢴ);
+		TestGame.Run("frames 60");
+		Assert.Equal(kills + 1, Achieve.calcKillBossCount);
+		Assert.Equal(2, Mission.GetMissionState(1));
+	}
+
 	[Fact]
 	public void AchievementOpensAtItsThresholdAndPaysOnce()
 	{

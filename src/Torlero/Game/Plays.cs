@@ -3438,6 +3438,7 @@ namespace Torlero.Game
                                 if (this.ca == 1)
                                 {
                                     Achieve.calcKillBossCount++;
+                                    Win.boss = null;
                                 }
                                 else
                                 {
@@ -4044,7 +4045,7 @@ namespace Torlero.Game
                             if (excep.ࡤ % excep.value3 == 0 && this.hp > excep.gw)
                             {
                                 this.hp = this.hp - excep.gw;
-                                Win.AddAttackNum(0, this.cj, this.ࡗ, excep.gw, 0, 0, 0);
+                                Win.AddAttackNum(0, this.cj + Win.agb, this.ࡗ + Win.agc, excep.gw, 0, 0, 0);
                             }
                             break;
                         }

@@ -560,7 +560,7 @@ namespace Torlero.Game
 							// Setting motion to -1 stops all further movement and pickup checks,
 							// so the item is granted only once.
 							motion = - 1;
-							Win.AddAttackNum(1, posX, posY - 5, 0, 3, 2, 0);
+							Win.AddAttackNum(1, posX + Win.agb, posY + Win.agc - 5, 0, 3, 2, 0);
 							return ;
 						}
 					}

@@ -31,7 +31,7 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// The rage gauge (0-100, touch item 11 spends it): a hit given or taken adds 10.
+		/// The rage gauge (0-100, touch item 11 or key 0 spends it): a hit given or taken adds 10.
 		/// </summary>
 		public static void PowerGet(int n)
 		{
@@ -136,8 +136,8 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// Play keys: 5 and J (53) attack, 1/3/7/9 use quick slots 0-3 (as touch items 1-4), X (120)
-		/// opens the skill menu, Z (122) the bag.
+		/// Play keys: 5 and J (53) attack, 1/3/7/9 use quick slots 0-3 (as touch items 1-4), 0 (48)
+		/// spends a full rage gauge (as touch item 11), X (120) opens the skill menu, Z (122) the bag.
 		/// </summary>
 		public static void KeyFight(int key, bool down)
 		{
@@ -156,6 +156,12 @@ namespace Torlero.Game
 			case 55:
 			case 57:
 				SetKey.UseSetKey("1379".IndexOf((char)key));
+				break;
+			case 48:
+				if (ࠇࠃ >= 100 && ࢴ.um == 0)
+				{
+					GameToMsg(6);
+				}
 				break;
 			case 120:
 				OpenSkillMenu();

@@ -118,6 +118,7 @@ namespace Torlero.Game
 				a = new Plays(GetIntParam(line, 1, p));
 				a.cj = GetIntParam(line, 2, p);
 				a.ࡗ = GetIntParam(line, 3, p);
+				a.SetType2(GetIntParam(line, 4, p));
 				if (a.ࢰ == 0)
 				{
 					ࢴ = a;
@@ -545,6 +546,7 @@ namespace Torlero.Game
 			case "mp": return ࢴ == null ? 0 : ࢴ.mp;
 			case "maxmp": return ࢴ == null ? 0 : ࢴ.ࢡ;
 			case "money": return money;
+			case "rage": return ࠇࠃ;
 			case "sel": return ctx == null ? 0 : ctx.ck;
 			case "point": return ctx == null || ctx.ࡀ == null ? 0 : ctx.ࡀ.pointIndex;
 			}
