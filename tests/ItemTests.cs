@@ -102,6 +102,7 @@ public class ItemTests
 	public void BoughtSwordsCanHaveAHoleThatTakesAGem()
 	{
 		Tables();
+		MCanvas.random = new System.Random();
 		Arm sword = null;
 		for (int i = 0; i < 100 && (sword == null || sword.holes.Length == 0); i++)
 		{
