@@ -215,10 +215,7 @@ public class FightTests
 	[Fact]
 	public void HudBarsAndRageKey()
 	{
-		Win.TempScritps.Clear();
-		Menu.DelMenuID(-1);
-		TestGame.Start();
-		TestGame.Run("frames 60", "click 400 230", "frames 60");
+		TestGame.NewGame();
 		Win.ࢴ.hp = Win.ࢴ.maxHp / 2;
 		Win.ࢴ.mp = 0;
 		Win.ࠇࠃ = 100;
@@ -235,10 +232,7 @@ public class FightTests
 	[Fact]
 	public void RageLeavesRedAfterimages()
 	{
-		Win.TempScritps.Clear();
-		Menu.DelMenuID(-1);
-		TestGame.Start();
-		TestGame.Run("frames 60", "click 400 230", "frames 60");
+		TestGame.NewGame();
 		Win.ࠇࠃ = 100;
 		TestGame.Run("click 760 40", "frames 6");
 		Plays copy = (Plays)Win.zo[Win.zo.Count - 1];

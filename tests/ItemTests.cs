@@ -95,7 +95,7 @@ public class ItemTests
 		Assert.Same(sword, RoleData.GetRoleData(0).ࡊ[0]);
 		Assert.Equal(attack + sword.attack, Win.ࢴ.attackPower);
 		Assert.Equal(Arm.ࡤ, Win.ࠑ.Count);
-		Assert.Equal("空间不足", ((SoftMessage)SoftMessage.msgBuff[SoftMessage.msgBuff.Count - 1]).message.lines[0]);
+		Assert.Equal("空间不足", TestGame.LastMessage());
 	}
 
 	[Fact]

@@ -49,9 +49,7 @@ public class QuestTests
 	[Fact]
 	public void ForestBossCompletesMissionOne()
 	{
-		Menu.DelMenuID(-1);
-		TestGame.Start();
-		TestGame.Run("frames 60", "click 400 230", "frames 60");
+		TestGame.NewGame();
 		Win.soundIsChecked = true;
 		Mission.AddMission(0);
 		Mission.SetMissionState(0, 2);

@@ -85,11 +85,6 @@ public class SkillTests
 		Assert.Null(SetKey.SetKeyList[2]);
 	}
 
-	static string LastMessage()
-	{
-		return ((SoftMessage)SoftMessage.msgBuff[SoftMessage.msgBuff.Count - 1]).message.lines[0];
-	}
-
 	// The skill menu's 升级 on the selected 火球: a point and getPrice() money a level, refused
 	// without points or money and at the top level.
 	[Fact]
@@ -100,18 +95,18 @@ public class SkillTests
 		Skill.SKILL_POINT = 0;
 		Win.money = 1000;
 		ItemTests.Button("升级");
-		Assert.Equal("技能点不足", LastMessage());
+		Assert.Equal("技能点不足", TestGame.LastMessage());
 		Skill.SKILL_POINT = 6;
 		Win.money = 49;
 		ItemTests.Button("升级");
-		Assert.Equal("金钱不足", LastMessage());
+		Assert.Equal("金钱不足", TestGame.LastMessage());
 		Assert.Equal(0, Skill.useSkillCD[0]);
 		Win.money = 1000;
 		for (int i = 0; i < 6; i++)
 		{
 			ItemTests.Button("升级");
 		}
-		Assert.Equal("已满级", LastMessage());
+		Assert.Equal("已满级", TestGame.LastMessage());
 		Assert.Equal(new[] { 5, 1, 1000 - 50 - 103 - 106 - 109 - 112 }, new[] { Skill.useSkillCD[0], Skill.SKILL_POINT, Win.money });
 		Menu.DelMenu();
 	}
@@ -138,10 +133,7 @@ public class SkillTests
 	[Fact]
 	public void SkillOnSlot5IsDrawn()
 	{
-		Win.TempScritps.Clear();
-		Menu.DelMenuID(-1);
-		TestGame.Start();
-		TestGame.Run("frames 60", "click 400 230", "frames 60");
+		TestGame.NewGame();
 		SetKey.SetKeys(4, new Skill(2));
 		TestGame.Run("frames 1");
 		Assert.Contains(UnityEngine.GUI.drawn, s => s.StartsWith("tex icon ") && s.EndsWith(" 400,410,32,32"));

@@ -24,6 +24,20 @@ public static class TestGame
         Run("frames 2");
     }
 
+    // A new game through the title's 新游戏, as a player starts one.
+    public static void NewGame()
+    {
+        Torlero.Game.Menu.DelMenuID(-1);
+        Start();
+        Run("frames 60", "click 400 230", "frames 60");
+    }
+
+    // The newest soft message's first line.
+    public static string LastMessage()
+    {
+        return ((Torlero.Game.SoftMessage)Torlero.Game.SoftMessage.msgBuff[Torlero.Game.SoftMessage.msgBuff.Count - 1]).message.lines[0];
+    }
+
     public static void Run(params string[] commands)
     {
         foreach (string c in commands)
