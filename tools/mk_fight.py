@@ -20,11 +20,11 @@ write("skillbtn_ms.bytes", "001,100\n048,0\n".encode())
 # the boss last hit (type 3 bossname)
 BARS = [("生命", "hp", "maxhp"), ("法力", "mp", "maxmp"), ("怒气", "rage", "100")]
 png("hud", 150, 40)
+hud = []
+for i, (name, value, top) in enumerate(BARS):
+    hud += [(name, name, 12, (10, 10 + 18 * i, 40, 16)), (name + "条", "%d,%s,%s" % (i, value, top), 13, (56, 13 + 18 * i, 150, 10))]
 act("hud", ["hud.png"], [(0, 10 * i, 150, 10, 0) for i in range(4)],
-    [(Z, Z, [(3, 56, 13 + 18 * i, 0) for i in range(3)])], [[0]],
-    {0: [x for i, (n, v, m) in enumerate(BARS) for x in
-         ((n, n, 12, (10, 10 + 18 * i, 40, 16)), (n + "条", "%d,%s,%s" % (i, v, m), 13, (56, 13 + 18 * i, 150, 10)))] +
-        [("首领", "bossname", 3, (250, 14, 200, 24))]})
+    [(Z, Z, [(3, 56, 13 + 18 * i, 0) for i in range(3)])], [[0]], {0: hud + [("首领", "bossname", 3, (250, 14, 200, 24))]})
 
 # hero skills: spAct 100-102 (above 99: Plays.GetAttack adds the skill level bonus) play action 8/9
 # with attack rows 2-4 (the action ends in Win.RunFight)
