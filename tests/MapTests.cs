@@ -32,7 +32,7 @@ public class MapTests
 		Assert.True(Win.ࢴ.cj > 250);
 		Assert.Contains(GameSound.audioSources, a => a.loop && a.isPlaying);
 		int x = Win.ࢴ.cj;
-		TestGame.Run("pause", "frames 30");
+		TestGame.Run("pause", "pause", "frames 30");
 		Assert.Equal(29, Win.zw);
 		Assert.DoesNotContain(GameSound.audioSources, a => a.loop && a.isPlaying);
 		TestGame.Run("key down D", "frames 10", "key up D");

@@ -53,14 +53,7 @@ public class QuestTests
 		Win.soundIsChecked = true;
 		Mission.AddMission(0);
 		Mission.SetMissionState(0, 2);
-		Plays npc = Win.GetSprite(1);
-		npc.StartScript(9);
-		for (int i = 0; i < 3; i++)
-		{
-			Win.says.Clear();
-			Win.abf.NpcScriptRun(npc);
-		}
-		Menu.DelMenuID(-1);
+		TalkUntilShop(Win.GetSprite(1));
 		Assert.Equal(1, Mission.GetMissionState(1));
 		Win.Script_LoadScript("/s2.ms");
 		TestGame.Run("frames 5");
@@ -74,6 +67,27 @@ public class QuestTests
 		TestGame.Run("frames 60");
 		Assert.Equal(kills + 1, Achieve.calcKillBossCount);
 		Assert.Equal(2, Mission.GetMissionState(1));
+		// Back in the village the boss's name is gone and the villager pays mission 1.
+		Win.boss = boss;
+		Win.Script_LoadScript("/s1b.ms");
+		TestGame.Run("frames 5");
+		Assert.Null(Win.boss);
+		int money = Win.money, points = Skill.SKILL_POINT;
+		TalkUntilShop(Win.GetSprite(1));
+		Assert.Equal(money + 500, Win.money);
+		Assert.Equal(points + 2, Skill.SKILL_POINT);
+		Assert.Equal(3, Mission.GetMissionState(1));
+	}
+
+	static void TalkUntilShop(Plays npc)
+	{
+		npc.StartScript(9);
+		for (int i = 0; i < 3; i++)
+		{
+			Win.says.Clear();
+			Win.abf.NpcScriptRun(npc);
+		}
+		Menu.DelMenuID(-1);
 	}
 
 	[Fact]

@@ -30,7 +30,6 @@ public class StartTests
 	{
 		Win.TempScritps.Clear();
 		Menu.DelMenuID(-1);
-		Achieve.achieveList.Clear();
 		System.Predicate<object> pointer = m => ((SoftMessage)m).message.lines[0] == "点这里攻击";
 		TestGame.Start();
 		TestGame.Run("frames 60", "click 400 230", "frames 60");

@@ -18,6 +18,9 @@ public class TalkTests
 		TestGame.Run("frames 1");
 		Assert.Equal(1, Win.showTalkCount);
 		Assert.Contains(GUI.drawn, d => d.StartsWith("label \"村民\""));
+		// Paused, a tap only resumes: the line stays as it was.
+		TestGame.Run("pause", "touch down 400 240", "touch up 400 240");
+		Assert.False(s.texts[0].done);
 		TestGame.Run("press J");
 		Assert.True(s.texts[0].done);
 		Assert.False(s.texts[1].done);

@@ -20,6 +20,9 @@ public static class TestGame
         UnityEngine.Application.quitRequested = false;
         UnityEngine.Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "torlero-tests");
         Torlero.Game.Win.TempScritps.Clear();
+        // A process boots once: boot.ms queues its resources and Achieve.InitData appends its list.
+        Torlero.Game.GamePublicPic.PublicPicRec.Clear();
+        Torlero.Game.Achieve.achieveList.Clear();
         Program.Start(name);
         Run("frames 2");
     }

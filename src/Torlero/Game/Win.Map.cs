@@ -40,6 +40,7 @@ namespace Torlero.Game
 			mapBuffer.SetMap(LoadImage("/" + d.GetItemName(0) + ".png"), tiles, flips);
 			Script.Remove();
 			zo.Clear();
+			boss = null;
 			if (ࢴ != null)
 			{
 				zo.Add(ࢴ);

@@ -203,14 +203,14 @@ namespace Torlero.Game
 		{
 			clickX = x;
 			clickY = y;
-			SoftMessage.touch(x, y);
-			if (TalkPointer(x, y))
-			{
-				return;
-			}
 			if (zw == 29)
 			{
 				TouchGame.PointerPressed(x, y);
+				return;
+			}
+			SoftMessage.touch(x, y);
+			if (TalkPointer(x, y))
+			{
 				return;
 			}
 			if (Info.VInfo.Count > 0)

@@ -53,11 +53,12 @@ namespace Torlero.Game
 		// ---- pause, direction keys, menus ----
 		public void HideNotify()
 		{
-			if (zw != 29)
+			if (zw == 29)
 			{
-				zd = zw;
-				zw = 29;
+				return;
 			}
+			zd = zw;
+			zw = 29;
 			if (Sound.bgSound != null)
 			{
 				Sound.bgSound.Stop();
