@@ -7,7 +7,7 @@ internal class CSUtils {
 		char[] ic = new char[inlen];
 		int j = 0;
 		// Each byte widens to one char of the same value, so 0x41 gives 'A'.
-		for (int i = start; i < inlen; ++i) {
+		for (int i = start; i < start + inlen; ++i) {
 			ic[j] = (char) temp[i];
 			j++;
 		}

@@ -75,10 +75,12 @@ internal class DataInputStream {
 	/// 读取
 	/// </summary>
 	public int Read(byte[] bs, int start, int len) {
-		// This reads from the underlying stream, not the buffer. It moves `seek` by 4 whatever
-		// `len` is.
-		this.seek += 4;
-		return this.ins.Read(bs, start, len);
+		// The constructor has read the stream to its end, so this copies from the buffer at `seek`
+		// and moves `seek` past the bytes copied.
+		len = Math.Min(len, bytebuf.Length - seek);
+		Array.Copy(bytebuf, seek, bs, start, len);
+		this.seek += len;
+		return len;
 	}
 	/// <summary>
 	/// 关闭流

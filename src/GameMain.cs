@@ -216,10 +216,9 @@ public class GameMain : MonoBehaviour
                 Win.abf.PointerReleased(x, y, groupIndex, pointerId);
                 break;
             case 2:
-                // Drag is judged by the change in x + y since the press, not by a real distance. A
-                // move of +20 in x and -20 in y sums to 0 and is not sent. Only changes above 10
-                // pass.
-                mY = Mathf.Abs((x + y) - (m_DX + m_DY));
+                // Drag is judged by the change in x plus the change in y since the press, each
+                // counted positive, so +20 in x and -20 in y makes 40. Only changes above 10 pass.
+                mY = Mathf.Abs(x - m_DX) + Mathf.Abs(y - m_DY);
                 if (mY > 10)
                 {
                     Win.abf.PointerDragged(x, y, groupIndex, pointerId);
@@ -787,7 +786,7 @@ public class GameMain : MonoBehaviour
             {
                 using (AndroidJavaObject jo = ajc.GetStatic<AndroidJavaObject>("currentActivity"))
                 {
-                    AndroidJavaClass jc = new AndroidJavaClass("com.zenlavio.tom.pkxyxm2jztg.UnityPlayerNativeActivity");
+                    using AndroidJavaClass jc = new AndroidJavaClass("com.zenlavio.tom.pkxyxm2jztg.UnityPlayerNativeActivity");
                     jo.Call(funname, obj);
                     return true;
                 }
@@ -812,7 +811,7 @@ public class GameMain : MonoBehaviour
              int y_dest, int transform, int alpha)
     {
         DrawRegionNew(src, x_src, y_src, width, height, x_dest,
-            y_dest, 0, 0, transform, 0, 100, 0);
+            y_dest, 0, 0, transform, 0, alpha, 0);
     }
 
     /// <summary>

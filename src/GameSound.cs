@@ -51,8 +51,6 @@ public class GameSound
 	public static void PlaySound(string name, int loopTime)
 	{
 		int soundID = Torlero.Game.Sound.GetSoundID(name);
-		// Volume is always reset to full on play, overriding any earlier SetSound level.
-		audioSources[soundID].volume = 1f;
 		// With loopTime 0 the clip restarts every call; otherwise a clip already playing is left
 		// alone.
 		if (loopTime == 0)

@@ -56,9 +56,8 @@ public class GraphicsJava
 		int num2 = (rgb >> 16) & 0xFF;
 		int num3 = (rgb >> 8) & 0xFF;
 		int num4 = rgb & 0xFF;
-		// Channels are passed as 0-255 floats, while Color expects 0-1, so any nonzero channel
-		// saturates; 0x808080 gives values of 128 each.
-		color = new Color((float)num2, (float)num3, (float)num4, (float)a);
+		// Channels and alpha are 0-255 and Color expects 0-1, so 0x808080 gives 128/255 each.
+		color = new Color((float)num2 / 255f, (float)num3 / 255f, (float)num4 / 255f, (float)a / 255f);
 	}
 
 	public void SetColor(int rgb)
@@ -67,7 +66,7 @@ public class GraphicsJava
 		int num2 = (rgb >> 16) & 0xFF;
 		int num3 = (rgb >> 8) & 0xFF;
 		int num4 = rgb & 0xFF;
-		color = new Color((float)num2, (float)num3, (float)num4);
+		color = new Color((float)num2 / 255f, (float)num3 / 255f, (float)num4 / 255f);
 	}
 
 	public void DrawChar(char ch, int x, int y, int maxWidth, int maxHeight, int anchor, int align)
@@ -102,8 +101,8 @@ public class GraphicsJava
 
 	public void DrawImage(Image img, int x, int y, int anchor)
 	{
-		// Whole image is drawn with zero anchor, so the anchor argument has no effect.
-		GameMain.DrawRegion(img, 0, 0, img.GetWidth(), img.GetHeight(), x, y, 0, 0);
+		// Whole image is drawn untransformed and opaque; the anchor argument has no effect.
+		GameMain.DrawRegion(img, 0, 0, img.GetWidth(), img.GetHeight(), x, y, 0, 100);
 	}
 
 	public void DrawRegion(Image img, int srcX, int srcY, int width, int height, int destX, int destY, int anchorX, int anchorY, int transform, int rotation, int opacity, int rgb)

@@ -116,4 +116,15 @@ public class SaveTests
 		GameMain.save(new byte[] { 9, 8 }, "/tail.dat");
 		Assert.Equal(new byte[] { 9, 8 }, GameMain.load("/tail.dat"));
 	}
+
+	// Read takes its bytes from where the last read ended and moves on by as many.
+	[Fact]
+	public void ReadTakesBytesInOrder()
+	{
+		DataInputStream input = new DataInputStream(new MemoryStream(new byte[] { 1, 2, 3, 0, 5 }));
+		byte[] bs = new byte[3];
+		Assert.Equal(3, input.Read(bs, 0, 3));
+		Assert.Equal(new byte[] { 1, 2, 3 }, bs);
+		Assert.Equal(5, input.ReadShort());
+	}
 }

@@ -54,4 +54,20 @@ public class StartTests
 		Assert.Equal(0, Win.GetValue("M0"));
 		Assert.Equal(0, Skill.CD[0]);
 	}
+
+	// The title music plays at its 011 volume (80), and a sound keeps the level SetSound gave it.
+	[Fact]
+	public void SoundsPlayAtTheirVolume()
+	{
+		Win.TempScritps.Clear();
+		Menu.DelMenuID(-1);
+		TestGame.Start();
+		TestGame.Run("frames 60");
+		UnityEngine.AudioSource bgm = GameSound.audioSources[Sound.GetSoundID("/bgm1.wav")];
+		Assert.True(bgm.isPlaying);
+		Assert.Equal(0.8f, bgm.volume);
+		Sound.SetSound("按钮", 50);
+		Sound.PlaySound("按钮");
+		Assert.Equal(0.5f, GameSound.audioSources[Sound.GetSoundID("/s_btn.wav")].volume);
+	}
 }
