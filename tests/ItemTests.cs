@@ -180,4 +180,18 @@ public class ItemTests
 		Assert.Single(Win.ࠑ);
 		Assert.Equal(5, ((Arm)Win.ࠑ[0]).id);
 	}
+
+	[Fact]
+	public void GivenSwordWithAGemKeepsItsCountAndStats()
+	{
+		Tables();
+		Arm.AddGoods(2, null, "6");
+		Arm sword = (Arm)Win.ࠑ[0];
+		Assert.Equal(1, sword.count);
+		int attack = sword.attack;
+		Arm.AddGoods(0);
+		Arm.GoodsUpdata();
+		Assert.Equal(attack, sword.attack);
+		Assert.Same(sword, Win.ࠑ[1]);
+	}
 }

@@ -176,6 +176,11 @@ namespace Torlero.Game
 			catch (System.Exception ex)
 			{
 				GameMain.DebugPrint(ex.ToString());
+				// A read that fails partway keeps no partly filled arrays; the data reads as empty.
+				imagePath = null;
+				rects = null;
+				bk = null;
+				actData = null;
 			}
 		}
 	}

@@ -422,7 +422,7 @@ namespace Torlero.Game
 
 		public int GetActionSize(int actID)
 		{
-			if (this.actData == null || actID >= this.actData.Length)
+			if (this.actData == null || actID < 0 || actID >= this.actData.Length)
 			{
 				return 0;
 			}
@@ -514,7 +514,7 @@ namespace Torlero.Game
 					if (flip > 0 && flip != 2)
 					{
 						Rection max = this.GetMaxRection(x, y, key);
-						Point offXY = this.GetFlipOff(max, f, this.ࢺ);
+						Point offXY = this.GetFlipOff(max, f, flip);
 						ox = p.x + offXY.x;
 						oy = p.y + offXY.y;
 					}

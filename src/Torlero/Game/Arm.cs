@@ -369,7 +369,6 @@ public class Arm
 		for (int i = 0;i < this.holes.Length;i ++ ) {
 			if (this.holes[i] == 0) {
 				this.holes[i] = gemId;
-				this.count = this.holes.Length - (i + 1);
 				break;
 			}
 		}
@@ -1197,7 +1196,7 @@ public class Arm
 	}
 	/// <summary>
 	/// Bubble sort by id, ascending. It swaps only on strictly greater, so entries with equal ids
-	/// keep their order. Then each item's bonuses are reapplied.
+	/// keep their order. Then each item's stats are rebuilt from its base row and bonuses.
 	/// </summary>
 	public static void GoodsUpdata() {
 		if (Win.ࠑ.Count > 1) {
@@ -1218,6 +1217,7 @@ public class Arm
 
 			for (int i = 0;i < Win.ࠑ.Count;i ++ ) {
 				Arm arm = (Arm)Win.ࠑ[i];
+				arm.UpdataBase(arm.id);
 				arm.Updata();
 			}
 		}

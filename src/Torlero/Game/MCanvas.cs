@@ -195,7 +195,9 @@ namespace Torlero.Game
         public static int TransKey(int x)
         {
             // Negative and positive codes for the same key are folded together here, so everything
-            // below sees only values of zero or more. A raw -3 arrives as 3.
+            // below sees only values of zero or more. A raw -3 arrives as 3. Only the W958c branch
+            // reads the raw code, as its pound and star keys send -3 and -4.
+            int code = x;
             x = System.Math.Abs(x);
 
             // Only the four direction codes are claimed here. Any other code falls through to the
@@ -271,7 +273,7 @@ namespace Torlero.Game
             }
             else if (Device.TestDevice("W958c"))
             {
-                switch (x)
+                switch (code)
                 {
                     case 109: return KEY_NUM9;
                     case 110: return KEY_NUM9;

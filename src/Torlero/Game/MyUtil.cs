@@ -23,12 +23,11 @@ namespace Torlero.Game
 				}
 
 		/// <summary>
-		/// When the four coordinates add up to 0 the result is 0. This also happens for points that
-		/// are not at the origin, such as (1,-1) to (2,-2).
+		/// When the two points are the same the result is 0, as they give no direction.
 		/// </summary>
 		public static double getAngle(int px1, int py1, int px2, int py2)
 				{
-					if(px1+py1+px2+py2==0)
+					if(px1==px2&&py1==py2)
 					{
 							return 0;
 					}
@@ -188,13 +187,13 @@ namespace Torlero.Game
 			}
 
 		/// <summary>
-		/// Integer square root by bit pairs; p starts at 1, so the loop ends as soon as p shifts to
-		/// 0. For example Sqrt(16) gives 0.
+		/// Integer square root by bit pairs; p starts at the highest power of 4 a long holds. For
+		/// example Sqrt(16) gives 4 and Sqrt(17) also gives 4.
 		/// </summary>
 		public static long Sqrt(long x)
 			{
 				long y=0;
-				for(long p=1;p>0;p>>=2)
+				for(long p=1L<<62;p>0;p>>=2)
 				{
 					if(x>=y+p)
 					{

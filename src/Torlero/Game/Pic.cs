@@ -221,15 +221,16 @@ namespace	Torlero.Game
 								ActData	adata;
 								switch(resType)
 								{
-										// resType 0 treats the cached object as an Image and also
-										// clears its pixel data.
+										// resType 0 also clears the pixel data of a cached Image; an
+										// entry holding action data or a failed (null) load has none.
 										case	0:
-											lgImage=(Image)p.picObject;
-											lgImage.texture=null;
+											lgImage=p.picObject as Image;
+											if(lgImage!=null)
+												lgImage.texture=null;
 											lgImage=null;
 										break;
 										case	1:
-											adata=(ActData)p.picObject;
+											adata=p.picObject as ActData;
 											adata=null;
 										break;
 								}
