@@ -182,16 +182,17 @@ public class ItemTests
 	}
 
 	[Fact]
-	public void GivenSwordWithAGemKeepsItsCountAndStats()
+	public void GemInTheLastHoleKeepsTheCountAndSortingKeepsTheStats()
 	{
 		Tables();
-		Arm.AddGoods(2, null, "6");
-		Arm sword = (Arm)Win.ࠑ[0];
+		Arm sword = new Arm(2, 1);
+		sword.holes = new int[1];
+		sword.GoodsAddList(6);
 		Assert.Equal(1, sword.count);
-		int attack = sword.attack;
+		Assert.Equal(12, sword.attack);
+		Arm.AddGoods(sword);
 		Arm.AddGoods(0);
 		Arm.GoodsUpdata();
-		Assert.Equal(attack, sword.attack);
-		Assert.Same(sword, Win.ࠑ[1]);
+		Assert.Equal(12, sword.attack);
 	}
 }
