@@ -180,4 +180,19 @@ public class ItemTests
 		Assert.Single(Win.ࠑ);
 		Assert.Equal(5, ((Arm)Win.ࠑ[0]).id);
 	}
+
+	[Fact]
+	public void GemInTheLastHoleKeepsTheCountAndSortingKeepsTheStats()
+	{
+		Tables();
+		Arm sword = new Arm(2, 1);
+		sword.holes = new int[1];
+		sword.GoodsAddList(6);
+		Assert.Equal(1, sword.count);
+		Assert.Equal(12, sword.attack);
+		Arm.AddGoods(sword);
+		Arm.AddGoods(0);
+		Arm.GoodsUpdata();
+		Assert.Equal(12, sword.attack);
+	}
 }
