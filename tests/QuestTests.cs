@@ -111,4 +111,32 @@ public class QuestTests
 		Assert.Equal(1100, Win.money);
 		Assert.Equal(2, Achieve.IsAchieveOK(1));
 	}
+
+	// A list menu without lines (its constructor's null case) and without a script, shown or
+	// hidden by name with a script id.
+	[Fact]
+	public void ListMenuWithoutLinesOrScript()
+	{
+		TestGame.Start();
+		Menu.DelMenuID(-1);
+		Menu m = new Menu(10, 10, "任务", null, 3);
+		Assert.Equal(0, m.itemTotal);
+		m.menuName = "list";
+		Menu.AddMenu(m);
+		Menu.SetMenus("list", false, 0, 0, 1);
+		Assert.False(m.visible);
+		Menu.DelMenuID(-1);
+	}
+
+	// 037,i,&B names the shop's stock entry with its own level.
+	[Fact]
+	public void ShopStockNameShowsItsLevel()
+	{
+		ItemTests.Tables();
+		Win.OpenShop("2");
+		Menu.SetMenuTopTxt(5, "&B", 0, 0, true, 0, 0, null);
+		MenuItem item = (MenuItem)Menu.GetMenu().script.bk[Menu.GetMenu().script.ࡔ].ࡾ[5];
+		Assert.Equal("铁剑1级", item.colorFont.lines[0]);
+		Menu.DelMenuID(-1);
+	}
 }

@@ -61,4 +61,14 @@ public class TalkTests
 		Assert.Equal(new[] { c4, w }, f.colors[1]);
 		Assert.True(new ColorFont("a{1b").colors[0].All(c => c == w));
 	}
+
+	[Fact]
+	public void ColorFontSetStringMeasuresOnlyTheNewText()
+	{
+		TestGame.Start();
+		ColorFont f = new ColorFont("一二三四|b|c");
+		f.SetString("a", 9999);
+		Assert.Equal(MCanvas.ࢾ, f.height);
+		Assert.Equal(Win.StringWidth("a"), f.width);
+	}
 }

@@ -68,6 +68,7 @@ namespace Torlero.Game {
 			int pos = 0;
 			int emptyLines = 0;
 			bool trailing = true;
+			width = height = 0;
 			for (int i = 0; i < lines.Length; i++) {
 				colors[i] = new int[lines[i].Length];
 				for (int j = 0; j < lines[i].Length; j++) {

@@ -257,10 +257,10 @@ namespace Torlero.Game
 			lineHeight = MCanvas.ࢾ;
 			items = lines;
 			visibleCount = rowsShown;
-			int i;
+			int i, count = lines == null ? 0 : lines.Length;
 			// The width is the widest line plus a margin on each side. The title can widen it
 			// further, but without a margin.
-			for (i = 0; i < items.Length; i++)
+			for (i = 0; i < count; i++)
 			{
 				if (Win.StringWidth(items[i]) + MCanvas.lj * 2 > width)
 				{
@@ -276,22 +276,22 @@ namespace Torlero.Game
 			int shown = visibleCount;
 			if (shown == 0)
 			{
-				shown = lines.Length;
+				shown = count;
 			}
-			if (shown < lines.Length)
+			if (shown < count)
 			{
 				height = shown * lineHeight;
 			}
 			else
 			{
-				height = lines.Length * lineHeight;
+				height = count * lineHeight;
 			}
 			if (visibleCount == 0)
 			{
 				visibleCount = shown;
 			}
 			scrollTop = 0;
-			itemTotal = lines.Length;
+			itemTotal = count;
 			SetXY(x, y);
 			menuType = 0;
 		}
@@ -464,7 +464,7 @@ namespace Torlero.Game
 				for (int col = 0; col < columns; col++)
 				{
 					int cellX = col * cellWidth + marginX + offsetX;
-					int cellY = row * cellHeight + marginX + offsetY;
+					int cellY = row * cellHeight + marginY + offsetY;
 					// Only cells at least partly inside the clip height are drawn. The cell index
 					// still advances for every cell so it stays in step with the list.
 					if (cellY + cellHeight > 0 && cellY < clipHeight)
@@ -616,7 +616,7 @@ namespace Torlero.Game
 		{
 			if (lines != null && lines.Length > 0)
 			{
-				firstItemWidth = (byte)Win.StringWidth(lines[0]);
+				firstItemWidth = Win.StringWidth(lines[0]);
 			}
 			items = lines;
 		}
@@ -1147,11 +1147,9 @@ namespace Torlero.Game
 								if (mode == 0)
 								{
 									text = arm.name;
-									// The level suffix is read from currentArm, not from the arm
-									// looked up by dataIndex.
-									if (currentArm.level > 0)
+									if (arm.level > 0)
 									{
-										text = text + currentArm.level + "级";
+										text = text + arm.level + "级";
 									}
 								}
 								else
@@ -1304,12 +1302,11 @@ namespace Torlero.Game
 					{
 						menu.script.SetAction(action);
 					}
-					if (scriptId != 0)
+					if (scriptId != 0 && menu.script != null)
 					{
 						menu.script.StartScript(scriptId);
 					}
-					// The pointer is moved even when scriptId is 0. menu.script is used here
-					// without the null check applied just above.
+					// The pointer is moved even when scriptId is 0.
 					menu.PointLocalUpdata(point);
 				}
 			}
@@ -1664,7 +1661,7 @@ namespace Torlero.Game
 								if (item.menu != null)
 								{
 									// If the grid moved between press and release, the touch was a
-									// scroll, not a tap. The method returns early so the touch
+									// scroll, not a tap. The switch is left early so the touch
 									// script does not run.
 									if (item.menu.offsetX != item.menu.dragStartX || item.menu.offsetY != item.menu.dragStartY)
 									{
@@ -1681,7 +1678,8 @@ namespace Torlero.Game
 												scrollSpeed = 300;
 											}
 										}
-										return 0;
+										result = 0;
+										break;
 									}
 								}
 								// Touch scripts start from touchScript, which SetTouchFrameID
