@@ -61,4 +61,45 @@ public class TalkTests
 		Assert.Equal(new[] { c4, w }, f.colors[1]);
 		Assert.True(new ColorFont("a{1b").colors[0].All(c => c == w));
 	}
+
+	[Fact]
+	public void InfoBoxWithSwappedKeysShowsTheLabelItHas()
+	{
+		TestGame.Start();
+		Event.current = new Event { type = EventType.Repaint };
+		Info inf = new Info("提示", "一行", 300);
+		inf.retValue = null;
+		MCanvas.isExchangeOperateKey = true;
+		try
+		{
+			GUI.drawn.Clear();
+			inf.Draw(new GraphicsJava());
+		}
+		finally
+		{
+			MCanvas.isExchangeOperateKey = false;
+		}
+		Assert.Contains(GUI.drawn, d => d.StartsWith("label \"确定\""));
+	}
+
+	[Fact]
+	public void MenuItemsDrawTheirLayerListAndRole()
+	{
+		TestGame.NewGame();
+		Event.current = new Event { type = EventType.Repaint };
+		GraphicsJava g = new GraphicsJava();
+		GUI.drawn.Clear();
+		new MenuItem { ࡲ = 12, layer = 1, data = "层一" }.Draw(g, 0, 0, null, 1);
+		new MenuItem { ࡲ = 12, data = "层零" }.Draw(g, 0, 0, null, 1);
+		Assert.Contains(GUI.drawn, d => d.StartsWith("label \"层一\""));
+		Assert.DoesNotContain(GUI.drawn, d => d.StartsWith("label \"层零\""));
+		// A title list under an ordinary name shows its own lines.
+		GUI.drawn.Clear();
+		new MenuItem { ࡲ = 10, name = "列表", data = "甲+乙,0,21,-", rect = new Rection(0, 0, 100, 60) }.Draw(g, 100, 100, null);
+		Assert.Contains(GUI.drawn, d => d.StartsWith("label \"乙\""));
+		// A role picture with a script field draws the hero.
+		GUI.drawn.Clear();
+		new MenuItem { ࡲ = 5, name = "role", data = "hero,0,0,0,npc1", rect = new Rection(0, 0, 48, 64) }.Draw(g, 100, 100, null);
+		Assert.Contains(GUI.drawn, d => d.StartsWith("tex hero "));
+	}
 }

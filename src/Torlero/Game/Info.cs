@@ -173,7 +173,7 @@ namespace Torlero.Game
 				infoWidth = realInfoWidth / startIndex;
 				infoHeight = realInfoHeight / startIndex;
 				startIndex--;
-				if (startIndex <= 1)
+				if (startIndex < 1)
 				{
 					startIndex = 1;
 					infoWidth = realInfoWidth;
@@ -245,11 +245,11 @@ namespace Torlero.Game
 			// When the operate keys are swapped, the two labels trade sides.
 			if (MCanvas.isExchangeOperateKey)
 			{
-				if (okValue != null)
+				if (retValue != null)
 				{
 					Win.DrawString(g, retValue, infoX + 2, infoY + infoHeight - MCanvas.lj - 3, 0);
 				}
-				if (retValue != null && (IsInfoOk(num) || conditionIndex == 0))
+				if (okValue != null && (IsInfoOk(num) || conditionIndex == 0))
 				{
 					Win.DrawString(g, okValue, infoX + infoWidth - Win.StringWidth(okValue) - 2, infoY + infoHeight - MCanvas.lj - 3, 0);
 				}

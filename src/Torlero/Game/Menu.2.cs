@@ -153,12 +153,11 @@ namespace Torlero.Game
 
         public void Draw(GraphicsJava g, int x, int y, Plays ani, int fid)
         {
-            Draw(g, x, y, ani, 0, (Rection)null);
+            Draw(g, x, y, ani, fid, (Rection)null);
         }
 
         /// <summary>
-        /// An item draws only when its layer matches fid. The two shorter overloads always pass 0,
-        /// and the 5-argument one ignores its fid.
+        /// An item draws only when its layer matches fid. The 4-argument overload passes 0.
         /// </summary>
         public void Draw(GraphicsJava g, int x, int y, Plays ani, int fid, Rection clip)
         {
@@ -476,8 +475,8 @@ namespace Torlero.Game
                                 }
                             }
                             // A fifth field is a script name that loads from Win.abm with
-                            // the .ms extension. pic is null at this point for a "role" item.
-                            if (picParams.Length >= 5)
+                            // the .ms extension. A "role" item has no pic to take it.
+                            if (picParams.Length >= 5 && pic != null)
                             {
                                 string scriptName = picParams[4];
                                 StringBuilder sb = new StringBuilder();
@@ -539,8 +538,7 @@ namespace Torlero.Game
                     case 6:
                         // The sub-menu is built once from
                         // "x,y,w,h,kind,showCount[,cursor,skin,lines,cols[,extraValue,extraText[,cursorModule]]]".
-                        // An unknown kind leaves menu null, and the optional fields that follow
-                        // then throw.
+                        // An unknown kind leaves menu null, and the item draws nothing.
                         if (menu == null)
                         {
                             string[] args = Win.GetStrings(data, ',');
@@ -606,6 +604,10 @@ namespace Torlero.Game
                                         menu.mode = 3;
                                     }
                                 }
+                                if (menu == null)
+                                {
+                                    break;
+                                }
                                 if (12 <= args.Length)
                                 {
                                     menu.lockAnimation = Win.ToInt(args[10]);
@@ -637,11 +639,10 @@ namespace Torlero.Game
                     case 7:
                         RoleData mainRole = RoleData.GetRoleData(RoleData.vm);
                         int rtid = Win.ToInt(data);
-                        // An equipment slot that is out of range or empty draws nothing. This also
-                        // skips the clip reset.
+                        // An equipment slot that is out of range or empty draws nothing.
                         if (MyUtil.IsArrayOut(rtid, mainRole.ࡊ) || mainRole.ࡊ[rtid] == null)
                         {
-                            return;
+                            break;
                         }
                         Win.DrawIcon(g, 0, mainRole.ࡊ[rtid].ࡎ, x + rt, y + rtb);
                         break;
@@ -723,7 +724,7 @@ namespace Torlero.Game
                             }
                             if (this.menu != null)
                             {
-                                string[] titles = null;
+                                string[] titles = this.menu.items;
                                 if (name.Equals("任务菜单"))
                                 {
                                     titles = Mission.GetMissionName();
@@ -734,8 +735,8 @@ namespace Torlero.Game
                                     titles = Achieve.GetAchieveName();
                                     this.menu.Updata(titles);
                                 }
-                                // For names other than the two special menus, titles is still null
-                                // here and this line throws. The visible rows are capped at 4.
+                                // Other names keep the menu's own lines. The visible rows are capped
+                                // at 4.
                                 this.menu.visibleCount = (byte)titles.Length;
                                 if (this.menu.visibleCount > 4)
                                 {
@@ -1271,6 +1272,7 @@ namespace Torlero.Game
         public void setMsg(string msg, int atime, int color, int x, int y)
         {
             this.text = msg;
+            this.time = atime;
             this.color = color;
             this.x = x;
             this.y = y;

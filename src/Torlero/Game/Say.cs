@@ -68,13 +68,17 @@ namespace Torlero.Game
                     count++;
                 }
             }
-            // Only the count of non-empty lines is kept, but the first count lines are copied; an
-            // empty line in the middle would shift the text.
+            // Only the non-empty lines are kept; source skips the empty ones.
             texts = new SayTxt[count];
             int colorIndex = 0;
-            for (int line = 0; line < texts.Length; line++)
+            int source = 0;
+            for (int line = 0; line < texts.Length; line++, source++)
             {
-                int[] lineColors = new int[lines[line].Length];
+                while (lines[source].Length == 0)
+                {
+                    source++;
+                }
+                int[] lineColors = new int[lines[source].Length];
                 for (int c = 0; c < lineColors.Length; c++)
                 {
                     // colorIndex runs across all lines, so colors must hold at least as many
@@ -82,7 +86,7 @@ namespace Torlero.Game
                     lineColors[c] = colors[colorIndex];
                     colorIndex++;
                 }
-                texts[line] = new SayTxt(lines[line], lineColors);
+                texts[line] = new SayTxt(lines[source], lineColors);
             }
             this.side = side;
             this.style = style;
@@ -136,7 +140,7 @@ namespace Torlero.Game
                 // the left.
                 if (side == 0)
                 {
-                    Win.DrawImageRect(g, boxWidth - titleWidth, titleY, titleWidth, titleHeight, 0);
+                    Win.DrawImageRect(g, boxX + boxWidth - titleWidth, titleY, titleWidth, titleHeight, 0);
                     Win.DrawStringRect(g, speaker, boxWidth - titleWidth + boxX + MCanvas.lj, boxY - MCanvas.lk - MCanvas.lk / 2, 168640, 11789055);
                 }
                 else
