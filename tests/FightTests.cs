@@ -117,6 +117,23 @@ public class FightTests
 		Assert.Equal(4, Win.zo.Count);
 	}
 
+	// An enemy pushed up (a negative vertical push) moves up, pushed down moves down.
+	[Fact]
+	public void VerticalPushMovesTheEnemyItsWay()
+	{
+		Setup();
+		Win.LoadMap("map1");
+		Plays e = new Plays(2);
+		e.cj = 600;
+		e.ࡗ = 300;
+		e.pushY = -4;
+		e.UpdateMove(2);
+		Assert.Equal(296, e.ࡗ);
+		e.pushY = 4;
+		e.UpdateMove(2);
+		Assert.Equal(300, e.ࡗ);
+	}
+
 	// 皮甲 (item 3) carries dodge: worn, the hero dodges a hit the roll puts under it.
 	[Fact]
 	public void ArmourDodgeLetsTheHeroDodge()

@@ -82,4 +82,22 @@ public class MapTests
 		Assert.Single(Win.TempScritps);
 		Win.TempScritps.Clear();
 	}
+
+	// Checked together with the zone types, a door still waits and then fires as a door.
+	[Fact]
+	public void DoorCheckedWithZonesStaysADoor()
+	{
+		Hero(1130, 290);
+		Script door = new Script(1, 1100, 260, 64, 64, "s2");
+		Script.AddScript(door);
+		Win.zw = 2;
+		Win.TempScritps.Clear();
+		for (int i = 0; i < 21; i++)
+		{
+			Script.ScriptChick(2, 1);
+		}
+		Assert.True(door.triggered);
+		Assert.Single(Win.TempScritps);
+		Win.TempScritps.Clear();
+	}
 }

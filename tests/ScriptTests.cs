@@ -49,4 +49,14 @@ public class ScriptTests
         Run(7, lines);
         Assert.Equal(4, Win.GetValue("st_e"));
     }
+
+    [Fact]
+    public void ClearStringEmptiesEveryBuffer()
+    {
+        ScriptTxtBuffer.InitScriptTxtBuffer();
+        Run(0, "070,S1,甲", "071,S7,5", "002");
+        Assert.Equal("5", ScriptTxtBuffer.GetString(7));
+        ScriptTxtBuffer.ClearString();
+        Assert.Equal(new[] { "", "" }, new[] { ScriptTxtBuffer.GetString(1), ScriptTxtBuffer.GetString(7) });
+    }
 }

@@ -2897,7 +2897,7 @@ namespace Torlero.Game
                 for (int i = 0; i < hit.ࡢ.Count; i++)
                 {
                     int[] range = (int[])hit.ࡢ[i];
-                    Win.AddAttackNum(1, point.x, point.y, 0, Win.GetRandom(range[0], range[0]), 0, point.Angle);
+                    Win.AddAttackNum(1, point.x, point.y, 0, Win.GetRandom(range[0], range[1]), 0, point.Angle);
                 }
             }
             else
@@ -3468,7 +3468,7 @@ namespace Torlero.Game
         /// <summary>
         /// For the player, a vertical way becomes the facing side and a negative push flips the
         /// side. The map scroller then moves by the absolute push. Other fighters move only for a
-        /// positive push.
+        /// positive sideways push, and up or down by the vertical push.
         /// </summary>
         public void UpdateMove(int way)
         {
@@ -3565,8 +3565,8 @@ namespace Torlero.Game
                         {
                             case 0:
                                 {
-                                    this.ࡗ = this.ࡗ - this.pushY;
-                                    this.cg = this.cg - this.pushY;
+                                    this.ࡗ = this.ࡗ + this.pushY;
+                                    this.cg = this.cg + this.pushY;
                                     break;
                                 }
 
@@ -4458,6 +4458,10 @@ namespace Torlero.Game
                         {
                             arrived = true;
                         }
+                    }
+                    else
+                    {
+                        this.stuckCount = 0;
                     }
                     if (this.lastX != this.cj)
                     {

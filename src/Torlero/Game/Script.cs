@@ -80,8 +80,8 @@ namespace Torlero.Game
 			ScriptChick(type, type);
 		}
 		/// <summary>
-		/// Note that the branch is chosen by type, not by each script's own type, so otherType only
-		/// widens which scripts are matched.
+		/// Each matched script is handled by its own type, so otherType may name a zone of another
+		/// kind.
 		/// </summary>
 		public static void  ScriptChick(int type, int otherType)
 		{
@@ -93,7 +93,7 @@ namespace Torlero.Game
 					int mapX = Win.ࢴ.GetMapX();
 					int mapY = Win.ࢴ.GetMapY();
 					int margin, left, top, width, height;
-					int kind = type;
+					int kind = script.type;
 					switch (kind)
 					{
 						

@@ -58,9 +58,7 @@ namespace Torlero.Game
 		/// </summary>
 		internal static void ClearString()
 		{
-			// Only the first three slots are emptied; slots three to BUFF_NUM-1 keep their
-			// contents.
-			for (int i = 0; i < 3; i++)
+			for (int i = 0; i < BUFF_NUM; i++)
 			{
 				System.String buffStr = System.String.Empty;
 				buffList[i] = buffStr;

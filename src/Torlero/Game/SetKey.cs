@@ -53,8 +53,13 @@ namespace Torlero.Game
 			{
 				return;
 			}
-			// Only the slot is cleared; the item's Reset or the skill's key index are left as they
-			// were.
+			// A skill loses its key index before the slot is cleared; an item's Reset is left as
+			// it was.
+			if (SetKeyList[key] != null && SetKeyList[key].bSort == USE_SKILL)
+			{
+				SetKeyList[key].skill.iSetKeyIndex = -1;
+				Skill.SKILL_KEY[SetKeyList[key].skill.indexOfIni] = -1;
+			}
 			SetKeyList[key] = null;
 		}
 		

@@ -423,6 +423,14 @@ namespace Torlero.Game
 			//发动技能所花费的MP调整
 			skillData.Updata();
 
+			//判定是不是符合当前状态发动条件
+			if (!Win.roleIsReAct(useType))
+			{
+				// Checked before anything is spent, so a refused cast changes no mana, item,
+				// stamina or cooldown.
+				return;
+			}
+			
 			//查看当前法力能否释放技能,不够是否加蓝
 			if (Win.ࢴ.mp < skillData.spenPV)
 			{
@@ -437,14 +445,6 @@ namespace Torlero.Game
 					Win.ࢴ.sType = 4;
 					return;
 				}
-			}
-			
-			//判定是不是符合当前状态发动条件
-			if (!Win.roleIsReAct(useType))
-			{
-				// All checks run before anything is spent, so a refused cast changes no mana,
-				// stamina or cooldown.
-				return;
 			}
 			
 			Win.ࢴ.ScriptReset();
