@@ -63,8 +63,11 @@ public class MapTests
 		Assert.Equal(290, p.cj);
 	}
 
-	[Fact]
-	public void DoorFiresAfterItsWait()
+	// Checked alone or along with the type-2 zones, a door waits and then fires as a door.
+	[Theory]
+	[InlineData(0)]
+	[InlineData(2)]
+	public void DoorFiresAfterItsWait(int type)
 	{
 		Hero(1130, 290);
 		Script door = new Script(1, 1100, 260, 64, 64, "s2");
@@ -73,29 +76,11 @@ public class MapTests
 		Win.TempScritps.Clear();
 		for (int i = 0; i < 20; i++)
 		{
-			Script.ScriptChick(0, 1);
+			Script.ScriptChick(type, 1);
 		}
 		Assert.False(door.triggered);
 		Assert.Empty(Win.TempScritps);
-		Script.ScriptChick(0, 1);
-		Assert.True(door.triggered);
-		Assert.Single(Win.TempScritps);
-		Win.TempScritps.Clear();
-	}
-
-	// Checked together with the zone types, a door still waits and then fires as a door.
-	[Fact]
-	public void DoorCheckedWithZonesStaysADoor()
-	{
-		Hero(1130, 290);
-		Script door = new Script(1, 1100, 260, 64, 64, "s2");
-		Script.AddScript(door);
-		Win.zw = 2;
-		Win.TempScritps.Clear();
-		for (int i = 0; i < 21; i++)
-		{
-			Script.ScriptChick(2, 1);
-		}
+		Script.ScriptChick(type, 1);
 		Assert.True(door.triggered);
 		Assert.Single(Win.TempScritps);
 		Win.TempScritps.Clear();
