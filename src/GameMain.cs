@@ -210,10 +210,10 @@ public class GameMain : MonoBehaviour
                 // The press position is kept so that later drags can be compared with it.
                 m_DX = x;
                 m_DY = y;
-                Win.abf.PointerPressed(x, y, groupIndex, pointerId);
+                Win.instance.PointerPressed(x, y, groupIndex, pointerId);
                 break;
             case 1:
-                Win.abf.PointerReleased(x, y, groupIndex, pointerId);
+                Win.instance.PointerReleased(x, y, groupIndex, pointerId);
                 break;
             case 2:
                 // Drag is judged by the change in x plus the change in y since the press, each
@@ -221,7 +221,7 @@ public class GameMain : MonoBehaviour
                 mY = Mathf.Abs(x - m_DX) + Mathf.Abs(y - m_DY);
                 if (mY > 10)
                 {
-                    Win.abf.PointerDragged(x, y, groupIndex, pointerId);
+                    Win.instance.PointerDragged(x, y, groupIndex, pointerId);
                 }
                 break;
         }
@@ -244,7 +244,7 @@ public class GameMain : MonoBehaviour
         }
         if (jdm != null)
         {
-            Win.abf.Paint(g);
+            Win.instance.Paint(g);
         }
     }
 
@@ -534,7 +534,7 @@ public class GameMain : MonoBehaviour
     {
         // The exit prompt appears only when the engine exists and Win.menuMode is 0 and
         // Win.zw is 2; otherwise Escape and Home do nothing.
-        if (Win.abf != null && Win.menuMode == 0 && Win.zw == 2)
+        if (Win.instance != null && Win.menuMode == 0 && Win.gameMode == 2)
         {
             Win.GameToMsg(5);
         }
@@ -556,7 +556,7 @@ public class GameMain : MonoBehaviour
 
     public virtual bool Pause()
     {
-        Win.abf.HideNotify();
+        Win.instance.HideNotify();
         return true;
     }
 
@@ -577,7 +577,7 @@ public class GameMain : MonoBehaviour
         frameCount++;
         if (jdm != null)
         {
-            Win.abf.Run();
+            Win.instance.Run();
         }
         GameInput();
     }
@@ -591,10 +591,10 @@ public class GameMain : MonoBehaviour
         switch (flag)
         {
             case 0:
-                Win.abf.KeyPressed(keycode);
+                Win.instance.KeyPressed(keycode);
                 break;
             case 1:
-                Win.abf.KeyReleased(keycode);
+                Win.instance.KeyReleased(keycode);
                 break;
         }
     }

@@ -29,17 +29,17 @@ public class FightTests
 		Attack.InitData("/attack.dat");
 		Exp.InitData("/exp.dat");
 		Skill.InitData("/skill.dat");
-		Win.abf = Win.abf ?? new Win();
-		Win.zw = 2;
-		Win.zo.Clear();
-		Win.zo.Add(Win.ࢴ);
+		Win.instance = Win.instance ?? new Win();
+		Win.gameMode = 2;
+		Win.animations.Clear();
+		Win.animations.Add(Win.player);
 		Win.attackNums.Clear();
 		Win.TempScritps.Clear();
 		Win.shakeTime = 0;
-		Win.ࢌࢁ = false;
+		Win.gameOverPending = false;
 		Win.isSleep = false;
 		Win.showTalkCount = 0;
-		return Win.ࢴ;
+		return Win.player;
 	}
 
 	// An enemy hit by the hero's attack row, with the given draws (dodge roll, critical roll, ...).
@@ -48,7 +48,7 @@ public class FightTests
 		Plays hero = Setup();
 		Plays e = new Plays(2);
 		e.rt = passRate;
-		Win.zo.Add(e);
+		Win.animations.Add(e);
 		MCanvas.random = new FixedRandom(draws);
 		e.InitSuffer(new Attack(0, hero), null, hero);
 		return e;
@@ -63,7 +63,7 @@ public class FightTests
 	public void HitTakesHpByTheFormula()
 	{
 		Plays e = Hit(0, 99, 99);
-		int damage = Win.GetAttack2(Win.ࢴ.GetAttack(), e.defendPower);
+		int damage = Win.GetAttack2(Win.player.GetAttack(), e.defendPower);
 		Assert.Equal(30 - damage, e.hp);
 		Assert.Equal(new[] { 0, damage, 3 }, new[] { LastNum()[0], LastNum()[3], LastNum()[5] });
 		Assert.Equal(0, Win.shakeTime);
@@ -93,8 +93,8 @@ public class FightTests
 	public void CriticalAddsAndShakes()
 	{
 		Plays e = Hit(0, 99, 0);
-		int damage = Win.GetAttack2(Win.ࢴ.GetAttack(), e.defendPower);
-		damage += Win.GetNumCent(damage, Win.ࢺ);
+		int damage = Win.GetAttack2(Win.player.GetAttack(), e.defendPower);
+		damage += Win.GetNumCent(damage, Win.criticalDamagePercent);
 		Assert.Equal(30 - damage, e.hp);
 		Assert.Equal(4, LastNum()[5]);
 		Assert.Equal(6, Win.shakeTime);
@@ -106,15 +106,15 @@ public class FightTests
 		Plays hero = Setup();
 		Plays e = new Plays(2);
 		e.hp = 1;
-		Win.zo.Add(e);
+		Win.animations.Add(e);
 		MCanvas.random = new FixedRandom(99, 99, 3, 0, 0);
 		e.InitSuffer(new Attack(0, hero), null, hero);
 		Assert.True(e.isDead);
 		Assert.Equal(10, hero.ࡄ);
-		Praticle money = (Praticle)Win.zo[2], item = (Praticle)Win.zo[3];
+		Praticle money = (Praticle)Win.animations[2], item = (Praticle)Win.animations[3];
 		Assert.Equal(new[] { 6, -8, 6, 0 }, new[] { money.motion, money.itemId, item.motion, item.itemId });
 		e.InitSuffer(new Attack(0, hero), null, hero);
-		Assert.Equal(4, Win.zo.Count);
+		Assert.Equal(4, Win.animations.Count);
 	}
 
 	// An enemy pushed up (a negative vertical push) moves up, pushed down moves down.
@@ -155,8 +155,8 @@ public class FightTests
 	public void BurnAndPickUpNumbersSitOnScreen()
 	{
 		Plays hero = Setup();
-		Win.agb = -100;
-		Win.agc = -40;
+		Win.cameraX = -100;
+		Win.cameraY = -40;
 		Plays e = new Plays(2);
 		e.cj = 300;
 		e.ࡗ = 200;
@@ -164,7 +164,7 @@ public class FightTests
 		e.RunException(new GraphicsJava(), 0, 0);
 		Assert.Equal(new[] { 200, 160 }, new[] { LastNum()[1], LastNum()[2] });
 		Win.AddDrop(e, -5);
-		Praticle money = (Praticle)Win.zo[Win.zo.Count - 1];
+		Praticle money = (Praticle)Win.animations[Win.animations.Count - 1];
 		hero.cj = 300;
 		hero.ࡗ = 210;
 		for (int i = 0; i < 100 && money.motion == 6; i++)
@@ -172,7 +172,7 @@ public class FightTests
 			money.Draw(new GraphicsJava());
 		}
 		Assert.Equal(new[] { money.posX - 100, money.posY - 45 }, new[] { LastNum()[1], LastNum()[2] });
-		Win.agb = Win.agc = 0;
+		Win.cameraX = Win.cameraY = 0;
 	}
 
 	[Fact]
@@ -233,15 +233,15 @@ public class FightTests
 	public void HudBarsAndRageKey()
 	{
 		TestGame.NewGame();
-		Win.ࢴ.hp = Win.ࢴ.maxHp / 2;
-		Win.ࢴ.mp = 0;
-		Win.ࠇࠃ = 100;
+		Win.player.hp = Win.player.maxHp / 2;
+		Win.player.mp = 0;
+		Win.rage = 100;
 		TestGame.Run("frames 1");
 		Assert.Contains("tex hud uv 0,0.75,0.5,0.25 56,13,75,10", UnityEngine.GUI.drawn);
 		Assert.Contains("tex hud uv 0,0.5,0,0.25 56,31,0,10", UnityEngine.GUI.drawn);
 		Assert.Contains("tex hud uv 0,0.25,1,0.25 56,49,150,10", UnityEngine.GUI.drawn);
 		TestGame.Run("press Alpha0");
-		Assert.True(Win.ࢴ.IsException(19));
+		Assert.True(Win.player.IsException(19));
 	}
 
 	// The rage button (touch item 11) with a full gauge: red half-transparent copies of the hero
@@ -250,14 +250,14 @@ public class FightTests
 	public void RageLeavesRedAfterimages()
 	{
 		TestGame.NewGame();
-		Win.ࠇࠃ = 100;
+		Win.rage = 100;
 		TestGame.Run("click 760 40", "frames 6");
-		Plays copy = (Plays)Win.zo[Win.zo.Count - 1];
+		Plays copy = (Plays)Win.animations[Win.animations.Count - 1];
 		Assert.Equal(10, copy.ࢰ);
-		Assert.False(Win.ࢴ.IsFights(copy));
-		Assert.Contains(UnityEngine.GUI.drawn, s => s.StartsWith("tex " + Win.ࢴ.picName + " ") && s.Contains("color 1,0,0,0.5"));
+		Assert.False(Win.player.IsFights(copy));
+		Assert.Contains(UnityEngine.GUI.drawn, s => s.StartsWith("tex " + Win.player.picName + " ") && s.Contains("color 1,0,0,0.5"));
 		TestGame.Run("frames 120");
-		Assert.DoesNotContain(Win.zo.ToArray(), a => ((Animation)a).playType == 0 && ((Plays)a).ࢰ == 10);
+		Assert.DoesNotContain(Win.animations.ToArray(), a => ((Animation)a).playType == 0 && ((Plays)a).ࢰ == 10);
 		Assert.DoesNotContain(UnityEngine.GUI.drawn, s => s.Contains("color 1,0,0,0.5"));
 	}
 }

@@ -23,8 +23,8 @@ public class ItemTests
 		Achieve.InitData("/achieve.dat");
 		Achieve.ResetAllData();
 		RoleData.InitRoleData("0");
-		Win.ࢴ = new Plays(0);
-		Win.ࠑ.Clear();
+		Win.player = new Plays(0);
+		Win.MENU_ARM.Clear();
 		Win.money = 0;
 		Menu.DelMenu();
 		SoftMessage.msgBuff.Clear();
@@ -54,19 +54,19 @@ public class ItemTests
 	public void EquipSwapsAndChangesStats()
 	{
 		Tables();
-		int attack = Win.ࢴ.attackPower;
+		int attack = Win.player.attackPower;
 		Arm.AddGoods(2);
 		Arm.AddGoods(2);
-		Arm a = (Arm)Win.ࠑ[0], b = (Arm)Win.ࠑ[1];
+		Arm a = (Arm)Win.MENU_ARM[0], b = (Arm)Win.MENU_ARM[1];
 		Win.OpenBag();
 		Key(5);
-		Assert.Equal(attack + a.attack, Win.ࢴ.attackPower);
+		Assert.Equal(attack + a.attack, Win.player.attackPower);
 		Assert.Same(a, RoleData.GetRoleData(0).ࡊ[0]);
-		Assert.Equal(new object[] { b }, Win.ࠑ.ToArray());
+		Assert.Equal(new object[] { b }, Win.MENU_ARM.ToArray());
 		Key(5);
-		Assert.Equal(attack + b.attack, Win.ࢴ.attackPower);
+		Assert.Equal(attack + b.attack, Win.player.attackPower);
 		Assert.Same(b, RoleData.GetRoleData(0).ࡊ[0]);
-		Assert.Equal(new object[] { a }, Win.ࠑ.ToArray());
+		Assert.Equal(new object[] { a }, Win.MENU_ARM.ToArray());
 		Assert.Equal(1, a.count);
 	}
 
@@ -74,16 +74,16 @@ public class ItemTests
 	public void TakingOffTheWeaponSlotReturnsItUnlessTheBagIsFull()
 	{
 		Tables();
-		int attack = Win.ࢴ.attackPower;
+		int attack = Win.player.attackPower;
 		Arm.AddGoods(2);
-		Arm sword = (Arm)Win.ࠑ[0];
+		Arm sword = (Arm)Win.MENU_ARM[0];
 		Win.OpenBag();
 		Key(5);
 		Button("武器");
 		Button("使用");
-		Assert.Equal(attack, Win.ࢴ.attackPower);
+		Assert.Equal(attack, Win.player.attackPower);
 		Assert.Null(RoleData.GetRoleData(0).ࡊ[0]);
-		Assert.Equal(new object[] { sword }, Win.ࠑ.ToArray());
+		Assert.Equal(new object[] { sword }, Win.MENU_ARM.ToArray());
 		Win.itemSide = 0;
 		Key(5);
 		for (int i = 0; i < Arm.ࡤ; i++)
@@ -93,8 +93,8 @@ public class ItemTests
 		Button("武器");
 		Button("使用");
 		Assert.Same(sword, RoleData.GetRoleData(0).ࡊ[0]);
-		Assert.Equal(attack + sword.attack, Win.ࢴ.attackPower);
-		Assert.Equal(Arm.ࡤ, Win.ࠑ.Count);
+		Assert.Equal(attack + sword.attack, Win.player.attackPower);
+		Assert.Equal(Arm.ࡤ, Win.MENU_ARM.Count);
 		Assert.Equal("空间不足", TestGame.LastMessage());
 	}
 
@@ -111,11 +111,11 @@ public class ItemTests
 		Assert.NotEmpty(sword.holes);
 		int attack = sword.attack;
 		Arm.AddGoods(6);
-		Win.ࠑ.Insert(0, sword);
+		Win.MENU_ARM.Insert(0, sword);
 		Win.OpenBag();
 		Button("镶嵌");
 		Assert.Equal(attack + 2, sword.attack);
-		Assert.Equal(new object[] { sword }, Win.ࠑ.ToArray());
+		Assert.Equal(new object[] { sword }, Win.MENU_ARM.ToArray());
 	}
 
 	[Fact]
@@ -123,11 +123,11 @@ public class ItemTests
 	{
 		Tables();
 		Arm.AddGoods(0);
-		Win.ࢴ.hp = 10;
+		Win.player.hp = 10;
 		Win.OpenBag();
 		Key(5);
-		Assert.Equal(60, Win.ࢴ.hp);
-		Assert.Empty(Win.ࠑ);
+		Assert.Equal(60, Win.player.hp);
+		Assert.Empty(Win.MENU_ARM);
 	}
 
 	[Fact]
@@ -138,16 +138,16 @@ public class ItemTests
 		Win.money = 99;
 		Key(5);
 		Assert.Equal(99, Win.money);
-		Assert.Empty(Win.ࠑ);
+		Assert.Empty(Win.MENU_ARM);
 		Win.money = 100;
 		Key(5);
 		Assert.Equal(0, Win.money);
-		Arm sword = (Arm)Win.ࠑ[0];
+		Arm sword = (Arm)Win.MENU_ARM[0];
 		Assert.Equal(2, sword.id);
 		Win.itemSide = 0;
 		Menu.iconIndex = 0;
 		Button("出售");
-		Assert.Empty(Win.ࠑ);
+		Assert.Empty(Win.MENU_ARM);
 		Assert.Equal(sword.GetBuyPrice(), Win.money);
 	}
 
@@ -163,7 +163,7 @@ public class ItemTests
 		Win.OpenShop("0");
 		Key(5);
 		Assert.Equal(500, Win.money);
-		Assert.Equal(56, Win.ࠑ.Count);
+		Assert.Equal(56, Win.MENU_ARM.Count);
 	}
 
 	[Fact]
@@ -173,12 +173,12 @@ public class ItemTests
 		Arm.AddGoods(4, 2);
 		Win.OpenBag();
 		Button("合成");
-		Assert.Single(Win.ࠑ);
-		Assert.Equal(2, ((Arm)Win.ࠑ[0]).count);
+		Assert.Single(Win.MENU_ARM);
+		Assert.Equal(2, ((Arm)Win.MENU_ARM[0]).count);
 		Arm.AddGoods(4);
 		Button("合成");
-		Assert.Single(Win.ࠑ);
-		Assert.Equal(5, ((Arm)Win.ࠑ[0]).id);
+		Assert.Single(Win.MENU_ARM);
+		Assert.Equal(5, ((Arm)Win.MENU_ARM[0]).id);
 	}
 
 	[Fact]

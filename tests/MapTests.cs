@@ -8,12 +8,12 @@ public class MapTests
 	static Plays Hero(int x, int y)
 	{
 		TestGame.Root();
-		Win.ࢴ = new Plays();
+		Win.player = new Plays();
 		Win.LoadMap("map1");
-		Win.ࢴ.cj = x;
-		Win.ࢴ.ࡗ = y;
-		Win.ࢴ.speed = 6;
-		return Win.ࢴ;
+		Win.player.cj = x;
+		Win.player.ࡗ = y;
+		Win.player.speed = 6;
+		return Win.player;
 	}
 
 	[Fact]
@@ -23,21 +23,21 @@ public class MapTests
 		Win.soundIsChecked = Win.musicSwitch = true;
 		// Paused on the title, a key only resumes: S does not move the cursor, J does not choose.
 		TestGame.Run("frames 60", "pause", "press S", "pause", "press J", "frames 5");
-		Assert.Equal(1, Win.zw);
+		Assert.Equal(1, Win.gameMode);
 		Assert.Contains(UnityEngine.GUI.drawn, s => s.StartsWith("label \"▶\" 270,220,"));
 		TestGame.Run("click 400 230", "frames 60");
-		Assert.Equal(2, Win.zw);
-		Assert.Equal(200, Win.ࢴ.cj);
+		Assert.Equal(2, Win.gameMode);
+		Assert.Equal(200, Win.player.cj);
 		TestGame.Run("key down D", "frames 10", "key up D");
-		Assert.True(Win.ࢴ.cj > 250);
+		Assert.True(Win.player.cj > 250);
 		Assert.Contains(GameSound.audioSources, a => a.loop && a.isPlaying);
-		int x = Win.ࢴ.cj;
+		int x = Win.player.cj;
 		TestGame.Run("pause", "pause", "frames 30");
-		Assert.Equal(29, Win.zw);
+		Assert.Equal(29, Win.gameMode);
 		Assert.DoesNotContain(GameSound.audioSources, a => a.loop && a.isPlaying);
 		TestGame.Run("key down D", "frames 10", "key up D");
-		Assert.Equal(2, Win.zw);
-		Assert.Equal(x, Win.ࢴ.cj);
+		Assert.Equal(2, Win.gameMode);
+		Assert.Equal(x, Win.player.cj);
 		Assert.Contains(GameSound.audioSources, a => a.loop && a.isPlaying);
 	}
 
@@ -45,7 +45,7 @@ public class MapTests
 	public void BlockedTileStopsTheHero()
 	{
 		Plays p = Hero(200, 228);
-		Assert.Equal(1280, Win.ࡷ࢛);
+		Assert.Equal(1280, Win.mapWidth);
 		new Win().MoveMapAndRole(p, 1, true);
 		Assert.Equal(228, p.ࡗ);
 		new Win().MoveMapAndRole(p, 0, true);
@@ -72,7 +72,7 @@ public class MapTests
 		Hero(1130, 290);
 		Script door = new Script(1, 1100, 260, 64, 64, "s2");
 		Script.AddScript(door);
-		Win.zw = 2;
+		Win.gameMode = 2;
 		Win.TempScritps.Clear();
 		for (int i = 0; i < 20; i++)
 		{

@@ -32,10 +32,10 @@ public class QuestTests
 		Assert.Equal(0, Win.money);
 		Win.MissionKill(2);
 		Assert.Equal(2, Mission.GetMissionState(0));
-		int exp = Win.ࢴ.ࡄ;
+		int exp = Win.player.ࡄ;
 		TalkToNpc();
 		Assert.Equal(100, Win.money);
-		Assert.Equal(exp + 50, Win.ࢴ.ࡄ);
+		Assert.Equal(exp + 50, Win.player.ࡄ);
 		Assert.Equal(3, Mission.GetMissionState(0));
 		Assert.Empty(Mission.mstSql);
 		TalkToNpc();
@@ -63,7 +63,7 @@ public class QuestTests
 		int kills = Achieve.calcKillBossCount;
 		boss.hp = 1;
 		MCanvas.random = new FixedRandom(99, 99);
-		boss.InitSuffer(new Attack(0, Win.ࢴ), null, Win.ࢴ);
+		boss.InitSuffer(new Attack(0, Win.player), null, Win.player);
 		TestGame.Run("frames 60");
 		Assert.Equal(kills + 1, Achieve.calcKillBossCount);
 		Assert.Equal(2, Mission.GetMissionState(1));
@@ -85,7 +85,7 @@ public class QuestTests
 		for (int i = 0; i < 3; i++)
 		{
 			Win.says.Clear();
-			Win.abf.NpcScriptRun(npc);
+			Win.instance.NpcScriptRun(npc);
 		}
 		Menu.DelMenuID(-1);
 	}
@@ -99,10 +99,10 @@ public class QuestTests
 		Assert.Equal(0, Achieve.IsAchieveOK(1));
 		Assert.Equal(-1, Achieve.GetAchieveBound(1));
 		Win.money = 1000;
-		Win.zy = 17;
+		Win.frameCount = 17;
 		Win.AchieveRun();
 		Assert.Equal(0, Achieve.IsAchieveOK(1));
-		Win.zy = 18;
+		Win.frameCount = 18;
 		Win.AchieveRun();
 		Assert.Equal(1, Achieve.IsAchieveOK(1));
 		Assert.Equal(0, Achieve.GetAchieveBound(1));

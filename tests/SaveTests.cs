@@ -20,7 +20,7 @@ public class SaveTests
 	{
 		Boot();
 		Torlero.Game.RoleData.InitRoleData("0");
-		Plays p = Win.ࢴ = new Plays(0);
+		Plays p = Win.player = new Plays(0);
 		Win.LoadMap("map1");
 		Win.mapName = "map1";
 		Script.AddScript(new Script(1, 1100, 260, 64, 64, "s2"));
@@ -28,7 +28,7 @@ public class SaveTests
 		p.ࡗ = 320;
 		p.ru = 4;
 		p.attackPower = 77;
-		Win.ࠑ.Clear();
+		Win.MENU_ARM.Clear();
 		Arm.AddGoods(0, 3);
 		Arm sword = new Arm(2);
 		sword.GoodsAddPro(4, 9);
@@ -43,21 +43,21 @@ public class SaveTests
 		Win.SaveGame();
 		byte[] saved = GameMain.load(Win.SavePath);
 
-		Win.ࢴ = new Plays(0);
-		Win.ࠑ.Clear();
+		Win.player = new Plays(0);
+		Win.MENU_ARM.Clear();
 		Win.money = 0;
 		Win.vars.Clear();
 		Win.LoadMap("map2");
 		Win.LoadGame();
 
-		p = Win.ࢴ;
-		Assert.Equal(2, Win.zw);
+		p = Win.player;
+		Assert.Equal(2, Win.gameMode);
 		Assert.Equal("map1", Win.mapName);
-		Assert.Equal(1280, Win.ࡷ࢛);
+		Assert.Equal(1280, Win.mapWidth);
 		Assert.Equal(new[] { 300, 320, 4, 77 }, new[] { p.cj, p.ࡗ, p.ru, p.attackPower });
-		Assert.Contains((object)p, Win.zo.ToArray());
+		Assert.Contains((object)p, Win.animations.ToArray());
 		Assert.Equal("s2", ((Script)Assert.Single(Script.scripts)).name);
-		Assert.Equal(2, Win.ࠑ.Count);
+		Assert.Equal(2, Win.MENU_ARM.Count);
 		Assert.Equal(3, Arm.GetGoods(0).count);
 		Assert.Equal(sword.attack, Arm.GetGoods(1).attack);
 		Assert.Equal(3, Torlero.Game.RoleData.GetRoleData(0).ࡊ[1].id);
@@ -76,7 +76,7 @@ public class SaveTests
 		Win.ChangeMode(1);
 		SoftMessage.msgBuff.Clear();
 		Win.LoadGame();
-		Assert.Equal(1, Win.zw);
+		Assert.Equal(1, Win.gameMode);
 		Assert.Single(SoftMessage.msgBuff);
 	}
 
@@ -95,7 +95,7 @@ public class SaveTests
 		Assert.DoesNotContain(GameSound.audioSources, a => a.isPlaying);
 		TestGame.Run("click 400 100");
 		Assert.True(GameSound.audioSources[Sound.GetSoundID("/bgm1.wav")].isPlaying);
-		Assert.Equal(1, Win.zw);
+		Assert.Equal(1, Win.gameMode);
 		TestGame.Run("click 400 370", "click 400 370", "click 400 220", "click 400 220", "frames 5");
 		Assert.False(Win.soundIsChecked || Win.musicSwitch);
 		Assert.DoesNotContain(GameSound.audioSources, a => a.isPlaying);

@@ -61,7 +61,7 @@ public class SkillTests
 		Arm.AddGoods(1);
 		Skill.UseSkill(0, 100);
 		Assert.Equal(25, hero.mp);
-		Assert.Empty(Win.ࠑ);
+		Assert.Empty(Win.MENU_ARM);
 		Assert.Equal(36, Skill.CD[0]);
 	}
 
@@ -75,7 +75,7 @@ public class SkillTests
 		Assert.Null(SetKey.SetKeyList[2]);
 		Arm.AddGoods(0);
 		Arm.AddGoods(0);
-		Arm potion = (Arm)Win.ࠑ[0];
+		Arm potion = (Arm)Win.MENU_ARM[0];
 		SetKey.SetKeys(2, potion);
 		hero.hp = 10;
 		Win.KeyFight(55, true);

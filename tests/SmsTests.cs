@@ -42,11 +42,11 @@ public class SmsTests
 	public void ExitPromptOnlyInPlayWithNoMenu()
 	{
 		TestGame.Start();
-		int mode = Win.zw;
+		int mode = Win.gameMode;
 		Menu.menus.Clear();
 		GameMain.instance.exitGameMsg();
 		Assert.Equal(0, Win.msgId);
-		Win.zw = 2;
+		Win.gameMode = 2;
 		Menu.menus.Add(new Menu());
 		GameMain.instance.exitGameMsg();
 		Assert.Equal(0, Win.msgId);
@@ -54,7 +54,7 @@ public class SmsTests
 		GameMain.instance.exitGameMsg();
 		Assert.Equal(5, Win.msgId);
 		Assert.True(Win.isSleep);
-		Win.abf.KeyPressed(7);
+		Win.instance.KeyPressed(7);
 		Assert.Equal(0, Win.msgId);
 		Assert.False(Win.isSleep);
 		GameMain.instance.exitGameMsg();
@@ -62,10 +62,10 @@ public class SmsTests
 		Assert.Equal(0, Win.msgId);
 		Assert.False(Application.quitRequested);
 		GameMain.instance.exitGameMsg();
-		Win.abf.KeyPressed(53);
+		Win.instance.KeyPressed(53);
 		Assert.True(Application.quitRequested);
 		Assert.Equal(0, Win.msgId);
-		Win.zw = mode;
+		Win.gameMode = mode;
 		Application.quitRequested = false;
 	}
 }

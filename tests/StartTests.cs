@@ -11,12 +11,12 @@ public class StartTests
 		Win.TempScritps.Clear();
 		Menu.DelMenuID(-1);
 		TestGame.Start();
-		Assert.Equal(5, Win.zw);
+		Assert.Equal(5, Win.gameMode);
 		Assert.Contains(UnityEngine.GUI.drawn, s => s.Contains("载入中 "));
 		TestGame.Run("frames 60");
-		Assert.Equal(1, Win.zw);
-		Assert.NotNull(Win.abf.ࠒ);
-		Assert.Same(Win.abf.ࠒ, Menu.GetMenu(0));
+		Assert.Equal(1, Win.gameMode);
+		Assert.NotNull(Win.instance.titleMenu);
+		Assert.Same(Win.instance.titleMenu, Menu.GetMenu(0));
 		foreach (string entry in new[] { "新游戏", "继续游戏", "帮助", "声音开关", "退出" })
 		{
 			Assert.Contains(UnityEngine.GUI.drawn, s => s.Contains("\"" + entry + "\""));
@@ -36,21 +36,21 @@ public class StartTests
 		Assert.Single(SoftMessage.msgBuff.ToArray(), pointer);
 		Win.money = 500;
 		Arm.AddGoods(0, 3);
-		Win.ࠇࠃ = 100;
+		Win.rage = 100;
 		Win.SetValues("M0", 2);
 		Skill.CD[0] = 50;
 		Win.Script_LoadScript("/over.ms");
 		TestGame.Run("frames 30", "click 400 240", "frames 5");
-		Assert.Equal(1, Win.zw);
+		Assert.Equal(1, Win.gameMode);
 		Assert.Empty(SoftMessage.msgBuff);
 		TestGame.Run("click 400 230", "frames 60");
-		Assert.Equal(2, Win.zw);
+		Assert.Equal(2, Win.gameMode);
 		Assert.Single(SoftMessage.msgBuff.ToArray(), pointer);
 		TestGame.Run("press J");
 		Assert.DoesNotContain(SoftMessage.msgBuff.ToArray(), pointer);
 		Assert.Equal(0, Win.money);
-		Assert.Empty(Win.ࠑ);
-		Assert.Equal(0, Win.ࠇࠃ);
+		Assert.Empty(Win.MENU_ARM);
+		Assert.Equal(0, Win.rage);
 		Assert.Equal(0, Win.GetValue("M0"));
 		Assert.Equal(0, Skill.CD[0]);
 	}

@@ -290,11 +290,11 @@ public class Arm
 		}
 	}
 	public static Arm GetGoods(int index) {
-		if (MyUtil.IsVectorOut(index, Win.ࠑ)) {
+		if (MyUtil.IsVectorOut(index, Win.MENU_ARM)) {
 			return null;
 		}
 
-		return ((Arm)Win.ࠑ[index]);
+		return ((Arm)Win.MENU_ARM[index]);
 	}
 	/// <summary>
 	/// As a side effect, sets listIndex to each item's position in source. A type of -1 matches
@@ -469,7 +469,7 @@ public class Arm
 		}
 
 		// The level requirement is only shown while the current role's level is below it.
-		if (this.level > 0 && Win.ࢴ.ru < this.level) {
+		if (this.level > 0 && Win.player.ru < this.level) {
 			builder.Append("{4  " + this.level + armData.GetItemName(6) + "}|");
 		}
 
@@ -931,8 +931,8 @@ public class Arm
 	/// Looks up by Reset, not by position; returns -1 when absent.
 	/// </summary>
 	public static int GetGoodsListID(int uid) {
-		for (int i = 0;i < Win.ࠑ.Count;i ++ ) {
-			Arm arm = (Arm)Win.ࠑ[i];
+		for (int i = 0;i < Win.MENU_ARM.Count;i ++ ) {
+			Arm arm = (Arm)Win.MENU_ARM[i];
 			if (arm.Reset == uid) {
 				return i;
 			}
@@ -1017,15 +1017,15 @@ public class Arm
 	/// 0.
 	/// </summary>
 	public static void MudGoods(int index) {
-		if (index < 0 || index >= Win.ࠑ.Count) {
+		if (index < 0 || index >= Win.MENU_ARM.Count) {
 			return;
 		}
 
-		Arm arm = (Arm)Win.ࠑ[index];
+		Arm arm = (Arm)Win.MENU_ARM[index];
 		if (arm.count > 0) {
 			arm.count -- ;
 			if (arm.count <= 0) {
-				Win.ࠑ.RemoveAt(index);
+				Win.MENU_ARM.RemoveAt(index);
 			}
 		}
 	}
@@ -1134,14 +1134,14 @@ public class Arm
 		AddGoods(arm);
 	}
 	public static bool IsGoodsFull() {
-		if (Win.ࠑ.Count >= ࡤ) {
+		if (Win.MENU_ARM.Count >= ࡤ) {
 			return true;
 		}
 
 		return false;
 	}
 	public static int IsGoodsNullNum() {
-		return ࡤ - Win.ࠑ.Count;
+		return ࡤ - Win.MENU_ARM.Count;
 	}
 	public static void SubGoods(Arm material, int index) {
 		if (material.combineTarget == 0) {
@@ -1177,8 +1177,8 @@ public class Arm
 	/// </summary>
 	public static void AddGoods(Arm newArm) {
 		bool addNew = true;
-		for (int i = 0;i < Win.ࠑ.Count;i ++ ) {
-			Arm arm = (Arm)Win.ࠑ[i];
+		for (int i = 0;i < Win.MENU_ARM.Count;i ++ ) {
+			Arm arm = (Arm)Win.MENU_ARM[i];
 			if (arm.id == newArm.id && newArm.maxStack > 1) {
 				arm.count ++ ;
 				addNew = false;
@@ -1191,7 +1191,7 @@ public class Arm
 				newArm.count = 1;
 			}
 
-			Win.ࠑ.Add(newArm);
+			Win.MENU_ARM.Add(newArm);
 		}
 	}
 	/// <summary>
@@ -1199,24 +1199,24 @@ public class Arm
 	/// keep their order. Then each item's stats are rebuilt from its base row and bonuses.
 	/// </summary>
 	public static void GoodsUpdata() {
-		if (Win.ࠑ.Count > 1) {
+		if (Win.MENU_ARM.Count > 1) {
 			Arm first = null;
 			Arm second = null;
 			Arm swap = null;
-			for (int pass = 0;pass < Win.ࠑ.Count;pass ++ ) {
-				for (int i = 0;i < Win.ࠑ.Count - 1;i ++ ) {
-					first = (Arm)Win.ࠑ[i];
-					second = (Arm)Win.ࠑ[i + 1];
+			for (int pass = 0;pass < Win.MENU_ARM.Count;pass ++ ) {
+				for (int i = 0;i < Win.MENU_ARM.Count - 1;i ++ ) {
+					first = (Arm)Win.MENU_ARM[i];
+					second = (Arm)Win.MENU_ARM[i + 1];
 					if (first.id > second.id) {
 						swap = first;
-						Win.ࠑ[i] = second;
-						Win.ࠑ[i + 1] = swap;
+						Win.MENU_ARM[i] = second;
+						Win.MENU_ARM[i + 1] = swap;
 					}
 				}
 			}
 
-			for (int i = 0;i < Win.ࠑ.Count;i ++ ) {
-				Arm arm = (Arm)Win.ࠑ[i];
+			for (int i = 0;i < Win.MENU_ARM.Count;i ++ ) {
+				Arm arm = (Arm)Win.MENU_ARM[i];
 				arm.UpdataBase(arm.id);
 				arm.Updata();
 			}

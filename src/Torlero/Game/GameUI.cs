@@ -195,7 +195,7 @@ namespace Torlero.Game
 					menu.Draw(g, menu.cf, menu.cg);
 					menu.DrawData(g, menu.cf, menu.cg, menu);
 					menu.Updata();
-					Win.abf.NpcScriptRun(menu);
+					Win.instance.NpcScriptRun(menu);
 					break;
 				case 4:
 					// Kind 4 shows for ShowVarTime frames; when the count runs out, the frame and
@@ -224,7 +224,7 @@ namespace Torlero.Game
 			for (int i = 0; i < GameUIList.Count; i++)
 			{
 				Plays p = (Plays)GameUIList[i];
-				Win.abf.NpcScriptRun(p);
+				Win.instance.NpcScriptRun(p);
 			}
 		}
 

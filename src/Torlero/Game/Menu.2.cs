@@ -227,7 +227,7 @@ namespace Torlero.Game
                                 if (tid == 1 || tid == 3)
                                 {
                                     int value = MyUtil.ToInt(data.Substring(index + 1, data.Length - (index + 1)));
-                                    ani.DrawAnimation(g, x + rt, y + rtb, value, 0, Win.zy);
+                                    ani.DrawAnimation(g, x + rt, y + rtb, value, 0, Win.frameCount);
                                 }
                             }
                             if (st.Equals("Z"))
@@ -262,9 +262,9 @@ namespace Torlero.Game
                             if (data.Equals("PPP1"))
                             {
                                 int tr = 0;
-                                for (int i = 0; i < Win.zo.Count; i++)
+                                for (int i = 0; i < Win.animations.Count; i++)
                                 {
-                                    Animation mani = (Animation)Win.zo[i];
+                                    Animation mani = (Animation)Win.animations[i];
                                     if (mani.playType != 0)
                                     {
                                         continue;
@@ -480,7 +480,7 @@ namespace Torlero.Game
                             {
                                 string scriptName = picParams[4];
                                 StringBuilder sb = new StringBuilder();
-                                sb.Append(Win.abm + "/");
+                                sb.Append(Win.scriptPath + "/");
                                 sb.Append(scriptName);
                                 sb.Append(".ms");
                                 pic.dc = Win.LoadStaticScript(sb.ToString());
@@ -488,9 +488,9 @@ namespace Torlero.Game
                                 pic.scriptState = 0;
                             }
                         }
-                        if (name != null && name.Equals("role") && Win.ࢴ != null)
+                        if (name != null && name.Equals("role") && Win.player != null)
                         {
-                            Win.ࢴ.DrawAnimation(g, x + rt + rect.w / 2, y + rtb + rect.h, action, 0);
+                            Win.player.DrawAnimation(g, x + rt + rect.w / 2, y + rtb + rect.h, action, 0);
                         }
                         else if (pic != null && pic.imgs != null)
                         {
@@ -531,7 +531,7 @@ namespace Torlero.Game
                             Rection MyClip = new Rection(x + rt, y + rtb, w, h);
                             pic.DrawData(g, xx, yy, pic, 0, MyClip);
                             pic.Update();
-                            Win.abf.NpcScriptRun(pic);
+                            Win.instance.NpcScriptRun(pic);
                         }
                         break;
 
@@ -563,7 +563,7 @@ namespace Torlero.Game
                                 }
                                 if (kind.Equals("arm"))
                                 {
-                                    menu = new Menu(nx, ny, Win.ࠑ, rw, rh, cx);
+                                    menu = new Menu(nx, ny, Win.MENU_ARM, rw, rh, cx);
                                     menu.marginX = nl;
                                     menu.marginY = cl;
                                     menu.script = new Plays();
@@ -571,7 +571,7 @@ namespace Torlero.Game
                                 }
                                 else if (kind.Equals("buy"))
                                 {
-                                    menu = new Menu(nx, ny, Win.ࡐࡈ, rw, rh, cx);
+                                    menu = new Menu(nx, ny, Win.MENU_BUY, rw, rh, cx);
                                     menu.marginX = nl;
                                     menu.marginY = cl;
                                     menu.script = new Plays();
@@ -579,7 +579,7 @@ namespace Torlero.Game
                                 }
                                 else if (kind.Equals("arms"))
                                 {
-                                    menu = new Menu(nx, ny, Win.ࠑ, rw, rh, cx);
+                                    menu = new Menu(nx, ny, Win.MENU_ARM, rw, rh, cx);
                                     menu.marginX = nl;
                                     menu.marginY = cl;
                                     menu.script = new Plays();
@@ -587,7 +587,7 @@ namespace Torlero.Game
                                 }
                                 else if (kind.Equals("set"))
                                 {
-                                    menu = new Menu(nx, ny, Win.ࡐࡈ, rw, rh, cx);
+                                    menu = new Menu(nx, ny, Win.MENU_BUY, rw, rh, cx);
                                     menu.marginX = nl;
                                     menu.marginY = cl;
                                     menu.script = new Plays();
@@ -920,7 +920,7 @@ namespace Torlero.Game
                 // neither empty nor full.
                 if (second > 0 && value != vmax && value != 0)
                 {
-                    ani.DrawAnimation(g, ax, ay, second, 0, Win.zy);
+                    ani.DrawAnimation(g, ax, ay, second, 0, Win.frameCount);
                 }
             }
         }
@@ -1189,7 +1189,7 @@ namespace Torlero.Game
             {
                 MinMsg mi = (MinMsg)messages[i];
                 g.SetColor(mi.color);
-                GameMain.DrawString(mi.text, Win.agb + mi.x, Win.agc + mi.y + mi.up, MinMsg.fontSize);
+                GameMain.DrawString(mi.text, Win.cameraX + mi.x, Win.cameraY + mi.y + mi.up, MinMsg.fontSize);
                 g.SetColor(0xFFFFFF);
                 // Each frame the notice rises by its current speed, and the speed drops by one
                 // until it reaches 1. From 10 the first nine frames add up to 54 pixels, and after
@@ -1253,16 +1253,16 @@ namespace Torlero.Game
         {
             int xx = 0;
             int yy = 0;
-            if (Win.ࢴ != null)
+            if (Win.player != null)
             {
                 // The width is estimated as character count times fontSize, so the notice is
                 // centred on the player only roughly. With the default of 16, a 5-character
                 // message starts 40 pixels left of the player.
                 int strWidth = msg.Length * fontSize;
-                xx = Win.ࢴ.cj - strWidth / 2;
+                xx = Win.player.cj - strWidth / 2;
                 // The notice starts 120 pixels above the player's position. Without a player it is
                 // placed at 0,0 relative to the camera.
-                yy = Win.ࢴ.ࡗ - 120;
+                yy = Win.player.ࡗ - 120;
             }
             setMsg(msg, atime, color, xx, yy);
         }

@@ -334,7 +334,7 @@ namespace Torlero.Game
 				script.ࢰ = 12;
 			}
 			script.scriptName = name;
-			script.dc = Win.LoadStaticScript(Win.abm + "/" + name + ".ms");
+			script.dc = Win.LoadStaticScript(Win.scriptPath + "/" + name + ".ms");
 			script.StartScript(0);
 		}
 		
@@ -345,7 +345,7 @@ namespace Torlero.Game
 			if (refreshIcons)
 			{
 				refreshIcons = false;
-				icons = Win.ࡐࡈ;
+				icons = Win.MENU_BUY;
 				iconIndex = 0;
 			}
 			System.Collections.ArrayList list = null;
@@ -536,11 +536,11 @@ namespace Torlero.Game
 									
 									{
 										Skill skill = (Skill)list[index];
-										int iconWidth = Win.aaw.rects[skill.xf].w;
-										int iconHeight = Win.aaw.rects[skill.xf].h;
+										int iconWidth = Win.iconAni.rects[skill.xf].w;
+										int iconHeight = Win.iconAni.rects[skill.xf].h;
 										int iconOffsetX = iconWidth / 4;
 										int iconOffsetY = (cellHeight - iconHeight) / 2;
-										Win.aaw.DrawModule(g, cellX + iconOffsetX, cellY + iconOffsetY, skill.xf, 0);
+										Win.iconAni.DrawModule(g, cellX + iconOffsetX, cellY + iconOffsetY, skill.xf, 0);
 										g.DrawString(skill.wy, cellX + marginX + iconWidth + iconOffsetX, cellY + marginY);
 										int level = Skill.useSkillCD[skill.indexOfIni];
 										int nameWidth = Win.StringWidth(skill.wy);
@@ -587,7 +587,7 @@ namespace Torlero.Game
 			{
 				int drawX = x + pointerWidth - pointerWidth / 5;
 				int drawY = y + pointerHeight - pointerHeight / 4;
-				pointerAnimation.DrawAnimation(g, drawX, drawY, pointerAction, 0, Win.zy);
+				pointerAnimation.DrawAnimation(g, drawX, drawY, pointerAction, 0, Win.frameCount);
 			}
 		}
 		
@@ -1138,12 +1138,12 @@ namespace Torlero.Game
 								break;
 							
 							case 66:
-								if (MyUtil.IsVectorOut(dataIndex, Win.ࡐࡈ))
+								if (MyUtil.IsVectorOut(dataIndex, Win.MENU_BUY))
 								{
 									item.oi = false;
 									return;
 								}
-								arm = (Arm)Win.ࡐࡈ[dataIndex];
+								arm = (Arm)Win.MENU_BUY[dataIndex];
 								if (mode == 0)
 								{
 									text = arm.name;
@@ -1159,7 +1159,7 @@ namespace Torlero.Game
 								break;
 							
 							case 65:
-								goodsList = Arm.GetGoodsList(goodsFilter, Win.ࠑ);
+								goodsList = Arm.GetGoodsList(goodsFilter, Win.MENU_ARM);
 								if (MyUtil.IsVectorOut(dataIndex, goodsList))
 								{
 									item.oi = false;
@@ -1170,12 +1170,12 @@ namespace Torlero.Game
 								break;
 							
 							case 83:
-								if (MyUtil.IsVectorOut(dataIndex, Win.ࡐࡈ))
+								if (MyUtil.IsVectorOut(dataIndex, Win.MENU_BUY))
 								{
 									item.oi = false;
 									return;
 								}
-								skill = (Skill)Win.ࡐࡈ[dataIndex];
+								skill = (Skill)Win.MENU_BUY[dataIndex];
 								skillId = skill.indexOfIni;
 								text = skill.wy;
 								text += Skill.GetString(skillId);
@@ -1268,7 +1268,7 @@ namespace Torlero.Game
 				Menu menu = (Menu)menus[i];
 				if (menu.script != null && menu.script.dc != null)
 				{
-					Win.abf.NpcScriptRun(menu.script);
+					Win.instance.NpcScriptRun(menu.script);
 				}
 			}
 		}
@@ -1336,7 +1336,7 @@ namespace Torlero.Game
 			if (menus.Count == 0)
 			{
 				childItem = -1;
-				Win.ࡐࡈ.Clear();
+				Win.MENU_BUY.Clear();
 			}
 			GameMain.gc();
 		}
@@ -1798,7 +1798,7 @@ namespace Torlero.Game
 		
 		public bool KeyPressed(int key)
 		{
-			if (Win.acj)
+			if (Win.isFrozen)
 			{
 				return true;
 			}
@@ -1851,7 +1851,7 @@ namespace Torlero.Game
 						case 6:
 							
 						case 53:
-							Win.abf.MenuMessage(this, selectedIndex);
+							Win.instance.MenuMessage(this, selectedIndex);
 							break;
 						
 						case 7:

@@ -504,7 +504,7 @@ namespace Torlero.Game
             if (script != null && script.Length > 0)
             {
                 System.Text.StringBuilder path = new System.Text.StringBuilder();
-                path.Append(Win.abm + "/");
+                path.Append(Win.scriptPath + "/");
                 path.Append(script);
                 path.Append(".ms");
                 this.dc = Win.LoadStaticScript(path.ToString());
@@ -536,34 +536,34 @@ namespace Torlero.Game
             // zero.
             if (this.ࢰ == 1)
             {
-                scale = Win.aak;
+                scale = Win.monsterScale;
                 if (scale <= 0)
                 {
                     scale = 1;
                 }
-                this.attackPower = Win.GetNumCent(Win.aal * scale, this.baseAttack);
-                this.defendPower = Win.GetNumCent(Win.aam * scale, this.baseDefend);
-                this.magicPower = Win.GetNumCent(Win.ࠤ * scale, this.baseMagic);
-                this.maxHp = Win.GetNumCent(Win.ࢸ * scale, this.baseHp);
+                this.attackPower = Win.GetNumCent(Win.monsterAttackPercent * scale, this.baseAttack);
+                this.defendPower = Win.GetNumCent(Win.monsterDefendPercent * scale, this.baseDefend);
+                this.magicPower = Win.GetNumCent(Win.monsterMagicPercent * scale, this.baseMagic);
+                this.maxHp = Win.GetNumCent(Win.monsterHpPercent * scale, this.baseHp);
                 this.hp = this.maxHp;
-                Win.aai++;
+                Win.monsterSpawnCount++;
                 Win.agi = false;
-                this.speed += Win.ࣉࢉ;
+                this.speed += Win.monsterSpeedBonus;
             }
             if (this.ࢰ == 3)
             {
                 // The favor array is indexed by the id minus 123; an id below 123 gives a negative
                 // index and throws.
                 int index = this.ࡹ - 123;
-                int favor = Win.ࠁ[index];
+                int favor = Win.partnerFavor[index];
                 // Partner stats are a percentage of the player's: 50% plus twice the favor. For
                 // example, favor 20 gives 90% of the player's attack, defence and max HP.
                 int bonus = favor * 2;
-                this.attackPower = Win.GetNumCent(Win.ࢴ.attackPower, 50 + bonus);
-                this.defendPower = Win.GetNumCent(Win.ࢴ.defendPower, 50 + bonus);
-                this.maxHp = Win.GetNumCent(Win.ࢴ.maxHp, 50 + bonus);
+                this.attackPower = Win.GetNumCent(Win.player.attackPower, 50 + bonus);
+                this.defendPower = Win.GetNumCent(Win.player.defendPower, 50 + bonus);
+                this.maxHp = Win.GetNumCent(Win.player.maxHp, 50 + bonus);
                 this.hp = this.maxHp;
-                this.speed = Win.ࢴ.speed;
+                this.speed = Win.player.speed;
                 // Speed bonuses stack: favor 60 gives +2 and favor 120 gives +4 over the player's
                 // speed.
                 if (favor > 10)
@@ -589,7 +589,7 @@ namespace Torlero.Game
             if (!this.scriptName.Equals("-") && this.scriptName.Length > 0)
             {
                 System.Text.StringBuilder script = new System.Text.StringBuilder();
-                script.Append(Win.abm + "/");
+                script.Append(Win.scriptPath + "/");
                 script.Append(this.scriptName);
                 script.Append(".ms");
                 this.dc = Win.LoadStaticScript(script.ToString());
@@ -650,11 +650,11 @@ namespace Torlero.Game
         /// </summary>
         public void addCatHP()
         {
-            if (this.hp > Win.aik)
+            if (this.hp > Win.bossHpStep)
             {
-                int rest = this.hp % Win.aik;
+                int rest = this.hp % Win.bossHpStep;
                 this.hp = this.hp - rest;
-                this.hp = this.hp + Win.aik - 1;
+                this.hp = this.hp + Win.bossHpStep - 1;
                 this.maxHp = this.hp;
             }
         }
@@ -664,7 +664,7 @@ namespace Torlero.Game
         /// </summary>
         public void InitScriptPic()
         {
-            if (Win.zw != 5)
+            if (Win.gameMode != 5)
             {
                 return;
             }
@@ -967,7 +967,7 @@ namespace Torlero.Game
 
                 case 1:
                     {
-                        if (this.ࡗ + step < Win.ࠇࢀ)
+                        if (this.ࡗ + step < Win.mapHeight)
                         {
                             inside = true;
                         }
@@ -977,7 +977,7 @@ namespace Torlero.Game
 
                 case 2:
                     {
-                        if (this.cj + step < Win.ࡷ࢛)
+                        if (this.cj + step < Win.mapWidth)
                         {
                             inside = true;
                         }
@@ -1009,7 +1009,7 @@ namespace Torlero.Game
             {
                 return this.cj;
             }
-            return this.cj + Win.agb;
+            return this.cj + Win.cameraX;
         }
 
         public int GetMapY()
@@ -1018,7 +1018,7 @@ namespace Torlero.Game
             {
                 return this.ࡗ;
             }
-            return this.ࡗ + Win.agc;
+            return this.ࡗ + Win.cameraY;
         }
 
         /// <summary>
@@ -1124,17 +1124,17 @@ namespace Torlero.Game
                 // A box whose fields sum to zero is treated as no attack box.
                 if (size != 0)
                 {
-                    int attackX = bk[part].rect_a.x + this.cj + Win.agb;
-                    int attackY = bk[part].rect_a.y + this.ࡗ + Win.agc;
+                    int attackX = bk[part].rect_a.x + this.cj + Win.cameraX;
+                    int attackY = bk[part].rect_a.y + this.ࡗ + Win.cameraY;
                     int attackW = bk[part].rect_a.w;
                     int attackH = bk[part].rect_a.h;
                     Torlero.Game.Rection body = target.GetBodyRect();
                     if (body != null)
                     {
-                        int bodyX = body.x + target.cj + Win.agb;
+                        int bodyX = body.x + target.cj + Win.cameraX;
                         // The target's height is added to its body Y, but not to the attack Y
                         // here.
-                        int bodyY = body.y + target.ࡗ + Win.agc + target.height;
+                        int bodyY = body.y + target.ࡗ + Win.cameraY + target.height;
                         int bodyW = body.w;
                         int bodyH = body.h;
                         if (Win.Collision(bodyX, bodyY, bodyW, bodyH, attackX, attackY, attackW, attackH) == true)
@@ -1161,15 +1161,15 @@ namespace Torlero.Game
             this.ca = type2;
             if (this.ca == 1)
             {
-                int scale = Win.aak;
+                int scale = Win.monsterScale;
                 if (scale <= 0)
                 {
                     scale = 1;
                 }
-                this.attackPower = Win.GetNumCent(Win.aan * scale, this.baseAttack);
-                this.defendPower = Win.GetNumCent(Win.aao * scale, this.baseDefend);
-                this.magicPower = Win.GetNumCent(Win.ࡃ * scale, this.baseMagic);
-                this.maxHp = Win.GetNumCent(Win.ࢱ * scale, this.baseHp);
+                this.attackPower = Win.GetNumCent(Win.bossAttackPercent * scale, this.baseAttack);
+                this.defendPower = Win.GetNumCent(Win.bossDefendPercent * scale, this.baseDefend);
+                this.magicPower = Win.GetNumCent(Win.bossMagicPercent * scale, this.baseMagic);
+                this.maxHp = Win.GetNumCent(Win.bossHpPercent * scale, this.baseHp);
                 this.hp = this.maxHp;
                 addCatHP();
                 Sound.StopSound("背景2");
@@ -1398,8 +1398,8 @@ namespace Torlero.Game
                 {
                     return;
                 }
-                int textX = this.cj + Win.agb - this.sayFont.width / 2;
-                int textY = this.ࡗ + Win.agc - this.sayFont.height - this.ࢴ + this.height - 30;
+                int textX = this.cj + Win.cameraX - this.sayFont.width / 2;
+                int textY = this.ࡗ + Win.cameraY - this.sayFont.height - this.ࢴ + this.height - 30;
                 int boxX = textX;
                 int boxY = textY;
                 int boxW = this.sayFont.width + 10;
@@ -1426,7 +1426,7 @@ namespace Torlero.Game
                 }
                 if (this.cj > tailX)
                 {
-                    tailX = this.cj + Win.agb;
+                    tailX = this.cj + Win.cameraX;
                 }
                 int tailStyle = 0;
                 if (this.cd == 1)
@@ -1458,7 +1458,7 @@ namespace Torlero.Game
         /// </summary>
         public bool NpcFight()
         {
-            if (Win.ࢴ == null || Win.ࢴ.hp <= 0 || Win.ࢴ.isDead)
+            if (Win.player == null || Win.player.hp <= 0 || Win.player.isDead)
             {
                 return false;
             }
@@ -1472,9 +1472,9 @@ namespace Torlero.Game
             if (Torlero.Game.Plays.actRect != null)
             {
                 int i = 0;
-                for (; i < Win.zo.Count; i++)
+                for (; i < Win.animations.Count; i++)
                 {
-                    Torlero.Game.Animation ani = (Torlero.Game.Animation)Win.zo[i];
+                    Torlero.Game.Animation ani = (Torlero.Game.Animation)Win.animations[i];
                     if (ani == null || ani.playType == 0)
                     {
                         Torlero.Game.Plays npc = (Torlero.Game.Plays)ani;
@@ -1509,12 +1509,12 @@ namespace Torlero.Game
                         }
                         if (body != null)
                         {
-                            int attackX = Torlero.Game.Plays.actRect.x + this.cj + Win.agb;
-                            int attackY = Torlero.Game.Plays.actRect.y + this.ࡗ + Win.agc + this.height;
+                            int attackX = Torlero.Game.Plays.actRect.x + this.cj + Win.cameraX;
+                            int attackY = Torlero.Game.Plays.actRect.y + this.ࡗ + Win.cameraY + this.height;
                             int attackW = Torlero.Game.Plays.actRect.w;
                             int attackH = Torlero.Game.Plays.actRect.h;
-                            int bodyX = body.x + victim.cj + Win.agb;
-                            int bodyY = body.y + victim.ࡗ + Win.agc + victim.height;
+                            int bodyX = body.x + victim.cj + Win.cameraX;
+                            int bodyY = body.y + victim.ࡗ + Win.cameraY + victim.height;
                             int bodyW = body.w;
                             int bodyH = body.h;
                             Torlero.Game.Point point = Win.CollisionPoint(bodyX, bodyY, bodyW, bodyH, attackX, attackY, attackW, attackH);
@@ -1578,7 +1578,7 @@ namespace Torlero.Game
             {
                 return false;
             }
-            if (Win.acj)
+            if (Win.isFrozen)
             {
                 return false;
             }
@@ -1625,9 +1625,9 @@ namespace Torlero.Game
             if (Torlero.Game.Plays.actRect != null)
             {
                 int i = 0;
-                for (; i < Win.zo.Count; i++)
+                for (; i < Win.animations.Count; i++)
                 {
-                    Torlero.Game.Animation ani = (Torlero.Game.Animation)Win.zo[i];
+                    Torlero.Game.Animation ani = (Torlero.Game.Animation)Win.animations[i];
                     if (i == 0)
                     {
                         continue;
@@ -1648,12 +1648,12 @@ namespace Torlero.Game
                     Torlero.Game.Rection body = npc.GetBodyRect();
                     if (body != null)
                     {
-                        int attackX = Torlero.Game.Plays.actRect.x + this.cj + Win.agb;
-                        int attackY = Torlero.Game.Plays.actRect.y + this.ࡗ + Win.agc + this.height;
+                        int attackX = Torlero.Game.Plays.actRect.x + this.cj + Win.cameraX;
+                        int attackY = Torlero.Game.Plays.actRect.y + this.ࡗ + Win.cameraY + this.height;
                         int attackW = Torlero.Game.Plays.actRect.w;
                         int attackH = Torlero.Game.Plays.actRect.h;
-                        int bodyX = body.x + npc.cj + Win.agb;
-                        int bodyY = body.y + npc.ࡗ + Win.agc + npc.height;
+                        int bodyX = body.x + npc.cj + Win.cameraX;
+                        int bodyY = body.y + npc.ࡗ + Win.cameraY + npc.height;
                         int bodyW = body.w;
                         int bodyH = body.h;
                         Torlero.Game.Point point = Win.CollisionPoint(attackX, attackY, attackW, attackH, bodyX, bodyY, bodyW, bodyH);
@@ -1914,7 +1914,7 @@ namespace Torlero.Game
                                         }
                                         // The hurt shake flips ±2 by the parity of the global
                                         // frame counter.
-                                        if (Win.zy % 2 == 0)
+                                        if (Win.frameCount % 2 == 0)
                                         {
                                             this.shakeX = 2;
                                         }
@@ -2098,8 +2098,8 @@ namespace Torlero.Game
                                         // Spin alternates between two actions and frames on the
                                         // parity of the global frame counter.
                                         int[] frames = new int[] { 1, 3 };
-                                        int frame = frames[Win.zy % frames.Length];
-                                        SetAction(2 + Win.zy % frames.Length, frame);
+                                        int frame = frames[Win.frameCount % frames.Length];
+                                        SetAction(2 + Win.frameCount % frames.Length, frame);
                                         UpdateFly(false, true);
                                         UpdateMove(this.hitDir);
                                         if (this.height >= 0)
@@ -2291,7 +2291,7 @@ namespace Torlero.Game
                         int oldY = this.objNpc.ࡗ;
                         this.objNpc.cj = this.cj + this.holdOffsetX;
                         this.objNpc.ࡗ = this.ࡗ + this.holdOffsetY;
-                        Win.abf.Script_SetScreenLocal(this.objNpc.cj, this.objNpc.ࡗ, oldX, oldY, this.holdFollow);
+                        Win.instance.Script_SetScreenLocal(this.objNpc.cj, this.objNpc.ࡗ, oldX, oldY, this.holdFollow);
                         this.objNpc.RoleFight();
                     }
                     else
@@ -2311,7 +2311,7 @@ namespace Torlero.Game
             // range, and only if no script is running. It then runs script 11 once.
             if (!this.isActive)
             {
-                if (this.ࡹ != 0 && Win.ࢴ != null && Win.Collision(this.cj - this.activeRangeX, this.ࡗ - this.activeRangeY, this.activeRangeX * 2, this.activeRangeY * 2, Win.ࢴ.cj - 10, Win.ࢴ.ࡗ - 20, 20, 10) == true && this.ࢣ == 0)
+                if (this.ࡹ != 0 && Win.player != null && Win.Collision(this.cj - this.activeRangeX, this.ࡗ - this.activeRangeY, this.activeRangeX * 2, this.activeRangeY * 2, Win.player.cj - 10, Win.player.ࡗ - 20, 20, 10) == true && this.ࢣ == 0)
                 {
                     this.isActive = true;
                     StartScript(11);
@@ -2321,14 +2321,14 @@ namespace Torlero.Game
             {
                 if (this.ࡹ != 0)
                 {
-                    if (this.IsAction() == true && Win.ࢴ != null)
+                    if (this.IsAction() == true && Win.player != null)
                     {
                         // With no explicit trigger box, a square of ±triggerRange around the
                         // fighter is used. Script 9 then repeats no more often than
                         // triggerInterval frames.
                         if (this.triggerW + this.triggerH == 0)
                         {
-                            if (Win.Collision(this.cj - this.triggerRange, this.ࡗ - this.triggerRange, this.triggerRange * 2, this.triggerRange * 2, Win.ࢴ.cj - 5, Win.ࢴ.ࡗ - 5, 10, 10) == true && this.ࢣ == 0 && this.triggerDelay <= 0)
+                            if (Win.Collision(this.cj - this.triggerRange, this.ࡗ - this.triggerRange, this.triggerRange * 2, this.triggerRange * 2, Win.player.cj - 5, Win.player.ࡗ - 5, 10, 10) == true && this.ࢣ == 0 && this.triggerDelay <= 0)
                             {
                                 this.triggerDelay = this.triggerInterval;
                                 StartScript(9);
@@ -2336,7 +2336,7 @@ namespace Torlero.Game
                         }
                         else
                         {
-                            if (Win.Collision(this.cj + this.triggerX, this.ࡗ + this.triggerY, this.triggerW, this.triggerH, Win.ࢴ.cj - 5, Win.ࢴ.ࡗ - 5, 10, 10) == true && this.ࢣ == 0 && this.triggerDelay <= 0)
+                            if (Win.Collision(this.cj + this.triggerX, this.ࡗ + this.triggerY, this.triggerW, this.triggerH, Win.player.cj - 5, Win.player.ࡗ - 5, 10, 10) == true && this.ࢣ == 0 && this.triggerDelay <= 0)
                             {
                                 this.triggerDelay = this.triggerInterval;
                                 StartScript(9);
@@ -2365,7 +2365,7 @@ namespace Torlero.Game
             }
             // Non-player fighters regenerate every 5th frame, and only while their HP and MP are
             // still above zero.
-            if (Win.zw == 2 && this.isDead == false && this.IsUpdata() == true && Win.zy % 5 == 0 && this.ࢰ != 0)
+            if (Win.gameMode == 2 && this.isDead == false && this.IsUpdata() == true && Win.frameCount % 5 == 0 && this.ࢰ != 0)
             {
                 if (this.hp > 0)
                 {
@@ -2407,10 +2407,10 @@ namespace Torlero.Game
             }
             // Player HP is held at 1 while the death fall plays. The fall always launches at push
             // 7 and lift 25, and the game-over script runs when the fall ends.
-            if (this.ࡹ == 0 && this.hp <= 0 && Win.zw == 2)
+            if (this.ࡹ == 0 && this.hp <= 0 && Win.gameMode == 2)
             {
                 this.hp = 1;
-                Win.ࢌࢁ = true;
+                Win.gameOverPending = true;
                 this.isDead = true;
                 if (this.height == 0)
                 {
@@ -2436,7 +2436,7 @@ namespace Torlero.Game
                 SetAction(this.stepAction);
                 if (this.ࡹ == 0)
                 {
-                    Win.abf.Script_SetNpcLocal(this.cj, this.ࡗ);
+                    Win.instance.Script_SetNpcLocal(this.cj, this.ࡗ);
                 }
                 if (this.stepCount == 0)
                 {
@@ -2553,7 +2553,7 @@ namespace Torlero.Game
                     int oldY = this.objNpc.ࡗ;
                     this.objNpc.cj = this.cj + this.holdOffsetX;
                     this.objNpc.ࡗ = this.ࡗ + this.holdOffsetY;
-                    Win.abf.Script_SetScreenLocal(this.objNpc.cj, this.objNpc.ࡗ, oldX, oldY, follow);
+                    Win.instance.Script_SetScreenLocal(this.objNpc.cj, this.objNpc.ࡗ, oldX, oldY, follow);
                 }
                 else
                 {
@@ -2733,9 +2733,9 @@ namespace Torlero.Game
                 }
                 this.objNpc = null;
             }
-            if (this.ࢰ == 0 && Win.ࡣࣀ != 1 && Win.ࡈ࣌ != -1)
+            if (this.ࢰ == 0 && Win.keepFightersOnlyMode != 1 && Win.fightersOnlyMode != -1)
             {
-                Win.ࡈ࣌ = 0;
+                Win.fightersOnlyMode = 0;
             }
         }
 
@@ -2773,9 +2773,9 @@ namespace Torlero.Game
                 }
                 this.objNpc = null;
             }
-            if (this.ࢰ == 0 && Win.ࡣࣀ != 1 && Win.ࡈ࣌ != -1)
+            if (this.ࢰ == 0 && Win.keepFightersOnlyMode != 1 && Win.fightersOnlyMode != -1)
             {
-                Win.ࡈ࣌ = 0;
+                Win.fightersOnlyMode = 0;
             }
         }
 
@@ -3032,7 +3032,7 @@ namespace Torlero.Game
                         Win.AddAttackNum(1, point.x, point.y, 0, 0, 1, 0);
                         // A critical adds Win.ࢺ percent, shakes the screen, and lengthens both hit
                         // pause and the attacker's stop.
-                        damage = damage + Win.GetNumCent(damage, Win.ࢺ);
+                        damage = damage + Win.GetNumCent(damage, Win.criticalDamagePercent);
                         critLevel = 2;
                         Win.ScreenShakes(4, 4);
                         this.hitPause++;
@@ -3059,7 +3059,7 @@ namespace Torlero.Game
             {
                 Win.PowerGet(1);
                 this.hitPause = 0;
-                Win.ais++;
+                Win.playerHitCount++;
                 if (this.isHeld == false)
                 {
                     this.invincibleTime = 6;
@@ -3179,7 +3179,7 @@ namespace Torlero.Game
             }
             if (this.ࡹ == 0 && !this.isDead && this.hp < this.maxHp * 10 / 100)
             {
-                Win.abf.AmdUseGood(Win.ࢴ, 0);
+                Win.instance.AmdUseGood(Win.player, 0);
             }
             this.hitCount++;
             // Script 3 runs on hit unless a living fighter is mid-action or held. The dead and
@@ -3207,7 +3207,7 @@ namespace Torlero.Game
             // Death is reported every time HP is at 0 after a hit.
             if (this.hp <= 0)
             {
-                Win.abf.KillNpc(this);
+                Win.instance.KillNpc(this);
             }
         }
 
@@ -3226,9 +3226,9 @@ namespace Torlero.Game
         /// </summary>
         public void ReObjNpc(int id)
         {
-            for (int i = 0; i < Win.zo.Count; i++)
+            for (int i = 0; i < Win.animations.Count; i++)
             {
-                Torlero.Game.Animation ani = (Torlero.Game.Animation)Win.zo[i];
+                Torlero.Game.Animation ani = (Torlero.Game.Animation)Win.animations[i];
                 if (ani == null || ani.playType != 0)
                 {
                     continue;
@@ -3420,12 +3420,12 @@ namespace Torlero.Game
                 {
                     if (this.ࢰ == 0)
                     {
-                        if (Win.ࢌࢁ == true)
+                        if (Win.gameOverPending == true)
                         {
                             Achieve.calcRoleDeadCount++;
                             Win.Script_LoadScript("/over.ms");
-                            Win.ࢌࢁ = false;
-                            Win.ࢴ.pushX = 0;
+                            Win.gameOverPending = false;
+                            Win.player.pushX = 0;
                         }
                     }
                     else
@@ -3508,7 +3508,7 @@ namespace Torlero.Game
                 this.speed = Win.Abs(this.pushX);
                 if (this.ࡹ == 0 && this.speed != 0)
                 {
-                    Win.abf.MoveMapAndRole(this, way, true);
+                    Win.instance.MoveMapAndRole(this, way, true);
                     if (this.pushY != 0)
                     {
                         this.speed = this.pushY;
@@ -3520,7 +3520,7 @@ namespace Torlero.Game
                         {
                             way = 1;
                         }
-                        Win.abf.MoveMapAndRole(this, way, true);
+                        Win.instance.MoveMapAndRole(this, way, true);
                     }
                 }
                 this.speed = oldSpeed;
@@ -3669,7 +3669,7 @@ namespace Torlero.Game
                 return;
             }
             // While Win.ࡈ࣌ > 0 only the player, enemies and bullets are drawn.
-            if (this.ࢰ != 1 && this.ࢰ != 0 && this.ࢰ != 10 && Win.ࡈ࣌ > 0)
+            if (this.ࢰ != 1 && this.ࢰ != 0 && this.ࢰ != 10 && Win.fightersOnlyMode > 0)
             {
                 return;
             }
@@ -3679,23 +3679,23 @@ namespace Torlero.Game
             {
                 if (this.ࢰ != 2 && this.ࢰ != 10 || this.showShadow == true)
                 {
-                    if (Win.ࡶ != null)
+                    if (Win.shadowAni != null)
                     {
                         int minX = -100;
                         int minY = -10;
                         // The ground shadow moves and shrinks with height, within limits of -100
                         // and -10.
-                        Win.ࡶ.cw = this.shadowX + this.height / 2;
-                        if (Win.ࡶ.cw < minX)
+                        Win.shadowAni.cw = this.shadowX + this.height / 2;
+                        if (Win.shadowAni.cw < minX)
                         {
-                            Win.ࡶ.cw = minX;
+                            Win.shadowAni.cw = minX;
                         }
-                        Win.ࡶ.ࠨ = this.shadowY + this.height / 5;
-                        if (Win.ࡶ.ࠨ < minY)
+                        Win.shadowAni.ࠨ = this.shadowY + this.height / 5;
+                        if (Win.shadowAni.ࠨ < minY)
                         {
-                            Win.ࡶ.ࠨ = minY;
+                            Win.shadowAni.ࠨ = minY;
                         }
-                        Win.ࡶ.DrawAnimation(g, x, y, 0, 0, Win.zy);
+                        Win.shadowAni.DrawAnimation(g, x, y, 0, 0, Win.frameCount);
                     }
                 }
                 DrawShadow(g, this.ࡔ);
@@ -3722,7 +3722,7 @@ namespace Torlero.Game
                     }
                 }
             }
-            if (Win.zw == 2)
+            if (Win.gameMode == 2)
             {
                 RunException(g, x, y);
             }
@@ -3737,14 +3737,14 @@ namespace Torlero.Game
             int barX = -38;
             int barY = -9;
             int top = this.ࢴ + 3;
-            if (Win.ࢰ != null)
+            if (Win.hpBarAni != null)
             {
-                Win.ࢰ.DrawAnimation(g, x + this.shakeX, y + this.height - top, 1, 0);
+                Win.hpBarAni.DrawAnimation(g, x + this.shakeX, y + this.height - top, 1, 0);
                 if (rect == null)
                 {
-                    rect = new Torlero.Game.Rection(barX, barY, (int)Win.ࢰ.rects[frame].w, (int)Win.ࢰ.rects[frame].h);
+                    rect = new Torlero.Game.Rection(barX, barY, (int)Win.hpBarAni.rects[frame].w, (int)Win.hpBarAni.rects[frame].h);
                 }
-                Torlero.Game.MenuItem.drawLoads(g, x + this.shakeX + barX, y + this.height - top + barY, value, max, Win.ࢰ, frame, 0, rect, offset);
+                Torlero.Game.MenuItem.drawLoads(g, x + this.shakeX + barX, y + this.height - top + barY, value, max, Win.hpBarAni, frame, 0, rect, offset);
             }
         }
 
@@ -3757,9 +3757,9 @@ namespace Torlero.Game
         {
             if (this.windOn)
             {
-                for (int i = 0; i < Win.zo.Count; i++)
+                for (int i = 0; i < Win.animations.Count; i++)
                 {
-                    Torlero.Game.Animation ani = (Torlero.Game.Animation)Win.zo[i];
+                    Torlero.Game.Animation ani = (Torlero.Game.Animation)Win.animations[i];
                     if (ani == null || ani.playType != 0)
                     {
                         continue;
@@ -3767,7 +3767,7 @@ namespace Torlero.Game
                     Torlero.Game.Plays npc = (Torlero.Game.Plays)ani;
                     if (npc.ࢰ == this.windTargetType)
                     {
-                        if (!Win.Collision(Win.agb + npc.cj, Win.agc + npc.ࡗ, 1, 1, Win.agb + this.windX - this.windWidth, Win.agc + this.windY - this.windHeight, this.windWidth * 2, this.windHeight * 2))
+                        if (!Win.Collision(Win.cameraX + npc.cj, Win.cameraY + npc.ࡗ, 1, 1, Win.cameraX + this.windX - this.windWidth, Win.cameraY + this.windY - this.windHeight, this.windWidth * 2, this.windHeight * 2))
                         {
                             continue;
                         }
@@ -3836,7 +3836,7 @@ namespace Torlero.Game
                             }
                             if (npc.ࡹ == 0)
                             {
-                                Win.abf.Script_SetScreenLocal(npc.cj, npc.ࡗ, oldX, oldY);
+                                Win.instance.Script_SetScreenLocal(npc.cj, npc.ࡗ, oldX, oldY);
                             }
 
                         }
@@ -3919,7 +3919,7 @@ namespace Torlero.Game
 
         public void DrawRoleEffect(GraphicsJava g)
         {
-            if (this.ࢰ == 0 && Win.zy % 1 == 0)
+            if (this.ࢰ == 0 && Win.frameCount % 1 == 0)
             {
                 Win.Script_AddNpc3("reff", 0, 0, 10, 0, 0, this, 0, Win.GetRandom(-50, 50), Win.GetRandom(-5, 5), Win.GetRandom(-100, 10));
             }
@@ -3979,12 +3979,12 @@ namespace Torlero.Game
                         // sprite is unaffected.
                         this.cx = 267765;
                         this.cy = 20 + i * 8;
-                        Draw(g, posX + Win.agb, posY + posHeight + Win.agc, itemFrame, this.imgs, itemFlip);
+                        Draw(g, posX + Win.cameraX, posY + posHeight + Win.cameraY, itemFrame, this.imgs, itemFlip);
                         this.cx = 0;
                         this.cy = 100;
                     }
                 }
-                if (this.shadowList.Count > Win.ࢶ)
+                if (this.shadowList.Count > Win.maxShadowCount)
                 {
                     this.shadowList.RemoveAt(0);
                 }
@@ -4028,7 +4028,7 @@ namespace Torlero.Game
                     }
                     if (Torlero.Game.Plays.exceptionAni != null && ((ActData)Torlero.Game.Plays.exceptionAni).actData != null)
                     {
-                        Torlero.Game.Plays.exceptionAni.DrawAnimation(g, x, y + this.height - offset, excep.ࡅ, 0, Win.zy);
+                        Torlero.Game.Plays.exceptionAni.DrawAnimation(g, x, y + this.height - offset, excep.ࡅ, 0, Win.frameCount);
                     }
 
                 }
@@ -4045,7 +4045,7 @@ namespace Torlero.Game
                             if (excep.ࡤ % excep.value3 == 0 && this.hp > excep.gw)
                             {
                                 this.hp = this.hp - excep.gw;
-                                Win.AddAttackNum(0, this.cj + Win.agb, this.ࡗ + Win.agc, excep.gw, 0, 0, 0);
+                                Win.AddAttackNum(0, this.cj + Win.cameraX, this.ࡗ + Win.cameraY, excep.gw, 0, 0, 0);
                             }
                             break;
                         }
@@ -4059,9 +4059,9 @@ namespace Torlero.Game
 
                     case 19:
                         {
-                            if (Win.ࠇࠃ > 0)
+                            if (Win.rage > 0)
                             {
-                                Win.ࠇࠃ = excep.ࡤ / Win.adf;
+                                Win.rage = excep.ࡤ / Win.rageFramesPerPoint;
                             }
                             break;
                         }
@@ -4237,7 +4237,7 @@ namespace Torlero.Game
             {
                 return true;
             }
-            if (Win.zw == 2)
+            if (Win.gameMode == 2)
             {
                 if (Win.isSleep || Win.showTalkCount > 0)
                 {
@@ -4360,17 +4360,17 @@ namespace Torlero.Game
                 this.hp = this.hp - damage;
                 this.lostHp = this.lostHp + damage;
                 this.lostHpStep = 1;
-                if (this.ࢰ == 0 && Win.ࡈ࣌ != -1)
+                if (this.ࢰ == 0 && Win.fightersOnlyMode != -1)
                 {
-                    Win.ࡈ࣌ = 0;
+                    Win.fightersOnlyMode = 0;
                 }
                 if (this.ࢰ == 1)
                 {
-                    Win.adh = 25;
-                    Win.adi++;
-                    if (Win.adi > Win.ait)
+                    Win.comboTime = 25;
+                    Win.comboCount++;
+                    if (Win.comboCount > Win.maxComboCount)
                     {
-                        Win.ait = Win.adi;
+                        Win.maxComboCount = Win.comboCount;
                     }
                     Torlero.Game.Plays uiMenu = Torlero.Game.GameUI.GetUIMenu(9995);
                     if (uiMenu != null)
@@ -4541,7 +4541,7 @@ namespace Torlero.Game
             {
                 if (this.ࡹ == 0)
                 {
-                    Win.abf.MoveMapAndRole(this, 0, false);
+                    Win.instance.MoveMapAndRole(this, 0, false);
                 }
                 else
                 {
@@ -4556,7 +4556,7 @@ namespace Torlero.Game
             {
                 if (this.ࡹ == 0)
                 {
-                    Win.abf.MoveMapAndRole(this, 1, false);
+                    Win.instance.MoveMapAndRole(this, 1, false);
                 }
                 else
                 {
@@ -4571,7 +4571,7 @@ namespace Torlero.Game
             {
                 if (this.ࡹ == 0)
                 {
-                    Win.abf.MoveMapAndRole(this, 2, false);
+                    Win.instance.MoveMapAndRole(this, 2, false);
                     SetDir(2);
                 }
                 else
@@ -4587,7 +4587,7 @@ namespace Torlero.Game
             {
                 if (this.ࡹ == 0)
                 {
-                    Win.abf.MoveMapAndRole(this, 3, false);
+                    Win.instance.MoveMapAndRole(this, 3, false);
                     SetDir(3);
                 }
                 else

@@ -376,7 +376,7 @@ namespace Torlero.Game
 					}
 					if (trail != null && !hit && speedX <= 100)
 					{
-						double angle = MyUtil.getAngle(new Point(posX, posY), new Point(Win.ࢴ.cj, ((Animation)Win.ࢴ).ࡗ - speedY));
+						double angle = MyUtil.getAngle(new Point(posX, posY), new Point(Win.player.cj, ((Animation)Win.player).ࡗ - speedY));
 						Point next = MyUtil.getNextP(posX, posY, speedX, angle);
 						posX = next.x;
 						posY = next.y;
@@ -399,13 +399,13 @@ namespace Torlero.Game
 					}
 					// Only the first overlap with the player's box counts, and each one spawns a
 					// single spark at the player.
-					if (Win.Collision(posX, posY + jumpOffset, 10, 10, Win.ࢴ.cj - ((Animation)Win.ࢴ).xBody / 2, ((Animation)Win.ࢴ).ࡗ + Win.ࢴ.height - ((Animation)Win.ࢴ).ࢴ, ((Animation)Win.ࢴ).xBody, ((Animation)Win.ࢴ).ࢴ) && !hit)
+					if (Win.Collision(posX, posY + jumpOffset, 10, 10, Win.player.cj - ((Animation)Win.player).xBody / 2, ((Animation)Win.player).ࡗ + Win.player.height - ((Animation)Win.player).ࢴ, ((Animation)Win.player).xBody, ((Animation)Win.player).ࢴ) && !hit)
 					{
 						hit = true;
-						Win.ࡹࢭ++;
+						Win.soulCount++;
 						Praticle spark = new Praticle("/lizi", 0);
-						spark.posX = Win.ࢴ.cj + 10;
-						spark.posY = ((Animation)Win.ࢴ).ࡗ + Win.ࢴ.height - ((Animation)Win.ࢴ).ࢴ + Win.GetRandom(0, ((Animation)Win.ࢴ).ࢴ);
+						spark.posX = Win.player.cj + 10;
+						spark.posY = ((Animation)Win.player).ࡗ + Win.player.height - ((Animation)Win.player).ࢴ + Win.GetRandom(0, ((Animation)Win.player).ࢴ);
 						spark.ࡏ = 1;
 						spark.Init(1);
 						Win.SpriteAdd(spark);
@@ -472,12 +472,12 @@ namespace Torlero.Game
 						jumpOffset = 0;
 						landed = true;
 						Rection rect = GetLoact(0);
-						int itemX = rect.x + Win.agb + posX;
-						int itemY = rect.y + Win.agc + posY;
+						int itemX = rect.x + Win.cameraX + posX;
+						int itemY = rect.y + Win.cameraY + posY;
 						int itemWidth = rect.w;
 						int itemHeight = rect.h;
-						int playerX = Win.ࢴ.cj + Win.agb;
-						int playerY = ((Animation)Win.ࢴ).ࡗ + Win.ࢴ.height + Win.agc - 10;
+						int playerX = Win.player.cj + Win.cameraX;
+						int playerY = ((Animation)Win.player).ࡗ + Win.player.height + Win.cameraY - 10;
 						int playerWidth = 16;
 						int playerHeight = 16;
 						int attractRange = 50;
@@ -560,7 +560,7 @@ namespace Torlero.Game
 							// Setting motion to -1 stops all further movement and pickup checks,
 							// so the item is granted only once.
 							motion = - 1;
-							Win.AddAttackNum(1, posX + Win.agb, posY + Win.agc - 5, 0, 3, 2, 0);
+							Win.AddAttackNum(1, posX + Win.cameraX, posY + Win.cameraY - 5, 0, 3, 2, 0);
 							return ;
 						}
 					}
@@ -570,8 +570,8 @@ namespace Torlero.Game
 					break;
 				
 				case 8: 
-					posX = Win.ࢴ.cj;
-					posY = ((Animation)Win.ࢴ).ࡗ;
+					posX = Win.player.cj;
+					posY = ((Animation)Win.player).ࡗ;
 					break;
 				
 				case 9: 
@@ -587,10 +587,10 @@ namespace Torlero.Game
 			{
 				if (motion == 6)
 				{
-					if (Win.ࡶ != null)
+					if (Win.shadowAni != null)
 					{
-						Win.ࡶ.cw = - 100;
-						Win.ࡶ.DrawAnimation(g, posX + Win.agb, posY + Win.agc, 0, 0);
+						Win.shadowAni.cw = - 100;
+						Win.shadowAni.DrawAnimation(g, posX + Win.cameraX, posY + Win.cameraY, 0, 0);
 					}
 					int module = 0;
 					if (itemId >= 0)
@@ -603,7 +603,7 @@ namespace Torlero.Game
 					}
 					else
 					{
-						module = Win.aah;
+						module = Win.moneyIconModule;
 					}
 					// Falls back to module 0 when the index is out of range.
 					if (module < 0 || module > rects.Length)
@@ -612,11 +612,11 @@ namespace Torlero.Game
 					}
 					if (jumpOffset < 0)
 					{
-						DrawModule(g, posX + Win.agb - 20, posY + Win.agc + jumpOffset - 30, module, Win.zy % 8);
+						DrawModule(g, posX + Win.cameraX - 20, posY + Win.cameraY + jumpOffset - 30, module, Win.frameCount % 8);
 					}
 					else
 					{
-						DrawModule(g, posX + Win.agb - 20, posY + Win.agc + jumpOffset - 30, module, 0);
+						DrawModule(g, posX + Win.cameraX - 20, posY + Win.cameraY + jumpOffset - 30, module, 0);
 					}
 				}
 				else if (trail != null)
@@ -627,12 +627,12 @@ namespace Torlero.Game
 						Point point = (Point) trail[i];
 						cy = 10 + i * 12;
 						ct = point.Angle;
-						Draw(g, point.x + Win.agb, point.y + Win.agc + jumpOffset);
+						Draw(g, point.x + Win.cameraX, point.y + Win.cameraY + jumpOffset);
 					}
 				}
 				else
 				{
-					Draw(g, posX + Win.agb, posY + Win.agc + jumpOffset);
+					Draw(g, posX + Win.cameraX, posY + Win.cameraY + jumpOffset);
 				}
 			}
 		}

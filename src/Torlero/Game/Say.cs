@@ -177,16 +177,16 @@ namespace Torlero.Game
         }
         public static void  DrawPoint(GraphicsJava g, int x, int y)
         {
-            if (Win.aav != null)
+            if (Win.uiAni != null)
             {
-                Win.aav.DrawModule(g, x, y, pointModule, 5);
+                Win.uiAni.DrawModule(g, x, y, pointModule, 5);
             }
         }
         public static void  DrawPoint(GraphicsJava g)
         {
-            if (Win.aav != null)
+            if (Win.uiAni != null)
             {
-                DrawPoint(g, MCanvas.ࢇ - Win.aav.GetModule(pointModule).h, MCanvas.ll - Win.aav.GetModule(pointModule).w - Win.zy % 3);
+                DrawPoint(g, MCanvas.ࢇ - Win.uiAni.GetModule(pointModule).h, MCanvas.ll - Win.uiAni.GetModule(pointModule).w - Win.frameCount % 3);
             }
         }
         public bool IsOver()

@@ -90,8 +90,8 @@ namespace Torlero.Game
 				Script script = (Script) scripts[i];
 				if (script.type == type || script.type == otherType)
 				{
-					int mapX = Win.ࢴ.GetMapX();
-					int mapY = Win.ࢴ.GetMapY();
+					int mapX = Win.player.GetMapX();
+					int mapY = Win.player.GetMapY();
 					int margin, left, top, width, height;
 					int kind = script.type;
 					switch (kind)
@@ -99,7 +99,7 @@ namespace Torlero.Game
 						
 						case 2: 
 						case 3: 
-							Win.LoadScript(Win.abm + "/" + script.name + ".ms");
+							Win.LoadScript(Win.scriptPath + "/" + script.name + ".ms");
 							continue;
 						
 						case 0: 
@@ -114,20 +114,20 @@ namespace Torlero.Game
 					}
 					// Type-0 doors stay inactive while Win.aex is positive, which matches the skip
 					// in Draw.
-					if (script.type == 0 && Win.aex > 0)
+					if (script.type == 0 && Win.doorDelay > 0)
 					{
 						continue;
 					}
 					margin = 10;
-					left = Win.agb + script.areaX - margin;
-					top = Win.agc + script.areaY - margin;
+					left = Win.cameraX + script.areaX - margin;
+					top = Win.cameraY + script.areaY - margin;
 					width = script.areaWidth + margin * 2;
 					height = script.areaHeight + margin * 2;
 					if (Win.Collision(left, top, width, height, mapX - margin, mapY, margin * 2, margin * 2))
 					{
 						if (!script.triggered)
 						{
-							if (Win.ࢴ.curCycleID == 0 || Win.ࢴ.curCycleID == 1)
+							if (Win.player.curCycleID == 0 || Win.player.curCycleID == 1)
 							{
 								// The wait counter only advances while the player stands still in
 								// this state; any movement resets it to zero.
@@ -148,7 +148,7 @@ namespace Torlero.Game
 							{
 								script.waitCount = script.waitFrames;
 								script.triggered = true;
-								if (Win.TempScritps != null && Win.TempScritps.Count == 0 && Win.zw == 2 && Win.ࢴ.height == 0)
+								if (Win.TempScritps != null && Win.TempScritps.Count == 0 && Win.gameMode == 2 && Win.player.height == 0)
 								{
 									Win.Script_LoadScript("/" + script.name + ".ms");
 									continue;
@@ -162,7 +162,7 @@ namespace Torlero.Game
 					}
 					// Un-latching uses an inner box shrunk by 3 and 6 pixels, so the player must
 					// step clearly out before the zone can fire again.
-					if (script.triggered && !Win.Collision(Win.agb + script.areaX + 3, Win.agc + script.areaY + 6, script.areaWidth - 6, script.areaHeight - 12, mapX - 7, mapY - 4, 14, 8))
+					if (script.triggered && !Win.Collision(Win.cameraX + script.areaX + 3, Win.cameraY + script.areaY + 6, script.areaWidth - 6, script.areaHeight - 12, mapX - 7, mapY - 4, 14, 8))
 					{
 						script.triggered = false;
 					}
@@ -179,7 +179,7 @@ namespace Torlero.Game
 				Script script = (Script) scripts[i];
 				if (script.name.Equals("coll"))
 				{
-					if (Win.Collision(Win.agb + script.areaX, Win.agc + script.areaY, script.areaWidth, script.areaHeight, x, y, 1, 1))
+					if (Win.Collision(Win.cameraX + script.areaX, Win.cameraY + script.areaY, script.areaWidth, script.areaHeight, x, y, 1, 1))
 					{
 						return false;
 					}
@@ -210,7 +210,7 @@ namespace Torlero.Game
 						continue;
 					
 				}
-				if (script.type == 0 && Win.aex > 0)
+				if (script.type == 0 && Win.doorDelay > 0)
 				{
 					continue;
 				}
@@ -228,14 +228,14 @@ namespace Torlero.Game
 		{
 			int offsetX = - 38;
 			int offsetY = - 9;
-			if (Win.ࢰ != null)
+			if (Win.hpBarAni != null)
 			{
-				Win.ࢰ.DrawAnimation(g, x, y, 1, 0);
+				Win.hpBarAni.DrawAnimation(g, x, y, 1, 0);
 				if (area == null)
 				{
-					area = new Rection(offsetX, offsetY, Win.ࢰ.rects[module].w, Win.ࢰ.rects[module].h);
+					area = new Rection(offsetX, offsetY, Win.hpBarAni.rects[module].w, Win.hpBarAni.rects[module].h);
 				}
-				MenuItem.drawLoads(g, x + offsetX, y + offsetY, value, max, Win.ࢰ, module, 0, area, color);
+				MenuItem.drawLoads(g, x + offsetX, y + offsetY, value, max, Win.hpBarAni, module, 0, area, color);
 			}
 		}
 		/// <summary>
@@ -250,12 +250,12 @@ namespace Torlero.Game
 			for (int i = 0; i < scripts.Count; i++)
 			{
 				Script script = (Script) scripts[i];
-				int distance = Win.Abs(script.areaX - Win.ࢴ.cj);
+				int distance = Win.Abs(script.areaX - Win.player.cj);
 				if (distance < minDistance && type == script.type)
 				{
 					minDistance = distance;
-					pointX = script.areaX + script.areaWidth / 2 + Win.agb;
-					pointY = script.areaY + script.areaHeight / 2 + Win.agc;
+					pointX = script.areaX + script.areaWidth / 2 + Win.cameraX;
+					pointY = script.areaY + script.areaHeight / 2 + Win.cameraY;
 				}
 			}
 			if (minDistance == 99999)

@@ -344,7 +344,7 @@ namespace Torlero.Game
 					int id = Arm.GetGoodsListID(key);
 					if (id != -1)
 					{
-						if (Win.ࢴ.ru < SetKeyList[key].arm.level)
+						if (Win.player.ru < SetKeyList[key].arm.level)
 						{
 							Win.ShowMessage("等级不足");
 							return;
@@ -367,7 +367,7 @@ namespace Torlero.Game
 							}
 						}
 						
-						Arm.UseGoods(Win.ࢴ, SetKeyList[key].arm);
+						Arm.UseGoods(Win.player, SetKeyList[key].arm);
 						Arm.MudGoods(id);
 						
 						// After use, any slot whose item count reached zero is emptied and its

@@ -381,7 +381,7 @@ namespace Torlero.Game
 		public static void  UseSkill(int iSkillKeyIndex, int useType)
 		{
 			//主角辅助动作判定
-			if (!Win.ࢴ.IsAttack())
+			if (!Win.player.IsAttack())
 			{
 				return;
 			}
@@ -404,12 +404,12 @@ namespace Torlero.Game
 			//技能冷却中
 			if (CD[iknowType] > 0)
 			{
-				Win.ࢴ.sType = 4;
+				Win.player.sType = 4;
 				return;
 			}
 
 			//动作判定中有 状态会影响技能发动
-			if (((Animation)Win.ࢴ).curCycleID == 1 && useSkillCD[iknowType] < 5 && Win.ࢴ.state != 14)
+			if (((Animation)Win.player).curCycleID == 1 && useSkillCD[iknowType] < 5 && Win.player.state != 14)
 			{
 				return;
 			}
@@ -432,38 +432,38 @@ namespace Torlero.Game
 			}
 			
 			//查看当前法力能否释放技能,不够是否加蓝
-			if (Win.ࢴ.mp < skillData.spenPV)
+			if (Win.player.mp < skillData.spenPV)
 			{
 				// When mana is short, one recovery item use is tried before the check is made
 				// again.
-				Win.abf.AmdUseGood(Win.ࢴ, 1);
+				Win.instance.AmdUseGood(Win.player, 1);
 
 				//如果再次法力不足，警告
-				if (Win.ࢴ.mp < skillData.spenPV)
+				if (Win.player.mp < skillData.spenPV)
 				{
 					MinMessage.AddMessage("法力不足!", 0xff0000);
-					Win.ࢴ.sType = 4;
+					Win.player.sType = 4;
 					return;
 				}
 			}
 			
-			Win.ࢴ.ScriptReset();
-			Win.ࢴ.ResetAttackParam();
+			Win.player.ScriptReset();
+			Win.player.ResetAttackParam();
 			
 			//消耗体力
 			Win.stamina -= skillData.spenID;
 			
 			//增加攻击力持续时间
-			Win.ࢴ.targetPostionType = 10;
+			Win.player.targetPostionType = 10;
 			
 			//直接扣除蓝
-			Win.ࢴ.mp -= skillData.spenPV;
+			Win.player.mp -= skillData.spenPV;
 				
 			//技能CD时间
 			CD[iknowType] = CDDir[iknowType] = skillData.CD_time;
 			
 			//运行技能脚本
-			Win.ࢴ.StartScript(useType, true);
+			Win.player.StartScript(useType, true);
 			
 			//成就技能
 			Achieve.calcUseSkillCount++;

@@ -69,7 +69,7 @@ public class TouchGame
 
 	public static void Draw(GraphicsJava g)
 	{
-		if (Win.abv == 0 || !Win.abf.isRunGame())
+		if (Win.touchUIEnabled == 0 || !Win.instance.isRunGame())
 		{
 			return;
 		}
@@ -77,7 +77,7 @@ public class TouchGame
 		{
 			int x = TouchGame.touchUI.cf;
 			int y = TouchGame.touchUI.cg;
-			if ((Menu.menus.Count >= 0 && Win.zw == 2 && Win.zw != 1) || (Win.ࡻ != null || Menu.menus.Count == 2))
+			if ((Menu.menus.Count >= 0 && Win.gameMode == 2 && Win.gameMode != 1) || (Win.ࡻ != null || Menu.menus.Count == 2))
 			{
 				TouchGame.touchUI.DrawAnimation(g, x, y, 0, 0);
 				TouchGame.touchUI.DrawData(g, x, y, TouchGame.touchUI);
@@ -95,11 +95,11 @@ public class TouchGame
 					num2 = TouchGame.centerY;
 				}
 				TouchGame.touchUI.DrawAnimation(g, num, num2, 4, 0);
-				if (Menu.menus.Count == 0 && Win.zw == 2)
+				if (Menu.menus.Count == 0 && Win.gameMode == 2)
 				{
 					TouchGame.touchUI.DrawAnimation(g, x, y, 1, 0);
 				}
-				if ((Menu.menus.Count > 0 && Win.zw == 2) || (Win.zw == 1 && Menu.menus.Count == 2))
+				if ((Menu.menus.Count > 0 && Win.gameMode == 2) || (Win.gameMode == 1 && Menu.menus.Count == 2))
 				{
 					TouchGame.touchUI.DrawAnimation(g, x, y, 2, 0);
 				}
@@ -172,7 +172,7 @@ public class TouchGame
 	/// </summary>
 	public static void touch(int x, int y, int z, int touchId)
 	{
-		if (Win.abv == 0 || !Win.abf.isRunGame())
+		if (Win.touchUIEnabled == 0 || !Win.instance.isRunGame())
 		{
 			return;
 		}
@@ -247,7 +247,7 @@ public class TouchGame
 						{
 							// Clears previous direction keys before setting the flags, so only the
 							// current sector's flags are set.
-							Win.abf.RelesedKey();
+							Win.instance.RelesedKey();
 							switch (TouchGame.direction)
 							{
 							case 0:
@@ -289,32 +289,32 @@ public class TouchGame
 							switch (TouchGame.direction)
 							{
 							case 0:
-								Win.abf.KeyPressed(4);
+								Win.instance.KeyPressed(4);
 								break;
 							case 1:
-								Win.abf.KeyPressed(4);
-								Win.abf.KeyPressed(2);
+								Win.instance.KeyPressed(4);
+								Win.instance.KeyPressed(2);
 								break;
 							case 2:
-								Win.abf.KeyPressed(2);
+								Win.instance.KeyPressed(2);
 								break;
 							case 3:
-								Win.abf.KeyPressed(3);
-								Win.abf.KeyPressed(2);
+								Win.instance.KeyPressed(3);
+								Win.instance.KeyPressed(2);
 								break;
 							case 4:
-								Win.abf.KeyPressed(3);
+								Win.instance.KeyPressed(3);
 								break;
 							case 5:
-								Win.abf.KeyPressed(3);
-								Win.abf.KeyPressed(1);
+								Win.instance.KeyPressed(3);
+								Win.instance.KeyPressed(1);
 								break;
 							case 6:
-								Win.abf.KeyPressed(1);
+								Win.instance.KeyPressed(1);
 								break;
 							case 7:
-								Win.abf.KeyPressed(4);
-								Win.abf.KeyPressed(1);
+								Win.instance.KeyPressed(4);
+								Win.instance.KeyPressed(1);
 								break;
 							}
 						}
@@ -341,10 +341,10 @@ public class TouchGame
 							SetKey.UseSetKey(5);
 							break;
 						case 7:
-							Win.abf.KeyPressed(5);
+							Win.instance.KeyPressed(5);
 							break;
 						case 11:
-							if (Win.ࠇࠃ >= 100 && Win.ࢴ.um == 0)
+							if (Win.rage >= 100 && Win.player.um == 0)
 							{
 								Win.GameToMsg(6);
 							}
@@ -354,9 +354,9 @@ public class TouchGame
 							// Win.zo. For example x = 120 gives the third one.
 							num6 = x / 50;
 							num7 = 0;
-							for (int l = 0; l < Win.zo.Count; l++)
+							for (int l = 0; l < Win.animations.Count; l++)
 							{
-								animation = (Animation)Win.zo[l];
+								animation = (Animation)Win.animations[l];
 								if (animation.playType == 0)
 								{
 									plays = (Plays)animation;
@@ -366,7 +366,7 @@ public class TouchGame
 										{
 											if (plays.hp < plays.maxHp)
 											{
-												Win.abf.AmdUseGood(plays, 0);
+												Win.instance.AmdUseGood(plays, 0);
 											}
 											break;
 										}
@@ -386,63 +386,63 @@ public class TouchGame
 					if (menuItem3.data != null && menuItem3.data.Equals("touch"))
 					{
 						TouchGame.isTouching = false;
-						Win.abf.RelesedKey();
+						Win.instance.RelesedKey();
 						// Releases the keys for the last direction set; this only matches the
 						// press when direction has not changed since then.
 						switch (TouchGame.direction)
 						{
 						case 0:
-							Win.abf.KeyReleased(4);
+							Win.instance.KeyReleased(4);
 							break;
 						case 1:
-							Win.abf.KeyReleased(4);
-							Win.abf.KeyReleased(2);
+							Win.instance.KeyReleased(4);
+							Win.instance.KeyReleased(2);
 							break;
 						case 2:
-							Win.abf.KeyReleased(2);
+							Win.instance.KeyReleased(2);
 							break;
 						case 3:
-							Win.abf.KeyReleased(3);
-							Win.abf.KeyReleased(2);
+							Win.instance.KeyReleased(3);
+							Win.instance.KeyReleased(2);
 							break;
 						case 4:
-							Win.abf.KeyReleased(3);
+							Win.instance.KeyReleased(3);
 							break;
 						case 5:
-							Win.abf.KeyReleased(3);
-							Win.abf.KeyReleased(1);
+							Win.instance.KeyReleased(3);
+							Win.instance.KeyReleased(1);
 							break;
 						case 6:
-							Win.abf.KeyReleased(1);
+							Win.instance.KeyReleased(1);
 							break;
 						case 7:
-							Win.abf.KeyReleased(4);
-							Win.abf.KeyReleased(1);
+							Win.instance.KeyReleased(4);
+							Win.instance.KeyReleased(1);
 							break;
 						}
 					}
 					switch (k)
 					{
 					case 1:
-						Win.abf.KeyReleased(49);
+						Win.instance.KeyReleased(49);
 						break;
 					case 2:
-						Win.abf.KeyReleased(51);
+						Win.instance.KeyReleased(51);
 						break;
 					case 3:
-						Win.abf.KeyReleased(55);
+						Win.instance.KeyReleased(55);
 						break;
 					case 4:
-						Win.abf.KeyReleased(57);
+						Win.instance.KeyReleased(57);
 						break;
 					case 5:
-						Win.abf.KeyReleased(6);
+						Win.instance.KeyReleased(6);
 						break;
 					case 6:
-						Win.abf.KeyReleased(7);
+						Win.instance.KeyReleased(7);
 						break;
 					case 7:
-						Win.abf.KeyReleased(5);
+						Win.instance.KeyReleased(5);
 						break;
 					}
 					break;
@@ -457,9 +457,9 @@ public class TouchGame
 		// direction flags.
 		TouchGame.touchUIID = TouchGame.GetTouchUIID(x, y, 0);
 		TouchGame.TouchLogicKey(TouchGame.touchUIID);
-		if (Win.zw == 29)
+		if (Win.gameMode == 29)
 		{
-			Win.zw = (byte)Win.zd;
+			Win.gameMode = (byte)Win.modeBeforePause;
 			if (Sound.bgSound != null)
 			{
 				Sound.bgSound.Start(-1);
@@ -493,18 +493,18 @@ public class TouchGame
 	{
 		// Fallback corner hotspots, 100 pixels square at the bottom-left and bottom-right, active
 		// in the listed states or while Info.VInfo holds entries.
-		if (Win.zw == -1 || Win.zw == 6 || Win.zw == 7 || Win.zw == 17 || Win.zw == 15 || Win.zw == 25 || !Win.aej || Info.VInfo.Count != 0)
+		if (Win.gameMode == -1 || Win.gameMode == 6 || Win.gameMode == 7 || Win.gameMode == 17 || Win.gameMode == 15 || Win.gameMode == 25 || !Win.aej || Info.VInfo.Count != 0)
 		{
 			int num = 10;
 			int num2 = 100;
 			if (MyUtil.Collision(x - num / 2, y - num / 2, num, num, 0, MCanvas.ll - num2, num2, num2))
 			{
-				Win.abf.KeyPressed(6);
+				Win.instance.KeyPressed(6);
 				return;
 			}
 			if (MyUtil.Collision(x - num / 2, y - num / 2, num, num, MCanvas.ࢇ - num2, MCanvas.ll - num2, num2, num2))
 			{
-				Win.abf.KeyPressed(7);
+				Win.instance.KeyPressed(7);
 			}
 		}
 	}
@@ -517,7 +517,7 @@ public class TouchGame
 	{
 		// Any open dialog, message or queued overlay blocks movement, and in that case the held
 		// flags stay as they were.
-		if (Win.ࡻ != null || Win.abf.ࢩࣈ.Count > 0 || Win.abf.aij || Win.acj || Win.abf.ࡩࠕ != null || Win.ࡿࡦ > 0 || Message.messages.Count > 0)
+		if (Win.ࡻ != null || Win.instance.sayList.Count > 0 || Win.instance.aij || Win.isFrozen || Win.instance.ࡩࠕ != null || Win.ࡿࡦ > 0 || Message.messages.Count > 0)
 		{
 			return;
 		}
@@ -573,51 +573,51 @@ public class TouchGame
 		switch (num)
 		{
 		case 0:
-			Win.abf.KeyPressed(50);
+			Win.instance.KeyPressed(50);
 			break;
 		case 1:
-			Win.abf.KeyPressed(56);
+			Win.instance.KeyPressed(56);
 			break;
 		case 2:
-			Win.abf.KeyPressed(52);
+			Win.instance.KeyPressed(52);
 			break;
 		case 3:
-			Win.abf.KeyPressed(54);
+			Win.instance.KeyPressed(54);
 			break;
 		case 4:
-			Win.abf.KeyPressed(53);
+			Win.instance.KeyPressed(53);
 			break;
 		case 5:
-			Win.abf.KeyPressed(6);
+			Win.instance.KeyPressed(6);
 			break;
 		case 6:
-			Win.abf.KeyPressed(7);
+			Win.instance.KeyPressed(7);
 			break;
 		case 7:
-			Win.abf.KeyPressed(52);
-			Win.abf.KeyPressed(50);
+			Win.instance.KeyPressed(52);
+			Win.instance.KeyPressed(50);
 			break;
 		case 8:
-			Win.abf.KeyPressed(54);
-			Win.abf.KeyPressed(50);
+			Win.instance.KeyPressed(54);
+			Win.instance.KeyPressed(50);
 			break;
 		case 9:
-			Win.abf.KeyPressed(54);
-			Win.abf.KeyPressed(56);
+			Win.instance.KeyPressed(54);
+			Win.instance.KeyPressed(56);
 			break;
 		case 10:
-			Win.abf.KeyPressed(52);
-			Win.abf.KeyPressed(56);
+			Win.instance.KeyPressed(52);
+			Win.instance.KeyPressed(56);
 			break;
 		case 11:
-			Win.abf.KeyPressed(48);
+			Win.instance.KeyPressed(48);
 			break;
 		}
 	}
 
 	public static bool IsOK()
 	{
-		return Info.VInfo.Count == 0 && Menu.menus.Count == 0 && Win.zw == 2;
+		return Info.VInfo.Count == 0 && Menu.menus.Count == 0 && Win.gameMode == 2;
 	}
 
 	public static int GetTouchUIID(int x, int y, int frame)
@@ -669,7 +669,7 @@ public class TouchGame
 	public static void TruchMain(int x, int y)
 	{
 		int touchUIID = TouchGame.GetTouchUIID(x, y, 4);
-		if (Win.zw == 1 && Win.abf.ࠒ != null && Win.abf.ࠒ.script != null && Menu.menus.Count <= 1 && touchUIID != -1)
+		if (Win.gameMode == 1 && Win.instance.titleMenu != null && Win.instance.titleMenu.script != null && Menu.menus.Count <= 1 && touchUIID != -1)
 		{
 			// Hit ids are zero-based and actions are one-based. Tapping the already selected
 			// action runs script 5 instead of selecting it again.

@@ -13,7 +13,7 @@ namespace Torlero.Game
 		/// Floating numbers and marks: {kind, x, y, value, sub, style, extra, age}.
 		/// </summary>
 		public static ArrayList attackNums = new ArrayList();
-		public static int shakeX, shakeY, shakeTime, shakeDX, shakeDY, shakeAgb, shakeAgc;
+		public static int shakeX, shakeY, shakeTime, shakeDX, shakeDY, shakeCameraX, shakeCameraY;
 
 		public static int GetAttack1(int atk, int def)
 		{
@@ -35,7 +35,7 @@ namespace Torlero.Game
 		/// </summary>
 		public static void PowerGet(int n)
 		{
-			ࠇࠃ = GetMin(100, ࠇࠃ + n * 10);
+			rage = GetMin(100, rage + n * 10);
 		}
 
 		public static void ScreenShakes(int x, int y)
@@ -72,7 +72,7 @@ namespace Torlero.Game
 			}
 			MissionKill(p.ࡹ);
 			int lv = GetMax(1, p.ru);
-			ࢴ.ࡄ += lv * 10;
+			player.ࡄ += lv * 10;
 			MinMessage.AddMessage("经验 +" + lv * 10, 0xffff00);
 			AddDrop(p, -GetRandom(lv * 5, lv * 10 + 1));
 			int[] ids = Arm.GetArmListLevel(0, lv, 5, 0);
@@ -101,19 +101,19 @@ namespace Torlero.Game
 		/// </summary>
 		public static void LevelUp()
 		{
-			while (ࢴ.ࡄ >= Exp.GetNextExp(ࢴ.ru))
+			while (player.ࡄ >= Exp.GetNextExp(player.ru))
 			{
-				ࢴ.ࡄ -= Exp.GetNextExp(ࢴ.ru);
-				ࢴ.ru++;
-				ࢴ.hp = ࢴ.maxHp;
-				ࢴ.mp = ࢴ.ࢡ;
-				SoftMessage.AddMessage("升级！等级" + ࢴ.ru);
+				player.ࡄ -= Exp.GetNextExp(player.ru);
+				player.ru++;
+				player.hp = player.maxHp;
+				player.mp = player.ࢡ;
+				SoftMessage.AddMessage("升级！等级" + player.ru);
 			}
 		}
 
 		public static bool IsRoleAttack()
 		{
-			return ࢴ != null && !ࢴ.isDead && ࢴ.hp > 0 && !ࢴ.isActing && ࢴ.state < 2;
+			return player != null && !player.isDead && player.hp > 0 && !player.isActing && player.state < 2;
 		}
 
 		/// <summary>
@@ -121,7 +121,7 @@ namespace Torlero.Game
 		/// </summary>
 		public static bool roleIsReAct(int useType)
 		{
-			return ࢴ.dc != null && GetEntryLine(ࢴ.dc, useType) > 0;
+			return player.dc != null && GetEntryLine(player.dc, useType) > 0;
 		}
 
 		/// <summary>
@@ -129,9 +129,9 @@ namespace Torlero.Game
 		/// </summary>
 		public static void RoleAttack()
 		{
-			if (IsRoleAttack() && ࢴ.IsAttack())
+			if (IsRoleAttack() && player.IsAttack())
 			{
-				ࢴ.SetAction(7, -1, 0);
+				player.SetAction(7, -1, 0);
 			}
 		}
 
@@ -158,7 +158,7 @@ namespace Torlero.Game
 				SetKey.UseSetKey("1379".IndexOf((char)key));
 				break;
 			case 48:
-				if (ࠇࠃ >= 100 && ࢴ.um == 0)
+				if (rage >= 100 && player.um == 0)
 				{
 					GameToMsg(6);
 				}
@@ -177,11 +177,11 @@ namespace Torlero.Game
 		/// </summary>
 		static void NpcAI(Plays p)
 		{
-			if (p.ࢰ != 1 || p.isDead || p.isActing || p.ࢣ != 0 || p.state > 1 || !p.isActive || !p.IsAIRun() || !p.IsUpdata() || ࢴ.isDead)
+			if (p.ࢰ != 1 || p.isDead || p.isActing || p.ࢣ != 0 || p.state > 1 || !p.isActive || !p.IsAIRun() || !p.IsUpdata() || player.isDead)
 			{
 				return;
 			}
-			int dx = ࢴ.cj - p.cj, dy = ࢴ.ࡗ - p.ࡗ;
+			int dx = player.cj - p.cj, dy = player.ࡗ - p.ࡗ;
 			p.dir = dx < 0 ? 3 : 2;
 			p.GetCurrentDir();
 			p.state = 0;
@@ -213,9 +213,9 @@ namespace Torlero.Game
 		/// </summary>
 		public static void RunFight()
 		{
-			for (int i = 0; i < zo.Count; i++)
+			for (int i = 0; i < animations.Count; i++)
 			{
-				Plays p = zo[i] as Plays;
+				Plays p = animations[i] as Plays;
 				if (p == null)
 				{
 					continue;
@@ -242,9 +242,9 @@ namespace Torlero.Game
 					Skill.CD[i]--;
 				}
 			}
-			if (adh > 0 && --adh == 0)
+			if (comboTime > 0 && --comboTime == 0)
 			{
-				adi = 0;
+				comboCount = 0;
 			}
 			for (int i = attackNums.Count - 1; i >= 0; i--)
 			{
@@ -254,7 +254,7 @@ namespace Torlero.Game
 				}
 			}
 			// The last shake is taken back unless SetCamera has moved the view since.
-			int bx = agb == shakeAgb ? agb - shakeDX : agb, by = agc == shakeAgc ? agc - shakeDY : agc;
+			int bx = cameraX == shakeCameraX ? cameraX - shakeDX : cameraX, by = cameraY == shakeCameraY ? cameraY - shakeDY : cameraY;
 			shakeDX = shakeDY = 0;
 			if (shakeTime > 0)
 			{
@@ -262,8 +262,8 @@ namespace Torlero.Game
 				shakeDX = shakeTime % 2 == 0 ? shakeX : -shakeX;
 				shakeDY = shakeTime % 2 == 0 ? shakeY : -shakeY;
 			}
-			agb = shakeAgb = bx + shakeDX;
-			agc = shakeAgc = by + shakeDY;
+			cameraX = shakeCameraX = bx + shakeDX;
+			cameraY = shakeCameraY = by + shakeDY;
 			LevelUp();
 		}
 
@@ -285,9 +285,9 @@ namespace Torlero.Game
 					DrawImageNum(g, "" + n[4], n[1], n[2] - n[7], n[5] + 5);
 				}
 			}
-			if (adi > 1)
+			if (comboCount > 1)
 			{
-				DrawImageNum(g, "" + adi, 640, 120, 4);
+				DrawImageNum(g, "" + comboCount, 640, 120, 4);
 			}
 		}
 
@@ -301,12 +301,12 @@ namespace Torlero.Game
 			{
 				return;
 			}
-			ࡐࡈ.Clear();
+			MENU_BUY.Clear();
 			for (int i = Torlero.Game.RoleData.vm * 10; i < Torlero.Game.RoleData.vm * 10 + 10 && i < Skill.skillNumber; i++)
 			{
-				if (Skill.skillData.GetValue(i, 1) <= ࢴ.ru)
+				if (Skill.skillData.GetValue(i, 1) <= player.ru)
 				{
-					ࡐࡈ.Add(new Skill(i));
+					MENU_BUY.Add(new Skill(i));
 				}
 			}
 			OpenItemMenu("skill", "skill", 1);
@@ -318,11 +318,11 @@ namespace Torlero.Game
 		/// </summary>
 		static void LearnSkill()
 		{
-			if (itemSide != 1 || Menu.iconIndex >= ࡐࡈ.Count)
+			if (itemSide != 1 || Menu.iconIndex >= MENU_BUY.Count)
 			{
 				return;
 			}
-			Skill s = (Skill)ࡐࡈ[Menu.iconIndex];
+			Skill s = (Skill)MENU_BUY[Menu.iconIndex];
 			if (Skill.useSkillCD[s.indexOfIni] >= s.maxLevel)
 			{
 				ShowMessage("已满级");

@@ -26,8 +26,8 @@ namespace Torlero.Game
 		{
 			if (Menu.menus.Count == 0)
 			{
-				ࡐࡈ.Clear();
-				ࡐࡈ.AddRange(CreateGoodsInArray(data));
+				MENU_BUY.Clear();
+				MENU_BUY.AddRange(CreateGoodsInArray(data));
 				OpenItemMenu("items", "shop", 1);
 			}
 		}
@@ -75,7 +75,7 @@ namespace Torlero.Game
 				if (it.ࡲ == 6 && it.menu != null)
 				{
 					m.PointLocalUpdata(m.pointIndex);
-					itemSide = it.menu.icons == ࠑ ? 0 : 1;
+					itemSide = it.menu.icons == MENU_ARM ? 0 : 1;
 				}
 				else if (it.ࡲ == 7 && Torlero.Game.RoleData.GetRoleData(Torlero.Game.RoleData.vm).ࡊ[ToInt(it.data)] != null)
 				{
@@ -114,9 +114,9 @@ namespace Torlero.Game
 				MoveItem(m, key);
 			}
 			Arm arm = itemSide == 0 ? Arm.GetGoods(Menu.iconIndex) : null;
-			if (slot >= 0 && itemSide == 1 && Menu.iconIndex < ࡐࡈ.Count)
+			if (slot >= 0 && itemSide == 1 && Menu.iconIndex < MENU_BUY.Count)
 			{
-				SetKey.SetKeys(slot, (Skill)ࡐࡈ[Menu.iconIndex]);
+				SetKey.SetKeys(slot, (Skill)MENU_BUY[Menu.iconIndex]);
 			}
 			else if (slot >= 0 && arm != null)
 			{
@@ -195,7 +195,7 @@ namespace Torlero.Game
 			for (int i = 0; i < items.Count; i++)
 			{
 				it = (MenuItem)items[i];
-				if (it.ࡲ == 6 && it.menu != null && (it.menu.icons == ࠑ) == (itemSide != 1))
+				if (it.ࡲ == 6 && it.menu != null && (it.menu.icons == MENU_ARM) == (itemSide != 1))
 				{
 					int n = Menu.iconIndex + (key == 1 ? -it.menu.columns : key == 2 ? it.menu.columns : key == 3 ? -1 : 1);
 					if (n >= 0 && n < it.menu.icons.Count)
@@ -203,7 +203,7 @@ namespace Torlero.Game
 						Menu.iconIndex = n;
 						Menu.scrollToIcon = true;
 					}
-					itemSide = it.menu.icons == ࠑ ? 0 : 1;
+					itemSide = it.menu.icons == MENU_ARM ? 0 : 1;
 					return;
 				}
 			}
@@ -221,13 +221,13 @@ namespace Torlero.Game
 		static void ItemsText(Menu m)
 		{
 			ArrayList items = m.script.bk[m.script.ࡔ].ࡾ;
-			int t = -1;
+			int descriptionIndex = -1;
 			for (int i = 0; i < items.Count; i++)
 			{
 				MenuItem it = (MenuItem)items[i];
 				if (it.ࡲ == 6 && it.menu != null)
 				{
-					it.menu.pointerAnimation = (it.menu.icons == ࠑ) == (itemSide == 0) ? it.menu.script : null;
+					it.menu.pointerAnimation = (it.menu.icons == MENU_ARM) == (itemSide == 0) ? it.menu.script : null;
 				}
 				if (it.name == "金钱")
 				{
@@ -239,11 +239,11 @@ namespace Torlero.Game
 				}
 				if (it.name == "属性")
 				{
-					it.data = "生命" + ࢴ.hp + "/" + ࢴ.maxHp + "  攻击" + ࢴ.attackPower + "  防御" + ࢴ.defendPower;
+					it.data = "生命" + player.hp + "/" + player.maxHp + "  攻击" + player.attackPower + "  防御" + player.defendPower;
 				}
 				if (it.name == "说明")
 				{
-					t = i;
+					descriptionIndex = i;
 				}
 			}
 			int sel = Menu.iconIndex;
@@ -259,7 +259,7 @@ namespace Torlero.Game
 				s = sel < Achieve.achieveList.Count ? "&C" : "";
 				break;
 			case "skill":
-				s = itemSide == 1 ? (sel < ࡐࡈ.Count ? "&S" : "") : Arm.GetGoods(sel) != null ? "&A" : "";
+				s = itemSide == 1 ? (sel < MENU_BUY.Count ? "&S" : "") : Arm.GetGoods(sel) != null ? "&A" : "";
 				break;
 			default:
 				Arm arm = Arm.GetGoods(sel);
@@ -274,10 +274,10 @@ namespace Torlero.Game
 						CurrentEquip = arm;
 					}
 				}
-				s = itemSide == 2 ? "&P" : itemSide == 1 ? (sel < ࡐࡈ.Count ? "&B" : "") : arm != null ? "&A" : "";
+				s = itemSide == 2 ? "&P" : itemSide == 1 ? (sel < MENU_BUY.Count ? "&B" : "") : arm != null ? "&A" : "";
 				break;
 			}
-			Menu.SetMenuTopTxt(t, s, -1, -1, true, sel, s == "&B" ? 1 : 0, null);
+			Menu.SetMenuTopTxt(descriptionIndex, s, -1, -1, true, sel, s == "&B" ? 1 : 0, null);
 		}
 
 		/// <summary>
@@ -295,7 +295,7 @@ namespace Torlero.Game
 			{
 				return;
 			}
-			if (ࢴ.ru < arm.level)
+			if (player.ru < arm.level)
 			{
 				ShowMessage("等级不足");
 				return;
@@ -305,7 +305,7 @@ namespace Torlero.Game
 				ShowMessage("无法使用");
 				return;
 			}
-			Arm.UseGoods(ࢴ, arm);
+			Arm.UseGoods(player, arm);
 			Arm.MudGoods(Menu.iconIndex);
 			Achieve.calcUseItemCount++;
 			if (arm.hpRestore + arm.hpRestorePercent > 0)
@@ -332,9 +332,9 @@ namespace Torlero.Game
 				return;
 			}
 			Arm.AddGoods(arm);
-			Arm.ArmData(ࢴ, arm, -1);
+			Arm.ArmData(player, arm, -1);
 			equip[slot] = null;
-			Arm.TransRoleArm(ࢴ, null);
+			Arm.TransRoleArm(player, null);
 			ShowMessage("卸下:" + arm.name);
 		}
 
@@ -343,11 +343,11 @@ namespace Torlero.Game
 		/// </summary>
 		static void BuyItem()
 		{
-			if (MyUtil.IsVectorOut(Menu.iconIndex, ࡐࡈ))
+			if (MyUtil.IsVectorOut(Menu.iconIndex, MENU_BUY))
 			{
 				return;
 			}
-			Arm arm = (Arm)ࡐࡈ[Menu.iconIndex];
+			Arm arm = (Arm)MENU_BUY[Menu.iconIndex];
 			if (money < arm.price)
 			{
 				ShowMessage("金钱不足");
@@ -373,15 +373,15 @@ namespace Torlero.Game
 				return;
 			}
 			int g = 0;
-			for (; g < ࠑ.Count && ((Arm)ࠑ[g]).type != 3; g++)
+			for (; g < MENU_ARM.Count && ((Arm)MENU_ARM[g]).type != 3; g++)
 			{
 			}
-			if (g == ࠑ.Count)
+			if (g == MENU_ARM.Count)
 			{
 				ShowMessage("没有宝石");
 				return;
 			}
-			Arm gem = (Arm)ࠑ[g];
+			Arm gem = (Arm)MENU_ARM[g];
 			int count = arm.count;
 			arm.GoodsAddList(gem.id);
 			arm.count = count;
@@ -442,7 +442,7 @@ namespace Torlero.Game
 		/// </summary>
 		public static void AchieveRun()
 		{
-			if (zy % 18 == 0)
+			if (frameCount % 18 == 0)
 			{
 				Achieve.UpdataAchieveDate();
 			}

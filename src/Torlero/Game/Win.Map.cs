@@ -34,18 +34,18 @@ namespace Torlero.Game
 					mirr[r][c] = flips[r][c] = (byte)(f[c] - '0');
 				}
 			}
-			ࡷ࢛ = cols * mapTile;
-			ࠇࢀ = rows * mapTile;
+			mapWidth = cols * mapTile;
+			mapHeight = rows * mapTile;
 			mapBuffer = new CarmackMapBuffer(MCanvas.ࢇ, MCanvas.ll, mapTile);
 			mapBuffer.SetMap(LoadImage("/" + d.GetItemName(0) + ".png"), tiles, flips);
 			Script.Remove();
-			zo.Clear();
+			animations.Clear();
 			boss = null;
-			if (ࢴ != null)
+			if (player != null)
 			{
-				zo.Add(ࢴ);
+				animations.Add(player);
 			}
-			agb = agc = 0;
+			cameraX = cameraY = 0;
 		}
 
 		/// <summary>
@@ -53,11 +53,11 @@ namespace Torlero.Game
 		/// </summary>
 		public static void SetCamera()
 		{
-			int x = Math.Max(0, Math.Min(ࢴ.cj - MCanvas.ࢇ / 2, ࡷ࢛ - MCanvas.ࢇ));
-			int y = Math.Max(0, Math.Min(ࢴ.ࡗ - MCanvas.ll / 2, ࠇࢀ - MCanvas.ll));
+			int x = Math.Max(0, Math.Min(player.cj - MCanvas.ࢇ / 2, mapWidth - MCanvas.ࢇ));
+			int y = Math.Max(0, Math.Min(player.ࡗ - MCanvas.ll / 2, mapHeight - MCanvas.ll));
 			mapBuffer.Scroll(x - mapBuffer.scrollX, y - mapBuffer.scrollY);
-			agb = -mapBuffer.scrollX;
-			agc = -mapBuffer.scrollY;
+			cameraX = -mapBuffer.scrollX;
+			cameraY = -mapBuffer.scrollY;
 		}
 
 		public void Script_SetScreenLocal(int x, int y, int oldX, int oldY)
@@ -118,11 +118,11 @@ namespace Torlero.Game
 				x -= step;
 				break;
 			}
-			if (x < 0 || y < 0 || x >= ࡷ࢛ || y >= ࠇࢀ || MapData.getMapData()[y / mapTile][x / mapTile] < 0)
+			if (x < 0 || y < 0 || x >= mapWidth || y >= mapHeight || MapData.getMapData()[y / mapTile][x / mapTile] < 0)
 			{
 				return false;
 			}
-			return Script.isCollScript(x + agb, y + agc);
+			return Script.isCollScript(x + cameraX, y + cameraY);
 		}
 
 		/// <summary>
@@ -135,7 +135,7 @@ namespace Torlero.Game
 
 		public static void SpriteAdd(Animation a)
 		{
-			zo.Add(a);
+			animations.Add(a);
 		}
 
 		/// <summary>
@@ -165,9 +165,9 @@ namespace Torlero.Game
 		/// </summary>
 		void RunPlay()
 		{
-			for (int i = 0; i < zo.Count; i++)
+			for (int i = 0; i < animations.Count; i++)
 			{
-				Animation a = (Animation)zo[i];
+				Animation a = (Animation)animations[i];
 				if (a.playType == 0)
 				{
 					((Plays)a).Updata();
@@ -178,9 +178,9 @@ namespace Torlero.Game
 					((Praticle)a).PraticleUpdate();
 				}
 			}
-			if (ࢴ.state == 1 && IsKeyWay() && ࢴ.IsUpdata())
+			if (player.state == 1 && IsKeyWay() && player.IsUpdata())
 			{
-				int step = ࢴ.GetSpeed();
+				int step = player.GetSpeed();
 				if (MCanvas.ࢩ)
 				{
 					RoleWalk(1, step);
@@ -198,19 +198,19 @@ namespace Torlero.Game
 					RoleWalk(2, step);
 				}
 			}
-			for (int i = zo.Count - 1; i >= 0; i--)
+			for (int i = animations.Count - 1; i >= 0; i--)
 			{
-				Animation a = (Animation)zo[i];
+				Animation a = (Animation)animations[i];
 				if (a.playType == 0 ? ((Plays)a).isRemoved : ((Praticle)a).finished)
 				{
-					zo.RemoveAt(i);
+					animations.RemoveAt(i);
 				}
 			}
 			Script.ScriptChick(2, 3);
 			Script.ScriptChick(0, 1);
-			if (aex > 0)
+			if (doorDelay > 0)
 			{
-				aex--;
+				doorDelay--;
 			}
 			RunFight();
 		}
@@ -220,17 +220,17 @@ namespace Torlero.Game
 		/// </summary>
 		static void RoleWalk(int way, int step)
 		{
-			ࢴ.SetDir(way);
-			ࢴ.Move(Plays.GetCurrentDir(ࢴ.dir), step, true);
+			player.SetDir(way);
+			player.Move(Plays.GetCurrentDir(player.dir), step, true);
 			SetCamera();
 		}
 
 		void PaintPlay(GraphicsJava g)
 		{
 			mapBuffer.DarwMap(g, 0, 0);
-			Script.Draw(g, agb, agc);
+			Script.Draw(g, cameraX, cameraY);
 			// Sorted by y in a copy: the fight code takes zo[0] for the hero.
-			ArrayList sorted = new ArrayList(zo);
+			ArrayList sorted = new ArrayList(animations);
 			for (int i = 1; i < sorted.Count; i++)
 			{
 				Animation a = (Animation)sorted[i];
@@ -245,11 +245,11 @@ namespace Torlero.Game
 			{
 				((Animation)sorted[i]).Draw(g);
 			}
-			for (int i = 0; i < zo.Count; i++)
+			for (int i = 0; i < animations.Count; i++)
 			{
-				if (((Animation)zo[i]).playType == 0)
+				if (((Animation)animations[i]).playType == 0)
 				{
-					((Plays)zo[i]).Say(g);
+					((Plays)animations[i]).Say(g);
 				}
 			}
 			PaintFight(g);

@@ -17,15 +17,15 @@ namespace Torlero.Game
 		public static void SaveGame()
 		{
 			DataOutputStream o = new DataOutputStream(new MemoryStream());
-			Plays p = ࢴ;
+			Plays p = player;
 			o.writeUTF(mapName);
 			WriteInts(o, new int[] { p.ࡹ, p.cj, p.ࡗ, p.ru, p.ࡄ, p.hp, p.maxHp, p.mp, p.ࢡ, p.attackPower, p.defendPower, p.magicPower, p.rs, p.rt });
 			WriteInts(o, Skill.useSkillCD);
 			o.writeInt(Skill.SKILL_POINT);
-			o.writeInt(ࠑ.Count);
-			for (int k = 0; k < ࠑ.Count; k++)
+			o.writeInt(MENU_ARM.Count);
+			for (int k = 0; k < MENU_ARM.Count; k++)
 			{
-				WriteArm(o, (Arm)ࠑ[k]);
+				WriteArm(o, (Arm)MENU_ARM[k]);
 			}
 			o.writeInt(Torlero.Game.RoleData.vm);
 			Arm[] equip = Torlero.Game.RoleData.GetRoleData(Torlero.Game.RoleData.vm).ࡊ;
@@ -37,7 +37,7 @@ namespace Torlero.Game
 			{
 				SetKey s = SetKey.SetKeyList[k];
 				o.writeInt(s == null ? -1 : s.bSort);
-				o.writeInt(s == null ? 0 : s.bSort == SetKey.USE_GOODS ? ࠑ.IndexOf(s.arm) : s.skill.indexOfIni);
+				o.writeInt(s == null ? 0 : s.bSort == SetKey.USE_GOODS ? MENU_ARM.IndexOf(s.arm) : s.skill.indexOfIni);
 			}
 			WriteInts(o, new int[] { money, achievePoint, Achieve.calcKillMonsterCount, Achieve.calcKillBossCount, Achieve.calcRoleDeadCount, Achieve.calcUseSkillCount, Achieve.calcRecoverCount, Achieve.calcTeammateCount, Achieve.calcUseItemCount });
 			for (int k = 0; k < Achieve.achieveList.Count; k++)
@@ -64,9 +64,9 @@ namespace Torlero.Game
 				o.writeUTF(z.name);
 			}
 			ArrayList actors = new ArrayList();
-			foreach (Animation a in zo)
+			foreach (Animation a in animations)
 			{
-				if (a != ࢴ && a.playType == 0 && !((Plays)a).isDead)
+				if (a != player && a.playType == 0 && !((Plays)a).isDead)
 				{
 					actors.Add(a);
 				}
@@ -86,42 +86,42 @@ namespace Torlero.Game
 		/// </summary>
 		public static void LoadGame()
 		{
-			DataInputStream i = OpenSave(SavePath);
-			if (i == null)
+			DataInputStream input = OpenSave(SavePath);
+			if (input == null)
 			{
 				SoftMessage.AddMessage("没有存档");
 				return;
 			}
 			Menu.DelMenuID(-1);
-			string map = i.ReadUTF();
-			int[] s = ReadInts(i);
-			Plays p = ࢴ = new Plays(s[0]);
-			p.ru = s[3];
-			p.ࡄ = s[4];
-			p.hp = s[5];
-			p.maxHp = s[6];
-			p.mp = s[7];
-			p.ࢡ = s[8];
-			p.attackPower = s[9];
-			p.defendPower = s[10];
-			p.magicPower = s[11];
-			p.rs = s[12];
-			p.rt = s[13];
-			Skill.useSkillCD = ReadInts(i);
-			Skill.SKILL_POINT = i.ReadInt();
-			ࠑ.Clear();
-			for (int k = i.ReadInt(); k > 0; k--)
+			string map = input.ReadUTF();
+			int[] stats = ReadInts(input);
+			Plays p = player = new Plays(stats[0]);
+			p.ru = stats[3];
+			p.ࡄ = stats[4];
+			p.hp = stats[5];
+			p.maxHp = stats[6];
+			p.mp = stats[7];
+			p.ࢡ = stats[8];
+			p.attackPower = stats[9];
+			p.defendPower = stats[10];
+			p.magicPower = stats[11];
+			p.rs = stats[12];
+			p.rt = stats[13];
+			Skill.useSkillCD = ReadInts(input);
+			Skill.SKILL_POINT = input.ReadInt();
+			MENU_ARM.Clear();
+			for (int k = input.ReadInt(); k > 0; k--)
 			{
-				ࠑ.Add(ReadArm(i));
+				MENU_ARM.Add(ReadArm(input));
 			}
-			Torlero.Game.RoleData.vm = i.ReadInt();
+			Torlero.Game.RoleData.vm = input.ReadInt();
 			Torlero.Game.RoleData.InitRoleData(new int[] { Torlero.Game.RoleData.vm });
 			Arm[] equip = Torlero.Game.RoleData.GetRoleData(Torlero.Game.RoleData.vm).ࡊ;
 			// The saved stats hold the equipment's bonuses; only Arm's static effects are put back.
 			Arm.ev = Arm.ࠅ = Arm.ࢱ = Arm.ew = 0;
 			for (int k = 0; k < equip.Length; k++)
 			{
-				equip[k] = ReadArm(i);
+				equip[k] = ReadArm(input);
 				if (equip[k] != null)
 				{
 					Arm.ArmData(new Plays(), equip[k], 0);
@@ -130,61 +130,61 @@ namespace Torlero.Game
 			SetKey.ResetAll();
 			for (int k = 0; k < SetKey.SET_KEY_LEN; k++)
 			{
-				int sort = i.ReadInt(), n = i.ReadInt();
+				int sort = input.ReadInt(), n = input.ReadInt();
 				if (sort == SetKey.USE_GOODS && n >= 0)
 				{
-					SetKey.SetKeys(k, (Arm)ࠑ[n]);
+					SetKey.SetKeys(k, (Arm)MENU_ARM[n]);
 				}
 				else if (sort == SetKey.USE_SKILL)
 				{
 					SetKey.SetKeys(k, new Skill(n));
 				}
 			}
-			int[] c = ReadInts(i);
-			money = c[0];
-			achievePoint = c[1];
-			Achieve.calcKillMonsterCount = c[2];
-			Achieve.calcKillBossCount = c[3];
-			Achieve.calcRoleDeadCount = c[4];
-			Achieve.calcUseSkillCount = c[5];
-			Achieve.calcRecoverCount = c[6];
-			Achieve.calcTeammateCount = c[7];
-			Achieve.calcUseItemCount = c[8];
+			int[] counters = ReadInts(input);
+			money = counters[0];
+			achievePoint = counters[1];
+			Achieve.calcKillMonsterCount = counters[2];
+			Achieve.calcKillBossCount = counters[3];
+			Achieve.calcRoleDeadCount = counters[4];
+			Achieve.calcUseSkillCount = counters[5];
+			Achieve.calcRecoverCount = counters[6];
+			Achieve.calcTeammateCount = counters[7];
+			Achieve.calcUseItemCount = counters[8];
 			for (int k = 0; k < Achieve.achieveList.Count; k++)
 			{
-				((Achieve)Achieve.achieveList[k]).state = i.ReadInt();
+				((Achieve)Achieve.achieveList[k]).state = input.ReadInt();
 			}
 			Mission.mstSql.Clear();
-			foreach (int id in ReadInts(i))
+			foreach (int id in ReadInts(input))
 			{
 				Mission.mstSql.Add(new int[] { id });
 			}
 			vars.Clear();
-			for (int k = i.ReadInt(); k > 0; k--)
+			for (int k = input.ReadInt(); k > 0; k--)
 			{
-				string name = i.ReadUTF();
-				SetValues(name, i.ReadInt());
-				SetState(name, i.ReadInt());
+				string name = input.ReadUTF();
+				SetValues(name, input.ReadInt());
+				SetState(name, input.ReadInt());
 			}
 			LoadMap(map);
-			for (int k = i.ReadInt(); k > 0; k--)
+			for (int k = input.ReadInt(); k > 0; k--)
 			{
-				int[] z = ReadInts(i);
-				Script.AddScript(new Script(z[0], z[1], z[2], z[3], z[4], i.ReadUTF()));
+				int[] z = ReadInts(input);
+				Script.AddScript(new Script(z[0], z[1], z[2], z[3], z[4], input.ReadUTF()));
 			}
-			for (int k = i.ReadInt(); k > 0; k--)
+			for (int k = input.ReadInt(); k > 0; k--)
 			{
-				int[] a = ReadInts(i);
+				int[] a = ReadInts(input);
 				Plays n = new Plays(a[0]);
 				n.cj = a[1];
 				n.ࡗ = a[2];
 				n.hp = a[3];
 				SpriteAdd(n);
 			}
-			playTime = i.ReadLong();
-			p.cj = s[1];
-			p.ࡗ = s[2];
-			abf.Script_SetNpcLocal(p.cj, p.ࡗ);
+			playTime = input.ReadLong();
+			p.cj = stats[1];
+			p.ࡗ = stats[2];
+			instance.Script_SetNpcLocal(p.cj, p.ࡗ);
 			ChangeMode(2);
 		}
 
@@ -200,15 +200,15 @@ namespace Torlero.Game
 
 		public static void LoadSeting()
 		{
-			DataInputStream i = OpenSave(SetingPath);
-			if (i == null)
+			DataInputStream input = OpenSave(SetingPath);
+			if (input == null)
 			{
 				return;
 			}
-			soundIsChecked = i.ReadBoolean();
-			musicSwitch = i.ReadBoolean();
-			strP1 = i.ReadUTF();
-			strLua = i.ReadUTF();
+			soundIsChecked = input.ReadBoolean();
+			musicSwitch = input.ReadBoolean();
+			strP1 = input.ReadUTF();
+			strLua = input.ReadUTF();
 		}
 
 		/// <summary>
@@ -238,9 +238,9 @@ namespace Torlero.Game
 			}
 		}
 
-		static int[] ReadInts(DataInputStream i)
+		static int[] ReadInts(DataInputStream input)
 		{
-			int n = i.ReadInt();
+			int n = input.ReadInt();
 			if (n < 0)
 			{
 				return null;
@@ -248,7 +248,7 @@ namespace Torlero.Game
 			int[] a = new int[n];
 			for (int k = 0; k < n; k++)
 			{
-				a[k] = i.ReadInt();
+				a[k] = input.ReadInt();
 			}
 			return a;
 		}
@@ -268,23 +268,23 @@ namespace Torlero.Game
 			}
 		}
 
-		static Arm ReadArm(DataInputStream i)
+		static Arm ReadArm(DataInputStream input)
 		{
-			int id = i.ReadInt();
+			int id = input.ReadInt();
 			if (id < 0)
 			{
 				return null;
 			}
 			Arm a = new Arm(id, 1);
-			int[] v = ReadInts(i);
+			int[] v = ReadInts(input);
 			a.count = v[0];
 			a.quality = v[1];
 			a.plusLevel = v[2];
 			a.refineCount = v[3];
 			a.maxHoles = v[4];
-			a.propIds = ReadInts(i);
-			a.propValues = ReadInts(i);
-			a.holes = ReadInts(i);
+			a.propIds = ReadInts(input);
+			a.propValues = ReadInts(input);
+			a.holes = ReadInts(input);
 			a.holeCount = a.holes == null ? 0 : a.holes.Length;
 			a.Updata();
 			return a;

@@ -89,11 +89,11 @@ namespace Torlero.Game
 			}
 			if (who == 0)
 			{
-				return ࢴ;
+				return player;
 			}
-			for (int i = 0; i < zo.Count; i++)
+			for (int i = 0; i < animations.Count; i++)
 			{
-				Plays a = zo[i] as Plays;
+				Plays a = animations[i] as Plays;
 				if (a != null && a.ࡹ == who)
 				{
 					return a;
@@ -121,7 +121,7 @@ namespace Torlero.Game
 				a.SetType2(GetIntParam(line, 4, p));
 				if (a.ࢰ == 0)
 				{
-					ࢴ = a;
+					player = a;
 				}
 				SpriteAdd(a);
 				break;
@@ -166,9 +166,9 @@ namespace Torlero.Game
 			case 15:
 				Menu m = new Menu(GetStringParam(line, 1), GetStringParam(line, 2), GetIntParam(line, 3, p), GetIntParam(line, 4, p));
 				Menu.AddMenu(m);
-				if (zw == 1 && abf != null)
+				if (gameMode == 1 && instance != null)
 				{
-					abf.ࠒ = m;
+					instance.titleMenu = m;
 				}
 				break;
 			case 16:
@@ -191,9 +191,9 @@ namespace Torlero.Game
 				Script.AddScript(new Script(GetIntParam(line, 1, p), GetIntParam(line, 2, p), GetIntParam(line, 3, p), GetIntParam(line, 4, p), GetIntParam(line, 5, p), GetStringParam(line, 6)));
 				break;
 			case 22:
-				ࢴ.cj = GetIntParam(line, 1, p);
-				ࢴ.ࡗ = GetIntParam(line, 2, p);
-				abf.Script_SetNpcLocal(ࢴ.cj, ࢴ.ࡗ);
+				player.cj = GetIntParam(line, 1, p);
+				player.ࡗ = GetIntParam(line, 2, p);
+				instance.Script_SetNpcLocal(player.cj, player.ࡗ);
 				break;
 			case 23:
 				Menu.DelMenuID(GetIntParam(line, 1, p));
@@ -407,7 +407,7 @@ namespace Torlero.Game
 
 		public static void InitStaticScript(string name)
 		{
-			LoadStaticScript(abm + "/" + name + ".ms");
+			LoadStaticScript(scriptPath + "/" + name + ".ms");
 		}
 
 		public static void RunScripts()
@@ -421,9 +421,9 @@ namespace Torlero.Game
 					TempScritps.Remove(p);
 				}
 			}
-			for (int i = 0; i < zo.Count; i++)
+			for (int i = 0; i < animations.Count; i++)
 			{
-				ScriptRun(zo[i] as Plays);
+				ScriptRun(animations[i] as Plays);
 			}
 		}
 
@@ -541,12 +541,12 @@ namespace Torlero.Game
 			}
 			switch (name)
 			{
-			case "hp": return ࢴ == null ? 0 : ࢴ.hp;
-			case "maxhp": return ࢴ == null ? 0 : ࢴ.maxHp;
-			case "mp": return ࢴ == null ? 0 : ࢴ.mp;
-			case "maxmp": return ࢴ == null ? 0 : ࢴ.ࢡ;
+			case "hp": return player == null ? 0 : player.hp;
+			case "maxhp": return player == null ? 0 : player.maxHp;
+			case "mp": return player == null ? 0 : player.mp;
+			case "maxmp": return player == null ? 0 : player.ࢡ;
 			case "money": return money;
-			case "rage": return ࠇࠃ;
+			case "rage": return rage;
 			case "sel": return ctx == null ? 0 : ctx.ck;
 			case "point": return ctx == null || ctx.ࡀ == null ? 0 : ctx.ࡀ.pointIndex;
 			}

@@ -20,9 +20,9 @@ namespace Torlero.Game
 			Device.Init();
 			ScriptTxtBuffer.InitScriptTxtBuffer();
 			TouchGame.Init();
-			ࢰ = aav = new Animation("/ui.act", 1);
-			ani = aaw = new Animation("/icon.act", 1);
-			ࡶ = new Animation("/shadow.act", 1);
+			hpBarAni = uiAni = new Animation("/ui.act", 1);
+			ani = iconAni = new Animation("/icon.act", 1);
+			shadowAni = new Animation("/shadow.act", 1);
 			loadUI = new Plays("load", null);
 			bShowTestUI = UnityEngine.Debug.isDebugBuild;
 			ChangeMode(5);
@@ -45,7 +45,7 @@ namespace Torlero.Game
 			{
 				SoftMessage.msgBuff.Clear();
 			}
-			zw = mode;
+			gameMode = mode;
 		}
 
 		/// <summary>
@@ -53,9 +53,9 @@ namespace Torlero.Game
 		/// </summary>
 		public static void NewGame()
 		{
-			money = achievePoint = ࠇࠃ = 0;
+			money = achievePoint = rage = 0;
 			playTime = 0;
-			ࠑ.Clear();
+			MENU_ARM.Clear();
 			attackNums.Clear();
 			Arm.ev = Arm.ࠅ = Arm.ࢱ = Arm.ew = 0;
 			SetKey.ResetAll();
@@ -90,19 +90,19 @@ namespace Torlero.Game
 		public void Run()
 		{
 			long now = DateTime.Now.Ticks / 10000;
-			if (lastTick != 0 && zw != 29)
+			if (lastTick != 0 && gameMode != 29)
 			{
 				playTime += now - lastTick;
 			}
 			lastTick = now;
-			zy++;
-			if (zw == 29)
+			frameCount++;
+			if (gameMode == 29)
 			{
 				return;
 			}
 			RunScripts();
 			RunTalk();
-			switch (zw)
+			switch (gameMode)
 			{
 			case 5:
 				if (LoadTxt.txt == null && LoadTxt.VLoadTxt.Count > 0)
@@ -128,7 +128,7 @@ namespace Torlero.Game
 		/// </summary>
 		public void Paint(GraphicsJava g)
 		{
-			int mode = zw == 29 ? zd : zw;
+			int mode = gameMode == 29 ? modeBeforePause : gameMode;
 			switch (mode)
 			{
 			case 5:
@@ -164,7 +164,7 @@ namespace Torlero.Game
 		public void KeyPressed(int key)
 		{
 			key = MCanvas.TransKey(key);
-			if (zw == 29)
+			if (gameMode == 29)
 			{
 				TouchGame.PointerPressed(clickX, clickY);
 				return;
@@ -179,12 +179,12 @@ namespace Torlero.Game
 				Info.KeyPressedInfo(key);
 				return;
 			}
-			if (Menu.menus.Count > 0 && zw != 5)
+			if (Menu.menus.Count > 0 && gameMode != 5)
 			{
 				Menu.KeyPressedCmd(key);
 				return;
 			}
-			if (zw == 2)
+			if (gameMode == 2)
 			{
 				KeyPlay(key, true);
 			}
@@ -193,7 +193,7 @@ namespace Torlero.Game
 		public void KeyReleased(int key)
 		{
 			key = MCanvas.TransKey(key);
-			if (zw == 2)
+			if (gameMode == 2)
 			{
 				KeyPlay(key, false);
 			}
@@ -203,7 +203,7 @@ namespace Torlero.Game
 		{
 			clickX = x;
 			clickY = y;
-			if (zw == 29)
+			if (gameMode == 29)
 			{
 				TouchGame.PointerPressed(x, y);
 				return;
@@ -237,11 +237,11 @@ namespace Torlero.Game
 		/// </summary>
 		void Pointer(int x, int y, int group, int pointerId)
 		{
-			if (zw == 5 || zw == 29 || Info.VInfo.Count > 0)
+			if (gameMode == 5 || gameMode == 29 || Info.VInfo.Count > 0)
 			{
 				return;
 			}
-			if (zw == 1 && Menu.menus.Count <= 1)
+			if (gameMode == 1 && Menu.menus.Count <= 1)
 			{
 				if (group == 0)
 				{
@@ -254,7 +254,7 @@ namespace Torlero.Game
 				Menu.PointMenuList(x, y, group + 1);
 				return;
 			}
-			if (zw != 2)
+			if (gameMode != 2)
 			{
 				if (group == 0)
 				{

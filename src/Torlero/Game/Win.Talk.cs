@@ -127,7 +127,7 @@ namespace Torlero.Game
 		{
 			if (id == 6)
 			{
-				ࢴ.AddException(19, 100 * adf);
+				player.AddException(19, 100 * rageFramesPerPoint);
 				return;
 			}
 			msgId = msgId == id ? 0 : id;
@@ -170,9 +170,9 @@ namespace Torlero.Game
 
 		public static Plays GetSprite(int index)
 		{
-			for (int i = 0; i < zo.Count; i++)
+			for (int i = 0; i < animations.Count; i++)
 			{
-				Plays p = zo[i] as Plays;
+				Plays p = animations[i] as Plays;
 				if (p != null && p.ࡹ == index)
 				{
 					if (p.tn == null)

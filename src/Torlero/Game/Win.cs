@@ -9,43 +9,43 @@ namespace Torlero.Game
 	public partial class Win
 	{
 		// engine, modes, UI state
-		public static Win abf;
-		public static int zw = -1, zd, zy, state, stateType, messageTimer, MenuState, DrawBgType, ScrollState, nScrollBarType;
-		public static int clickX, clickY, clickOffX, clickOffY, ShowVarTime, ShowVarValue, showTalkCount, abv = 1, ࡿࡦ, aex;
-		public static bool isDirectCanvas, isSleep, acj, aej, bShowTestUI, musicSwitch = true, soundIsChecked = true;
+		public static Win instance;
+		public static int gameMode = -1, modeBeforePause, frameCount, state, stateType, messageTimer, MenuState, DrawBgType, ScrollState, nScrollBarType;
+		public static int clickX, clickY, clickOffX, clickOffY, ShowVarTime, ShowVarValue, showTalkCount, touchUIEnabled = 1, ࡿࡦ, doorDelay;
+		public static bool isDirectCanvas, isSleep, isFrozen, aej, bShowTestUI, musicSwitch = true, soundIsChecked = true;
 		public static object ࡻ;
 		public static string strP1 = "", strLua = "", loadProgress;
-		public ArrayList ࢩࣈ = says;
+		public ArrayList sayList = says;
 		public bool aij;
 		public object ࡩࠕ;
-		public Menu ࠒ;
+		public Menu titleMenu;
 
 		// player, actors, world, camera
-		public static Plays ࢴ, npc, boss, RoleData;
-		public static ArrayList zo = new ArrayList();
-		public static int agb, agc, ࡷ࢛, ࠇࢀ;
+		public static Plays player, npc, boss, RoleData;
+		public static ArrayList animations = new ArrayList();
+		public static int cameraX, cameraY, mapWidth, mapHeight;
 
 		// combat and tuning
-		public static int aak = 1, aal = 100, aam = 100, ࠤ = 100, ࢸ = 100, aan = 100, aao = 100, ࡃ = 100, ࢱ = 100, ࣉࢉ, aai, aik = 1, ࢺ = 50, ࢶ = 5;
-		public static int ࠇࠃ, adf = 1, ࡈ࣌ = -1, ࡣࣀ, acu, adh, adi, ait, aip, ais, ࡹࢭ, IS_ON_ATTACK, stamina, levelSkillNeed;
-		public static bool agi, ࢌࢁ, adb, IS_DEFEND;
-		public static int[] ࠁ = new int[10];
+		public static int monsterScale = 1, monsterAttackPercent = 100, monsterDefendPercent = 100, monsterMagicPercent = 100, monsterHpPercent = 100, bossAttackPercent = 100, bossDefendPercent = 100, bossMagicPercent = 100, bossHpPercent = 100, monsterSpeedBonus, monsterSpawnCount, bossHpStep = 1, criticalDamagePercent = 50, maxShadowCount = 5;
+		public static int rage, rageFramesPerPoint = 1, fightersOnlyMode = -1, keepFightersOnlyMode, acu, comboTime, comboCount, maxComboCount, aip, playerHitCount, soulCount, IS_ON_ATTACK, stamina, levelSkillNeed;
+		public static bool agi, gameOverPending, adb, IS_DEFEND;
+		public static int[] partnerFavor = new int[10];
 
 		// scripts and variables
 		public static ArrayList TempScritps = new ArrayList();
 		public static Hashtable vars = new Hashtable(), scripts = new Hashtable();
-		public static string abm = "", ExceptPath = "/", ANI_FILE_PATH = "", StaticPath = "";
+		public static string scriptPath = "", ExceptPath = "/", ANI_FILE_PATH = "", StaticPath = "";
 
 		// shared UI resources
-		public static Animation MenuAni, HeadAnimation, inScroll, scroll_bk, scroll_down, scroll_up, aav, aaw, ani, ࢰ, ࡶ;
+		public static Animation MenuAni, HeadAnimation, inScroll, scroll_bk, scroll_down, scroll_up, uiAni, iconAni, ani, hpBarAni, shadowAni;
 		public static Animation[] FrameAni = new Animation[3];
 		public static Image DrawBg, imgBottom, Img;
 		public static ArrayList NumImage = new ArrayList();
 		public static PicLoad picLoad = new PicLoad();
-		public static int aah;
+		public static int moneyIconModule;
 
 		// items, money, counters
-		public static ArrayList ࠑ = new ArrayList(), ࡐࡈ = new ArrayList();
+		public static ArrayList MENU_ARM = new ArrayList(), MENU_BUY = new ArrayList();
 		public static Arm CurrentItem, CurrentEquip;
 		public static int aaa, money, achievePoint;
 		public static long playTime, lastTick;
@@ -53,12 +53,12 @@ namespace Torlero.Game
 		// ---- pause, direction keys, menus ----
 		public void HideNotify()
 		{
-			if (zw == 29)
+			if (gameMode == 29)
 			{
 				return;
 			}
-			zd = zw;
-			zw = 29;
+			modeBeforePause = gameMode;
+			gameMode = 29;
 			if (Sound.bgSound != null)
 			{
 				Sound.bgSound.Stop();
@@ -67,7 +67,7 @@ namespace Torlero.Game
 
 		public bool isRunGame()
 		{
-			return zw == 2;
+			return gameMode == 2;
 		}
 
 		public void RelesedKey()
@@ -96,9 +96,9 @@ namespace Torlero.Game
 		// ---- items, messages ----
 		public void AmdUseGood(Plays p, int kind)
 		{
-			for (int i = 0; i < ࠑ.Count; i++)
+			for (int i = 0; i < MENU_ARM.Count; i++)
 			{
-				Arm arm = (Arm)ࠑ[i];
+				Arm arm = (Arm)MENU_ARM[i];
 				if (arm.type == 0 && (kind == 0 ? arm.hpRestore + arm.hpRestorePercent : arm.mpRestore + arm.mpRestorePercent) > 0)
 				{
 					Arm.UseGoods(p, arm);

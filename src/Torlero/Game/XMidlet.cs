@@ -7,8 +7,8 @@ namespace Torlero.Game
 	{
 		public void StartApp()
 		{
-			Win.abf = new Win();
-			Win.abf.Init();
+			Win.instance = new Win();
+			Win.instance.Init();
 		}
 	}
 }
