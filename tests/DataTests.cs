@@ -17,9 +17,9 @@ public class DataTests
         Assert.Equal("8,-50,40,30", attack.x + "," + attack.y + "," + attack.w + "," + attack.h);
         Assert.Null(a.GetActRect(0));
         Assert.Equal(-60, a.GetBodyRect(0).y);
-        a.cd = 1;
+        a.flip = 1;
         Assert.Equal(-48, a.GetActRect(3).x);
-        a.cd = 0;
+        a.flip = 0;
         Event.current = new Event { type = EventType.Repaint };
         GUI.drawn.Clear();
         a.DrawAnimation(new GraphicsJava(), 100, 200, 7, 0, 1);

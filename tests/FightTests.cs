@@ -47,7 +47,7 @@ public class FightTests
 	{
 		Plays hero = Setup();
 		Plays e = new Plays(2);
-		e.rt = passRate;
+		e.passRate = passRate;
 		Win.animations.Add(e);
 		MCanvas.random = new FixedRandom(draws);
 		e.InitSuffer(new Attack(0, hero), null, hero);
@@ -110,7 +110,7 @@ public class FightTests
 		MCanvas.random = new FixedRandom(99, 99, 3, 0, 0);
 		e.InitSuffer(new Attack(0, hero), null, hero);
 		Assert.True(e.isDead);
-		Assert.Equal(10, hero.ࡄ);
+		Assert.Equal(10, hero.exp);
 		Praticle money = (Praticle)Win.animations[2], item = (Praticle)Win.animations[3];
 		Assert.Equal(new[] { 6, -8, 6, 0 }, new[] { money.motion, money.itemId, item.motion, item.itemId });
 		e.InitSuffer(new Attack(0, hero), null, hero);
@@ -124,14 +124,14 @@ public class FightTests
 		Setup();
 		Win.LoadMap("map1");
 		Plays e = new Plays(2);
-		e.cj = 600;
-		e.ࡗ = 300;
+		e.worldX = 600;
+		e.worldY = 300;
 		e.pushY = -4;
 		e.UpdateMove(2);
-		Assert.Equal(296, e.ࡗ);
+		Assert.Equal(296, e.worldY);
 		e.pushY = 4;
 		e.UpdateMove(2);
-		Assert.Equal(300, e.ࡗ);
+		Assert.Equal(300, e.worldY);
 	}
 
 	// 皮甲 (item 3) carries dodge: worn, the hero dodges a hit the roll puts under it.
@@ -158,15 +158,15 @@ public class FightTests
 		Win.cameraX = -100;
 		Win.cameraY = -40;
 		Plays e = new Plays(2);
-		e.cj = 300;
-		e.ࡗ = 200;
+		e.worldX = 300;
+		e.worldY = 200;
 		e.AddException(3, 20);
 		e.RunException(new GraphicsJava(), 0, 0);
 		Assert.Equal(new[] { 200, 160 }, new[] { LastNum()[1], LastNum()[2] });
 		Win.AddDrop(e, -5);
 		Praticle money = (Praticle)Win.animations[Win.animations.Count - 1];
-		hero.cj = 300;
-		hero.ࡗ = 210;
+		hero.worldX = 300;
+		hero.worldY = 210;
 		for (int i = 0; i < 100 && money.motion == 6; i++)
 		{
 			money.Draw(new GraphicsJava());
@@ -196,14 +196,14 @@ public class FightTests
 	public void LevelUpAtTheTablesThreshold()
 	{
 		Plays hero = Setup();
-		hero.ru = 1;
-		hero.ࡄ = Exp.GetNextExp(1) - 1;
+		hero.level = 1;
+		hero.exp = Exp.GetNextExp(1) - 1;
 		Win.LevelUp();
-		Assert.Equal(1, hero.ru);
-		hero.ࡄ++;
+		Assert.Equal(1, hero.level);
+		hero.exp++;
 		Win.LevelUp();
-		Assert.Equal(2, hero.ru);
-		Assert.Equal(0, hero.ࡄ);
+		Assert.Equal(2, hero.level);
+		Assert.Equal(0, hero.exp);
 	}
 
 	[Fact]
@@ -223,7 +223,7 @@ public class FightTests
 		Assert.True(hero.isDead);
 		Assert.Equal(deaths + 1, Achieve.calcRoleDeadCount);
 		Assert.Single(Win.TempScritps);
-		Assert.Same(Win.LoadStaticScript("/over.ms"), ((Plays)Win.TempScritps[0]).dc);
+		Assert.Same(Win.LoadStaticScript("/over.ms"), ((Plays)Win.TempScritps[0]).scriptText);
 		Win.TempScritps.Clear();
 	}
 
@@ -253,11 +253,11 @@ public class FightTests
 		Win.rage = 100;
 		TestGame.Run("click 760 40", "frames 6");
 		Plays copy = (Plays)Win.animations[Win.animations.Count - 1];
-		Assert.Equal(10, copy.ࢰ);
+		Assert.Equal(10, copy.type);
 		Assert.False(Win.player.IsFights(copy));
 		Assert.Contains(UnityEngine.GUI.drawn, s => s.StartsWith("tex " + Win.player.picName + " ") && s.Contains("color 1,0,0,0.5"));
 		TestGame.Run("frames 120");
-		Assert.DoesNotContain(Win.animations.ToArray(), a => ((Animation)a).playType == 0 && ((Plays)a).ࢰ == 10);
+		Assert.DoesNotContain(Win.animations.ToArray(), a => ((Animation)a).playType == 0 && ((Plays)a).type == 10);
 		Assert.DoesNotContain(UnityEngine.GUI.drawn, s => s.Contains("color 1,0,0,0.5"));
 	}
 }

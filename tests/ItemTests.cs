@@ -39,7 +39,7 @@ public class ItemTests
 	internal static void Button(string name)
 	{
 		Menu m = Menu.GetMenu();
-		System.Collections.ArrayList items = m.script.bk[m.script.ࡔ].ࡾ;
+		System.Collections.ArrayList items = m.script.frames[m.script.curFrameID].ࡾ;
 		for (int i = 0; i < items.Count; i++)
 		{
 			if (((MenuItem)items[i]).name == name)
@@ -61,11 +61,11 @@ public class ItemTests
 		Win.OpenBag();
 		Key(5);
 		Assert.Equal(attack + a.attack, Win.player.attackPower);
-		Assert.Same(a, RoleData.GetRoleData(0).ࡊ[0]);
+		Assert.Same(a, RoleData.GetRoleData(0).equipment[0]);
 		Assert.Equal(new object[] { b }, Win.MENU_ARM.ToArray());
 		Key(5);
 		Assert.Equal(attack + b.attack, Win.player.attackPower);
-		Assert.Same(b, RoleData.GetRoleData(0).ࡊ[0]);
+		Assert.Same(b, RoleData.GetRoleData(0).equipment[0]);
 		Assert.Equal(new object[] { a }, Win.MENU_ARM.ToArray());
 		Assert.Equal(1, a.count);
 	}
@@ -82,7 +82,7 @@ public class ItemTests
 		Button("武器");
 		Button("使用");
 		Assert.Equal(attack, Win.player.attackPower);
-		Assert.Null(RoleData.GetRoleData(0).ࡊ[0]);
+		Assert.Null(RoleData.GetRoleData(0).equipment[0]);
 		Assert.Equal(new object[] { sword }, Win.MENU_ARM.ToArray());
 		Win.itemSide = 0;
 		Key(5);
@@ -92,7 +92,7 @@ public class ItemTests
 		}
 		Button("武器");
 		Button("使用");
-		Assert.Same(sword, RoleData.GetRoleData(0).ࡊ[0]);
+		Assert.Same(sword, RoleData.GetRoleData(0).equipment[0]);
 		Assert.Equal(attack + sword.attack, Win.player.attackPower);
 		Assert.Equal(Arm.ࡤ, Win.MENU_ARM.Count);
 		Assert.Equal("空间不足", TestGame.LastMessage());

@@ -10,8 +10,8 @@ public class MapTests
 		TestGame.Root();
 		Win.player = new Plays();
 		Win.LoadMap("map1");
-		Win.player.cj = x;
-		Win.player.ࡗ = y;
+		Win.player.worldX = x;
+		Win.player.worldY = y;
 		Win.player.speed = 6;
 		return Win.player;
 	}
@@ -27,17 +27,17 @@ public class MapTests
 		Assert.Contains(UnityEngine.GUI.drawn, s => s.StartsWith("label \"▶\" 270,220,"));
 		TestGame.Run("click 400 230", "frames 60");
 		Assert.Equal(2, Win.gameMode);
-		Assert.Equal(200, Win.player.cj);
+		Assert.Equal(200, Win.player.worldX);
 		TestGame.Run("key down D", "frames 10", "key up D");
-		Assert.True(Win.player.cj > 250);
+		Assert.True(Win.player.worldX > 250);
 		Assert.Contains(GameSound.audioSources, a => a.loop && a.isPlaying);
-		int x = Win.player.cj;
+		int x = Win.player.worldX;
 		TestGame.Run("pause", "pause", "frames 30");
 		Assert.Equal(29, Win.gameMode);
 		Assert.DoesNotContain(GameSound.audioSources, a => a.loop && a.isPlaying);
 		TestGame.Run("key down D", "frames 10", "key up D");
 		Assert.Equal(2, Win.gameMode);
-		Assert.Equal(x, Win.player.cj);
+		Assert.Equal(x, Win.player.worldX);
 		Assert.Contains(GameSound.audioSources, a => a.loop && a.isPlaying);
 	}
 
@@ -47,9 +47,9 @@ public class MapTests
 		Plays p = Hero(200, 228);
 		Assert.Equal(1280, Win.mapWidth);
 		new Win().MoveMapAndRole(p, 1, true);
-		Assert.Equal(228, p.ࡗ);
+		Assert.Equal(228, p.worldY);
 		new Win().MoveMapAndRole(p, 0, true);
-		Assert.Equal(234, p.ࡗ);
+		Assert.Equal(234, p.worldY);
 	}
 
 	[Fact]
@@ -58,9 +58,9 @@ public class MapTests
 		Plays p = Hero(296, 420);
 		Script.AddScript(new Script(4, 300, 400, 64, 64, "coll"));
 		new Win().MoveMapAndRole(p, 2, true);
-		Assert.Equal(296, p.cj);
+		Assert.Equal(296, p.worldX);
 		new Win().MoveMapAndRole(p, 3, true);
-		Assert.Equal(290, p.cj);
+		Assert.Equal(290, p.worldX);
 	}
 
 	// Checked alone or along with the type-2 zones, a door waits and then fires as a door.

@@ -11,7 +11,7 @@ public class QuestTests
 	static void TalkToNpc()
 	{
 		Plays npc = new Plays();
-		npc.dc = Talk;
+		npc.scriptText = Talk;
 		npc.StartScript(9);
 		new Win().NpcScriptRun(npc);
 	}
@@ -32,10 +32,10 @@ public class QuestTests
 		Assert.Equal(0, Win.money);
 		Win.MissionKill(2);
 		Assert.Equal(2, Mission.GetMissionState(0));
-		int exp = Win.player.ࡄ;
+		int exp = Win.player.exp;
 		TalkToNpc();
 		Assert.Equal(100, Win.money);
-		Assert.Equal(exp + 50, Win.player.ࡄ);
+		Assert.Equal(exp + 50, Win.player.exp);
 		Assert.Equal(3, Mission.GetMissionState(0));
 		Assert.Empty(Mission.mstSql);
 		TalkToNpc();
@@ -58,7 +58,7 @@ public class QuestTests
 		Win.Script_LoadScript("/s2.ms");
 		TestGame.Run("frames 5");
 		Plays boss = Win.GetSprite(3);
-		Assert.Equal(1, boss.ca);
+		Assert.Equal(1, boss.subType);
 		Assert.True(GameSound.audioSources[Sound.GetSoundID("/bgm3.wav")].isPlaying);
 		int kills = Achieve.calcKillBossCount;
 		boss.hp = 1;
@@ -135,7 +135,7 @@ public class QuestTests
 		ItemTests.Tables();
 		Win.OpenShop("2");
 		Menu.SetMenuTopTxt(5, "&B", 0, 0, true, 0, 0, null);
-		MenuItem item = (MenuItem)Menu.GetMenu().script.bk[Menu.GetMenu().script.ࡔ].ࡾ[5];
+		MenuItem item = (MenuItem)Menu.GetMenu().script.frames[Menu.GetMenu().script.curFrameID].ࡾ[5];
 		Assert.Equal("铁剑1级", item.colorFont.lines[0]);
 		Menu.DelMenuID(-1);
 	}

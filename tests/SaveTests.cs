@@ -24,9 +24,9 @@ public class SaveTests
 		Win.LoadMap("map1");
 		Win.mapName = "map1";
 		Script.AddScript(new Script(1, 1100, 260, 64, 64, "s2"));
-		p.cj = 300;
-		p.ࡗ = 320;
-		p.ru = 4;
+		p.worldX = 300;
+		p.worldY = 320;
+		p.level = 4;
 		p.attackPower = 77;
 		Win.MENU_ARM.Clear();
 		Arm.AddGoods(0, 3);
@@ -54,13 +54,13 @@ public class SaveTests
 		Assert.Equal(2, Win.gameMode);
 		Assert.Equal("map1", Win.mapName);
 		Assert.Equal(1280, Win.mapWidth);
-		Assert.Equal(new[] { 300, 320, 4, 77 }, new[] { p.cj, p.ࡗ, p.ru, p.attackPower });
+		Assert.Equal(new[] { 300, 320, 4, 77 }, new[] { p.worldX, p.worldY, p.level, p.attackPower });
 		Assert.Contains((object)p, Win.animations.ToArray());
 		Assert.Equal("s2", ((Script)Assert.Single(Script.scripts)).name);
 		Assert.Equal(2, Win.MENU_ARM.Count);
 		Assert.Equal(3, Arm.GetGoods(0).count);
 		Assert.Equal(sword.attack, Arm.GetGoods(1).attack);
-		Assert.Equal(3, Torlero.Game.RoleData.GetRoleData(0).ࡊ[1].id);
+		Assert.Equal(3, Torlero.Game.RoleData.GetRoleData(0).equipment[1].id);
 		Assert.Same(Arm.GetGoods(0), SetKey.SetKeyList[0].arm);
 		Assert.Equal(1234, Win.money);
 		Assert.Equal(new[] { 1, 2 }, new[] { Win.GetValue("M0"), Win.GetState("M0") });

@@ -7,7 +7,7 @@ public class ScriptTests
     static Plays Run(int entry, params string[] lines)
     {
         Plays p = new Plays();
-        p.dc = lines;
+        p.scriptText = lines;
         p.StartScript(entry);
         Win.ScriptRun(p);
         return p;
@@ -30,7 +30,7 @@ public class ScriptTests
             "002");
         Assert.Equal(11, Win.GetValue("st_r"));
         Assert.Equal(7, Win.GetState("st_a"));
-        Assert.Equal(0, p.ࢣ);
+        Assert.Equal(0, p.scriptRunState);
     }
 
     [Fact]
@@ -45,7 +45,7 @@ public class ScriptTests
         Assert.Equal(3, Win.GetValue("st_e"));
         Win.ScriptRun(p);
         Assert.Equal(4, Win.GetValue("st_e"));
-        Assert.Equal(0, p.ࢣ);
+        Assert.Equal(0, p.scriptRunState);
         Run(7, lines);
         Assert.Equal(4, Win.GetValue("st_e"));
     }

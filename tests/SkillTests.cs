@@ -9,7 +9,7 @@ public class SkillTests
 	static Plays Hero(int mp)
 	{
 		Plays hero = FightTests.Setup();
-		hero.dc = Win.LoadStaticScript("/hero.ms");
+		hero.scriptText = Win.LoadStaticScript("/hero.ms");
 		hero.mp = mp;
 		Win.SetValues("sms6", 0);
 		SetKey.ResetAll();
@@ -24,14 +24,14 @@ public class SkillTests
 		Skill.UseSkill(0, 100);
 		Assert.Equal(40, hero.mp);
 		Assert.Equal(36, Skill.CD[0]);
-		Assert.Equal(new[] { 1, 100 }, new[] { hero.ࢣ, hero.count });
+		Assert.Equal(new[] { 1, 100 }, new[] { hero.scriptRunState, hero.count });
 		Assert.Equal(uses + 1, Achieve.calcUseSkillCount);
 		Win.RunFight();
 		Assert.Equal(35, Skill.CD[0]);
 		hero.ResetAttackParam();
 		Skill.UseSkill(0, 100);
 		Assert.Equal(40, hero.mp);
-		Assert.Equal(4, hero.sType);
+		Assert.Equal(4, hero.skillState);
 	}
 
 	[Fact]
@@ -51,7 +51,7 @@ public class SkillTests
 		Skill.UseSkill(0, 100);
 		Assert.Equal(5, hero.mp);
 		Assert.Equal(0, Skill.CD[0]);
-		Assert.Equal(4, hero.sType);
+		Assert.Equal(4, hero.skillState);
 	}
 
 	[Fact]

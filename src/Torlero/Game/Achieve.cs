@@ -96,7 +96,7 @@ namespace Torlero.Game
 				{
 					int value = achieveData.GetValue(num, 2);
 					int value2 = achieveData.GetValue(num, 3);
-					if (RoleData.vm == value && Win.player.ru >= value2)
+					if (RoleData.selectedRole == value && Win.player.level >= value2)
 					{
 						flag = true;
 					}
@@ -335,7 +335,7 @@ namespace Torlero.Game
 			}
 			if (value2 > 0)
 			{
-				Win.player.ࡄ += value2;
+				Win.player.exp += value2;
 				MinMessage.AddMessage("获得经验 " + value2, 16773120);
 			}
 			if (value3 > 0)

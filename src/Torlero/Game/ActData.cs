@@ -12,9 +12,9 @@ namespace Torlero.Game
 
 		public Rection[] rects;
 
-		public Frame[] bk;
+		public Frame[] frames;
 
-		public Action[] actData;
+		public Action[] actions;
 
 		public MenuItem[] menuList;
 
@@ -37,7 +37,7 @@ namespace Torlero.Game
 			{
 				MemoryStream stream = new MemoryStream(data);
 				DataInputStream dataInputStream = new DataInputStream(stream);
-				byte[] array = new byte[4]
+				byte[] header = new byte[4]
 				{
 					data[0],
 					data[1],
@@ -46,57 +46,57 @@ namespace Torlero.Game
 				};
 				// The fourth header byte is an ASCII digit giving the format version; '3' becomes
 				// 3.
-				int num = data[3] - 48;
-				string text = GameMain.byteToString(array);
+				int version = data[3] - 48;
+				string headerText = GameMain.byteToString(header);
 				// The header is consumed only for version 2 and up; older files are read from byte
 				// 0, so their header must be absent.
-				if (num >= 2)
+				if (version >= 2)
 				{
-					dataInputStream.Read(array, 0, array.Length);
+					dataInputStream.Read(header, 0, header.Length);
 					// Read only to advance the stream; the value is not kept.
 					string text2 = dataInputStream.ReadUTF();
-					int num3 = dataInputStream.ReadShort();
-					imagePath = new string[num3];
-					for (int i = 0; i < num3; i++)
+					int imageCount = dataInputStream.ReadShort();
+					imagePath = new string[imageCount];
+					for (int i = 0; i < imageCount; i++)
 					{
 						imagePath[i] = dataInputStream.ReadUTF();
 					}
 				}
-				int num4 = dataInputStream.ReadShort();
-				rects = new Rection[num4];
-				for (int j = 0; j < num4; j++)
+				int rectCount = dataInputStream.ReadShort();
+				rects = new Rection[rectCount];
+				for (int j = 0; j < rectCount; j++)
 				{
 					rects[j] = new Rection();
 					rects[j].x = dataInputStream.ReadShort();
 					rects[j].y = dataInputStream.ReadShort();
 					rects[j].w = dataInputStream.ReadShort();
 					rects[j].h = dataInputStream.ReadShort();
-					if (num >= 2)
+					if (version >= 2)
 					{
 						// Version 2 adds a byte index to each rectangle.
 						rects[j].img = dataInputStream.ReadByte();
 					}
 				}
-				int num5 = dataInputStream.ReadShort();
-				bk = new Frame[num5];
-				for (int k = 0; k < num5; k++)
+				int frameCount = dataInputStream.ReadShort();
+				frames = new Frame[frameCount];
+				for (int k = 0; k < frameCount; k++)
 				{
-					int num6 = dataInputStream.ReadShort();
-					bk[k] = new Frame();
-					bk[k].rect_a.x = dataInputStream.ReadShort();
-					bk[k].rect_a.y = dataInputStream.ReadShort();
-					bk[k].rect_a.w = dataInputStream.ReadShort();
-					bk[k].rect_a.h = dataInputStream.ReadShort();
-					bk[k].rect_b.x = dataInputStream.ReadShort();
-					bk[k].rect_b.y = dataInputStream.ReadShort();
-					bk[k].rect_b.w = dataInputStream.ReadShort();
-					bk[k].rect_b.h = dataInputStream.ReadShort();
-					for (int l = 0; l < num6; l++)
+					int pieceCount = dataInputStream.ReadShort();
+					frames[k] = new Frame();
+					frames[k].rect_a.x = dataInputStream.ReadShort();
+					frames[k].rect_a.y = dataInputStream.ReadShort();
+					frames[k].rect_a.w = dataInputStream.ReadShort();
+					frames[k].rect_a.h = dataInputStream.ReadShort();
+					frames[k].rect_b.x = dataInputStream.ReadShort();
+					frames[k].rect_b.y = dataInputStream.ReadShort();
+					frames[k].rect_b.w = dataInputStream.ReadShort();
+					frames[k].rect_b.h = dataInputStream.ReadShort();
+					for (int l = 0; l < pieceCount; l++)
 					{
 						int rectIndex = dataInputStream.ReadShort();
-						int num7 = dataInputStream.ReadShort();
-						int num8 = dataInputStream.ReadShort();
-						int num9 = dataInputStream.ReadShort();
+						int offsetX = dataInputStream.ReadShort();
+						int offsetY = dataInputStream.ReadShort();
+						int pieceFlip = dataInputStream.ReadShort();
 						int moveX = 0;
 						int moveY = 0;
 						int opCentreX = 0;
@@ -104,7 +104,7 @@ namespace Torlero.Game
 						int rgb = 0;
 						// Version 3 and up add movement, centre, opacity and tint per placed
 						// rectangle; older data gets opacity 100 and no tint.
-						if (num > 2)
+						if (version > 2)
 						{
 							moveX = dataInputStream.ReadShort();
 							moveY = dataInputStream.ReadShort();
@@ -112,34 +112,34 @@ namespace Torlero.Game
 							opacity = dataInputStream.ReadByte();
 							rgb = dataInputStream.ReadInt();
 						}
-						FrameRect item = new FrameRect(rectIndex, num7, num8, num9, moveX, moveY, opCentreX, opacity, rgb);
-						bk[k].rect.Add(item);
+						FrameRect item = new FrameRect(rectIndex, offsetX, offsetY, pieceFlip, moveX, moveY, opCentreX, opacity, rgb);
+						frames[k].rect.Add(item);
 					}
 				}
-				int num10 = dataInputStream.ReadShort();
-				actData = new Action[num10];
-				for (int m = 0; m < num10; m++)
+				int actionCount = dataInputStream.ReadShort();
+				actions = new Action[actionCount];
+				for (int m = 0; m < actionCount; m++)
 				{
-					actData[m] = new Action();
-					actData[m].frames = new int[dataInputStream.ReadShort()];
-					for (int n = 0; n < actData[m].frames.Length; n++)
+					actions[m] = new Action();
+					actions[m].frames = new int[dataInputStream.ReadShort()];
+					for (int n = 0; n < actions[m].frames.Length; n++)
 					{
-						actData[m].frames[n] = dataInputStream.ReadShort();
+						actions[m].frames[n] = dataInputStream.ReadShort();
 					}
 				}
 				// Menu lists follow the actions in version 2 and up, one count per frame, in frame
 				// order.
-				if (num >= 2)
+				if (version >= 2)
 				{
-					for (int num11 = 0; num11 < bk.Length; num11++)
+					for (int frameIndex = 0; frameIndex < frames.Length; frameIndex++)
 					{
-						int num12 = dataInputStream.ReadShort();
-						if (num12 > 0)
+						int menuItemCount = dataInputStream.ReadShort();
+						if (menuItemCount > 0)
 						{
 							// Frames with no menu items keep a null ࡾ.
-							bk[num11].ࡾ = new System.Collections.ArrayList();
+							frames[frameIndex].ࡾ = new System.Collections.ArrayList();
 						}
-						for (int num13 = 0; num13 < num12; num13++)
+						for (int itemIndex = 0; itemIndex < menuItemCount; itemIndex++)
 						{
 							MenuItem menuItem = new MenuItem();
 							menuItem.name = dataInputStream.ReadUTF();
@@ -167,7 +167,7 @@ namespace Torlero.Game
 							{
 								menuItem.layer = -1;
 							}
-							bk[num11].ࡾ.Add(menuItem);
+							frames[frameIndex].ࡾ.Add(menuItem);
 						}
 					}
 				}
@@ -179,8 +179,8 @@ namespace Torlero.Game
 				// A read that fails partway keeps no partly filled arrays; the data reads as empty.
 				imagePath = null;
 				rects = null;
-				bk = null;
-				actData = null;
+				frames = null;
+				actions = null;
 			}
 		}
 	}

@@ -82,7 +82,7 @@ namespace Torlero.Game
 
 		internal int curPos;
 
-		internal int cd;
+		internal int flip;
 
 		internal int countTimeMin;
 
@@ -94,17 +94,17 @@ namespace Torlero.Game
 
 		internal int num;
 
-		internal int cf;
+		internal int curPosX;
 
-		internal int cg;
+		internal int curPosY;
 
 		internal int numOld;
 
 		internal int playMagic;
 
-		internal int cj;
+		internal int worldX;
 
-		internal int ࡗ;
+		internal int worldY;
 
 		public int xFlip;
 
@@ -114,19 +114,19 @@ namespace Torlero.Game
 
 		internal int preNum;
 
-		internal int co;
+		internal int preX;
 
 		internal int playType;
 
-		internal int ࡔ;
+		internal int curFrameID;
 
 		internal int curCycleID;
 
-		internal int ࡧ;
+		internal int curFrame;
 
-		internal int ࠄ;
+		internal int totalFrame;
 
-		internal int ࡢ;
+		internal int loopFrame;
 
 		internal int addSP;
 
@@ -134,21 +134,21 @@ namespace Torlero.Game
 
 		internal Image[] imgs2;
 
-		internal int ࢺ;
+		internal int actFlip;
 
-		public int ct;
+		public int rotateAngle;
 
 		public int rotateX;
 
-		public int cv;
+		public int rotateY;
 
-		public int ࢻ;
+		public int angleAdd;
 
-		public int cw;
+		public int widthAdd;
 
-		public int ࠨ;
+		public int heightAdd;
 
-		public int cx;
+		public int tintColor;
 
 		public int scaleX;
 
@@ -156,11 +156,11 @@ namespace Torlero.Game
 
 		internal int yTranStepTime;
 
-		internal int ࢿ;
+		internal int preY;
 
 		internal int mainFrame;
 
-		internal int ࢣ;
+		internal int scriptRunState;
 
 		internal int scriptTextPos;
 
@@ -172,11 +172,11 @@ namespace Torlero.Game
 
 		internal int rectW;
 
-		internal string[] dc;
+		internal string[] scriptText;
 
 		internal int actFrame;
 
-		internal bool ࠂ;
+		internal bool isStop;
 
 		internal int frameID = -1;
 
@@ -186,11 +186,11 @@ namespace Torlero.Game
 
 		internal int xBody = 16;
 
-		internal int ࢴ = 50;
+		internal int yBody = 50;
 
-		public int cy = 100;
+		public int opacity = 100;
 
-		internal int ࡹ, ࡏ, ca, ce, ch, ck, cl, ࡸ, ࢽ;
+		internal int roleId, drawLayer, subType, attachFlipMode, faceTargetX, selectedValue, attachExtraY, attachOffsetY, attachOffsetHeight;
 
 	    public Animation()
 		{
@@ -203,10 +203,10 @@ namespace Torlero.Game
 			this.InitAni(fileName, fileName, dataType);
 		}
 
-		public Animation(string s)
+		public Animation(string fileName)
 		{
 			playType = 0;
-			this.InitAni(s, s, 0);
+			this.InitAni(fileName, fileName, 0);
 		}
 
 		public Animation(string fileName, string imgName, int dataType)
@@ -353,7 +353,7 @@ namespace Torlero.Game
 			if (rect != null)
 			{
 				this.xBody = rect.w;
-				this.ࢴ = rect.h;
+				this.yBody = rect.h;
 			}
 		}
 
@@ -370,7 +370,7 @@ namespace Torlero.Game
 		public void SetAction(int actID, int actFlip)
 		{
 			this.SetAction(actID);
-			this.ࢺ = actFlip;
+			this.actFlip = actFlip;
 		}
 
 		/// <summary>
@@ -379,32 +379,32 @@ namespace Torlero.Game
 		/// </summary>
 		public void SetAction(int actID)
 		{
-			if (this.actData == null)
+			if (this.actions == null)
 			{
 				return;
 			}
-			if (this.actData.Length == 0)
+			if (this.actions.Length == 0)
 			{
 				return;
 			}
-			if (actID < 0 || actID >= this.actData.Length)
+			if (actID < 0 || actID >= this.actions.Length)
 			{
 				actID = 0;
 			}
 			this.curCycleID = actID;
 			if (this.frameID != -1)
 			{
-				this.ࡧ = this.frameID;
+				this.curFrame = this.frameID;
 			}
-			if (this.ࡧ < 0 || this.ࡧ >= this.actData[this.curCycleID].frames.Length)
+			if (this.curFrame < 0 || this.curFrame >= this.actions[this.curCycleID].frames.Length)
 			{
-				this.ࡧ = 0;
+				this.curFrame = 0;
 			}
-			if (this.actData[this.curCycleID].frames.Length > 0)
+			if (this.actions[this.curCycleID].frames.Length > 0)
 			{
-				this.ࡔ = this.actData[this.curCycleID].frames[this.ࡧ];
+				this.curFrameID = this.actions[this.curCycleID].frames[this.curFrame];
 			}
-			this.ࠄ = this.actData[this.curCycleID].frames.Length;
+			this.totalFrame = this.actions[this.curCycleID].frames.Length;
 		}
 
 		/// <summary>
@@ -414,37 +414,37 @@ namespace Torlero.Game
 		public void SetAction(ActData ad)
 		{
 			this.imagePath = ad.imagePath;
-			this.bk = ad.bk;
+			this.frames = ad.frames;
 			this.rects = ad.rects;
-			this.actData = ad.actData;
+			this.actions = ad.actions;
 			this.useTime = ad.useTime;
 		}
 
 		public int GetActionSize(int actID)
 		{
-			if (this.actData == null || actID < 0 || actID >= this.actData.Length)
+			if (this.actions == null || actID < 0 || actID >= this.actions.Length)
 			{
 				return 0;
 			}
-			return this.actData[actID].frames.Length;
+			return this.actions[actID].frames.Length;
 		}
 
 		public int GetActionFrameID(int actID, int frame)
 		{
-			if (this.actData == null || (actID < 0 || actID >= this.actData.Length))
+			if (this.actions == null || (actID < 0 || actID >= this.actions.Length))
 			{
 				return 0;
 			}
-			if (frame >= this.actData[actID].frames.Length)
+			if (frame >= this.actions[actID].frames.Length)
 			{
 				return 0;
 			}
-			return this.actData[actID].frames[frame];
+			return this.actions[actID].frames[frame];
 		}
 
 		public void DrawAnimation(GraphicsJava g, int x, int y, int actID, int flip)
 		{
-			if (this.actData == null || actID >= this.actData.Length || actID < 0)
+			if (this.actions == null || actID >= this.actions.Length || actID < 0)
 			{
 				return;
 			}
@@ -453,7 +453,7 @@ namespace Torlero.Game
 			int key = this.GetActionFrameID(actID, this.actFrame);
 			this.Draw(g, x, y, key, this.imgs, flip);
 			this.actFrame++;
-			if (this.actFrame >= this.actData[actID].frames.Length)
+			if (this.actFrame >= this.actions[actID].frames.Length)
 			{
 				this.actFrame = 0;
 			}
@@ -461,7 +461,7 @@ namespace Torlero.Game
 
 		public void DrawAnimation(GraphicsJava g, int x, int y, int actID, int flip, int frame)
 		{
-			int key = this.GetActionFrameID(actID, frame % this.actData[actID].frames.Length);
+			int key = this.GetActionFrameID(actID, frame % this.actions[actID].frames.Length);
 			this.Draw(g, x, y, key, this.imgs, flip);
 		}
 
@@ -477,16 +477,16 @@ namespace Torlero.Game
 		/// </summary>
 		public int Draw(GraphicsJava g, int x, int y, int key, Image[] mImage, int flip)
 		{
-			if (this.bk == null || key < 0 || key >= this.bk.Length || mImage == null)
+			if (this.frames == null || key < 0 || key >= this.frames.Length || mImage == null)
 			{
 				return 0;
 			}
 			this.gPosX = x;
 			this.gPosY = y;
-			int num = this.bk[key].rect.Count;
-			for (int i = 0; i < num; i++)
+			int pieceCount = this.frames[key].rect.Count;
+			for (int i = 0; i < pieceCount; i++)
 			{
-				FrameRect f = this.bk[key].GetRect(i);
+				FrameRect f = this.frames[key].GetRect(i);
 				int moduleID = f.moduleID;
 				int ox = f.dx;
 				int oy = f.dy;
@@ -498,9 +498,9 @@ namespace Torlero.Game
 				int frameH = f.hUiId;
 				int moduleW = this.rects[moduleID].w;
 				int moduleH = this.rects[moduleID].h;
-				if (this.ࢺ != 0)
+				if (this.actFlip != 0)
 				{
-					flip = this.ࢺ;
+					flip = this.actFlip;
 				}
 				if (flip > 0)
 				{
@@ -524,33 +524,33 @@ namespace Torlero.Game
 						operAngle = 360 - operAngle;
 					}
 				}
-				if (this.cx != 0)
+				if (this.tintColor != 0)
 				{
-					frameH = this.cx;
+					frameH = this.tintColor;
 				}
 				// A scale other than 100 is passed in the alpha slot of DrawRegion.
-				if (this.cy != 100)
+				if (this.opacity != 100)
 				{
-					alpha = this.cy;
+					alpha = this.opacity;
 				}
 				// Stretching is kept centred: cw = 6 makes the piece 6 wider and moves it 3 to
 				// the left.
-				if (this.cw != 0)
+				if (this.widthAdd != 0)
 				{
-					operW += this.cw;
-					ox -= this.cw / 2;
+					operW += this.widthAdd;
+					ox -= this.widthAdd / 2;
 				}
-				if (this.ࠨ != 0)
+				if (this.heightAdd != 0)
 				{
-					operH += this.ࠨ;
-					oy -= this.ࠨ / 2;
+					operH += this.heightAdd;
+					oy -= this.heightAdd / 2;
 				}
 				// Each piece's centre is rotated around rotateX,cv, and the piece is then
 				// placed so that its centre lands on the rotated point.
-				if (this.ct != 0)
+				if (this.rotateAngle != 0)
 				{
-					int angleRotate = this.ct;
-					if (this.cd == 1)
+					int angleRotate = this.rotateAngle;
+					if (this.flip == 1)
 					{
 						angleRotate = 360 - angleRotate;
 					}
@@ -559,7 +559,7 @@ namespace Torlero.Game
 					int px = ox + sw / 2;
 					int py = oy + sh / 2;
 					int rx = this.rotateX;
-					int ry = this.cv;
+					int ry = this.rotateY;
 					double angle0 = MyUtil.getAngle(rx, ry, px, py);
 					Point np = MyUtil.rotation(rx, ry, px, py, angle0 + angleRotate);
 					ox = np.x - sw / 2;
@@ -569,11 +569,11 @@ namespace Torlero.Game
 				g.DrawRegion(mImage[(int)this.rects[moduleID].img], (int)this.rects[moduleID].x, (int)this.rects[moduleID].y, (int)this.rects[moduleID].w, (int)this.rects[moduleID].h, x + ox, y + oy, operW, operH, drawFlip, operAngle, alpha, frameH);
 			}
 			// The angle advances once per Draw call and stays within -359 to 359.
-			if (this.ࢻ != 0)
+			if (this.angleAdd != 0)
 			{
-				this.ct += this.ࢻ;
+				this.rotateAngle += this.angleAdd;
 			}
-			this.ct %= 360;
+			this.rotateAngle %= 360;
 			return key;
 		}
 
@@ -610,14 +610,14 @@ namespace Torlero.Game
 		/// </summary>
 		public Rection GetMaxRection(int x, int y, int key)
 		{
-			int num = this.bk[key].rect.Count;
+			int pieceCount = this.frames[key].rect.Count;
 			int minX = 0;
 			int minY = 0;
 			int maxX = -9999;
 			int maxY = -9999;
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < pieceCount; i++)
 			{
-				FrameRect f = this.bk[key].GetRect(i);
+				FrameRect f = this.frames[key].GetRect(i);
 				int moduleID = (int)f.moduleID;
 				int ox = (int)f.dx;
 				int oy = (int)f.dy;
@@ -633,11 +633,11 @@ namespace Torlero.Game
 		/// Mirrors or swaps a piece offset for flip f1. Win.TransWH on the piece's own flip chooses
 		/// whether width or height is used as the extent. Flip 4 only swaps x and y.
 		/// </summary>
-		public Point GetPointFlip(int ox, int oy, Rection r, FrameRect f, int drawFlip, int f1)
+		public Point GetPointFlip(int ox, int oy, Rection r, FrameRect f, int drawFlip, int appliedFlip)
 		{
 			int t_x = 0;
 			int t_y = 0;
-			int flip = f1;
+			int flip = appliedFlip;
 			switch (flip)
 			{
 			case 1:
@@ -734,28 +734,28 @@ namespace Torlero.Game
 
 		public void DrawData(GraphicsJava g, int x, int y, Plays p, int alpha, Rection cameraRect)
 		{
-			if (this.bk == null)
+			if (this.frames == null)
 			{
 				return;
 			}
-			if (this.ࡔ < 0 || this.ࡔ >= this.bk.Length)
+			if (this.curFrameID < 0 || this.curFrameID >= this.frames.Length)
 			{
 				return;
 			}
-			if (this.bk[this.ࡔ].ࡾ == null)
+			if (this.frames[this.curFrameID].ࡾ == null)
 			{
 				return;
 			}
-			for (int i = 0; i < this.bk[this.ࡔ].ࡾ.Count; i++)
+			for (int i = 0; i < this.frames[this.curFrameID].ࡾ.Count; i++)
 			{
-				MenuItem item = (MenuItem)this.bk[this.ࡔ].ࡾ[i];
+				MenuItem item = (MenuItem)this.frames[this.curFrameID].ࡾ[i];
 				item.Draw(g, x, y, p, alpha, cameraRect);
 			}
 		}
 
 		public int Draw(GraphicsJava g, int x, int y)
 		{
-			return this.Draw(g, x, y, this.ࡔ, this.imgs, 0);
+			return this.Draw(g, x, y, this.curFrameID, this.imgs, 0);
 		}
 
 		public Rection GetModule(int id)
@@ -877,21 +877,21 @@ namespace Torlero.Game
 			{
 				return;
 			}
-			this.ࠄ = this.actData[this.curCycleID].frames.Length;
-			if (this.ࡧ < this.ࠄ)
+			this.totalFrame = this.actions[this.curCycleID].frames.Length;
+			if (this.curFrame < this.totalFrame)
 			{
-				this.ࡔ = this.actData[this.curCycleID].frames[this.ࡧ];
+				this.curFrameID = this.actions[this.curCycleID].frames[this.curFrame];
 			}
 			this.drawCount++;
 			if (this.drawCount % (int)this.drawSpeed == 0)
 			{
-				this.ࡧ++;
+				this.curFrame++;
 				this.drawCount = 0;
 			}
 			this.Reset();
 			if (this.frameID != -1)
 			{
-				this.ࡧ = this.frameID;
+				this.curFrame = this.frameID;
 			}
 		}
 
@@ -911,7 +911,7 @@ namespace Torlero.Game
 				}
 				else
 				{
-					this.ࡧ++;
+					this.curFrame++;
 					this.drawCount = 0;
 				}
 			}
@@ -919,7 +919,7 @@ namespace Torlero.Game
 			// A pinned frameID always overrides the stepping done above.
 			if (this.frameID != -1)
 			{
-				this.ࡧ = this.frameID;
+				this.curFrame = this.frameID;
 			}
 		}
 
@@ -929,30 +929,30 @@ namespace Torlero.Game
 		/// </summary>
 		public virtual void Reset()
 		{
-			if (this.actData == null)
+			if (this.actions == null)
 			{
 				return;
 			}
-			if (this.ࡧ >= this.actData[this.curCycleID].frames.Length)
+			if (this.curFrame >= this.actions[this.curCycleID].frames.Length)
 			{
-				if (this.ࡢ >= this.actData[this.curCycleID].frames.Length)
+				if (this.loopFrame >= this.actions[this.curCycleID].frames.Length)
 				{
-					this.ࡢ = this.actData[this.curCycleID].frames.Length - 1;
+					this.loopFrame = this.actions[this.curCycleID].frames.Length - 1;
 				}
-				this.ࡧ = this.ࡢ;
+				this.curFrame = this.loopFrame;
 			}
 		}
 
 		public virtual void Draw(GraphicsJava g)
 		{
-			this.Draw(g, this.cf, this.cg);
+			this.Draw(g, this.curPosX, this.curPosY);
 		}
 
-		public Rection GetLoact(int frame, int num)
+		public Rection GetLoact(int frame, int pieceIndex)
 		{
-			if (this.bk != null && frame >= 0 && frame < this.bk.Length)
+			if (this.frames != null && frame >= 0 && frame < this.frames.Length)
 			{
-				FrameRect f = this.bk[frame].GetRect(num);
+				FrameRect f = this.frames[frame].GetRect(pieceIndex);
 				int x = (int)f.dx;
 				int y = (int)f.dy;
 				int moduleID = (int)f.moduleID;
@@ -963,9 +963,9 @@ namespace Torlero.Game
 			return null;
 		}
 
-		public Rection GetLoact(int num)
+		public Rection GetLoact(int pieceIndex)
 		{
-			return this.GetLoact(this.ࡔ, num);
+			return this.GetLoact(this.curFrameID, pieceIndex);
 		}
 
 		/// <summary>
@@ -974,21 +974,21 @@ namespace Torlero.Game
 		/// </summary>
 		public Rection GetActRect(int cycle)
 		{
-			if (this.bk != null)
+			if (this.frames != null)
 			{
-				if (cycle >= 0 && cycle < this.bk.Length)
+				if (cycle >= 0 && cycle < this.frames.Length)
 				{
-					int size = this.bk[cycle].rect_a.x + this.bk[cycle].rect_a.y + this.bk[cycle].rect_a.w + this.bk[cycle].rect_a.h;
+					int size = this.frames[cycle].rect_a.x + this.frames[cycle].rect_a.y + this.frames[cycle].rect_a.w + this.frames[cycle].rect_a.h;
 					if (size != 0)
 					{
-						if (this.cd == 0)
+						if (this.flip == 0)
 						{
-							return this.bk[cycle].rect_a;
+							return this.frames[cycle].rect_a;
 						}
-						int x = this.bk[cycle].rect_a.x;
-						int y = this.bk[cycle].rect_a.y;
-						int w = this.bk[cycle].rect_a.w;
-						int h = this.bk[cycle].rect_a.h;
+						int x = this.frames[cycle].rect_a.x;
+						int y = this.frames[cycle].rect_a.y;
+						int w = this.frames[cycle].rect_a.w;
+						int h = this.frames[cycle].rect_a.h;
 						x = ~x + 1 - w;
 						Rection r = new Rection(x, y, w, h);
 						return r;
@@ -1000,19 +1000,19 @@ namespace Torlero.Game
 
 		public Rection GetBodyRect(int cycle)
 		{
-			if (this.bk != null && cycle >= 0 && cycle < this.bk.Length)
+			if (this.frames != null && cycle >= 0 && cycle < this.frames.Length)
 			{
-				int size = this.bk[cycle].rect_b.x + this.bk[cycle].rect_b.y + this.bk[cycle].rect_b.w + this.bk[cycle].rect_b.h;
+				int size = this.frames[cycle].rect_b.x + this.frames[cycle].rect_b.y + this.frames[cycle].rect_b.w + this.frames[cycle].rect_b.h;
 				if (size != 0)
 				{
-					if (this.cd == 0)
+					if (this.flip == 0)
 					{
-						return this.bk[cycle].rect_b;
+						return this.frames[cycle].rect_b;
 					}
-					int x = this.bk[cycle].rect_b.x;
-					int y = this.bk[cycle].rect_b.y;
-					int w = this.bk[cycle].rect_b.w;
-					int h = this.bk[cycle].rect_b.h;
+					int x = this.frames[cycle].rect_b.x;
+					int y = this.frames[cycle].rect_b.y;
+					int w = this.frames[cycle].rect_b.w;
+					int h = this.frames[cycle].rect_b.h;
 					x = ~x + 1 - w;
 					Rection r = new Rection(x, y, w, h);
 					return r;
@@ -1023,30 +1023,30 @@ namespace Torlero.Game
 
 		public Rection GetActRect()
 		{
-			return this.GetActRect(this.ࡔ);
+			return this.GetActRect(this.curFrameID);
 		}
 
 		public Rection GetBodyRect()
 		{
-			return this.GetBodyRect(this.ࡔ);
+			return this.GetBodyRect(this.curFrameID);
 		}
 
 		public MenuItem GetFrameMenuRect(int frameID, int idx)
 		{
-			if (frameID < 0 || frameID >= this.bk.Length)
+			if (frameID < 0 || frameID >= this.frames.Length)
 			{
 				return null;
 			}
-			return this.bk[frameID].GetMenuItem(idx);
+			return this.frames[frameID].GetMenuItem(idx);
 		}
 
-		public MenuItem GetFrameMenuRect(int frameID, string param)
+		public MenuItem GetFrameMenuRect(int frameID, string itemName)
 		{
-			if (frameID < 0 || frameID >= this.bk.Length)
+			if (frameID < 0 || frameID >= this.frames.Length)
 			{
 				return null;
 			}
-			return this.bk[frameID].GetMenuItem(param);
+			return this.frames[frameID].GetMenuItem(itemName);
 		}
 
 		public Rection GetFrameRect(int frameID)
@@ -1060,18 +1060,18 @@ namespace Torlero.Game
 		/// </summary>
 		public Rection GetFrameRect(int frameID, int x, int y)
 		{
-			if (frameID < 0 || frameID >= this.bk.Length)
+			if (frameID < 0 || frameID >= this.frames.Length)
 			{
 				return null;
 			}
-			int numAll = this.bk[frameID].rect.Count;
+			int numAll = this.frames[frameID].rect.Count;
 			int minX = 99999;
 			int minY = 99999;
 			int maxX = -99999;
 			int maxY = -99999;
 			for (int i = 0; i < numAll; i++)
 			{
-				FrameRect f = this.bk[frameID].GetRect(i);
+				FrameRect f = this.frames[frameID].GetRect(i);
 				int moduleID = (int)f.moduleID;
 				int ox = (int)f.dx;
 				int oy = (int)f.dy;
@@ -1104,7 +1104,7 @@ namespace Torlero.Game
 
 		public void StartScript(int count, bool ifContinue)
 		{
-			if (this.dc == null)
+			if (this.scriptText == null)
 			{
 				return;
 			}
@@ -1125,13 +1125,13 @@ namespace Torlero.Game
 		{
 			if (ifContinue)
 			{
-				this.ࢣ = 1;
+				this.scriptRunState = 1;
 				this.scriptTextPos = 0;
 				this.yTranStepTime = 0;
 			}
-			else if (this.ࢣ != 1)
+			else if (this.scriptRunState != 1)
 			{
-				this.ࢣ = 1;
+				this.scriptRunState = 1;
 				this.scriptTextPos = 0;
 				this.yTranStepTime = 0;
 			}

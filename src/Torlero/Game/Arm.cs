@@ -469,14 +469,14 @@ public class Arm
 		}
 
 		// The level requirement is only shown while the current role's level is below it.
-		if (this.level > 0 && Win.player.ru < this.level) {
+		if (this.level > 0 && Win.player.level < this.level) {
 			builder.Append("{4  " + this.level + armData.GetItemName(6) + "}|");
 		}
 
 		String roleName;
 		// A roleLimit of -1 means any role. The notice appears only when the current role is a
 		// different one.
-		if (this.roleLimit != - 1 && RoleData.vm != this.roleLimit) {
+		if (this.roleLimit != - 1 && RoleData.selectedRole != this.roleLimit) {
 			roleName = Plays.finalData.GetString(0, this.roleLimit);
 			builder.Append("{4  " + roleName + armData.GetItemName(4) + "}|");
 		}
@@ -760,9 +760,9 @@ public class Arm
 	}
 	public static bool IsroleArmPack(int armId) {
 		bool found = false;
-		RoleData role = RoleData.GetRoleData(RoleData.vm);
-		for (int i = 0;i < role.ࡊ.Length;i ++ ) {
-			if (role.ࡊ[i] != null && role.ࡊ[i].id == armId) {
+		RoleData role = RoleData.GetRoleData(RoleData.selectedRole);
+		for (int i = 0;i < role.equipment.Length;i ++ ) {
+			if (role.equipment[i] != null && role.equipment[i].id == armId) {
 				found = true;
 				break;
 			}
@@ -951,27 +951,27 @@ public class Arm
 			player.hp += arm.hpRestore;
 			player.mp += arm.mpRestore;
 			player.hp += player.maxHp * arm.hpRestorePercent / 100;
-			player.mp += player.ࢡ * arm.mpRestorePercent / 100;
+			player.mp += player.maxMp * arm.mpRestorePercent / 100;
 			if (player.hp > player.maxHp) {
 				player.hp = player.maxHp;
 			}
 
-			if (player.mp > player.ࢡ) {
-				player.mp = player.ࢡ;
+			if (player.mp > player.maxMp) {
+				player.mp = player.maxMp;
 			}
 
 			player.maxHp += arm.maxHp;
-			player.ࢡ += arm.maxMp;
+			player.maxMp += arm.maxMp;
 			player.attackPower += arm.attackUp;
 			player.defendPower += arm.defenseUp;
-			player.rs += arm.critical;
-			player.rt += arm.dodge;
-			if (player.rs > 60) {
-				player.rs = 60;
+			player.powerRate += arm.critical;
+			player.passRate += arm.dodge;
+			if (player.powerRate > 60) {
+				player.powerRate = 60;
 			}
 
-			if (player.rt > 30) {
-				player.rt = 30;
+			if (player.passRate > 30) {
+				player.passRate = 30;
 			}
 
 			break;
@@ -979,14 +979,14 @@ public class Arm
 			// Type 1 equipment: any item already in the slot goes back to the bag and has its
 			// stats removed before the new item's stats are applied.
 			int slotIndex = arm.slot;
-			RoleData role = RoleData.GetRoleData(RoleData.vm);
-			if (role.ࡊ[slotIndex] == null) {
-				role.ࡊ[slotIndex] = arm;
+			RoleData role = RoleData.GetRoleData(RoleData.selectedRole);
+			if (role.equipment[slotIndex] == null) {
+				role.equipment[slotIndex] = arm;
 				ArmData(player, arm, 0);
 			} else {
-				AddGoods(role.ࡊ[slotIndex]);
-				ArmData(player, role.ࡊ[slotIndex], - 1);
-				role.ࡊ[slotIndex] = arm;
+				AddGoods(role.equipment[slotIndex]);
+				ArmData(player, role.equipment[slotIndex], - 1);
+				role.equipment[slotIndex] = arm;
 				ArmData(player, arm, 0);
 			}
 
@@ -1041,9 +1041,9 @@ public class Arm
 	public static void ArmData(Plays player, Arm arm, int mode) {
 		if (mode >= 0) {
 			player.maxHp += arm.maxHp;
-			player.ࢡ += arm.maxMp;
-			player.rs += arm.critical;
-			player.rt += arm.dodge;
+			player.maxMp += arm.maxMp;
+			player.powerRate += arm.critical;
+			player.passRate += arm.dodge;
 			player.attackPower += arm.attack;
 			player.defendPower += arm.defense;
 			player.magicPower += arm.magic;
@@ -1056,9 +1056,9 @@ public class Arm
 		ࠅ += arm.specialB;
 		} else {
 			player.maxHp -= arm.maxHp;
-			player.ࢡ -= arm.maxMp;
-			player.rs -= arm.critical;
-			player.rt -= arm.dodge;
+			player.maxMp -= arm.maxMp;
+			player.powerRate -= arm.critical;
+			player.passRate -= arm.dodge;
 			player.attackPower -= arm.attack;
 			player.defendPower -= arm.defense;
 			player.magicPower -= arm.magic;
@@ -1073,8 +1073,8 @@ public class Arm
 				player.hp = player.maxHp;
 			}
 
-			if (player.mp > player.ࢡ) {
-				player.mp = player.ࢡ;
+			if (player.mp > player.maxMp) {
+				player.mp = player.maxMp;
 			}
 		}
 	}

@@ -106,10 +106,10 @@ namespace Torlero.Game {
 			if (setIndex) {
 				ࡔ = attackIndex;
 				if (plays != null) {
-					if (((Animation) plays).ࡹ == 0) {
+					if (((Animation) plays).roleId == 0) {
 						this.animationValue = 1;
 					} else {
-						this.animationValue = plays.ࢯ;
+						this.animationValue = plays.animationValue;
 					}
 					// Set Type Animation
 					this.animationType = plays.curCycleID;
@@ -126,12 +126,12 @@ namespace Torlero.Game {
 				// Set Direction
 				switch (direction) {
 				case -1: // Auto
-					direction = plays.cd;
+					direction = plays.flip;
 					break;
 				case 0:
-					if (plays.cd == 1) {
+					if (plays.flip == 1) {
 						direction = 0;
-					} else if (plays.cd == 0) {
+					} else if (plays.flip == 0) {
 						direction = 1;
 					}
 					break;
@@ -141,8 +141,8 @@ namespace Torlero.Game {
 				}
 				// An actor value of -1 means no override; any other value replaces the animation
 				// set above.
-				if (plays.ro != -1) {
-					animationValue = plays.ro;
+				if (plays.prevAttackType != -1) {
+					animationValue = plays.prevAttackType;
 				}
 			}
 		}

@@ -168,7 +168,7 @@ namespace Torlero.Game
 					Win.scroll_up = new Animation(strings[4], 1);
 					Win.RoleData = new Plays();
 					Win.RoleData.InitAni(strings[1], 1);
-					Win.RoleData.dc = Win.LoadStaticScript(Win.ExceptPath + strings[5]);
+					Win.RoleData.scriptText = Win.LoadStaticScript(Win.ExceptPath + strings[5]);
 					break;
 				case 7:
 					break;

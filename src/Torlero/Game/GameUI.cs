@@ -43,9 +43,9 @@ namespace Torlero.Game
 		public static void AddGameUI(string ks, int chuagnshu, int gw, int ll, int gp, int lw, string _scritpName, int lp, int cp, int wf)
 		{
 			Plays menu = new Plays();
-			menu.ࡀ = new Menu();
-			menu.indexId = lw;
-			menu.index = gp;
+			menu.ownerMenu = new Menu();
+			menu.uiId = lw;
+			menu.uiKind = gp;
 			if (gp == -2)
 			{
 				menu.InitAni(ks, 0);
@@ -54,15 +54,15 @@ namespace Torlero.Game
 			{
 				menu.InitAni(ks, 1);
 			}
-			menu.cf = gw;
-			menu.cg = ll;
-			menu.salvoState = lp;
+			menu.curPosX = gw;
+			menu.curPosY = ll;
+			menu.alternateAction = lp;
 			menu.hState = cp;
 			menu.upAction = (short)chuagnshu;
 			menu.SetAction(chuagnshu);
 			if (_scritpName != null && _scritpName.Length > 0)
 			{
-				menu.dc = Win.LoadStaticScript(Win.ExceptPath + _scritpName);
+				menu.scriptText = Win.LoadStaticScript(Win.ExceptPath + _scritpName);
 			}
 			if (gp == -2)
 			{
@@ -83,12 +83,12 @@ namespace Torlero.Game
 			for (int i = 0; i < GameUIList.Count; i++)
 			{
 				Plays menu;
-				if ((menu = (Plays)GameUIList[i]).indexId != lp)
+				if ((menu = (Plays)GameUIList[i]).uiId != lp)
 				{
 					continue;
 				}
-				menu.cf += lc;
-				menu.cg += hp;
+				menu.curPosX += lc;
+				menu.curPosY += hp;
 				menu.SetAction(gl);
 				switch (hc)
 				{
@@ -111,19 +111,19 @@ namespace Torlero.Game
 			for (int i = 0; i < ParticleList.Count; i++)
 			{
 				Plays menu = (Plays)ParticleList[i];
-				switch (menu.index)
+				switch (menu.uiKind)
 				{
 				case -2:
 					if (Win.MenuState == 1 && Win.isDirectCanvas)
 					{
-						menu.DrawAnimation(g, menu.cf, menu.cg, menu.upAction, 0);
-						menu.DrawData(g, menu.cf, menu.cg, menu);
+						menu.DrawAnimation(g, menu.curPosX, menu.curPosY, menu.upAction, 0);
+						menu.DrawData(g, menu.curPosX, menu.curPosY, menu);
 						menu.Updata();
 					}
 					break;
 				case -1:
-					menu.DrawAnimation(g, menu.cf, menu.cg, menu.upAction, 0);
-					menu.DrawData(g, menu.cf, menu.cg, menu);
+					menu.DrawAnimation(g, menu.curPosX, menu.curPosY, menu.upAction, 0);
+					menu.DrawData(g, menu.curPosX, menu.curPosY, menu);
 					menu.Updata();
 					break;
 				}
@@ -141,19 +141,19 @@ namespace Torlero.Game
 			{
 				Plays menu;
 				// While DrawBgType is above 0, only kind-4 overlays are drawn.
-				if (!(menu = (Plays)GameUIList[i]).isVisible || (Win.DrawBgType > 0 && menu.index != 4))
+				if (!(menu = (Plays)GameUIList[i]).isVisible || (Win.DrawBgType > 0 && menu.uiKind != 4))
 				{
 					continue;
 				}
-				switch (menu.index)
+				switch (menu.uiKind)
 				{
 				case 0:
-					menu.Draw(g, menu.cf, menu.cg);
-					menu.DrawData(g, menu.cf, menu.cg, menu);
+					menu.Draw(g, menu.curPosX, menu.curPosY);
+					menu.DrawData(g, menu.curPosX, menu.curPosY, menu);
 					break;
 				case 1:
-					menu.Draw(g, menu.cf, menu.cg);
-					menu.DrawData(g, menu.cf, menu.cg, menu);
+					menu.Draw(g, menu.curPosX, menu.curPosY);
+					menu.DrawData(g, menu.curPosX, menu.curPosY, menu);
 					if (Win.ScrollState == 0 && Win.nScrollBarType > 0)
 					{
 						// The drag marker is kept inside the screen width: past the right edge it
@@ -168,15 +168,15 @@ namespace Torlero.Game
 						{
 							num = 8;
 						}
-						menu.DrawAnimation(g, num, num2, menu.salvoState, 0);
+						menu.DrawAnimation(g, num, num2, menu.alternateAction, 0);
 					}
 					break;
 				case 2:
 					if (Win.CurrentItem != null && Win.CurrentItem.count > 0)
 					{
-						int wPosX = menu.cf;
-						int wPosY = menu.cg;
-						menu.SetAction(menu.salvoState);
+						int wPosX = menu.curPosX;
+						int wPosY = menu.curPosY;
+						menu.SetAction(menu.alternateAction);
 						menu.Draw(g, wPosX, wPosY);
 						menu.DrawData(g, wPosX, wPosY, menu);
 					}
@@ -184,16 +184,16 @@ namespace Torlero.Game
 				case 6:
 					if (Win.CurrentEquip != null && Win.CurrentEquip.count > 0)
 					{
-						int wPosX2 = menu.cf;
-						int wPosY2 = menu.cg;
-						menu.SetAction(menu.salvoState);
+						int wPosX2 = menu.curPosX;
+						int wPosY2 = menu.curPosY;
+						menu.SetAction(menu.alternateAction);
 						menu.Draw(g, wPosX2, wPosY2);
 						menu.DrawData(g, wPosX2, wPosY2, menu);
 					}
 					break;
 				case 3:
-					menu.Draw(g, menu.cf, menu.cg);
-					menu.DrawData(g, menu.cf, menu.cg, menu);
+					menu.Draw(g, menu.curPosX, menu.curPosY);
+					menu.DrawData(g, menu.curPosX, menu.curPosY, menu);
 					menu.Updata();
 					Win.instance.NpcScriptRun(menu);
 					break;
@@ -204,13 +204,13 @@ namespace Torlero.Game
 					{
 						Win.ShowVarTime--;
 						menu.SetAction(menu.upAction);
-						menu.Draw(g, menu.cf, menu.cg);
-						menu.DrawData(g, menu.cf, menu.cg, menu);
+						menu.Draw(g, menu.curPosX, menu.curPosY);
+						menu.DrawData(g, menu.curPosX, menu.curPosY, menu);
 						menu.Update();
 						menu.px = 100;
 						if (Win.ShowVarTime <= 0)
 						{
-							menu.ࡔ = 0;
+							menu.curFrameID = 0;
 							Win.ShowVarValue = 0;
 						}
 					}
@@ -241,12 +241,12 @@ namespace Torlero.Game
 				{
 					continue;
 				}
-				int menuIndex = ui.ࡔ;
-				int wPosX = ui.cf;
-				int wPosY = ui.cg;
-				for (int j = 0; j < ui.bk[menuIndex].ࡾ.Count; j++)
+				int menuIndex = ui.curFrameID;
+				int wPosX = ui.curPosX;
+				int wPosY = ui.curPosY;
+				for (int j = 0; j < ui.frames[menuIndex].ࡾ.Count; j++)
 				{
-					Torlero.Game.MenuItem menuItem = (Torlero.Game.MenuItem)ui.bk[menuIndex].ࡾ[j];
+					Torlero.Game.MenuItem menuItem = (Torlero.Game.MenuItem)ui.frames[menuIndex].ࡾ[j];
 					// The touch point is a 10x10 box centred on (px, py).
 					if (MyUtil.Collision(menuItem.rect.x + wPosX, menuItem.rect.y + wPosY, menuItem.rect.w, menuItem.rect.h, px - 10 / 2, py - 10 / 2, 10, 10))
 					{
@@ -268,7 +268,7 @@ namespace Torlero.Game
 						case 2:
 							if (menuIndex + j == LastPointIndex && menuItem.os == 1)
 							{
-								ui.ࡀ.pointIndex = j;
+								ui.ownerMenu.pointIndex = j;
 								ui.StartScript(100, ifContinue: true);
 								Sound.PlaySound("按钮");
 							}
@@ -337,10 +337,10 @@ namespace Torlero.Game
 				{
 					continue;
 				}
-				for (int k = 0; k < ui.bk[menuIndex].ࡾ.Count; k++)
+				for (int k = 0; k < ui.frames[menuIndex].ࡾ.Count; k++)
 				{
 					Torlero.Game.MenuItem menuItem2;
-					(menuItem2 = (Torlero.Game.MenuItem)ui.bk[menuIndex].ࡾ[k]).os = 0;
+					(menuItem2 = (Torlero.Game.MenuItem)ui.frames[menuIndex].ࡾ[k]).os = 0;
 				}
 			}
 		}
@@ -350,7 +350,7 @@ namespace Torlero.Game
 			for (int i = 0; i < GameUIList.Count; i++)
 			{
 				Plays menu;
-				if ((menu = (Plays)GameUIList[i]).indexId == indexId)
+				if ((menu = (Plays)GameUIList[i]).uiId == indexId)
 				{
 					return menu;
 				}

@@ -205,19 +205,19 @@ namespace Torlero.Game
                                 // -1 and Substring throws.
                                 int index = data.IndexOf("-");
                                 string sOpr = data.Substring(1, index - 1);
-                                if (ani == null || ani.bk == null)
+                                if (ani == null || ani.frames == null)
                                 {
                                     return;
                                 }
-                                int tw = ani.ࡔ;
-                                if (ani.bk[tw].ࡾ == null)
+                                int tw = ani.curFrameID;
+                                if (ani.frames[tw].ࡾ == null)
                                 {
                                     return;
                                 }
                                 int tid = -1;
-                                for (int i = 0; i < ani.bk[tw].ࡾ.Count; i++)
+                                for (int i = 0; i < ani.frames[tw].ࡾ.Count; i++)
                                 {
-                                    MenuItem mmi = (MenuItem)ani.bk[tw].ࡾ[i];
+                                    MenuItem mmi = (MenuItem)ani.frames[tw].ࡾ[i];
                                     if (mmi.name.Equals(sOpr))
                                     {
                                         tid = mmi.os;
@@ -270,7 +270,7 @@ namespace Torlero.Game
                                         continue;
                                     }
                                     Plays play = (Plays)mani;
-                                    if (play.ࢰ == 3)
+                                    if (play.type == 3)
                                     {
                                         // Each party member with side 3 gets a 50-pixel-wide slot,
                                         // laid out left to right in the order of Win.zo.
@@ -280,7 +280,7 @@ namespace Torlero.Game
                                         int tid = 30;
                                         int tfi = 22;
                                         int tmx = 21;
-                                        switch (mani.ࡹ)
+                                        switch (mani.roleId)
                                         {
                                             case 123:
                                                 tt = 27;
@@ -358,7 +358,7 @@ namespace Torlero.Game
                             {
                                 if (Win.npc != null)
                                 {
-                                    text1 = Win.npc.name;
+                                    text1 = Win.npc.roleName;
                                 }
                                 else
                                 {
@@ -373,7 +373,7 @@ namespace Torlero.Game
                             {
                                 if (Win.boss != null)
                                 {
-                                    text1 = Win.boss.name;
+                                    text1 = Win.boss.roleName;
                                 }
                                 else
                                 {
@@ -483,7 +483,7 @@ namespace Torlero.Game
                                 sb.Append(Win.scriptPath + "/");
                                 sb.Append(scriptName);
                                 sb.Append(".ms");
-                                pic.dc = Win.LoadStaticScript(sb.ToString());
+                                pic.scriptText = Win.LoadStaticScript(sb.ToString());
                                 pic.StartScript(0);
                                 pic.scriptState = 0;
                             }
@@ -499,19 +499,19 @@ namespace Torlero.Game
                             pic.drawFlag = (byte)drawMode;
                             int xx = x + rt + rect.w / 2 + offsetX;
                             int yy = y + rtb + rect.h + offsetY;
-                            pic.cj = xx;
+                            pic.worldX = xx;
                             pic.lastX = xx;
-                            pic.ࡗ = yy;
+                            pic.worldY = yy;
                             pic.lastY = yy;
                             int fid_temp = pic.GetActionFrameID(pic.curCycleID, 0);
                             pic.GetFrameRect(fid_temp);
                             // The item's itemData is copied into every item of the picture's
                             // current frame so nested elements can read it.
-                            if (pic.bk[fid_temp].ࡾ != null)
+                            if (pic.frames[fid_temp].ࡾ != null)
                             {
-                                for (int j = 0; j < pic.bk[fid_temp].ࡾ.Count; j++)
+                                for (int j = 0; j < pic.frames[fid_temp].ࡾ.Count; j++)
                                 {
-                                    MenuItem itemtemp = (MenuItem)pic.bk[fid_temp].ࡾ[j];
+                                    MenuItem itemtemp = (MenuItem)pic.frames[fid_temp].ࡾ[j];
                                     itemtemp.itemData = itemData;
                                 }
                             }
@@ -523,7 +523,7 @@ namespace Torlero.Game
                                 }
                                 else
                                 {
-                                    pic.Draw(g, xx, yy, pic.ࡔ, pic.imgs, 2);
+                                    pic.Draw(g, xx, yy, pic.curFrameID, pic.imgs, 2);
                                 }
                             }
                             // Data for the picture is clipped to this item's own rect, even though
@@ -637,14 +637,14 @@ namespace Torlero.Game
                         break;
 
                     case 7:
-                        RoleData mainRole = RoleData.GetRoleData(RoleData.vm);
+                        RoleData mainRole = RoleData.GetRoleData(RoleData.selectedRole);
                         int rtid = Win.ToInt(data);
                         // An equipment slot that is out of range or empty draws nothing.
-                        if (MyUtil.IsArrayOut(rtid, mainRole.ࡊ) || mainRole.ࡊ[rtid] == null)
+                        if (MyUtil.IsArrayOut(rtid, mainRole.equipment) || mainRole.equipment[rtid] == null)
                         {
                             break;
                         }
-                        Win.DrawIcon(g, 0, mainRole.ࡊ[rtid].ࡎ, x + rt, y + rtb);
+                        Win.DrawIcon(g, 0, mainRole.equipment[rtid].ࡎ, x + rt, y + rtb);
                         break;
 
                     case 8:
@@ -656,11 +656,11 @@ namespace Torlero.Game
                         Win.DrawImageNum(g, rsb.ToString(), x + rt, y + rtb, 0);
                         // The skill under the cursor becomes Menu.skillId, read from the
                         // data of the item the cursor points to in the current frame.
-                        if (MyUtil.IsVectorOut(ani.ࡀ.pointIndex, ani.bk[ani.ࡔ].ࡾ))
+                        if (MyUtil.IsVectorOut(ani.ownerMenu.pointIndex, ani.frames[ani.curFrameID].ࡾ))
                         {
                             return;
                         }
-                        MenuItem item = (MenuItem)ani.bk[ani.ࡔ].ࡾ[ani.ࡀ.pointIndex];
+                        MenuItem item = (MenuItem)ani.frames[ani.curFrameID].ࡾ[ani.ownerMenu.pointIndex];
                         if (item != null && item.rect != null)
                         {
                             Menu.skillId = Win.ToInt(item.data);
@@ -1259,10 +1259,10 @@ namespace Torlero.Game
                 // centred on the player only roughly. With the default of 16, a 5-character
                 // message starts 40 pixels left of the player.
                 int strWidth = msg.Length * fontSize;
-                xx = Win.player.cj - strWidth / 2;
+                xx = Win.player.worldX - strWidth / 2;
                 // The notice starts 120 pixels above the player's position. Without a player it is
                 // placed at 0,0 relative to the camera.
-                yy = Win.player.ࡗ - 120;
+                yy = Win.player.worldY - 120;
             }
             setMsg(msg, atime, color, xx, yy);
         }

@@ -174,15 +174,15 @@ namespace Torlero.Game
 			InitScriptMenu(scriptName, aniName);
 			// Every item in every frame of the new script starts unset and with no attached
 			// sub-menu.
-			if (script != null && script.bk != null)
+			if (script != null && script.frames != null)
 			{
-				for (int i = 0; i < script.bk.Length; i++)
+				for (int i = 0; i < script.frames.Length; i++)
 				{
-					if (script.bk[i].ࡾ != null)
+					if (script.frames[i].ࡾ != null)
 					{
-						for (int j = 0; j < script.bk[i].ࡾ.Count; j++)
+						for (int j = 0; j < script.frames[i].ࡾ.Count; j++)
 						{
-							MenuItem item = (MenuItem)script.bk[i].ࡾ[j];
+							MenuItem item = (MenuItem)script.frames[i].ࡾ[j];
 							item.isInited = false;
 							item.menu = null;
 						}
@@ -299,8 +299,8 @@ namespace Torlero.Game
 		public void InitScriptMenu(string scriptName, string aniName)
 		{
 			script = new Plays();
-			script.ࡀ = this;
-			script.ࢰ = 12;
+			script.ownerMenu = this;
+			script.type = 12;
 			// When no script name is given, or it is empty or "-", the animation name is used as
 			// the script name.
 			if (scriptName == null || scriptName.Equals(string.Empty) || scriptName.Equals("-"))
@@ -316,8 +316,8 @@ namespace Torlero.Game
 			if (script == null)
 			{
 				script = new Plays();
-				script.ࡀ = this;
-				script.ࢰ = 12;
+				script.ownerMenu = this;
+				script.type = 12;
 			}
 			string imagePath = "/" + name + ".png";
 			string actPath = "/" + name + ".act";
@@ -330,11 +330,11 @@ namespace Torlero.Game
 			if (script == null)
 			{
 				script = new Plays();
-				script.ࡀ = this;
-				script.ࢰ = 12;
+				script.ownerMenu = this;
+				script.type = 12;
 			}
 			script.scriptName = name;
-			script.dc = Win.LoadStaticScript(Win.scriptPath + "/" + name + ".ms");
+			script.scriptText = Win.LoadStaticScript(Win.scriptPath + "/" + name + ".ms");
 			script.StartScript(0);
 		}
 		
@@ -680,17 +680,17 @@ namespace Torlero.Game
 		
 		public void DrawHane(GraphicsJava g, Plays plays)
 		{
-			if (plays != null && plays.tn != null)
+			if (plays != null && plays.faceImage != null)
 			{
 				// The slide-in starts at half the image width and halves every frame, so the image
 				// moves left in shrinking steps until the speed reaches 0.
 				if (slideSpeed == -1)
 				{
-					slideSpeed = plays.tn.GetWidth() / 2;
+					slideSpeed = plays.faceImage.GetWidth() / 2;
 				}
 				int drawX = slideX;
-				int drawY = MCanvas.ll - plays.tn.GetHeight() - 40;
-				g.DrawImage(plays.tn, drawX, drawY, 0);
+				int drawY = MCanvas.ll - plays.faceImage.GetHeight() - 40;
+				g.DrawImage(plays.faceImage, drawX, drawY, 0);
 				slideX -= slideSpeed;
 				if (slideSpeed > 0)
 				{
@@ -711,17 +711,17 @@ namespace Torlero.Game
 		public void PointDown()
 		{
 			pointIndex++;
-			if (pointIndex >= script.bk[script.ࡔ].ࡾ.Count)
+			if (pointIndex >= script.frames[script.curFrameID].ࡾ.Count)
 			{
-				pointIndex = script.bk[script.ࡔ].ࡾ.Count - 1;
+				pointIndex = script.frames[script.curFrameID].ࡾ.Count - 1;
 			}
 		}
 		
 		public MenuItem GetMenuItem(int type)
 		{
-			for (int i = 0; i < script.bk[script.ࡔ].ࡾ.Count; i++)
+			for (int i = 0; i < script.frames[script.curFrameID].ࡾ.Count; i++)
 			{
-				MenuItem item = (MenuItem)script.bk[script.ࡔ].ࡾ[i];
+				MenuItem item = (MenuItem)script.frames[script.curFrameID].ࡾ[i];
 				if (item.ࡲ == type)
 				{
 					return item;
@@ -732,20 +732,20 @@ namespace Torlero.Game
 		
 		public int GetMenuItemNum()
 		{
-			if (MyUtil.IsVectorOut(pointIndex, script.bk[script.ࡔ].ࡾ))
+			if (MyUtil.IsVectorOut(pointIndex, script.frames[script.curFrameID].ࡾ))
 			{
 				return 0;
 			}
-			return script.bk[script.ࡔ].ࡾ.Count;
+			return script.frames[script.curFrameID].ࡾ.Count;
 		}
 		
 		public void PointLocalUpdata(int frame, int index)
 		{
-			if (MyUtil.IsVectorOut(index, script.bk[script.ࡔ].ࡾ))
+			if (MyUtil.IsVectorOut(index, script.frames[script.curFrameID].ࡾ))
 			{
 				return;
 			}
-			MenuItem item = (MenuItem)script.bk[script.ࡔ].ࡾ[index];
+			MenuItem item = (MenuItem)script.frames[script.curFrameID].ࡾ[index];
 			if (item != null && item.rect != null)
 			{
 				pointerX = item.rect.x;
@@ -757,29 +757,29 @@ namespace Torlero.Game
 		
 		public void PointLocalUpdata()
 		{
-			PointLocalUpdata(script.ࡔ, pointIndex);
+			PointLocalUpdata(script.curFrameID, pointIndex);
 		}
 		
 		public int GetPointMax()
 		{
-			if (script.bk[script.ࡔ].ࡾ != null)
+			if (script.frames[script.curFrameID].ࡾ != null)
 			{
-				return script.bk[script.ࡔ].ࡾ.Count;
+				return script.frames[script.curFrameID].ࡾ.Count;
 			}
 			return 0;
 		}
 		
 		public void PointLocalUpdata(int index)
 		{
-			if (script == null || script.bk == null)
+			if (script == null || script.frames == null)
 			{
 				return;
 			}
-			if (MyUtil.IsVectorOut(index, script.bk[script.ࡔ].ࡾ))
+			if (MyUtil.IsVectorOut(index, script.frames[script.curFrameID].ࡾ))
 			{
 				return;
 			}
-			MenuItem item = (MenuItem)script.bk[script.ࡔ].ࡾ[index];
+			MenuItem item = (MenuItem)script.frames[script.curFrameID].ࡾ[index];
 			if (item.ࡲ == 6)
 			{
 				if (item.menu == null)
@@ -826,7 +826,7 @@ namespace Torlero.Game
 		
 		public void SetMenuAndMenu(int index)
 		{
-			MenuItem item = (MenuItem)script.bk[script.ࡔ].ࡾ[index];
+			MenuItem item = (MenuItem)script.frames[script.curFrameID].ࡾ[index];
 			if (item.menu != null)
 			{
 				item.menu.showFocusText = true;
@@ -909,7 +909,7 @@ namespace Torlero.Game
 					
 					if (script != null)
 					{
-						if (script.bk != null)
+						if (script.frames != null)
 						{
 							script.DrawData(g, posX, posY, script, -1);
 							script.Draw(g, posX, posY);
@@ -1063,13 +1063,13 @@ namespace Torlero.Game
 			if (menus.Count > 0)
 			{
 				Menu menu = (Menu)menus[currentMenu];
-				if (menu.script != null && menu.script.dc != null)
+				if (menu.script != null && menu.script.scriptText != null)
 				{
-					if (MyUtil.IsVectorOut(index, menu.script.bk[menu.script.ࡔ].ࡾ))
+					if (MyUtil.IsVectorOut(index, menu.script.frames[menu.script.curFrameID].ࡾ))
 					{
 						return;
 					}
-					MenuItem item = (MenuItem)menu.script.bk[menu.script.ࡔ].ࡾ[index];
+					MenuItem item = (MenuItem)menu.script.frames[menu.script.curFrameID].ࡾ[index];
 					item.data = text;
 					item.oi = show;
 					if (!show)
@@ -1116,25 +1116,25 @@ namespace Torlero.Game
 								break;
 							
 							case 80:
-								if (MyUtil.IsVectorOut(menu.pointIndex, menu.script.bk[menu.script.ࡔ].ࡾ))
+								if (MyUtil.IsVectorOut(menu.pointIndex, menu.script.frames[menu.script.curFrameID].ࡾ))
 								{
 									return;
 								}
-								pointItem = (MenuItem)menu.script.bk[menu.script.ࡔ].ࡾ[menu.pointIndex];
+								pointItem = (MenuItem)menu.script.frames[menu.script.curFrameID].ࡾ[menu.pointIndex];
 								equipIndex = -1;
 								if (pointItem != null && pointItem.rect != null)
 								{
 									equipIndex = Win.ToInt(pointItem.data);
 								}
-								role = RoleData.GetRoleData(RoleData.vm);
+								role = RoleData.GetRoleData(RoleData.selectedRole);
 								// If the slot number is out of range or the slot is empty, the
 								// item is hidden and no text is set.
-								if (MyUtil.IsArrayOut(equipIndex, role.ࡊ) || role.ࡊ[equipIndex] == null)
+								if (MyUtil.IsArrayOut(equipIndex, role.equipment) || role.equipment[equipIndex] == null)
 								{
 									item.oi = false;
 									return;
 								}
-								text = role.ࡊ[equipIndex].GetUseString(Arm.es);
+								text = role.equipment[equipIndex].GetUseString(Arm.es);
 								break;
 							
 							case 66:
@@ -1195,17 +1195,17 @@ namespace Torlero.Game
 							// every item in each frame of that set. No text is built for it.
 							case 97:
 								item.action = (short)dataIndex;
-								item.pic.ࡧ = 0;
-								item.pic.ࡢ = mode;
+								item.pic.curFrame = 0;
+								item.pic.loopFrame = mode;
 								item.itemData = tag;
-								for (i = 0; i < item.pic.actData[dataIndex].frames.Length; i++)
+								for (i = 0; i < item.pic.actions[dataIndex].frames.Length; i++)
 								{
-									frame = item.pic.actData[dataIndex].frames[i];
-									if (item.pic.bk[frame].ࡾ != null)
+									frame = item.pic.actions[dataIndex].frames[i];
+									if (item.pic.frames[frame].ࡾ != null)
 									{
-										for (j = 0; j < item.pic.bk[frame].ࡾ.Count; j++)
+										for (j = 0; j < item.pic.frames[frame].ࡾ.Count; j++)
 										{
-											child = (MenuItem)item.pic.bk[frame].ࡾ[j];
+											child = (MenuItem)item.pic.frames[frame].ࡾ[j];
 											child.itemData = tag;
 										}
 									}
@@ -1266,7 +1266,7 @@ namespace Torlero.Game
 			for (int i = 0; i < menus.Count; i++)
 			{
 				Menu menu = (Menu)menus[i];
-				if (menu.script != null && menu.script.dc != null)
+				if (menu.script != null && menu.script.scriptText != null)
 				{
 					Win.instance.NpcScriptRun(menu.script);
 				}
@@ -1584,16 +1584,16 @@ namespace Torlero.Game
 			{
 				return 0;
 			}
-			int frame = script.ࡔ;
+			int frame = script.curFrameID;
 			if (touchFrame != -1)
 			{
 				frame = touchFrame;
 			}
-			if (script == null || script.bk == null)
+			if (script == null || script.frames == null)
 			{
 				return -1;
 			}
-			if (script.bk[frame].ࡾ == null)
+			if (script.frames[frame].ࡾ == null)
 			{
 				return -1;
 			}
@@ -1602,9 +1602,9 @@ namespace Torlero.Game
 			MenuItem item;
 			int size, rectX, rectY, rectWidth, rectHeight, step, speed, half, j;
 			MenuItem other;
-			for (i = 0; i < script.bk[frame].ࡾ.Count; i++)
+			for (i = 0; i < script.frames[frame].ࡾ.Count; i++)
 			{
-				item = (MenuItem)script.bk[frame].ࡾ[i];
+				item = (MenuItem)script.frames[frame].ࡾ[i];
 				if (item.IsPoint())
 				{
 					continue;
@@ -1657,7 +1657,7 @@ namespace Torlero.Game
 							// to the same value.
 							if (frame + i == pressedItem && item.os == 1)
 							{
-								script.ࡀ.pointIndex = i;
+								script.ownerMenu.pointIndex = i;
 								if (item.menu != null)
 								{
 									// If the grid moved between press and release, the touch was a
@@ -1762,9 +1762,9 @@ namespace Torlero.Game
 			// touched. This stops a stale press from triggering on a later release.
 			if (state == 2)
 			{
-				for (j = 0; j < script.bk[frame].ࡾ.Count; j++)
+				for (j = 0; j < script.frames[frame].ࡾ.Count; j++)
 				{
-					other = (MenuItem)script.bk[frame].ࡾ[j];
+					other = (MenuItem)script.frames[frame].ࡾ[j];
 					other.os = 0;
 				}
 			}
@@ -1814,12 +1814,12 @@ namespace Torlero.Game
 					// select and back handling.
 					if (!IsCMenu())
 					{
-						if (script != null && script.dc != null)
+						if (script != null && script.scriptText != null)
 						{
 							return RunScriptKey(key);
 						}
 					}
-					else if (script != null && script.dc != null)
+					else if (script != null && script.scriptText != null)
 					{
 						return RunScriptKey(key);
 					}
@@ -1862,13 +1862,13 @@ namespace Torlero.Game
 				
 				case 1:
 					
-					if (script != null && script.dc != null)
+					if (script != null && script.scriptText != null)
 					{
 						// While a child grid is active, keys go to that grid and the parent does
 						// not handle them.
 						if (IsCMenu())
 						{
-							item = (MenuItem)script.bk[script.ࡔ].ࡾ[childItem];
+							item = (MenuItem)script.frames[script.curFrameID].ࡾ[childItem];
 							if (item.menu != null)
 							{
 								item.menu.KeyPressed(key);

@@ -233,7 +233,7 @@ namespace Torlero.Game
 			}
 			if (mission.mstExperience > 0)
 			{
-				Win.player.ࡄ += mission.mstExperience;
+				Win.player.exp += mission.mstExperience;
 				MinMessage.AddMessage("获得公共经验 " + mission.mstExperience, 16773120);
 			}
 			if (mission.mstPSkill > 0)

@@ -118,7 +118,7 @@ namespace Torlero.Game
         /// </summary>
         internal int forceAttackType = -1;
 
-        internal int ro = -1;
+        internal int prevAttackType = -1;
 
         internal int hp;
 
@@ -126,11 +126,11 @@ namespace Torlero.Game
 
         internal int bindId = -1;
 
-        internal int rs;
+        internal int powerRate;
 
-        internal int rt;
+        internal int passRate;
 
-        internal int ru;
+        internal int level;
 
         /// <summary>
         /// The drain rate of the trailing "lost HP" bar. DecHp resets it to 1 and Updata grows it
@@ -142,7 +142,7 @@ namespace Torlero.Game
 
         internal int maxHp;
 
-        internal int ࢡ;
+        internal int maxMp;
 
         internal int attackPower;
 
@@ -150,11 +150,11 @@ namespace Torlero.Game
 
         internal int magicPower;
 
-        internal int ࡄ;
+        internal int exp;
 
         internal int lifeTime;
 
-        internal Menu ࡀ;
+        internal Menu ownerMenu;
 
         internal System.Collections.ArrayList shadowList;
 
@@ -258,7 +258,7 @@ namespace Torlero.Game
 
         internal int shadowTime;
 
-        internal string name;
+        internal string roleName;
 
         internal bool resistLift;
 
@@ -347,7 +347,7 @@ namespace Torlero.Game
 
         internal bool isActive;
 
-        internal Image tn;
+        internal Image faceImage;
 
         internal bool imageLoaded;
 
@@ -484,15 +484,15 @@ namespace Torlero.Game
 
         internal bool moveInAction;
 
-        internal byte ࢰ;
+        internal byte type;
 
         internal byte drawFlag;
 
-        internal int ࢯ, um, sType, targetPostionType, index, indexId, salvoState, upAction, hState, px, status, scriptState, imgState, bToolTip;
+        internal int animationValue, rageLock, skillState, targetPostionType, uiKind, uiId, alternateAction, upAction, hState, px, status, scriptState, imgState, bToolTip;
 
         public Plays()
         {
-            this.ࡹ = 9990;
+            this.roleId = 9990;
         }
 
         /// <summary>
@@ -507,7 +507,7 @@ namespace Torlero.Game
                 path.Append(Win.scriptPath + "/");
                 path.Append(script);
                 path.Append(".ms");
-                this.dc = Win.LoadStaticScript(path.ToString());
+                this.scriptText = Win.LoadStaticScript(path.ToString());
                 InitScriptPic();
             }
             this.InitAni("/" + aniName + ".act", 1);
@@ -534,7 +534,7 @@ namespace Torlero.Game
             int scale = 0;
             // A scale of zero or less is raised to 1 so the percentages are never multiplied by
             // zero.
-            if (this.ࢰ == 1)
+            if (this.type == 1)
             {
                 scale = Win.monsterScale;
                 if (scale <= 0)
@@ -550,11 +550,11 @@ namespace Torlero.Game
                 Win.agi = false;
                 this.speed += Win.monsterSpeedBonus;
             }
-            if (this.ࢰ == 3)
+            if (this.type == 3)
             {
                 // The favor array is indexed by the id minus 123; an id below 123 gives a negative
                 // index and throws.
-                int index = this.ࡹ - 123;
+                int index = this.roleId - 123;
                 int favor = Win.partnerFavor[index];
                 // Partner stats are a percentage of the player's: 50% plus twice the favor. For
                 // example, favor 20 gives 90% of the player's attack, defence and max HP.
@@ -582,7 +582,7 @@ namespace Torlero.Game
             // These run after the scaling above, so the scaled HP becomes the maximum and the
             // scaled speed becomes the base speed restored when walking stops.
             this.baseSpeed = this.speed;
-            this.ࢡ = this.mp;
+            this.maxMp = this.mp;
             this.maxHp = this.hp;
             // "-" in the table means no script; the same test guards starting script 0 below,
             // after the animation exists.
@@ -592,11 +592,11 @@ namespace Torlero.Game
                 script.Append(Win.scriptPath + "/");
                 script.Append(this.scriptName);
                 script.Append(".ms");
-                this.dc = Win.LoadStaticScript(script.ToString());
+                this.scriptText = Win.LoadStaticScript(script.ToString());
             }
             InitScriptPic();
             // Player and partner types load their animation with flag 1; every other type uses 0.
-            if (this.ࢰ == 0 || this.ࢰ == 3)
+            if (this.type == 0 || this.type == 3)
             {
                 InitAni(pngPath, actPath, 1);
             }
@@ -621,24 +621,24 @@ namespace Torlero.Game
         /// </summary>
         public void InitData(int index)
         {
-            this.ࡹ = Torlero.Game.Plays.finalData.GetValue(index, 0);
-            this.ࢰ = (byte)Torlero.Game.Plays.finalData.GetValue(index, 1);
-            this.ru = (byte)Torlero.Game.Plays.finalData.GetValue(index, 2);
+            this.roleId = Torlero.Game.Plays.finalData.GetValue(index, 0);
+            this.type = (byte)Torlero.Game.Plays.finalData.GetValue(index, 1);
+            this.level = (byte)Torlero.Game.Plays.finalData.GetValue(index, 2);
             this.maxHp = Torlero.Game.Plays.finalData.GetValue(index, 3);
             this.hp = maxHp;
-            this.ࢡ = Torlero.Game.Plays.finalData.GetValue(index, 4);
-            this.mp = ࢡ;
+            this.maxMp = Torlero.Game.Plays.finalData.GetValue(index, 4);
+            this.mp = maxMp;
             this.attackPower = Torlero.Game.Plays.finalData.GetValue(index, 5);
             this.defendPower = Torlero.Game.Plays.finalData.GetValue(index, 6);
             this.speed = Torlero.Game.Plays.finalData.GetValue(index, 7);
             this.magicPower = Torlero.Game.Plays.finalData.GetValue(index, 8);
-            this.name = (string)Torlero.Game.Plays.finalData.DataIndex[0][this.ࡹ];
-            this.picName = (string)Torlero.Game.Plays.finalData.DataIndex[1][this.ࡹ];
-            this.scriptName = (string)Torlero.Game.Plays.finalData.DataIndex[2][this.ࡹ];
+            this.roleName = (string)Torlero.Game.Plays.finalData.DataIndex[0][this.roleId];
+            this.picName = (string)Torlero.Game.Plays.finalData.DataIndex[1][this.roleId];
+            this.scriptName = (string)Torlero.Game.Plays.finalData.DataIndex[2][this.roleId];
             // The base values keep the unscaled table stats so later scaling (SetType2) is always
             // computed from them and does not compound.
             this.baseHp = this.maxHp;
-            this.baseMp = this.ࢡ;
+            this.baseMp = this.maxMp;
             this.baseAttack = this.attackPower;
             this.baseDefend = this.defendPower;
             this.baseMagic = this.magicPower;
@@ -674,7 +674,7 @@ namespace Torlero.Game
             {
                 for (; i < pics.Length; i++)
                 {
-                    if (this.ࡹ == 0)
+                    if (this.roleId == 0)
                     {
                         Win.InitPic(pics[i], 1);
                     }
@@ -688,7 +688,7 @@ namespace Torlero.Game
 
         public string[] GetScriptUsePicList()
         {
-            return GetScriptUsePicList(this.dc);
+            return GetScriptUsePicList(this.scriptText);
         }
 
         /// <summary>
@@ -788,15 +788,15 @@ namespace Torlero.Game
             {
                 case 1:
                     {
-                        this.ࡗ = this.ࡗ + step;
-                        this.cg = this.cg + step;
+                        this.worldY = this.worldY + step;
+                        this.curPosY = this.curPosY + step;
                         break;
                     }
 
                 case 0:
                     {
-                        this.ࡗ = this.ࡗ - step;
-                        this.cg = this.cg - step;
+                        this.worldY = this.worldY - step;
+                        this.curPosY = this.curPosY - step;
                         break;
                     }
             }
@@ -825,29 +825,29 @@ namespace Torlero.Game
             {
                 case 1:
                     {
-                        this.ࡗ = this.ࡗ + step;
-                        this.cg = this.cg + step;
+                        this.worldY = this.worldY + step;
+                        this.curPosY = this.curPosY + step;
                         break;
                     }
 
                 case 0:
                     {
-                        this.ࡗ = this.ࡗ - step;
-                        this.cg = this.cg - step;
+                        this.worldY = this.worldY - step;
+                        this.curPosY = this.curPosY - step;
                         break;
                     }
 
                 case 3:
                     {
-                        this.cj = this.cj + step;
-                        this.cf = this.cf + step;
+                        this.worldX = this.worldX + step;
+                        this.curPosX = this.curPosX + step;
                         break;
                     }
 
                 case 2:
                     {
-                        this.cj = this.cj - step;
-                        this.cf = this.cf - step;
+                        this.worldX = this.worldX - step;
+                        this.curPosX = this.curPosX - step;
                         break;
                     }
             }
@@ -902,10 +902,10 @@ namespace Torlero.Game
             {
                 case 0:
                     {
-                        if (this.cg < height - step)
+                        if (this.curPosY < height - step)
                         {
-                            this.cg = this.cg + step;
-                            this.ࡗ = this.ࡗ + step;
+                            this.curPosY = this.curPosY + step;
+                            this.worldY = this.worldY + step;
                         }
 
                         break;
@@ -913,10 +913,10 @@ namespace Torlero.Game
 
                 case 1:
                     {
-                        if (this.cg > top)
+                        if (this.curPosY > top)
                         {
-                            this.cg = this.cg - step;
-                            this.ࡗ = this.ࡗ - step;
+                            this.curPosY = this.curPosY - step;
+                            this.worldY = this.worldY - step;
                         }
 
                         break;
@@ -924,10 +924,10 @@ namespace Torlero.Game
 
                 case 2:
                     {
-                        if (this.cf < width - step - 10)
+                        if (this.curPosX < width - step - 10)
                         {
-                            this.cf = this.cf + step;
-                            this.cj = this.cj + step;
+                            this.curPosX = this.curPosX + step;
+                            this.worldX = this.worldX + step;
                         }
 
                         break;
@@ -935,10 +935,10 @@ namespace Torlero.Game
 
                 case 3:
                     {
-                        if (this.cf > left + 15)
+                        if (this.curPosX > left + 15)
                         {
-                            this.cf = this.cf - step;
-                            this.cj = this.cj - step;
+                            this.curPosX = this.curPosX - step;
+                            this.worldX = this.worldX - step;
                         }
 
                         break;
@@ -957,7 +957,7 @@ namespace Torlero.Game
             {
                 case 0:
                     {
-                        if (this.ࡗ - step > 0)
+                        if (this.worldY - step > 0)
                         {
                             inside = true;
                         }
@@ -967,7 +967,7 @@ namespace Torlero.Game
 
                 case 1:
                     {
-                        if (this.ࡗ + step < Win.mapHeight)
+                        if (this.worldY + step < Win.mapHeight)
                         {
                             inside = true;
                         }
@@ -977,7 +977,7 @@ namespace Torlero.Game
 
                 case 2:
                     {
-                        if (this.cj + step < Win.mapWidth)
+                        if (this.worldX + step < Win.mapWidth)
                         {
                             inside = true;
                         }
@@ -987,7 +987,7 @@ namespace Torlero.Game
 
                 case 3:
                     {
-                        if (this.cj - step > 0)
+                        if (this.worldX - step > 0)
                         {
                             inside = true;
                         }
@@ -1005,20 +1005,20 @@ namespace Torlero.Game
         /// </summary>
         public int GetMapX()
         {
-            if (this.ࡏ == 2)
+            if (this.drawLayer == 2)
             {
-                return this.cj;
+                return this.worldX;
             }
-            return this.cj + Win.cameraX;
+            return this.worldX + Win.cameraX;
         }
 
         public int GetMapY()
         {
-            if (this.ࡏ == 2)
+            if (this.drawLayer == 2)
             {
-                return this.ࡗ;
+                return this.worldY;
             }
-            return this.ࡗ + Win.cameraY;
+            return this.worldY + Win.cameraY;
         }
 
         /// <summary>
@@ -1061,7 +1061,7 @@ namespace Torlero.Game
         /// </summary>
         public int GetCurrentDir()
         {
-            if (this.ࢰ == 10 || this.ࢰ == 2 || this.isHeld == true)
+            if (this.type == 10 || this.type == 2 || this.isHeld == true)
             {
                 return this.dir;
             }
@@ -1069,13 +1069,13 @@ namespace Torlero.Game
             {
                 case 2:
                     {
-                        this.cd = 0;
+                        this.flip = 0;
                         return 3;
                     }
 
                 case 3:
                     {
-                        this.cd = 1;
+                        this.flip = 1;
                         return 2;
                     }
 
@@ -1100,41 +1100,41 @@ namespace Torlero.Game
         /// </summary>
         public bool GetAttackCheck(int frame, Torlero.Game.Plays target, int mode)
         {
-            if (((ActData)this).actData == null)
+            if (((ActData)this).actions == null)
             {
                 return false;
             }
             this.GetCurrentDir();
             // The frame is offset by the facing flag, so facing left reads the next frame.
-            frame += cd;
-            if (frame < 0 || frame >= ((ActData)this).actData.Length)
+            frame += flip;
+            if (frame < 0 || frame >= ((ActData)this).actions.Length)
             {
                 frame = 0;
             }
             // Fighters more than 10 apart in depth never connect, whatever the boxes say.
-            if (System.Math.Abs(this.ࡗ - target.ࡗ) > 10)
+            if (System.Math.Abs(this.worldY - target.worldY) > 10)
             {
                 return false;
             }
             bool hit = false;
-            for (int count = ((ActData)this).actData[frame].frames.Length, i = 0; i < count; i++)
+            for (int count = ((ActData)this).actions[frame].frames.Length, i = 0; i < count; i++)
             {
-                int part = ((ActData)this).actData[frame].frames[i];
-                int size = bk[part].rect_a.x + bk[part].rect_a.y + bk[part].rect_a.w + bk[part].rect_a.h;
+                int part = ((ActData)this).actions[frame].frames[i];
+                int size = frames[part].rect_a.x + frames[part].rect_a.y + frames[part].rect_a.w + frames[part].rect_a.h;
                 // A box whose fields sum to zero is treated as no attack box.
                 if (size != 0)
                 {
-                    int attackX = bk[part].rect_a.x + this.cj + Win.cameraX;
-                    int attackY = bk[part].rect_a.y + this.ࡗ + Win.cameraY;
-                    int attackW = bk[part].rect_a.w;
-                    int attackH = bk[part].rect_a.h;
+                    int attackX = frames[part].rect_a.x + this.worldX + Win.cameraX;
+                    int attackY = frames[part].rect_a.y + this.worldY + Win.cameraY;
+                    int attackW = frames[part].rect_a.w;
+                    int attackH = frames[part].rect_a.h;
                     Torlero.Game.Rection body = target.GetBodyRect();
                     if (body != null)
                     {
-                        int bodyX = body.x + target.cj + Win.cameraX;
+                        int bodyX = body.x + target.worldX + Win.cameraX;
                         // The target's height is added to its body Y, but not to the attack Y
                         // here.
-                        int bodyY = body.y + target.ࡗ + Win.cameraY + target.height;
+                        int bodyY = body.y + target.worldY + Win.cameraY + target.height;
                         int bodyW = body.w;
                         int bodyH = body.h;
                         if (Win.Collision(bodyX, bodyY, bodyW, bodyH, attackX, attackY, attackW, attackH) == true)
@@ -1158,8 +1158,8 @@ namespace Torlero.Game
         /// </summary>
         public void SetType2(int type2)
         {
-            this.ca = type2;
-            if (this.ca == 1)
+            this.subType = type2;
+            if (this.subType == 1)
             {
                 int scale = Win.monsterScale;
                 if (scale <= 0)
@@ -1228,11 +1228,11 @@ namespace Torlero.Game
             // A negative loopFrame loops on the last frame.
             if (loopFrame < 0)
             {
-                this.ࡢ = this.ࠄ - 1;
+                this.loopFrame = this.totalFrame - 1;
             }
             else
             {
-                this.ࡢ = loopFrame;
+                this.loopFrame = loopFrame;
             }
             this.attack = new Torlero.Game.Attack(attackId, this, attackLevel);
             this.attack.hitName = effect;
@@ -1272,7 +1272,7 @@ namespace Torlero.Game
             {
                 this.attack.ࣈ = 0;
             }
-            this.ࡧ = 0;
+            this.curFrame = 0;
             this.keepFrame = frameFlag;
             this.keepMove = moveFlag;
         }
@@ -1283,7 +1283,7 @@ namespace Torlero.Game
         /// </summary>
         public void SetSufferState()
         {
-            this.ࡧ = 0;
+            this.curFrame = 0;
             this.state = this.sufferState;
             switch (this.state)
             {
@@ -1398,8 +1398,8 @@ namespace Torlero.Game
                 {
                     return;
                 }
-                int textX = this.cj + Win.cameraX - this.sayFont.width / 2;
-                int textY = this.ࡗ + Win.cameraY - this.sayFont.height - this.ࢴ + this.height - 30;
+                int textX = this.worldX + Win.cameraX - this.sayFont.width / 2;
+                int textY = this.worldY + Win.cameraY - this.sayFont.height - this.yBody + this.height - 30;
                 int boxX = textX;
                 int boxY = textY;
                 int boxW = this.sayFont.width + 10;
@@ -1420,16 +1420,16 @@ namespace Torlero.Game
                 }
                 Win.DrawRect(g, boxX, boxY, boxW, boxH);
                 int tailX = boxX + boxW / 2;
-                if (this.cj < tailX)
+                if (this.worldX < tailX)
                 {
-                    tailX = this.cj;
+                    tailX = this.worldX;
                 }
-                if (this.cj > tailX)
+                if (this.worldX > tailX)
                 {
-                    tailX = this.cj + Win.cameraX;
+                    tailX = this.worldX + Win.cameraX;
                 }
                 int tailStyle = 0;
-                if (this.cd == 1)
+                if (this.flip == 1)
                 {
                     tailStyle = 2;
                     tailX = tailX - 30;
@@ -1483,7 +1483,7 @@ namespace Torlero.Game
                             continue;
                         }
                         Torlero.Game.Plays victim = null;
-                        switch ((int)npc.ࢰ)
+                        switch ((int)npc.type)
                         {
                             case 0:
                             case 3:
@@ -1509,12 +1509,12 @@ namespace Torlero.Game
                         }
                         if (body != null)
                         {
-                            int attackX = Torlero.Game.Plays.actRect.x + this.cj + Win.cameraX;
-                            int attackY = Torlero.Game.Plays.actRect.y + this.ࡗ + Win.cameraY + this.height;
+                            int attackX = Torlero.Game.Plays.actRect.x + this.worldX + Win.cameraX;
+                            int attackY = Torlero.Game.Plays.actRect.y + this.worldY + Win.cameraY + this.height;
                             int attackW = Torlero.Game.Plays.actRect.w;
                             int attackH = Torlero.Game.Plays.actRect.h;
-                            int bodyX = body.x + victim.cj + Win.cameraX;
-                            int bodyY = body.y + victim.ࡗ + Win.cameraY + victim.height;
+                            int bodyX = body.x + victim.worldX + Win.cameraX;
+                            int bodyY = body.y + victim.worldY + Win.cameraY + victim.height;
                             int bodyW = body.w;
                             int bodyH = body.h;
                             Torlero.Game.Point point = Win.CollisionPoint(bodyX, bodyY, bodyW, bodyH, attackX, attackY, attackW, attackH);
@@ -1541,11 +1541,11 @@ namespace Torlero.Game
         /// </summary>
         public bool IsFights(Torlero.Game.Plays target)
         {
-            if (System.Math.Abs(target.ࡗ - this.ࡗ) >= fightRange)
+            if (System.Math.Abs(target.worldY - this.worldY) >= fightRange)
             {
                 return false;
             }
-            if (target.isDead && target.ࢰ == 1)
+            if (target.isDead && target.type == 1)
             {
                 return false;
             }
@@ -1590,7 +1590,7 @@ namespace Torlero.Game
             {
                 return false;
             }
-            switch ((int)target.ࢰ)
+            switch ((int)target.type)
             {
                 case 0:
                 case 1:
@@ -1632,7 +1632,7 @@ namespace Torlero.Game
                     {
                         continue;
                     }
-                    if (ani.playType != 0 || ani.ࡹ == this.ࡹ)
+                    if (ani.playType != 0 || ani.roleId == this.roleId)
                     {
                         continue;
                     }
@@ -1641,19 +1641,19 @@ namespace Torlero.Game
                     {
                         continue;
                     }
-                    if (npc.ࢰ == 3)
+                    if (npc.type == 3)
                     {
                         continue;
                     }
                     Torlero.Game.Rection body = npc.GetBodyRect();
                     if (body != null)
                     {
-                        int attackX = Torlero.Game.Plays.actRect.x + this.cj + Win.cameraX;
-                        int attackY = Torlero.Game.Plays.actRect.y + this.ࡗ + Win.cameraY + this.height;
+                        int attackX = Torlero.Game.Plays.actRect.x + this.worldX + Win.cameraX;
+                        int attackY = Torlero.Game.Plays.actRect.y + this.worldY + Win.cameraY + this.height;
                         int attackW = Torlero.Game.Plays.actRect.w;
                         int attackH = Torlero.Game.Plays.actRect.h;
-                        int bodyX = body.x + npc.cj + Win.cameraX;
-                        int bodyY = body.y + npc.ࡗ + Win.cameraY + npc.height;
+                        int bodyX = body.x + npc.worldX + Win.cameraX;
+                        int bodyY = body.y + npc.worldY + Win.cameraY + npc.height;
                         int bodyW = body.w;
                         int bodyH = body.h;
                         Torlero.Game.Point point = Win.CollisionPoint(attackX, attackY, attackW, attackH, bodyX, bodyY, bodyW, bodyH);
@@ -1662,18 +1662,18 @@ namespace Torlero.Game
                             if (this.keepAlive == false)
                             {
                                 this.lifeTime = 0;
-                                if (npc.ࢰ == 10)
+                                if (npc.type == 10)
                                 {
                                     Win.aip++;
                                 }
                             }
                             // Remembers the last normal and the last sub-type-1 enemy hit, in
                             // separate globals.
-                            if (npc.ࢰ == 1 && npc.ca != 1)
+                            if (npc.type == 1 && npc.subType != 1)
                             {
                                 Win.npc = npc;
                             }
-                            if (npc.ca == 1)
+                            if (npc.subType == 1)
                             {
                                 Win.boss = npc;
                             }
@@ -1703,7 +1703,7 @@ namespace Torlero.Game
 
         public bool IsPass()
         {
-            if (Win.GetRandom(0, 100) < this.rt)
+            if (Win.GetRandom(0, 100) < this.passRate)
             {
                 return true;
             }
@@ -1715,7 +1715,7 @@ namespace Torlero.Game
         /// </summary>
         public bool IisPowerAttack()
         {
-            if (Win.GetRandom(0, 100) < this.rs + 5)
+            if (Win.GetRandom(0, 100) < this.powerRate + 5)
             {
                 return true;
             }
@@ -1724,14 +1724,14 @@ namespace Torlero.Game
 
         public void Soul(int count)
         {
-            if (this.ࢰ == 1)
+            if (this.type == 1)
             {
-                Torlero.Game.Praticle.AddParaticles(4, this.cj, this.ࡗ, 0);
+                Torlero.Game.Praticle.AddParaticles(4, this.worldX, this.worldY, 0);
             }
             int i = 0;
             for (; i < count; i++)
             {
-                Torlero.Game.Praticle.AddParaticles(5, this.cj, this.ࡗ, 0);
+                Torlero.Game.Praticle.AddParaticles(5, this.worldX, this.worldY, 0);
             }
         }
 
@@ -1758,10 +1758,10 @@ namespace Torlero.Game
             }
             // Dead enemies and partners always take the physics branch, even mid-action, so they
             // finish falling.
-            if (!this.isActing || (this.isDead && (this.ࢰ == 1 || this.ࢰ == 3)))
+            if (!this.isActing || (this.isDead && (this.type == 1 || this.type == 3)))
             {
                 this.GetCurrentDir();
-                if (this.ࢰ == 0)
+                if (this.type == 0)
                 {
                     if (Win.IsKeyWay() || this.stepCount > 0 || (this.autoPath != null && this.autoPath.Count > 0))
                     {
@@ -1774,7 +1774,7 @@ namespace Torlero.Game
                     }
                     else
                     {
-                        if (this.state == 1 && this.ࡹ != 1 && this.ࡹ != 2)
+                        if (this.state == 1 && this.roleId != 1 && this.roleId != 2)
                         {
                             Win.adb = false;
                             this.speed = this.baseSpeed;
@@ -1799,7 +1799,7 @@ namespace Torlero.Game
                     }
                     else
                     {
-                        switch (this.ࢰ)
+                        switch (this.type)
                         {
                             case 0:
                             case 1:
@@ -1819,7 +1819,7 @@ namespace Torlero.Game
                         }
                     }
                 }
-                switch (this.ࢰ)
+                switch (this.type)
                 {
                     case 0:
                     case 1:
@@ -1830,9 +1830,9 @@ namespace Torlero.Game
                                 case 0:
                                     {
                                         SetAction(0);
-                                        if (this.ࡹ == 0)
+                                        if (this.roleId == 0)
                                         {
-                                            UpdateMove(this.cd);
+                                            UpdateMove(this.flip);
                                             // With friction, each frame halves push: 8, 4, 2, 1,
                                             // 0.
                                             if (this.friction == true)
@@ -1849,7 +1849,7 @@ namespace Torlero.Game
                                         }
                                         else
                                         {
-                                            NpcFightMove(2 + this.cd, this.pushX);
+                                            NpcFightMove(2 + this.flip, this.pushX);
                                             if (this.friction == true)
                                             {
                                                 if (this.pushX != 0)
@@ -1869,11 +1869,11 @@ namespace Torlero.Game
                                 case 1:
                                     {
                                         SetAction(1);
-                                        this.co = this.cj;
-                                        this.ࢿ = this.ࡗ;
-                                        if (this.ࡹ == 0)
+                                        this.preX = this.worldX;
+                                        this.preY = this.worldY;
+                                        if (this.roleId == 0)
                                         {
-                                            UpdateMove(this.cd);
+                                            UpdateMove(this.flip);
                                             if (this.friction == true)
                                             {
                                                 if (this.pushX != 0)
@@ -1888,7 +1888,7 @@ namespace Torlero.Game
                                         }
                                         else
                                         {
-                                            NpcFightMove(2 + this.cd, this.pushX);
+                                            NpcFightMove(2 + this.flip, this.pushX);
                                             if (this.friction == true)
                                             {
                                                 if (this.pushX != 0)
@@ -1935,7 +1935,7 @@ namespace Torlero.Game
                                                     this.invincibleTime = 2;
                                                 }
                                                 SetSufferState();
-                                                this.ࡢ = 0;
+                                                this.loopFrame = 0;
                                             }
                                             this.hurtCounter++;
                                         }
@@ -2010,7 +2010,7 @@ namespace Torlero.Game
                                         if (this.stateTime >= this.stateLength)
                                         {
                                             this.state = 6;
-                                            this.ࢺ = 0;
+                                            this.actFlip = 0;
                                             this.stateTime = 0;
                                             this.pushX = 0;
                                             this.height = 0;
@@ -2028,12 +2028,12 @@ namespace Torlero.Game
                                             int[] leftAngles = new int[] { -45, -100, -145 };
                                             int[] rightAngles = new int[] { -145, -100, -45 };
                                             int angle = leftAngles[this.stateTime % leftAngles.Length];
-                                            if (this.cd == 1)
+                                            if (this.flip == 1)
                                             {
                                                 angle = rightAngles[this.stateTime % rightAngles.Length];
                                             }
-                                            this.ct = angle;
-                                            this.cv = -40;
+                                            this.rotateAngle = angle;
+                                            this.rotateY = -40;
                                             SetAction(4);
                                         }
                                         else
@@ -2043,16 +2043,16 @@ namespace Torlero.Game
                                                 this.pushX = this.pushX / 2;
                                             }
                                             SetAction(6);
-                                            this.cv = 0;
-                                            this.ct = 0;
+                                            this.rotateY = 0;
+                                            this.rotateAngle = 0;
                                         }
                                         UpdateMove(this.hitDir);
                                         this.stateTime++;
                                         if (this.stateTime >= this.stateLength)
                                         {
                                             this.state = 6;
-                                            this.ࢺ = 0;
-                                            this.ct = 0;
+                                            this.actFlip = 0;
+                                            this.rotateAngle = 0;
                                             this.stateTime = 0;
                                             this.pushX = 0;
                                             this.height = 0;
@@ -2104,7 +2104,7 @@ namespace Torlero.Game
                                         UpdateMove(this.hitDir);
                                         if (this.height >= 0)
                                         {
-                                            this.ࢺ = 0;
+                                            this.actFlip = 0;
                                         }
                                         break;
                                     }
@@ -2113,20 +2113,20 @@ namespace Torlero.Game
                                     {
                                         // A roll rotates ±50 by facing and is cleared on
                                         // touchdown.
-                                        this.ࢻ = 50;
-                                        if (this.cd == 1)
+                                        this.angleAdd = 50;
+                                        if (this.flip == 1)
                                         {
-                                            this.ࢻ = -50;
+                                            this.angleAdd = -50;
                                         }
-                                        this.cv = -40;
+                                        this.rotateY = -40;
                                         SetAction(3);
                                         UpdateFly(false, true);
                                         UpdateMove(this.hitDir);
                                         if (this.height >= 0)
                                         {
-                                            this.cv = 0;
-                                            this.ct = 0;
-                                            this.ࢻ = 0;
+                                            this.rotateY = 0;
+                                            this.rotateAngle = 0;
+                                            this.angleAdd = 0;
                                         }
 
                                         break;
@@ -2187,10 +2187,10 @@ namespace Torlero.Game
                             // attack.fn: 0 hits the player side, 1 hits enemies, 2 hits both. A
                             // bullet's attack must not be null here.
                             SetAction(this.dir);
-                            this.cf = this.cf + this.stepX;
-                            this.cj = this.cj + this.stepX;
-                            this.cg = this.cg + this.stepY;
-                            this.ࡗ = this.ࡗ + this.stepY;
+                            this.curPosX = this.curPosX + this.stepX;
+                            this.worldX = this.worldX + this.stepX;
+                            this.curPosY = this.curPosY + this.stepY;
+                            this.worldY = this.worldY + this.stepY;
                             switch (this.attack.fn)
                             {
                                 case 0:
@@ -2221,13 +2221,13 @@ namespace Torlero.Game
                 // The acting branch runs the scripted action and its hit checks. For the player,
                 // hits are skipped when fn is 3.
                 SetAction(this.curCycleID);
-                if (this.ࡹ == 0)
+                if (this.roleId == 0)
                 {
                     if (this.attack != null && this.attack.fn != 3)
                     {
                         RoleFight();
                     }
-                    UpdateMove(this.cd);
+                    UpdateMove(this.flip);
                     if (this.friction == true)
                     {
                         if (this.pushX != 0)
@@ -2266,7 +2266,7 @@ namespace Torlero.Game
                                 }
                         }
                     }
-                    NpcFightMove(2 + this.cd, this.pushX);
+                    NpcFightMove(2 + this.flip, this.pushX);
                     if (this.friction == true)
                     {
                         if (this.pushX != 0)
@@ -2285,19 +2285,19 @@ namespace Torlero.Game
                 if (this.isHolding && this.objNpc != null)
                 {
                     this.objNpc.SetAction(this.holdAction);
-                    if (this.objNpc.ࡹ == 0)
+                    if (this.objNpc.roleId == 0)
                     {
-                        int oldX = this.objNpc.cj;
-                        int oldY = this.objNpc.ࡗ;
-                        this.objNpc.cj = this.cj + this.holdOffsetX;
-                        this.objNpc.ࡗ = this.ࡗ + this.holdOffsetY;
-                        Win.instance.Script_SetScreenLocal(this.objNpc.cj, this.objNpc.ࡗ, oldX, oldY, this.holdFollow);
+                        int oldX = this.objNpc.worldX;
+                        int oldY = this.objNpc.worldY;
+                        this.objNpc.worldX = this.worldX + this.holdOffsetX;
+                        this.objNpc.worldY = this.worldY + this.holdOffsetY;
+                        Win.instance.Script_SetScreenLocal(this.objNpc.worldX, this.objNpc.worldY, oldX, oldY, this.holdFollow);
                         this.objNpc.RoleFight();
                     }
                     else
                     {
-                        this.objNpc.cj = this.cj + this.holdOffsetX;
-                        this.objNpc.ࡗ = this.ࡗ + this.holdOffsetY;
+                        this.objNpc.worldX = this.worldX + this.holdOffsetX;
+                        this.objNpc.worldY = this.worldY + this.holdOffsetY;
                     }
                     this.objNpc.height = this.height + this.holdHeight;
                 }
@@ -2311,7 +2311,7 @@ namespace Torlero.Game
             // range, and only if no script is running. It then runs script 11 once.
             if (!this.isActive)
             {
-                if (this.ࡹ != 0 && Win.player != null && Win.Collision(this.cj - this.activeRangeX, this.ࡗ - this.activeRangeY, this.activeRangeX * 2, this.activeRangeY * 2, Win.player.cj - 10, Win.player.ࡗ - 20, 20, 10) == true && this.ࢣ == 0)
+                if (this.roleId != 0 && Win.player != null && Win.Collision(this.worldX - this.activeRangeX, this.worldY - this.activeRangeY, this.activeRangeX * 2, this.activeRangeY * 2, Win.player.worldX - 10, Win.player.worldY - 20, 20, 10) == true && this.scriptRunState == 0)
                 {
                     this.isActive = true;
                     StartScript(11);
@@ -2319,7 +2319,7 @@ namespace Torlero.Game
             }
             else
             {
-                if (this.ࡹ != 0)
+                if (this.roleId != 0)
                 {
                     if (this.IsAction() == true && Win.player != null)
                     {
@@ -2328,7 +2328,7 @@ namespace Torlero.Game
                         // triggerInterval frames.
                         if (this.triggerW + this.triggerH == 0)
                         {
-                            if (Win.Collision(this.cj - this.triggerRange, this.ࡗ - this.triggerRange, this.triggerRange * 2, this.triggerRange * 2, Win.player.cj - 5, Win.player.ࡗ - 5, 10, 10) == true && this.ࢣ == 0 && this.triggerDelay <= 0)
+                            if (Win.Collision(this.worldX - this.triggerRange, this.worldY - this.triggerRange, this.triggerRange * 2, this.triggerRange * 2, Win.player.worldX - 5, Win.player.worldY - 5, 10, 10) == true && this.scriptRunState == 0 && this.triggerDelay <= 0)
                             {
                                 this.triggerDelay = this.triggerInterval;
                                 StartScript(9);
@@ -2336,7 +2336,7 @@ namespace Torlero.Game
                         }
                         else
                         {
-                            if (Win.Collision(this.cj + this.triggerX, this.ࡗ + this.triggerY, this.triggerW, this.triggerH, Win.player.cj - 5, Win.player.ࡗ - 5, 10, 10) == true && this.ࢣ == 0 && this.triggerDelay <= 0)
+                            if (Win.Collision(this.worldX + this.triggerX, this.worldY + this.triggerY, this.triggerW, this.triggerH, Win.player.worldX - 5, Win.player.worldY - 5, 10, 10) == true && this.scriptRunState == 0 && this.triggerDelay <= 0)
                             {
                                 this.triggerDelay = this.triggerInterval;
                                 StartScript(9);
@@ -2365,7 +2365,7 @@ namespace Torlero.Game
             }
             // Non-player fighters regenerate every 5th frame, and only while their HP and MP are
             // still above zero.
-            if (Win.gameMode == 2 && this.isDead == false && this.IsUpdata() == true && Win.frameCount % 5 == 0 && this.ࢰ != 0)
+            if (Win.gameMode == 2 && this.isDead == false && this.IsUpdata() == true && Win.frameCount % 5 == 0 && this.type != 0)
             {
                 if (this.hp > 0)
                 {
@@ -2407,7 +2407,7 @@ namespace Torlero.Game
             }
             // Player HP is held at 1 while the death fall plays. The fall always launches at push
             // 7 and lift 25, and the game-over script runs when the fall ends.
-            if (this.ࡹ == 0 && this.hp <= 0 && Win.gameMode == 2)
+            if (this.roleId == 0 && this.hp <= 0 && Win.gameMode == 2)
             {
                 this.hp = 1;
                 Win.gameOverPending = true;
@@ -2422,21 +2422,21 @@ namespace Torlero.Game
                 this.liftLength = 5;
                 this.fallLength = 5;
                 this.state = 4;
-                SetAction(this.cd + 4);
+                SetAction(this.flip + 4);
             }
             // Scripted stepping. When the count reaches 0 the action ends and the fighter returns
             // to standing.
             if (this.stepCount > 0)
             {
                 this.stepCount--;
-                this.cf = this.cf + this.stepX;
-                this.cg = this.cg + this.stepY;
-                this.cj = this.cj + this.stepX;
-                this.ࡗ = this.ࡗ + this.stepY;
+                this.curPosX = this.curPosX + this.stepX;
+                this.curPosY = this.curPosY + this.stepY;
+                this.worldX = this.worldX + this.stepX;
+                this.worldY = this.worldY + this.stepY;
                 SetAction(this.stepAction);
-                if (this.ࡹ == 0)
+                if (this.roleId == 0)
                 {
-                    Win.instance.Script_SetNpcLocal(this.cj, this.ࡗ);
+                    Win.instance.Script_SetNpcLocal(this.worldX, this.worldY);
                 }
                 if (this.stepCount == 0)
                 {
@@ -2446,24 +2446,24 @@ namespace Torlero.Game
             }
             // Attached bullets follow their owner each frame. ce 0 copies the owner's facing and
             // ce 1 mirrors it.
-            if (this.ࢰ == 10 && this.objNpc != null)
+            if (this.type == 10 && this.objNpc != null)
             {
-                this.cj = (int)(this.cf = this.objNpc.GetRLX(this.ck) + this.objNpc.cj);
-                this.ࡗ = (int)(this.cg = this.ࡸ + this.objNpc.ࡗ + this.cl);
-                this.height = this.ࢽ + this.objNpc.height;
-                if (this.ce == 0)
+                this.worldX = (int)(this.curPosX = this.objNpc.GetRLX(this.selectedValue) + this.objNpc.worldX);
+                this.worldY = (int)(this.curPosY = this.attachOffsetY + this.objNpc.worldY + this.attachExtraY);
+                this.height = this.attachOffsetHeight + this.objNpc.height;
+                if (this.attachFlipMode == 0)
                 {
-                    this.cd = this.objNpc.cd;
+                    this.flip = this.objNpc.flip;
                 }
-                if (this.ce == 1)
+                if (this.attachFlipMode == 1)
                 {
-                    if (this.objNpc.cd == 1)
+                    if (this.objNpc.flip == 1)
                     {
-                        this.cd = 0;
+                        this.flip = 0;
                     }
                     else
                     {
-                        this.cd = 1;
+                        this.flip = 1;
                     }
                 }
             }
@@ -2476,7 +2476,7 @@ namespace Torlero.Game
         {
             // A bullet counts down only while not acting. It is removed once lifeTime drops below
             // 0; a lifeTime that starts below 0 never expires.
-            if (this.ࢰ == 10 && this.isActing == false && this.lifeTime >= 0)
+            if (this.type == 10 && this.isActing == false && this.lifeTime >= 0)
             {
                 this.lifeTime--;
                 if (this.lifeTime < 0)
@@ -2510,7 +2510,7 @@ namespace Torlero.Game
             this.objNpc.isHeld = true;
             if (limit)
             {
-                int distance = Win.Abs(this.objNpc.cj - this.cj);
+                int distance = Win.Abs(this.objNpc.worldX - this.worldX);
                 if (offsetX > distance)
                 {
                     offsetX = distance / 2;
@@ -2518,47 +2518,47 @@ namespace Torlero.Game
             }
             this.holdOffsetX = offsetX;
             // The offset is mirrored when facing left.
-            if (this.cd == 1)
+            if (this.flip == 1)
             {
                 this.holdOffsetX = -offsetX;
             }
-            this.objNpc.cd = GetWayBack();
+            this.objNpc.flip = GetWayBack();
             this.isHolding = true;
             this.holdFollow = follow;
             this.holdAction = action;
             this.holdOffsetY = offsetY;
             this.holdHeight = offsetHeight;
-            this.objNpc.ct = rotate;
+            this.objNpc.rotateAngle = rotate;
             if (faceDir == -1)
             {
-                this.objNpc.cd = this.cd;
+                this.objNpc.flip = this.flip;
             }
             if (faceDir > 0)
             {
                 if (faceDir == 1)
                 {
-                    this.objNpc.cd = 1;
+                    this.objNpc.flip = 1;
                 }
                 else
                 {
-                    this.objNpc.cd = 0;
+                    this.objNpc.flip = 0;
                 }
             }
             if (this.isHolding && this.objNpc != null)
             {
                 this.objNpc.SetAction(this.holdAction);
-                if (this.objNpc.ࡹ == 0)
+                if (this.objNpc.roleId == 0)
                 {
-                    int oldX = this.objNpc.cj;
-                    int oldY = this.objNpc.ࡗ;
-                    this.objNpc.cj = this.cj + this.holdOffsetX;
-                    this.objNpc.ࡗ = this.ࡗ + this.holdOffsetY;
-                    Win.instance.Script_SetScreenLocal(this.objNpc.cj, this.objNpc.ࡗ, oldX, oldY, follow);
+                    int oldX = this.objNpc.worldX;
+                    int oldY = this.objNpc.worldY;
+                    this.objNpc.worldX = this.worldX + this.holdOffsetX;
+                    this.objNpc.worldY = this.worldY + this.holdOffsetY;
+                    Win.instance.Script_SetScreenLocal(this.objNpc.worldX, this.objNpc.worldY, oldX, oldY, follow);
                 }
                 else
                 {
-                    this.objNpc.cj = this.cj + this.holdOffsetX;
-                    this.objNpc.ࡗ = this.ࡗ + this.holdOffsetY;
+                    this.objNpc.worldX = this.worldX + this.holdOffsetX;
+                    this.objNpc.worldY = this.worldY + this.holdOffsetY;
                 }
                 this.objNpc.height = this.height + this.holdHeight;
             }
@@ -2629,9 +2629,9 @@ namespace Torlero.Game
         public int GetAttack()
         {
             int result = this.attackPower;
-            if (this.ࡹ == 0)
+            if (this.roleId == 0)
             {
-                if (this.count > 99 && this.ࢣ == 1)
+                if (this.count > 99 && this.scriptRunState == 1)
                 {
                     int skillId = Torlero.Game.Skill.GetIDinState(this.count);
                     int skillAttack = Torlero.Game.Skill.GetLevelAttack(skillId);
@@ -2645,7 +2645,7 @@ namespace Torlero.Game
 
         public int GetDefend()
         {
-            if (this.ࡹ == 0)
+            if (this.roleId == 0)
             {
                 return this.defendPower + GetDefendUP() + Torlero.Game.Arm.ࡩ;
             }
@@ -2678,14 +2678,14 @@ namespace Torlero.Game
         public void ResetAction()
         {
             this.state = 0;
-            this.ࢺ = 0;
+            this.actFlip = 0;
             this.isHeld = false;
-            this.ࡧ = 0;
+            this.curFrame = 0;
             this.isShadow = false;
             this.shadowTime = 0;
             this.height = 0;
-            this.ct = 0;
-            this.ࢻ = 0;
+            this.rotateAngle = 0;
+            this.angleAdd = 0;
         }
 
         /// <summary>
@@ -2695,7 +2695,7 @@ namespace Torlero.Game
         public void ScriptStop()
         {
             this.scriptTextPos = 0;
-            this.ࢣ = 0;
+            this.scriptRunState = 0;
             this.yTranStepTime = 0;
             this.count = 0;
             this.isActing = false;
@@ -2707,13 +2707,13 @@ namespace Torlero.Game
             }
             this.pushX = 0;
             this.pushY = 0;
-            this.ࢺ = 0;
-            this.ct = 0;
-            this.ࢻ = 0;
+            this.actFlip = 0;
+            this.rotateAngle = 0;
+            this.angleAdd = 0;
             this.liftSpeed = 0;
             this.liftLength = 0;
             this.liftTime = 0;
-            this.ࡢ = 0;
+            this.loopFrame = 0;
             this.keepFrame = false;
             this.keepMove = false;
             this.isVisible = true;
@@ -2723,9 +2723,9 @@ namespace Torlero.Game
             {
                 this.objNpc.isActing = false;
                 this.objNpc.isHeld = false;
-                this.objNpc.ࢺ = 0;
-                this.objNpc.ct = 0;
-                this.objNpc.ࢻ = 0;
+                this.objNpc.actFlip = 0;
+                this.objNpc.rotateAngle = 0;
+                this.objNpc.angleAdd = 0;
                 if (this.objNpc.height != this.objNpc.floatHeight)
                 {
                     this.objNpc.state = 27;
@@ -2733,7 +2733,7 @@ namespace Torlero.Game
                 }
                 this.objNpc = null;
             }
-            if (this.ࢰ == 0 && Win.keepFightersOnlyMode != 1 && Win.fightersOnlyMode != -1)
+            if (this.type == 0 && Win.keepFightersOnlyMode != 1 && Win.fightersOnlyMode != -1)
             {
                 Win.fightersOnlyMode = 0;
             }
@@ -2745,7 +2745,7 @@ namespace Torlero.Game
             this.count = 0;
             this.keepFrame = false;
             this.keepMove = false;
-            this.ࢣ = 0;
+            this.scriptRunState = 0;
             this.yTranStepTime = 0;
             AutoMoveStop();
             this.isShadow = false;
@@ -2763,9 +2763,9 @@ namespace Torlero.Game
             {
                 this.objNpc.isActing = false;
                 this.objNpc.isHeld = false;
-                this.objNpc.ࢺ = 0;
-                this.objNpc.ct = 0;
-                this.objNpc.ࢻ = 0;
+                this.objNpc.actFlip = 0;
+                this.objNpc.rotateAngle = 0;
+                this.objNpc.angleAdd = 0;
                 if (this.objNpc.height != this.objNpc.floatHeight)
                 {
                     this.objNpc.state = 27;
@@ -2773,7 +2773,7 @@ namespace Torlero.Game
                 }
                 this.objNpc = null;
             }
-            if (this.ࢰ == 0 && Win.keepFightersOnlyMode != 1 && Win.fightersOnlyMode != -1)
+            if (this.type == 0 && Win.keepFightersOnlyMode != 1 && Win.fightersOnlyMode != -1)
             {
                 Win.fightersOnlyMode = 0;
             }
@@ -2813,15 +2813,15 @@ namespace Torlero.Game
                 {
                     case 2:
                         {
-                            this.cj = this.cj + step;
-                            this.cf = this.cf + step;
+                            this.worldX = this.worldX + step;
+                            this.curPosX = this.curPosX + step;
                             break;
                         }
 
                     case 3:
                         {
-                            this.cj = this.cj - step;
-                            this.cf = this.cf - step;
+                            this.worldX = this.worldX - step;
+                            this.curPosX = this.curPosX - step;
                             break;
                         }
                 }
@@ -2843,15 +2843,15 @@ namespace Torlero.Game
                     {
                         case 0:
                             {
-                                this.ࡗ = this.ࡗ + stepY;
-                                this.cg = this.cg + stepY;
+                                this.worldY = this.worldY + stepY;
+                                this.curPosY = this.curPosY + stepY;
                                 break;
                             }
 
                         case 1:
                             {
-                                this.ࡗ = this.ࡗ - stepY;
-                                this.cg = this.cg - stepY;
+                                this.worldY = this.worldY - stepY;
+                                this.curPosY = this.curPosY - stepY;
                                 break;
                             }
                     }
@@ -2880,7 +2880,7 @@ namespace Torlero.Game
             this.showHp = 1;
             if (point == null)
             {
-                point = new Torlero.Game.Point(this.cj, this.ࡗ - 30 + this.height);
+                point = new Torlero.Game.Point(this.worldX, this.worldY - 30 + this.height);
             }
             // Hit lock and the attack id are stored before the dodge roll, so a dodged attack
             // still cannot re-hit during the lock.
@@ -2944,15 +2944,15 @@ namespace Torlero.Game
 
                 case 2:
                     {
-                        if (this.cj < point.x)
+                        if (this.worldX < point.x)
                         {
                             this.hitDir = 3;
                         }
-                        if (this.cj > point.x)
+                        if (this.worldX > point.x)
                         {
                             this.hitDir = 2;
                         }
-                        if (this.cj == point.x)
+                        if (this.worldX == point.x)
                         {
                             if (hit.direction == 0)
                             {
@@ -2975,7 +2975,7 @@ namespace Torlero.Game
             }
             // A keepAlive bullet that is struck is reflected: it takes the attacker's attack and
             // moves away from the attacker.
-            if (this.ࢰ == 10 && attacker != null)
+            if (this.type == 10 && attacker != null)
             {
                 if (this.keepAlive == false)
                 {
@@ -2986,22 +2986,22 @@ namespace Torlero.Game
                     this.attack.fn = attacker.attack.fn;
                     this.attack.ࣈ = attacker.attack.ࣈ;
                     this.stepX = Win.Abs(this.stepX);
-                    this.cd = 0;
-                    if (attacker.cj >= this.cj)
+                    this.flip = 0;
+                    if (attacker.worldX >= this.worldX)
                     {
                         this.stepX = -this.stepX;
-                        this.cd = 1;
+                        this.flip = 1;
                     }
                 }
             }
             int damage = hit.ࣈ;
-            if (this.ࢰ == 1 || this.ࢰ == 0 || this.ࢰ == 3)
+            if (this.type == 1 || this.type == 0 || this.type == 3)
             {
-                if (this.ࢰ == 0 || this.ࢰ == 3)
+                if (this.type == 0 || this.type == 3)
                 {
                     damage = Win.GetAttack1(hit.ࣈ, this.defendPower);
                 }
-                if (this.ࢰ == 1)
+                if (this.type == 1)
                 {
                     damage = Win.GetAttack2(hit.ࣈ, this.defendPower);
                 }
@@ -3042,7 +3042,7 @@ namespace Torlero.Game
                         }
                         numStyle = 4;
                     }
-                    if (this.ࢰ == 1)
+                    if (this.type == 1)
                     {
                         Win.AddAttackNum(0, point.x, point.y - 30, damage, 0, numStyle, 0);
                     }
@@ -3055,7 +3055,7 @@ namespace Torlero.Game
             }
             // The player never has hit pause and always gets a short invulnerability: 6 frames, or
             // 4 when held.
-            if (this.ࢰ == 0)
+            if (this.type == 0)
             {
                 Win.PowerGet(1);
                 this.hitPause = 0;
@@ -3075,9 +3075,9 @@ namespace Torlero.Game
             {
                 this.objNpc.isActing = false;
                 this.objNpc.isHeld = false;
-                this.objNpc.ࢺ = 0;
-                this.objNpc.ct = 0;
-                this.objNpc.ࢻ = 0;
+                this.objNpc.actFlip = 0;
+                this.objNpc.rotateAngle = 0;
+                this.objNpc.angleAdd = 0;
                 if (this.objNpc.height != this.objNpc.floatHeight)
                 {
                     this.objNpc.state = 27;
@@ -3085,18 +3085,18 @@ namespace Torlero.Game
                 }
                 this.objNpc = null;
             }
-            if (IisPower() == false && this.ࢰ != 1 && hit.ࢄ != 15)
+            if (IisPower() == false && this.type != 1 && hit.ࢄ != 15)
             {
                 ScriptReset();
             }
-            if (this.ࢰ == 2)
+            if (this.type == 2)
             {
                 ScriptReset();
             }
             // Fighters with super armor or effect 7 are damaged but not interrupted or moved.
             if (IisPower() == false)
             {
-                if (this.ࢰ == 1 || this.ࢰ == 0 || this.ࢰ == 3)
+                if (this.type == 1 || this.type == 0 || this.type == 3)
                 {
                     if (interrupt == true && hit.ࢄ != 15)
                     {
@@ -3109,12 +3109,12 @@ namespace Torlero.Game
                         }
                         if (this.isActing == true)
                         {
-                            ReObjNpc(this.ࡹ);
+                            ReObjNpc(this.roleId);
                             // The grab links attacker to target after clearing any other holder of
                             // the same id.
                             attacker.objNpc = this;
                             this.isGrabbed = true;
-                            this.ࡢ = 0;
+                            this.loopFrame = 0;
                         }
                         this.pushX = hit.itemValue2;
                         this.liftSpeed = hit.fl;
@@ -3173,18 +3173,18 @@ namespace Torlero.Game
             {
                 hit.SetAttack(hit.baseId, attacker, hit.ࡔ, false);
             }
-            if (curCycleID >= 7 && this.ࢰ <= 1)
+            if (curCycleID >= 7 && this.type <= 1)
             {
                 Win.AddAttackNum(1, point.x, point.y, 0, 1, 1, 0);
             }
-            if (this.ࡹ == 0 && !this.isDead && this.hp < this.maxHp * 10 / 100)
+            if (this.roleId == 0 && !this.isDead && this.hp < this.maxHp * 10 / 100)
             {
                 Win.instance.AmdUseGood(Win.player, 0);
             }
             this.hitCount++;
             // Script 3 runs on hit unless a living fighter is mid-action or held. The dead and
             // other types always run it.
-            if ((this.ࢰ == 1 || this.ࢰ == 0 || this.ࢰ == 3) && this.isDead == false && this.hp > 0)
+            if ((this.type == 1 || this.type == 0 || this.type == 3) && this.isDead == false && this.hp > 0)
             {
                 if (this.isActing == false && this.isHeld == false)
                 {
@@ -3198,7 +3198,7 @@ namespace Torlero.Game
 
             if (this.isDead == false && this.hp > 0)
             {
-                if (this.height != this.floatHeight && this.isHeld == false && IisPower() == false && this.ࢰ <= 1 && hit.ࢄ != 15)
+                if (this.height != this.floatHeight && this.isHeld == false && IisPower() == false && this.type <= 1 && hit.ࢄ != 15)
                 {
                     SetAction(4);
                 }
@@ -3213,7 +3213,7 @@ namespace Torlero.Game
 
         public void InitSuffer(int attackId)
         {
-            InitSuffer(new Torlero.Game.Attack(attackId), new Torlero.Game.Point(this.cj, this.ࡗ - 30 + this.height));
+            InitSuffer(new Torlero.Game.Attack(attackId), new Torlero.Game.Point(this.worldX, this.worldY - 30 + this.height));
         }
 
         public void InitSuffer(Torlero.Game.Attack hit, Torlero.Game.Point point)
@@ -3234,7 +3234,7 @@ namespace Torlero.Game
                     continue;
                 }
                 Torlero.Game.Plays npc = (Torlero.Game.Plays)ani;
-                if (npc.objNpc != null && npc.objNpc.ࡹ == id)
+                if (npc.objNpc != null && npc.objNpc.roleId == id)
                 {
                     npc.objNpc.isHeld = false;
                     npc.isHolding = false;
@@ -3253,19 +3253,19 @@ namespace Torlero.Game
             {
                 return;
             }
-            if (this.ࡹ == 0)
+            if (this.roleId == 0)
             {
                 Win.acu = 0;
             }
             if (this.isHeld == false)
             {
-                this.ࢺ = 0;
-                this.cy = 100;
-                this.cx = 0;
-                this.ࢻ = 0;
-                this.ct = 0;
-                this.ࠨ = 0;
-                this.cw = 0;
+                this.actFlip = 0;
+                this.opacity = 100;
+                this.tintColor = 0;
+                this.angleAdd = 0;
+                this.rotateAngle = 0;
+                this.heightAdd = 0;
+                this.widthAdd = 0;
             }
             this.isActing = false;
             this.windOn = false;
@@ -3282,7 +3282,7 @@ namespace Torlero.Game
 
         public int GetRLX(int offset)
         {
-            if (this.cd == 1)
+            if (this.flip == 1)
             {
                 offset = -offset;
             }
@@ -3418,7 +3418,7 @@ namespace Torlero.Game
                 this.fallTime = 0;
                 if (this.isDead == true)
                 {
-                    if (this.ࢰ == 0)
+                    if (this.type == 0)
                     {
                         if (Win.gameOverPending == true)
                         {
@@ -3433,9 +3433,9 @@ namespace Torlero.Game
                         if (this.isRemoved == false)
                         {
                             this.isRemoved = true;
-                            if (this.ࢰ == 1)
+                            if (this.type == 1)
                             {
-                                if (this.ca == 1)
+                                if (this.subType == 1)
                                 {
                                     Achieve.calcKillBossCount++;
                                     Win.boss = null;
@@ -3453,7 +3453,7 @@ namespace Torlero.Game
                 {
                     this.hitCount = 0;
                     this.state = 0;
-                    if (this.ࡹ == 0)
+                    if (this.roleId == 0)
                     {
                         this.invincibleTime = 6;
                     }
@@ -3472,18 +3472,18 @@ namespace Torlero.Game
         /// </summary>
         public void UpdateMove(int way)
         {
-            if (this.ࢰ == 0)
+            if (this.type == 0)
             {
                 if (way == 0 || way == 1)
                 {
-                    if (this.cd == 0)
+                    if (this.flip == 0)
                     {
                         way = 2;
                     }
                 }
                 if (way == 0 || way == 1)
                 {
-                    if (this.cd == 1)
+                    if (this.flip == 1)
                     {
                         way = 3;
                     }
@@ -3506,7 +3506,7 @@ namespace Torlero.Game
                 // afterwards.
                 int oldSpeed = this.speed;
                 this.speed = Win.Abs(this.pushX);
-                if (this.ࡹ == 0 && this.speed != 0)
+                if (this.roleId == 0 && this.speed != 0)
                 {
                     Win.instance.MoveMapAndRole(this, way, true);
                     if (this.pushY != 0)
@@ -3535,15 +3535,15 @@ namespace Torlero.Game
                         {
                             case 2:
                                 {
-                                    this.cj = this.cj + this.pushX;
-                                    this.cf = this.cf + this.pushX;
+                                    this.worldX = this.worldX + this.pushX;
+                                    this.curPosX = this.curPosX + this.pushX;
                                     break;
                                 }
 
                             case 3:
                                 {
-                                    this.cj = this.cj - this.pushX;
-                                    this.cf = this.cf - this.pushX;
+                                    this.worldX = this.worldX - this.pushX;
+                                    this.curPosX = this.curPosX - this.pushX;
                                     break;
                                 }
                         }
@@ -3565,15 +3565,15 @@ namespace Torlero.Game
                         {
                             case 0:
                                 {
-                                    this.ࡗ = this.ࡗ + this.pushY;
-                                    this.cg = this.cg + this.pushY;
+                                    this.worldY = this.worldY + this.pushY;
+                                    this.curPosY = this.curPosY + this.pushY;
                                     break;
                                 }
 
                             case 1:
                                 {
-                                    this.ࡗ = this.ࡗ + this.pushY;
-                                    this.cg = this.cg + this.pushY;
+                                    this.worldY = this.worldY + this.pushY;
+                                    this.curPosY = this.curPosY + this.pushY;
                                     break;
                                 }
                         }
@@ -3588,14 +3588,14 @@ namespace Torlero.Game
         /// </summary>
         public override void Reset()
         {
-            if (this.ࡧ >= this.ࠄ)
+            if (this.curFrame >= this.totalFrame)
             {
-                if (this.ࡢ >= this.ࠄ)
+                if (this.loopFrame >= this.totalFrame)
                 {
-                    this.ࡢ = this.ࠄ - 1;
+                    this.loopFrame = this.totalFrame - 1;
                 }
-                this.ࡧ = this.ࡢ;
-                switch ((int)this.ࢰ)
+                this.curFrame = this.loopFrame;
+                switch ((int)this.type)
                 {
                     case 10:
                         {
@@ -3605,10 +3605,10 @@ namespace Torlero.Game
 
                     default:
                         {
-                            this.ࡧ = this.ࡢ;
+                            this.curFrame = this.loopFrame;
                             if (this.restoreType != -1)
                             {
-                                this.ࢰ = (byte)this.restoreType;
+                                this.type = (byte)this.restoreType;
                                 this.dir = this.restoreDir;
                             }
                             break;
@@ -3669,7 +3669,7 @@ namespace Torlero.Game
                 return;
             }
             // While Win.ࡈ࣌ > 0 only the player, enemies and bullets are drawn.
-            if (this.ࢰ != 1 && this.ࢰ != 0 && this.ࢰ != 10 && Win.fightersOnlyMode > 0)
+            if (this.type != 1 && this.type != 0 && this.type != 10 && Win.fightersOnlyMode > 0)
             {
                 return;
             }
@@ -3677,7 +3677,7 @@ namespace Torlero.Game
             int y = this.GetMapY();
             if (this.IsShow() == true)
             {
-                if (this.ࢰ != 2 && this.ࢰ != 10 || this.showShadow == true)
+                if (this.type != 2 && this.type != 10 || this.showShadow == true)
                 {
                     if (Win.shadowAni != null)
                     {
@@ -3685,37 +3685,37 @@ namespace Torlero.Game
                         int minY = -10;
                         // The ground shadow moves and shrinks with height, within limits of -100
                         // and -10.
-                        Win.shadowAni.cw = this.shadowX + this.height / 2;
-                        if (Win.shadowAni.cw < minX)
+                        Win.shadowAni.widthAdd = this.shadowX + this.height / 2;
+                        if (Win.shadowAni.widthAdd < minX)
                         {
-                            Win.shadowAni.cw = minX;
+                            Win.shadowAni.widthAdd = minX;
                         }
-                        Win.shadowAni.ࠨ = this.shadowY + this.height / 5;
-                        if (Win.shadowAni.ࠨ < minY)
+                        Win.shadowAni.heightAdd = this.shadowY + this.height / 5;
+                        if (Win.shadowAni.heightAdd < minY)
                         {
-                            Win.shadowAni.ࠨ = minY;
+                            Win.shadowAni.heightAdd = minY;
                         }
                         Win.shadowAni.DrawAnimation(g, x, y, 0, 0, Win.frameCount);
                     }
                 }
-                DrawShadow(g, this.ࡔ);
-                if (this.cd == 0)
+                DrawShadow(g, this.curFrameID);
+                if (this.flip == 0)
                 {
                     Draw(g, x + this.shakeX, y + this.height);
                 }
                 else
                 {
-                    Draw(g, x + this.shakeX, y + this.height, this.ࡔ, this.imgs, 2);
+                    Draw(g, x + this.shakeX, y + this.height, this.curFrameID, this.imgs, 2);
                 }
-                if (this.ࢰ == 1 || this.ࢰ == 3)
+                if (this.type == 1 || this.type == 3)
                 {
                     if (this.hp > 0 && this.showHp == 1)
                     {
-                        if (this.ࢰ == 1)
+                        if (this.type == 1)
                         {
                             drawMinHp(g, x, y, 10, this.hp, this.maxHp, -2, this.hpRect);
                         }
-                        if (this.ࢰ == 3)
+                        if (this.type == 3)
                         {
                             drawMinHp(g, x, y, 11, this.hp, this.maxHp, -2, this.hpRect);
                         }
@@ -3736,7 +3736,7 @@ namespace Torlero.Game
         {
             int barX = -38;
             int barY = -9;
-            int top = this.ࢴ + 3;
+            int top = this.yBody + 3;
             if (Win.hpBarAni != null)
             {
                 Win.hpBarAni.DrawAnimation(g, x + this.shakeX, y + this.height - top, 1, 0);
@@ -3765,84 +3765,84 @@ namespace Torlero.Game
                         continue;
                     }
                     Torlero.Game.Plays npc = (Torlero.Game.Plays)ani;
-                    if (npc.ࢰ == this.windTargetType)
+                    if (npc.type == this.windTargetType)
                     {
-                        if (!Win.Collision(Win.cameraX + npc.cj, Win.cameraY + npc.ࡗ, 1, 1, Win.cameraX + this.windX - this.windWidth, Win.cameraY + this.windY - this.windHeight, this.windWidth * 2, this.windHeight * 2))
+                        if (!Win.Collision(Win.cameraX + npc.worldX, Win.cameraY + npc.worldY, 1, 1, Win.cameraX + this.windX - this.windWidth, Win.cameraY + this.windY - this.windHeight, this.windWidth * 2, this.windHeight * 2))
                         {
                             continue;
                         }
                         int calm = this.windPower;
-                        int oldX = npc.cj;
-                        int oldY = npc.ࡗ;
+                        int oldX = npc.worldX;
+                        int oldY = npc.worldY;
                         // The player is moved directly and the screen is synced; others go through
                         // collision-checked Move.
-                        if (npc.ࡹ == 0)
+                        if (npc.roleId == 0)
                         {
-                            if (npc.cj < this.windX - calm)
+                            if (npc.worldX < this.windX - calm)
                             {
                                 if (this.windAxis == 0 || this.windAxis == 1)
                                 {
                                     if (this.windReverse == 0)
                                     {
-                                        npc.cj = npc.cj + this.windPower;
+                                        npc.worldX = npc.worldX + this.windPower;
                                     }
                                     else
                                     {
-                                        npc.cj = npc.cj - this.windPower;
+                                        npc.worldX = npc.worldX - this.windPower;
                                     }
                                 }
                             }
-                            if (npc.cj > this.windX + calm)
+                            if (npc.worldX > this.windX + calm)
                             {
                                 if (this.windAxis == 0 || this.windAxis == 1)
                                 {
                                     if (this.windReverse == 0)
                                     {
-                                        npc.cj = npc.cj - this.windPower;
+                                        npc.worldX = npc.worldX - this.windPower;
                                     }
                                     else
                                     {
-                                        npc.cj = npc.cj + this.windPower;
+                                        npc.worldX = npc.worldX + this.windPower;
                                     }
                                 }
                             }
-                            if (npc.ࡗ < this.windY - calm)
+                            if (npc.worldY < this.windY - calm)
                             {
                                 if (this.windAxis == 0 || this.windAxis == 2)
                                 {
                                     if (this.windReverse == 0)
                                     {
-                                        npc.ࡗ = npc.ࡗ + this.windPower;
+                                        npc.worldY = npc.worldY + this.windPower;
                                     }
                                     else
                                     {
-                                        npc.ࡗ = npc.ࡗ - this.windPower;
+                                        npc.worldY = npc.worldY - this.windPower;
                                     }
                                 }
                             }
-                            if (npc.ࡗ > this.windY + calm)
+                            if (npc.worldY > this.windY + calm)
                             {
                                 if (this.windAxis == 0 || this.windAxis == 2)
                                 {
                                     if (this.windReverse == 0)
                                     {
-                                        npc.ࡗ = npc.ࡗ - this.windPower;
+                                        npc.worldY = npc.worldY - this.windPower;
                                     }
                                     else
                                     {
-                                        npc.ࡗ = npc.ࡗ + this.windPower;
+                                        npc.worldY = npc.worldY + this.windPower;
                                     }
                                 }
                             }
-                            if (npc.ࡹ == 0)
+                            if (npc.roleId == 0)
                             {
-                                Win.instance.Script_SetScreenLocal(npc.cj, npc.ࡗ, oldX, oldY);
+                                Win.instance.Script_SetScreenLocal(npc.worldX, npc.worldY, oldX, oldY);
                             }
 
                         }
                         else
                         {
-                            if (npc.cj < this.windX - calm)
+                            if (npc.worldX < this.windX - calm)
                             {
                                 if (this.windAxis == 0 || this.windAxis == 1)
                                 {
@@ -3856,7 +3856,7 @@ namespace Torlero.Game
                                     }
                                 }
                             }
-                            if (npc.cj > this.windX + calm)
+                            if (npc.worldX > this.windX + calm)
                             {
                                 if (this.windAxis == 0 || this.windAxis == 1)
                                 {
@@ -3870,7 +3870,7 @@ namespace Torlero.Game
                                     }
                                 }
                             }
-                            if (npc.ࡗ < this.windY - calm)
+                            if (npc.worldY < this.windY - calm)
                             {
                                 if (this.windAxis == 0 || this.windAxis == 2)
                                 {
@@ -3884,7 +3884,7 @@ namespace Torlero.Game
                                     }
                                 }
                             }
-                            if (npc.ࡗ > this.windY + calm)
+                            if (npc.worldY > this.windY + calm)
                             {
                                 if (this.windAxis == 0 || this.windAxis == 2)
                                 {
@@ -3910,7 +3910,7 @@ namespace Torlero.Game
 
         public int GetWayBack()
         {
-            if (this.cd == 1)
+            if (this.flip == 1)
             {
                 return 0;
             }
@@ -3919,7 +3919,7 @@ namespace Torlero.Game
 
         public void DrawRoleEffect(GraphicsJava g)
         {
-            if (this.ࢰ == 0 && Win.frameCount % 1 == 0)
+            if (this.type == 0 && Win.frameCount % 1 == 0)
             {
                 Win.Script_AddNpc3("reff", 0, 0, 10, 0, 0, this, 0, Win.GetRandom(-50, 50), Win.GetRandom(-5, 5), Win.GetRandom(-100, 10));
             }
@@ -3955,11 +3955,11 @@ namespace Torlero.Game
                     this.shadowTime--;
                 }
                 int flip = 0;
-                if (this.cd == 1)
+                if (this.flip == 1)
                 {
                     flip = 2;
                 }
-                int[] shadow = new int[] { this.cj, this.ࡗ, this.height, frame, flip };
+                int[] shadow = new int[] { this.worldX, this.worldY, this.height, frame, flip };
                 if (this.shadowList == null)
                 {
                     this.shadowList = new ArrayList();
@@ -3977,11 +3977,11 @@ namespace Torlero.Game
                         int itemFlip = item[4];
                         // cx and cy are set for the trail draw and reset right after, so the main
                         // sprite is unaffected.
-                        this.cx = 267765;
-                        this.cy = 20 + i * 8;
+                        this.tintColor = 267765;
+                        this.opacity = 20 + i * 8;
                         Draw(g, posX + Win.cameraX, posY + posHeight + Win.cameraY, itemFrame, this.imgs, itemFlip);
-                        this.cx = 0;
-                        this.cy = 100;
+                        this.tintColor = 0;
+                        this.opacity = 100;
                     }
                 }
                 if (this.shadowList.Count > Win.maxShadowCount)
@@ -4011,13 +4011,13 @@ namespace Torlero.Game
                     {
                         case 1:
                             {
-                                offset = this.ࢴ;
+                                offset = this.yBody;
                                 break;
                             }
 
                         case 2:
                             {
-                                offset = this.ࢴ / 2;
+                                offset = this.yBody / 2;
                                 break;
                             }
                     }
@@ -4026,14 +4026,14 @@ namespace Torlero.Game
                     {
                         excep.ࡅ = excep.he;
                     }
-                    if (Torlero.Game.Plays.exceptionAni != null && ((ActData)Torlero.Game.Plays.exceptionAni).actData != null)
+                    if (Torlero.Game.Plays.exceptionAni != null && ((ActData)Torlero.Game.Plays.exceptionAni).actions != null)
                     {
                         Torlero.Game.Plays.exceptionAni.DrawAnimation(g, x, y + this.height - offset, excep.ࡅ, 0, Win.frameCount);
                     }
 
                 }
-                this.cx = excep.color;
-                this.cy = excep.alpha;
+                this.tintColor = excep.color;
+                this.opacity = excep.alpha;
                 switch (excep.ࠔ)
                 {
                     case 2:
@@ -4045,7 +4045,7 @@ namespace Torlero.Game
                             if (excep.ࡤ % excep.value3 == 0 && this.hp > excep.gw)
                             {
                                 this.hp = this.hp - excep.gw;
-                                Win.AddAttackNum(0, this.cj + Win.cameraX, this.ࡗ + Win.cameraY, excep.gw, 0, 0, 0);
+                                Win.AddAttackNum(0, this.worldX + Win.cameraX, this.worldY + Win.cameraY, excep.gw, 0, 0, 0);
                             }
                             break;
                         }
@@ -4082,8 +4082,8 @@ namespace Torlero.Game
                                 break;
                             }
                     }
-                    this.cx = 0;
-                    this.cy = 100;
+                    this.tintColor = 0;
+                    this.opacity = 100;
                     this.exceptions.RemoveAt(i--);
                 }
             }
@@ -4233,7 +4233,7 @@ namespace Torlero.Game
         /// </summary>
         public bool IsUpdata()
         {
-            if (this.ࡏ == 2)
+            if (this.drawLayer == 2)
             {
                 return true;
             }
@@ -4243,11 +4243,11 @@ namespace Torlero.Game
                 {
                     return false;
                 }
-                if (this.ࠂ == true)
+                if (this.isStop == true)
                 {
                     return false;
                 }
-                if (this.ࢰ == 12)
+                if (this.type == 12)
                 {
                     return true;
                 }
@@ -4355,16 +4355,16 @@ namespace Torlero.Game
         /// </summary>
         public void DecHp(int damage)
         {
-            if (this.ࢰ == 1 || this.ࢰ == 0 || this.ࢰ == 3)
+            if (this.type == 1 || this.type == 0 || this.type == 3)
             {
                 this.hp = this.hp - damage;
                 this.lostHp = this.lostHp + damage;
                 this.lostHpStep = 1;
-                if (this.ࢰ == 0 && Win.fightersOnlyMode != -1)
+                if (this.type == 0 && Win.fightersOnlyMode != -1)
                 {
                     Win.fightersOnlyMode = 0;
                 }
-                if (this.ࢰ == 1)
+                if (this.type == 1)
                 {
                     Win.comboTime = 25;
                     Win.comboCount++;
@@ -4375,7 +4375,7 @@ namespace Torlero.Game
                     Torlero.Game.Plays uiMenu = Torlero.Game.GameUI.GetUIMenu(9995);
                     if (uiMenu != null)
                     {
-                        uiMenu.ࡧ = 0;
+                        uiMenu.curFrame = 0;
                     }
                 }
             }
@@ -4426,9 +4426,9 @@ namespace Torlero.Game
                 return;
             }
             this.mp = this.mp + value;
-            if (this.mp > this.ࢡ)
+            if (this.mp > this.maxMp)
             {
-                this.mp = this.ࢡ;
+                this.mp = this.maxMp;
             }
         }
 
@@ -4451,7 +4451,7 @@ namespace Torlero.Game
                     int targetX = node[0];
                     int targetY = node[1];
                     bool arrived = MovePath(targetX, targetY);
-                    if (this.lastX == this.cj && this.lastY == this.ࡗ)
+                    if (this.lastX == this.worldX && this.lastY == this.worldY)
                     {
                         this.stuckCount++;
                         if (this.stuckCount > 2)
@@ -4463,13 +4463,13 @@ namespace Torlero.Game
                     {
                         this.stuckCount = 0;
                     }
-                    if (this.lastX != this.cj)
+                    if (this.lastX != this.worldX)
                     {
-                        this.lastX = this.cj;
+                        this.lastX = this.worldX;
                     }
-                    if (this.lastY != this.ࡗ)
+                    if (this.lastY != this.worldY)
                     {
-                        this.lastY = this.ࡗ;
+                        this.lastY = this.worldY;
                     }
                     if (arrived == true)
                     {
@@ -4496,7 +4496,7 @@ namespace Torlero.Game
 
         public bool IsAction()
         {
-            if (this.ࢰ == 1)
+            if (this.type == 1)
             {
                 if (this.curCycleID == 0 || this.curCycleID == 1)
                 {
@@ -4515,7 +4515,7 @@ namespace Torlero.Game
 
         public void setdirlr()
         {
-            if (this.cj < this.ch)
+            if (this.worldX < this.faceTargetX)
             {
                 SetDir(2);
             }
@@ -4537,9 +4537,9 @@ namespace Torlero.Game
             bool moveLeft = true;
             this.state = 1;
             int step = GetSpeed();
-            if (this.ࡗ + step < targetY)
+            if (this.worldY + step < targetY)
             {
-                if (this.ࡹ == 0)
+                if (this.roleId == 0)
                 {
                     Win.instance.MoveMapAndRole(this, 0, false);
                 }
@@ -4552,9 +4552,9 @@ namespace Torlero.Game
             {
                 moveDown = false;
             }
-            if (this.ࡗ - step > targetY)
+            if (this.worldY - step > targetY)
             {
-                if (this.ࡹ == 0)
+                if (this.roleId == 0)
                 {
                     Win.instance.MoveMapAndRole(this, 1, false);
                 }
@@ -4567,9 +4567,9 @@ namespace Torlero.Game
             {
                 moveUp = false;
             }
-            if (this.cj < targetX)
+            if (this.worldX < targetX)
             {
-                if (this.ࡹ == 0)
+                if (this.roleId == 0)
                 {
                     Win.instance.MoveMapAndRole(this, 2, false);
                     SetDir(2);
@@ -4583,9 +4583,9 @@ namespace Torlero.Game
             {
                 moveRight = false;
             }
-            if (this.cj - step > targetX)
+            if (this.worldX - step > targetX)
             {
-                if (this.ࡹ == 0)
+                if (this.roleId == 0)
                 {
                     Win.instance.MoveMapAndRole(this, 3, false);
                     SetDir(3);
@@ -4599,7 +4599,7 @@ namespace Torlero.Game
             {
                 moveLeft = false;
             }
-            if (this.ࡹ != 0)
+            if (this.roleId != 0)
             {
                 setdirlr();
             }

@@ -55,7 +55,7 @@ namespace Torlero.Game
 			playType = 1;
 			finished = false;
 			visible = true;
-			ࡧ = 0;
+			curFrame = 0;
 			initValue = value;
 			itemId = value;
 			int spread;
@@ -155,14 +155,14 @@ namespace Torlero.Game
 		/// </summary>
 		public override void  Reset()
 		{
-			if (ࡧ >= ࠄ)
+			if (curFrame >= totalFrame)
 			{
 				switch (motion)
 				{
 					
 					case 0: 
 					case 1: 
-						ࡧ = 0;
+						curFrame = 0;
 						// Motions 0 and 1 keep looping until lifeCount runs out, and only then
 						// count down loops.
 						if (lifeCount > 0)
@@ -177,20 +177,20 @@ namespace Torlero.Game
 					case 6: 
 					case 7: 
 						// These motions loop forever and never set finished here.
-						ࡧ = 0;
+						curFrame = 0;
 						return ;
 					
 					case 8: 
-						ࡧ = 0;
+						curFrame = 0;
 						break;
 					
 					case 9: 
 						// Motion 9 replays only its last three frames on each loop.
-						ࡧ = ࠄ - 3;
+						curFrame = totalFrame - 3;
 						break;
 					
 					default: 
-						ࡧ = ࠄ;
+						curFrame = totalFrame;
 						break;
 					
 				}
@@ -226,7 +226,7 @@ namespace Torlero.Game
 					praticle.posY = y;
 					praticle.motion = 5;
 					praticle.Init(1);
-					praticle.ࡏ = 1;
+					praticle.drawLayer = 1;
 					Win.SpriteAdd(praticle);
 					break;
 				
@@ -236,7 +236,7 @@ namespace Torlero.Game
 					praticle.posY = y - 20;
 					praticle.motion = 5;
 					praticle.Init(2);
-					praticle.ࡏ = 1;
+					praticle.drawLayer = 1;
 					Win.SpriteAdd(praticle);
 					break;
 				
@@ -246,7 +246,7 @@ namespace Torlero.Game
 					praticle.posY = y - 50;
 					praticle.motion = 5;
 					praticle.Init(0);
-					praticle.ࡏ = 1;
+					praticle.drawLayer = 1;
 					Win.SpriteAdd(praticle);
 					break;
 				
@@ -255,10 +255,10 @@ namespace Torlero.Game
 					praticle.posX = x;
 					praticle.posY = y;
 					praticle.Init(16);
-					praticle.ࡏ = 1;
+					praticle.drawLayer = 1;
 					// The same field is assigned twice in a row; the second assignment changes
 					// nothing.
-					praticle.ࡏ = 1;
+					praticle.drawLayer = 1;
 					Win.SpriteAdd(praticle);
 					break;
 				
@@ -267,7 +267,7 @@ namespace Torlero.Game
 					praticle.posX = x;
 					praticle.posY = y;
 					praticle.motion = 2;
-					praticle.ࡏ = 1;
+					praticle.drawLayer = 1;
 					praticle.Init(0);
 					Win.SpriteAdd(praticle);
 					break;
@@ -288,7 +288,7 @@ namespace Torlero.Game
 					praticle.posY = y;
 					praticle.variant = variant;
 					praticle.Init(0);
-					praticle.ࡏ = 1;
+					praticle.drawLayer = 1;
 					Win.SpriteAdd(praticle);
 					break;
 				
@@ -297,7 +297,7 @@ namespace Torlero.Game
 					praticle.posX = x;
 					praticle.posY = y - 5;
 					praticle.Init(3);
-					praticle.ࡏ = 1;
+					praticle.drawLayer = 1;
 					Win.SpriteAdd(praticle);
 					break;
 				
@@ -305,7 +305,7 @@ namespace Torlero.Game
 					praticle = new Praticle("/lizi", 0);
 					praticle.posX = x;
 					praticle.posY = y;
-					praticle.ࡏ = 1;
+					praticle.drawLayer = 1;
 					praticle.Init(1);
 					Win.SpriteAdd(praticle);
 					break;
@@ -376,7 +376,7 @@ namespace Torlero.Game
 					}
 					if (trail != null && !hit && speedX <= 100)
 					{
-						double angle = MyUtil.getAngle(new Point(posX, posY), new Point(Win.player.cj, ((Animation)Win.player).ࡗ - speedY));
+						double angle = MyUtil.getAngle(new Point(posX, posY), new Point(Win.player.worldX, ((Animation)Win.player).worldY - speedY));
 						Point next = MyUtil.getNextP(posX, posY, speedX, angle);
 						posX = next.x;
 						posY = next.y;
@@ -399,14 +399,14 @@ namespace Torlero.Game
 					}
 					// Only the first overlap with the player's box counts, and each one spawns a
 					// single spark at the player.
-					if (Win.Collision(posX, posY + jumpOffset, 10, 10, Win.player.cj - ((Animation)Win.player).xBody / 2, ((Animation)Win.player).ࡗ + Win.player.height - ((Animation)Win.player).ࢴ, ((Animation)Win.player).xBody, ((Animation)Win.player).ࢴ) && !hit)
+					if (Win.Collision(posX, posY + jumpOffset, 10, 10, Win.player.worldX - ((Animation)Win.player).xBody / 2, ((Animation)Win.player).worldY + Win.player.height - ((Animation)Win.player).yBody, ((Animation)Win.player).xBody, ((Animation)Win.player).yBody) && !hit)
 					{
 						hit = true;
 						Win.soulCount++;
 						Praticle spark = new Praticle("/lizi", 0);
-						spark.posX = Win.player.cj + 10;
-						spark.posY = ((Animation)Win.player).ࡗ + Win.player.height - ((Animation)Win.player).ࢴ + Win.GetRandom(0, ((Animation)Win.player).ࢴ);
-						spark.ࡏ = 1;
+						spark.posX = Win.player.worldX + 10;
+						spark.posY = ((Animation)Win.player).worldY + Win.player.height - ((Animation)Win.player).yBody + Win.GetRandom(0, ((Animation)Win.player).yBody);
+						spark.drawLayer = 1;
 						spark.Init(1);
 						Win.SpriteAdd(spark);
 					}
@@ -476,8 +476,8 @@ namespace Torlero.Game
 						int itemY = rect.y + Win.cameraY + posY;
 						int itemWidth = rect.w;
 						int itemHeight = rect.h;
-						int playerX = Win.player.cj + Win.cameraX;
-						int playerY = ((Animation)Win.player).ࡗ + Win.player.height + Win.cameraY - 10;
+						int playerX = Win.player.worldX + Win.cameraX;
+						int playerY = ((Animation)Win.player).worldY + Win.player.height + Win.cameraY - 10;
 						int playerWidth = 16;
 						int playerHeight = 16;
 						int attractRange = 50;
@@ -570,8 +570,8 @@ namespace Torlero.Game
 					break;
 				
 				case 8: 
-					posX = Win.player.cj;
-					posY = ((Animation)Win.player).ࡗ;
+					posX = Win.player.worldX;
+					posY = ((Animation)Win.player).worldY;
 					break;
 				
 				case 9: 
@@ -589,7 +589,7 @@ namespace Torlero.Game
 				{
 					if (Win.shadowAni != null)
 					{
-						Win.shadowAni.cw = - 100;
+						Win.shadowAni.widthAdd = - 100;
 						Win.shadowAni.DrawAnimation(g, posX + Win.cameraX, posY + Win.cameraY, 0, 0);
 					}
 					int module = 0;
@@ -625,8 +625,8 @@ namespace Torlero.Game
 					for (int i = 0; i < trail.Count; i++)
 					{
 						Point point = (Point) trail[i];
-						cy = 10 + i * 12;
-						ct = point.Angle;
+						opacity = 10 + i * 12;
+						rotateAngle = point.Angle;
 						Draw(g, point.x + Win.cameraX, point.y + Win.cameraY + jumpOffset);
 					}
 				}

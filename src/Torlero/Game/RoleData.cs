@@ -8,19 +8,19 @@ namespace Torlero.Game
         /// <summary>
         /// Shared across all instances: the role list and slot count are static.
         /// </summary>
-        internal static int vm;
+        internal static int selectedRole;
         internal static int roleCount;
-        internal Arm[] ࡊ;
-        internal int level;
-        internal int exp;
+        internal Arm[] equipment;
         internal int hp;
         internal int maxHp;
         internal int mp;
         internal int maxMp;
-        internal int attack;
-        internal int defense;
-        internal int agility;
-        internal int luck;
+        internal int attackPower;
+        internal int defendPower;
+        internal int powerRate;
+        internal int passRate;
+        internal int level;
+        internal int exp;
         public RoleData()
         {
         }
@@ -63,7 +63,7 @@ namespace Torlero.Game
                 Plays plays = new Plays();
                 plays.InitData(ids[i]);
                 RoleData data = GetPlaysData(plays);
-                data.ࡊ = new Arm[equipmentSlots];
+                data.equipment = new Arm[equipmentSlots];
                 AddRoleData(data);
             }
         }
@@ -85,16 +85,16 @@ namespace Torlero.Game
         public static RoleData GetPlaysData(Plays plays)
         {
             RoleData data = new RoleData();
-            data.level = plays.hp;
-            data.exp = plays.maxHp;
-            data.hp = plays.mp;
-            data.maxHp = plays.ࢡ;
-            data.mp = plays.attackPower;
-            data.maxMp = plays.defendPower;
-            data.attack = plays.rs;
-            data.defense = plays.rt;
-            data.agility = plays.ru;
-            data.luck = plays.ࡄ;
+            data.hp = plays.hp;
+            data.maxHp = plays.maxHp;
+            data.mp = plays.mp;
+            data.maxMp = plays.maxMp;
+            data.attackPower = plays.attackPower;
+            data.defendPower = plays.defendPower;
+            data.powerRate = plays.powerRate;
+            data.passRate = plays.passRate;
+            data.level = plays.level;
+            data.exp = plays.exp;
             return data;
         }
         /// <summary>
@@ -108,16 +108,16 @@ namespace Torlero.Game
             {
                 return;
             }
-            plays.hp = data.level;
-            plays.maxHp = data.exp;
-            plays.mp = data.hp;
-            plays.ࢡ = data.maxHp;
-            plays.attackPower = data.mp;
-            plays.defendPower = data.maxMp;
-            plays.rs = data.attack;
-            plays.rt = data.defense;
-            plays.ru = data.agility;
-            plays.ࡄ = data.luck;
+            plays.hp = data.hp;
+            plays.maxHp = data.maxHp;
+            plays.mp = data.mp;
+            plays.maxMp = data.maxMp;
+            plays.attackPower = data.attackPower;
+            plays.defendPower = data.defendPower;
+            plays.powerRate = data.powerRate;
+            plays.passRate = data.passRate;
+            plays.level = data.level;
+            plays.exp = data.exp;
         }
         public static void SetPlaysDataID(Plays plays, int index)
         {
@@ -126,16 +126,16 @@ namespace Torlero.Game
             {
                 return;
             }
-            data.level = plays.hp;
-            data.exp = plays.maxHp;
-            data.hp = plays.mp;
-            data.maxHp = plays.ࢡ;
-            data.mp = plays.attackPower;
-            data.maxMp = plays.defendPower;
-            data.attack = plays.rs;
-            data.defense = plays.rt;
-            data.agility = plays.ru;
-            data.luck = plays.ࡄ;
+            data.hp = plays.hp;
+            data.maxHp = plays.maxHp;
+            data.mp = plays.mp;
+            data.maxMp = plays.maxMp;
+            data.attackPower = plays.attackPower;
+            data.defendPower = plays.defendPower;
+            data.powerRate = plays.powerRate;
+            data.passRate = plays.passRate;
+            data.level = plays.level;
+            data.exp = plays.exp;
         }
     }
 }

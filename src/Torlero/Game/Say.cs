@@ -109,15 +109,15 @@ namespace Torlero.Game
                 return - 1;
             }
             Plays sprite = Win.GetSprite(index);
-            if (sprite != null && sprite.tn != null)
+            if (sprite != null && sprite.faceImage != null)
             {
                 if (portraitStep == - 1)
                 {
-                    portraitStep = sprite.tn.GetWidth() / 2;
+                    portraitStep = sprite.faceImage.GetWidth() / 2;
                 }
                 int drawX = portraitX;
-                int drawY = boxY - sprite.tn.GetHeight();
-                g.DrawImage(sprite.tn, drawX, drawY, 0);
+                int drawY = boxY - sprite.faceImage.GetHeight();
+                g.DrawImage(sprite.faceImage, drawX, drawY, 0);
                 portraitX -= portraitStep;
                 if (portraitStep > 0)
                 {

@@ -250,7 +250,7 @@ namespace Torlero.Game
 			for (int i = 0; i < scripts.Count; i++)
 			{
 				Script script = (Script) scripts[i];
-				int distance = Win.Abs(script.areaX - Win.player.cj);
+				int distance = Win.Abs(script.areaX - Win.player.worldX);
 				if (distance < minDistance && type == script.type)
 				{
 					minDistance = distance;

@@ -344,7 +344,7 @@ namespace Torlero.Game
 					int id = Arm.GetGoodsListID(key);
 					if (id != -1)
 					{
-						if (Win.player.ru < SetKeyList[key].arm.level)
+						if (Win.player.level < SetKeyList[key].arm.level)
 						{
 							Win.ShowMessage("等级不足");
 							return;
@@ -359,7 +359,7 @@ namespace Torlero.Game
 						//判断道具是否是职业专有的
 						if (SetKeyList[key].arm.roleLimit!=-1)
 						{
-							if (SetKeyList[key].arm.roleLimit != RoleData.vm)
+							if (SetKeyList[key].arm.roleLimit != RoleData.selectedRole)
 							{
 								String name = Plays.finalData.DataIndex[0][SetKeyList[key].arm.roleLimit];
 								Win.ShowMessage(name + "可使用");

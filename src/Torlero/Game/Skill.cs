@@ -198,7 +198,7 @@ namespace Torlero.Game
 			// Each occupation owns ten consecutive rows, so occupation 2 covers rows 20 to 29.
 			for (int i = 0; i < 10; i++)
 			{
-				int check = RoleData.vm * 10 + i;
+				int check = RoleData.selectedRole * 10 + i;
 				// Only skills with column 2 at or below Win.levelSkillNeed are refunded; the rest
 				// keep their levels.
 				if (useSkillCD[check] > 0 && skillData.GetValue(check, 2) <= Win.levelSkillNeed)
@@ -218,7 +218,7 @@ namespace Torlero.Game
 			bool bResult = false;
 			for (int i = 0; i < 10; i++)
 			{
-				int check = (RoleData.vm * 10) + i;
+				int check = (RoleData.selectedRole * 10) + i;
 				if (useSkillCD[check] > 0)
 				{//满足条件，滚出循环
 					bResult = true;
@@ -404,7 +404,7 @@ namespace Torlero.Game
 			//技能冷却中
 			if (CD[iknowType] > 0)
 			{
-				Win.player.sType = 4;
+				Win.player.skillState = 4;
 				return;
 			}
 
@@ -442,7 +442,7 @@ namespace Torlero.Game
 				if (Win.player.mp < skillData.spenPV)
 				{
 					MinMessage.AddMessage("法力不足!", 0xff0000);
-					Win.player.sType = 4;
+					Win.player.skillState = 4;
 					return;
 				}
 			}

@@ -63,8 +63,8 @@ public class TouchGame
 		TouchGame.touchUI = new Plays("touchui", null);
 		// The layout is drawn around the screen centre; every hit rect below is offset by cf and
 		// cg.
-		TouchGame.touchUI.cf = MCanvas.ࢇ / 2;
-		TouchGame.touchUI.cg = MCanvas.ll / 2;
+		TouchGame.touchUI.curPosX = MCanvas.ࢇ / 2;
+		TouchGame.touchUI.curPosY = MCanvas.ll / 2;
 	}
 
 	public static void Draw(GraphicsJava g)
@@ -75,15 +75,15 @@ public class TouchGame
 		}
 		if (TouchGame.touchUI != null)
 		{
-			int x = TouchGame.touchUI.cf;
-			int y = TouchGame.touchUI.cg;
+			int x = TouchGame.touchUI.curPosX;
+			int y = TouchGame.touchUI.curPosY;
 			if ((Menu.menus.Count >= 0 && Win.gameMode == 2 && Win.gameMode != 1) || (Win.ࡻ != null || Menu.menus.Count == 2))
 			{
 				TouchGame.touchUI.DrawAnimation(g, x, y, 0, 0);
 				TouchGame.touchUI.DrawData(g, x, y, TouchGame.touchUI);
 				// The first rect of frame 0 is the joystick base, so its centre becomes the stick
 				// centre.
-				FrameRect frameRect = (FrameRect)TouchGame.touchUI.bk[0].rect[0];
+				FrameRect frameRect = (FrameRect)TouchGame.touchUI.frames[0].rect[0];
 				TouchGame.centerX = x + (int)frameRect.dx + (int)TouchGame.touchUI.rects[(int)frameRect.moduleID].w / 2;
 				TouchGame.centerY = y + (int)frameRect.dy + TouchGame.touchUI.rects[(int)frameRect.moduleID].h / 2;
 				int num = TouchGame.stickX;
@@ -183,19 +183,19 @@ public class TouchGame
 			int num2 = 10;
 			// A held item whose owning touch has moved off it is released, so a finger sliding
 			// away acts as a lift.
-			for (int i = 0; i < TouchGame.touchUI.bk[num].ࡾ.Count; i++)
+			for (int i = 0; i < TouchGame.touchUI.frames[num].ࡾ.Count; i++)
 			{
-				MenuItem menuItem = (MenuItem)TouchGame.touchUI.bk[num].ࡾ[i];
-				if (!MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem.rect.x + TouchGame.touchUI.cf, (int)menuItem.rect.y + TouchGame.touchUI.cg, menuItem.rect.w, menuItem.rect.h) && menuItem.os == 3 && menuItem.ࡺ == touchId)
+				MenuItem menuItem = (MenuItem)TouchGame.touchUI.frames[num].ࡾ[i];
+				if (!MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem.rect.x + TouchGame.touchUI.curPosX, (int)menuItem.rect.y + TouchGame.touchUI.curPosY, menuItem.rect.w, menuItem.rect.h) && menuItem.os == 3 && menuItem.ࡺ == touchId)
 				{
 					menuItem.os = 2;
 					menuItem.ࡺ = -1;
 				}
 			}
-			for (int j = 0; j < TouchGame.touchUI.bk[num].ࡾ.Count; j++)
+			for (int j = 0; j < TouchGame.touchUI.frames[num].ࡾ.Count; j++)
 			{
-				MenuItem menuItem2 = (MenuItem)TouchGame.touchUI.bk[num].ࡾ[j];
-				if (MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem2.rect.x + TouchGame.touchUI.cf, (int)menuItem2.rect.y + TouchGame.touchUI.cg, menuItem2.rect.w, menuItem2.rect.h))
+				MenuItem menuItem2 = (MenuItem)TouchGame.touchUI.frames[num].ࡾ[j];
+				if (MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem2.rect.x + TouchGame.touchUI.curPosX, (int)menuItem2.rect.y + TouchGame.touchUI.curPosY, menuItem2.rect.w, menuItem2.rect.h))
 				{
 					if (menuItem2.ࡺ == -1)
 					{
@@ -228,9 +228,9 @@ public class TouchGame
 			}
 			// States 1 and 3 mean held, and state 2 means just released. ࡑ makes the press keys
 			// fire once per hold.
-			for (int k = 0; k < TouchGame.touchUI.bk[num].ࡾ.Count; k++)
+			for (int k = 0; k < TouchGame.touchUI.frames[num].ࡾ.Count; k++)
 			{
-				MenuItem menuItem3 = (MenuItem)TouchGame.touchUI.bk[num].ࡾ[k];
+				MenuItem menuItem3 = (MenuItem)TouchGame.touchUI.frames[num].ࡾ[k];
 				int num3 = menuItem3.os;
 				int num6;
 				int num7;
@@ -344,7 +344,7 @@ public class TouchGame
 							Win.instance.KeyPressed(5);
 							break;
 						case 11:
-							if (Win.rage >= 100 && Win.player.um == 0)
+							if (Win.rage >= 100 && Win.player.rageLock == 0)
 							{
 								Win.GameToMsg(6);
 							}
@@ -360,7 +360,7 @@ public class TouchGame
 								if (animation.playType == 0)
 								{
 									plays = (Plays)animation;
-									if (plays.ࢰ == 3)
+									if (plays.type == 3)
 									{
 										if (num7 == num6)
 										{
@@ -628,10 +628,10 @@ public class TouchGame
 			if (TouchGame.IsOK() && TouchGame.touchUI != null)
 			{
 				int num2 = 10;
-				for (int i = 0; i < TouchGame.touchUI.bk[frame].ࡾ.Count; i++)
+				for (int i = 0; i < TouchGame.touchUI.frames[frame].ࡾ.Count; i++)
 				{
-					MenuItem menuItem = (MenuItem)TouchGame.touchUI.bk[frame].ࡾ[i];
-					if (MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem.rect.x + TouchGame.touchUI.cf, (int)menuItem.rect.y + TouchGame.touchUI.cg, menuItem.rect.w, menuItem.rect.h))
+					MenuItem menuItem = (MenuItem)TouchGame.touchUI.frames[frame].ࡾ[i];
+					if (MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem.rect.x + TouchGame.touchUI.curPosX, (int)menuItem.rect.y + TouchGame.touchUI.curPosY, menuItem.rect.w, menuItem.rect.h))
 					{
 						// Item 5 counts as hit only when the Menu.menus stack is empty.
 						if (i == 5)
@@ -654,10 +654,10 @@ public class TouchGame
 		else if (TouchGame.touchUI != null)
 		{
 			int num3 = 10;
-			for (int j = 0; j < TouchGame.touchUI.bk[frame].ࡾ.Count; j++)
+			for (int j = 0; j < TouchGame.touchUI.frames[frame].ࡾ.Count; j++)
 			{
-				MenuItem menuItem2 = (MenuItem)TouchGame.touchUI.bk[frame].ࡾ[j];
-				if (MyUtil.Collision(x - num3 / 2, y - num3 / 2, num3, num3, (int)menuItem2.rect.x + TouchGame.touchUI.cf, (int)menuItem2.rect.y + TouchGame.touchUI.cg, menuItem2.rect.w, menuItem2.rect.h))
+				MenuItem menuItem2 = (MenuItem)TouchGame.touchUI.frames[frame].ࡾ[j];
+				if (MyUtil.Collision(x - num3 / 2, y - num3 / 2, num3, num3, (int)menuItem2.rect.x + TouchGame.touchUI.curPosX, (int)menuItem2.rect.y + TouchGame.touchUI.curPosY, menuItem2.rect.w, menuItem2.rect.h))
 				{
 					num = j;
 				}
@@ -677,7 +677,7 @@ public class TouchGame
 			if (Menu.menus.Count > 0)
 			{
 				Menu menu = (Menu)Menu.menus[0];
-				if (touchUIID == menu.script.ck)
+				if (touchUIID == menu.script.selectedValue)
 				{
 					menu.script.StartScript(5);
 					return;
@@ -685,7 +685,7 @@ public class TouchGame
 				if (touchUIID >= 1 && touchUIID <= 7)
 				{
 					menu.script.SetAction(touchUIID);
-					menu.script.ck = touchUIID;
+					menu.script.selectedValue = touchUIID;
 				}
 			}
 		}

@@ -52,7 +52,7 @@ namespace Torlero.Game
 		/// </summary>
 		public void KillNpc(Plays p)
 		{
-			if (p.isDead || p.ࢰ == 0)
+			if (p.isDead || p.type == 0)
 			{
 				return;
 			}
@@ -66,13 +66,13 @@ namespace Torlero.Game
 			p.liftLength = 3;
 			p.fallLength = 10;
 			p.state = 4;
-			if (p.ࢰ != 1)
+			if (p.type != 1)
 			{
 				return;
 			}
-			MissionKill(p.ࡹ);
-			int lv = GetMax(1, p.ru);
-			player.ࡄ += lv * 10;
+			MissionKill(p.roleId);
+			int lv = GetMax(1, p.level);
+			player.exp += lv * 10;
 			MinMessage.AddMessage("经验 +" + lv * 10, 0xffff00);
 			AddDrop(p, -GetRandom(lv * 5, lv * 10 + 1));
 			int[] ids = Arm.GetArmListLevel(0, lv, 5, 0);
@@ -88,8 +88,8 @@ namespace Torlero.Game
 		public static void AddDrop(Plays p, int id)
 		{
 			Praticle d = new Praticle("/sji", 0);
-			d.posX = p.cj;
-			d.posY = p.ࡗ;
+			d.posX = p.worldX;
+			d.posY = p.worldY;
 			d.motion = 6;
 			d.Init(0);
 			d.itemId = id;
@@ -101,13 +101,13 @@ namespace Torlero.Game
 		/// </summary>
 		public static void LevelUp()
 		{
-			while (player.ࡄ >= Exp.GetNextExp(player.ru))
+			while (player.exp >= Exp.GetNextExp(player.level))
 			{
-				player.ࡄ -= Exp.GetNextExp(player.ru);
-				player.ru++;
+				player.exp -= Exp.GetNextExp(player.level);
+				player.level++;
 				player.hp = player.maxHp;
-				player.mp = player.ࢡ;
-				SoftMessage.AddMessage("升级！等级" + player.ru);
+				player.mp = player.maxMp;
+				SoftMessage.AddMessage("升级！等级" + player.level);
 			}
 		}
 
@@ -121,7 +121,7 @@ namespace Torlero.Game
 		/// </summary>
 		public static bool roleIsReAct(int useType)
 		{
-			return player.dc != null && GetEntryLine(player.dc, useType) > 0;
+			return player.scriptText != null && GetEntryLine(player.scriptText, useType) > 0;
 		}
 
 		/// <summary>
@@ -158,7 +158,7 @@ namespace Torlero.Game
 				SetKey.UseSetKey("1379".IndexOf((char)key));
 				break;
 			case 48:
-				if (rage >= 100 && player.um == 0)
+				if (rage >= 100 && player.rageLock == 0)
 				{
 					GameToMsg(6);
 				}
@@ -177,11 +177,11 @@ namespace Torlero.Game
 		/// </summary>
 		static void NpcAI(Plays p)
 		{
-			if (p.ࢰ != 1 || p.isDead || p.isActing || p.ࢣ != 0 || p.state > 1 || !p.isActive || !p.IsAIRun() || !p.IsUpdata() || player.isDead)
+			if (p.type != 1 || p.isDead || p.isActing || p.scriptRunState != 0 || p.state > 1 || !p.isActive || !p.IsAIRun() || !p.IsUpdata() || player.isDead)
 			{
 				return;
 			}
-			int dx = player.cj - p.cj, dy = player.ࡗ - p.ࡗ;
+			int dx = player.worldX - p.worldX, dy = player.worldY - p.worldY;
 			p.dir = dx < 0 ? 3 : 2;
 			p.GetCurrentDir();
 			p.state = 0;
@@ -189,7 +189,7 @@ namespace Torlero.Game
 			{
 				if (p.coolDown == 0 && p.IsAttack())
 				{
-					p.SetAction(7, -1, p.ca == 1 ? 5 : 1);
+					p.SetAction(7, -1, p.subType == 1 ? 5 : 1);
 					p.coolDown = p.aiDelay * 6;
 				}
 			}
@@ -228,7 +228,7 @@ namespace Torlero.Game
 				{
 					p.hitStop--;
 				}
-				if (p.ࢰ <= 1 && p.isActing && p.ࢣ == 0 && !p.isHeld && !p.isHolding && p.hp > 0 && p.ࡧ >= p.ࠄ - 1)
+				if (p.type <= 1 && p.isActing && p.scriptRunState == 0 && !p.isHeld && !p.isHolding && p.hp > 0 && p.curFrame >= p.totalFrame - 1)
 				{
 					p.ResetAttackParam();
 					p.state = 0;
@@ -302,9 +302,9 @@ namespace Torlero.Game
 				return;
 			}
 			MENU_BUY.Clear();
-			for (int i = Torlero.Game.RoleData.vm * 10; i < Torlero.Game.RoleData.vm * 10 + 10 && i < Skill.skillNumber; i++)
+			for (int i = Torlero.Game.RoleData.selectedRole * 10; i < Torlero.Game.RoleData.selectedRole * 10 + 10 && i < Skill.skillNumber; i++)
 			{
-				if (Skill.skillData.GetValue(i, 1) <= player.ru)
+				if (Skill.skillData.GetValue(i, 1) <= player.level)
 				{
 					MENU_BUY.Add(new Skill(i));
 				}

@@ -65,19 +65,19 @@ namespace Torlero.Game
 		/// </summary>
 		public static void ItemMenu(Plays owner, int key)
 		{
-			Menu m = owner.ࡀ;
+			Menu m = owner.ownerMenu;
 			string cmd = null;
 			int slot = -1;
 			if (key == 100)
 			{
-				MenuItem it = (MenuItem)m.script.bk[m.script.ࡔ].ࡾ[m.pointIndex];
+				MenuItem it = (MenuItem)m.script.frames[m.script.curFrameID].ࡾ[m.pointIndex];
 				cmd = it.name;
 				if (it.ࡲ == 6 && it.menu != null)
 				{
 					m.PointLocalUpdata(m.pointIndex);
 					itemSide = it.menu.icons == MENU_ARM ? 0 : 1;
 				}
-				else if (it.ࡲ == 7 && Torlero.Game.RoleData.GetRoleData(Torlero.Game.RoleData.vm).ࡊ[ToInt(it.data)] != null)
+				else if (it.ࡲ == 7 && Torlero.Game.RoleData.GetRoleData(Torlero.Game.RoleData.selectedRole).equipment[ToInt(it.data)] != null)
 				{
 					itemSide = 2;
 					Menu.iconIndex = ToInt(it.data);
@@ -191,7 +191,7 @@ namespace Torlero.Game
 				}
 				return;
 			}
-			ArrayList items = m.script.bk[m.script.ࡔ].ࡾ;
+			ArrayList items = m.script.frames[m.script.curFrameID].ࡾ;
 			for (int i = 0; i < items.Count; i++)
 			{
 				it = (MenuItem)items[i];
@@ -220,7 +220,7 @@ namespace Torlero.Game
 		/// </summary>
 		static void ItemsText(Menu m)
 		{
-			ArrayList items = m.script.bk[m.script.ࡔ].ࡾ;
+			ArrayList items = m.script.frames[m.script.curFrameID].ࡾ;
 			int descriptionIndex = -1;
 			for (int i = 0; i < items.Count; i++)
 			{
@@ -295,7 +295,7 @@ namespace Torlero.Game
 			{
 				return;
 			}
-			if (player.ru < arm.level)
+			if (player.level < arm.level)
 			{
 				ShowMessage("等级不足");
 				return;
@@ -320,7 +320,7 @@ namespace Torlero.Game
 		/// </summary>
 		static void TakeOff(int slot)
 		{
-			Arm[] equip = Torlero.Game.RoleData.GetRoleData(Torlero.Game.RoleData.vm).ࡊ;
+			Arm[] equip = Torlero.Game.RoleData.GetRoleData(Torlero.Game.RoleData.selectedRole).equipment;
 			Arm arm = equip[slot];
 			if (arm == null)
 			{

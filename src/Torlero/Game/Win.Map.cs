@@ -53,8 +53,8 @@ namespace Torlero.Game
 		/// </summary>
 		public static void SetCamera()
 		{
-			int x = Math.Max(0, Math.Min(player.cj - MCanvas.ࢇ / 2, mapWidth - MCanvas.ࢇ));
-			int y = Math.Max(0, Math.Min(player.ࡗ - MCanvas.ll / 2, mapHeight - MCanvas.ll));
+			int x = Math.Max(0, Math.Min(player.worldX - MCanvas.ࢇ / 2, mapWidth - MCanvas.ࢇ));
+			int y = Math.Max(0, Math.Min(player.worldY - MCanvas.ll / 2, mapHeight - MCanvas.ll));
 			mapBuffer.Scroll(x - mapBuffer.scrollX, y - mapBuffer.scrollY);
 			cameraX = -mapBuffer.scrollX;
 			cameraY = -mapBuffer.scrollY;
@@ -94,7 +94,7 @@ namespace Torlero.Game
 
 		public static bool CheckNpcMove(Plays p, int way, int step)
 		{
-			return CheckNpcMove(p.cj, p.ࡗ, step, way);
+			return CheckNpcMove(p.worldX, p.worldY, step, way);
 		}
 
 		/// <summary>
@@ -145,18 +145,18 @@ namespace Torlero.Game
 		public static void Script_AddNpc3(string name, int a1, int a2, int a3, int action, int a5, Plays owner, int b1, int dx, int dy, int dh, int c1 = 0, int c2 = 0, bool c3 = false, int d1 = 0, int d2 = 0, int d3 = 0, int d4 = 0, int d5 = 0, int d6 = 0, int d7 = 0, bool e1 = false, int f1 = 0, int f2 = 0, int f3 = 0, int f4 = 0, int f5 = 0, int alpha = 100, string color = null, int g1 = 0)
 		{
 			Plays p = new Plays(name, null);
-			p.ࢰ = 10;
-			p.ࠂ = p.isDead = true;
+			p.type = 10;
+			p.isStop = p.isDead = true;
 			p.canBeHit = false;
 			p.lifeTime = 6;
-			p.cj = owner.cj + dx;
-			p.ࡗ = owner.ࡗ + dy;
+			p.worldX = owner.worldX + dx;
+			p.worldY = owner.worldY + dy;
 			p.height = owner.height + dh;
-			p.cd = owner.cd;
-			p.ࡧ = owner.ࡧ;
+			p.flip = owner.flip;
+			p.curFrame = owner.curFrame;
 			p.SetAction(action);
-			p.cx = color == null ? 0 : Convert.ToInt32(color, 16);
-			p.cy = alpha;
+			p.tintColor = color == null ? 0 : Convert.ToInt32(color, 16);
+			p.opacity = alpha;
 			SpriteAdd(p);
 		}
 
@@ -257,7 +257,7 @@ namespace Torlero.Game
 
 		static int DrawY(Animation a)
 		{
-			return a.playType == 0 ? a.ࡗ : ((Praticle)a).posY;
+			return a.playType == 0 ? a.worldY : ((Praticle)a).posY;
 		}
 
 		void KeyPlay(int key, bool down)

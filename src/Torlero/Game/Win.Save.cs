@@ -19,7 +19,7 @@ namespace Torlero.Game
 			DataOutputStream o = new DataOutputStream(new MemoryStream());
 			Plays p = player;
 			o.writeUTF(mapName);
-			WriteInts(o, new int[] { p.ࡹ, p.cj, p.ࡗ, p.ru, p.ࡄ, p.hp, p.maxHp, p.mp, p.ࢡ, p.attackPower, p.defendPower, p.magicPower, p.rs, p.rt });
+			WriteInts(o, new int[] { p.roleId, p.worldX, p.worldY, p.level, p.exp, p.hp, p.maxHp, p.mp, p.maxMp, p.attackPower, p.defendPower, p.magicPower, p.powerRate, p.passRate });
 			WriteInts(o, Skill.useSkillCD);
 			o.writeInt(Skill.SKILL_POINT);
 			o.writeInt(MENU_ARM.Count);
@@ -27,8 +27,8 @@ namespace Torlero.Game
 			{
 				WriteArm(o, (Arm)MENU_ARM[k]);
 			}
-			o.writeInt(Torlero.Game.RoleData.vm);
-			Arm[] equip = Torlero.Game.RoleData.GetRoleData(Torlero.Game.RoleData.vm).ࡊ;
+			o.writeInt(Torlero.Game.RoleData.selectedRole);
+			Arm[] equip = Torlero.Game.RoleData.GetRoleData(Torlero.Game.RoleData.selectedRole).equipment;
 			for (int k = 0; k < equip.Length; k++)
 			{
 				WriteArm(o, equip[k]);
@@ -74,7 +74,7 @@ namespace Torlero.Game
 			o.writeInt(actors.Count);
 			foreach (Plays a in actors)
 			{
-				WriteInts(o, new int[] { a.ࡹ, a.cj, a.ࡗ, a.hp });
+				WriteInts(o, new int[] { a.roleId, a.worldX, a.worldY, a.hp });
 			}
 			o.writeLong(playTime);
 			GameMain.save(o.toByteArray(), SavePath);
@@ -96,17 +96,17 @@ namespace Torlero.Game
 			string map = input.ReadUTF();
 			int[] stats = ReadInts(input);
 			Plays p = player = new Plays(stats[0]);
-			p.ru = stats[3];
-			p.ࡄ = stats[4];
+			p.level = stats[3];
+			p.exp = stats[4];
 			p.hp = stats[5];
 			p.maxHp = stats[6];
 			p.mp = stats[7];
-			p.ࢡ = stats[8];
+			p.maxMp = stats[8];
 			p.attackPower = stats[9];
 			p.defendPower = stats[10];
 			p.magicPower = stats[11];
-			p.rs = stats[12];
-			p.rt = stats[13];
+			p.powerRate = stats[12];
+			p.passRate = stats[13];
 			Skill.useSkillCD = ReadInts(input);
 			Skill.SKILL_POINT = input.ReadInt();
 			MENU_ARM.Clear();
@@ -114,9 +114,9 @@ namespace Torlero.Game
 			{
 				MENU_ARM.Add(ReadArm(input));
 			}
-			Torlero.Game.RoleData.vm = input.ReadInt();
-			Torlero.Game.RoleData.InitRoleData(new int[] { Torlero.Game.RoleData.vm });
-			Arm[] equip = Torlero.Game.RoleData.GetRoleData(Torlero.Game.RoleData.vm).ࡊ;
+			Torlero.Game.RoleData.selectedRole = input.ReadInt();
+			Torlero.Game.RoleData.InitRoleData(new int[] { Torlero.Game.RoleData.selectedRole });
+			Arm[] equip = Torlero.Game.RoleData.GetRoleData(Torlero.Game.RoleData.selectedRole).equipment;
 			// The saved stats hold the equipment's bonuses; only Arm's static effects are put back.
 			Arm.ev = Arm.ࠅ = Arm.ࢱ = Arm.ew = 0;
 			for (int k = 0; k < equip.Length; k++)
@@ -176,15 +176,15 @@ namespace Torlero.Game
 			{
 				int[] a = ReadInts(input);
 				Plays n = new Plays(a[0]);
-				n.cj = a[1];
-				n.ࡗ = a[2];
+				n.worldX = a[1];
+				n.worldY = a[2];
 				n.hp = a[3];
 				SpriteAdd(n);
 			}
 			playTime = input.ReadLong();
-			p.cj = stats[1];
-			p.ࡗ = stats[2];
-			instance.Script_SetNpcLocal(p.cj, p.ࡗ);
+			p.worldX = stats[1];
+			p.worldY = stats[2];
+			instance.Script_SetNpcLocal(p.worldX, p.worldY);
 			ChangeMode(2);
 		}
 

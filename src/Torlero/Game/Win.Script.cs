@@ -21,23 +21,23 @@ namespace Torlero.Game
 		/// </summary>
 		public static void ScriptRun(Plays p)
 		{
-			if (p == null || p.dc == null || p.ࢣ != 1)
+			if (p == null || p.scriptText == null || p.scriptRunState != 1)
 			{
 				return;
 			}
 			if (p.scriptTextPos == 0)
 			{
-				p.scriptTextPos = GetEntryLine(p.dc, p.count) + 1;
+				p.scriptTextPos = GetEntryLine(p.scriptText, p.count) + 1;
 			}
-			while (p.ࢣ == 1)
+			while (p.scriptRunState == 1)
 			{
 				int pos = p.scriptTextPos;
-				if (pos < 1 || pos > p.dc.Length)
+				if (pos < 1 || pos > p.scriptText.Length)
 				{
-					p.ࢣ = 0;
+					p.scriptRunState = 0;
 					break;
 				}
-				if (!RunLine(p, p.dc[pos - 1]))
+				if (!RunLine(p, p.scriptText[pos - 1]))
 				{
 					break;
 				}
@@ -71,9 +71,9 @@ namespace Torlero.Game
 
 		public static void GoLabel(Plays p, string label)
 		{
-			for (int i = 0; i < p.dc.Length; i++)
+			for (int i = 0; i < p.scriptText.Length; i++)
 			{
-				if (p.dc[i].StartsWith("008") && Equals(GetStringParam(p.dc[i], 1), label))
+				if (p.scriptText[i].StartsWith("008") && Equals(GetStringParam(p.scriptText[i], 1), label))
 				{
 					p.scriptTextPos = i + 1;
 					return;
@@ -94,7 +94,7 @@ namespace Torlero.Game
 			for (int i = 0; i < animations.Count; i++)
 			{
 				Plays a = animations[i] as Plays;
-				if (a != null && a.ࡹ == who)
+				if (a != null && a.roleId == who)
 				{
 					return a;
 				}
@@ -112,14 +112,14 @@ namespace Torlero.Game
 			{
 			case 1:
 			case 2:
-				p.ࢣ = 0;
+				p.scriptRunState = 0;
 				break;
 			case 3:
 				a = new Plays(GetIntParam(line, 1, p));
-				a.cj = GetIntParam(line, 2, p);
-				a.ࡗ = GetIntParam(line, 3, p);
+				a.worldX = GetIntParam(line, 2, p);
+				a.worldY = GetIntParam(line, 3, p);
 				a.SetType2(GetIntParam(line, 4, p));
-				if (a.ࢰ == 0)
+				if (a.type == 0)
 				{
 					player = a;
 				}
@@ -181,8 +181,8 @@ namespace Torlero.Game
 				NewGame();
 				break;
 			case 19:
-				p.ck = GetIntParam(line, 1, p);
-				p.SetAction(p.ck);
+				p.selectedValue = GetIntParam(line, 1, p);
+				p.SetAction(p.selectedValue);
 				break;
 			case 20:
 				LoadMap(GetStringParam(line, 1));
@@ -191,9 +191,9 @@ namespace Torlero.Game
 				Script.AddScript(new Script(GetIntParam(line, 1, p), GetIntParam(line, 2, p), GetIntParam(line, 3, p), GetIntParam(line, 4, p), GetIntParam(line, 5, p), GetStringParam(line, 6)));
 				break;
 			case 22:
-				player.cj = GetIntParam(line, 1, p);
-				player.ࡗ = GetIntParam(line, 2, p);
-				instance.Script_SetNpcLocal(player.cj, player.ࡗ);
+				player.worldX = GetIntParam(line, 1, p);
+				player.worldY = GetIntParam(line, 2, p);
+				instance.Script_SetNpcLocal(player.worldX, player.worldY);
 				break;
 			case 23:
 				Menu.DelMenuID(GetIntParam(line, 1, p));
@@ -304,8 +304,8 @@ namespace Torlero.Game
 				break;
 			case 57:
 				a = new Plays(GetStringParam(line, 5), GetStringParam(line, 6));
-				a.cj = GetIntParam(line, 1, p);
-				a.ࡗ = GetIntParam(line, 2, p);
+				a.worldX = GetIntParam(line, 1, p);
+				a.worldY = GetIntParam(line, 2, p);
 				a.SetAction(GetIntParam(line, 3, p), GetIntParam(line, 4, p));
 				SpriteAdd(a);
 				a.StartScript(0);
@@ -358,8 +358,8 @@ namespace Torlero.Game
 		public static void Script_LoadScript(string path)
 		{
 			Plays p = new Plays();
-			p.dc = LoadStaticScript(path);
-			if (p.dc != null)
+			p.scriptText = LoadStaticScript(path);
+			if (p.scriptText != null)
 			{
 				p.StartScript(0);
 				TempScritps.Add(p);
@@ -375,7 +375,7 @@ namespace Torlero.Game
 			{
 				zoneRunner = new Plays();
 			}
-			zoneRunner.dc = LoadStaticScript(path);
+			zoneRunner.scriptText = LoadStaticScript(path);
 			zoneRunner.count = 0;
 			zoneRunner.StartScript(true);
 			ScriptRun(zoneRunner);
@@ -416,7 +416,7 @@ namespace Torlero.Game
 			{
 				Plays p = (Plays)TempScritps[0];
 				ScriptRun(p);
-				if (p.ࢣ == 0)
+				if (p.scriptRunState == 0)
 				{
 					TempScritps.Remove(p);
 				}
@@ -544,11 +544,11 @@ namespace Torlero.Game
 			case "hp": return player == null ? 0 : player.hp;
 			case "maxhp": return player == null ? 0 : player.maxHp;
 			case "mp": return player == null ? 0 : player.mp;
-			case "maxmp": return player == null ? 0 : player.ࢡ;
+			case "maxmp": return player == null ? 0 : player.maxMp;
 			case "money": return money;
 			case "rage": return rage;
-			case "sel": return ctx == null ? 0 : ctx.ck;
-			case "point": return ctx == null || ctx.ࡀ == null ? 0 : ctx.ࡀ.pointIndex;
+			case "sel": return ctx == null ? 0 : ctx.selectedValue;
+			case "point": return ctx == null || ctx.ownerMenu == null ? 0 : ctx.ownerMenu.pointIndex;
 			}
 			return GetValue(name);
 		}

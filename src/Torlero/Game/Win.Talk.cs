@@ -173,11 +173,11 @@ namespace Torlero.Game
 			for (int i = 0; i < animations.Count; i++)
 			{
 				Plays p = animations[i] as Plays;
-				if (p != null && p.ࡹ == index)
+				if (p != null && p.roleId == index)
 				{
-					if (p.tn == null)
+					if (p.faceImage == null)
 					{
-						p.tn = LoadImageRes("face" + index);
+						p.faceImage = LoadImageRes("face" + index);
 					}
 					return p;
 				}
