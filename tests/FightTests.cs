@@ -189,7 +189,7 @@ public class FightTests
 		Assert.True(hero.IsException(2));
 		hero.RunException(new GraphicsJava(), 0, 0);
 		Assert.False(hero.IsException(2));
-		Assert.Equal(hp - 2 * poison.gw, hero.hp);
+		Assert.Equal(hp - 2 * poison.hp, hero.hp);
 	}
 
 	[Fact]

@@ -15,7 +15,7 @@ public class ItemTests
 		Arm.propData = new FinalData("/prop.dat");
 		Mission.InitData("/mission.dat");
 		Mission.mstSql.Clear();
-		for (int i = 0; i < Mission.AMSSqlTable.ࢮ; i++)
+		for (int i = 0; i < Mission.AMSSqlTable.DataLineNum; i++)
 		{
 			Mission.SetMissionValue(i, 0);
 		}
@@ -39,7 +39,7 @@ public class ItemTests
 	internal static void Button(string name)
 	{
 		Menu m = Menu.GetMenu();
-		System.Collections.ArrayList items = m.script.frames[m.script.curFrameID].ࡾ;
+		System.Collections.ArrayList items = m.script.frames[m.script.curFrameID].menuItems;
 		for (int i = 0; i < items.Count; i++)
 		{
 			if (((MenuItem)items[i]).name == name)
@@ -86,7 +86,7 @@ public class ItemTests
 		Assert.Equal(new object[] { sword }, Win.MENU_ARM.ToArray());
 		Win.itemSide = 0;
 		Key(5);
-		for (int i = 0; i < Arm.ࡤ; i++)
+		for (int i = 0; i < Arm.goodsCapacity; i++)
 		{
 			Arm.AddGoods(2);
 		}
@@ -94,7 +94,7 @@ public class ItemTests
 		Button("使用");
 		Assert.Same(sword, RoleData.GetRoleData(0).equipment[0]);
 		Assert.Equal(attack + sword.attack, Win.player.attackPower);
-		Assert.Equal(Arm.ࡤ, Win.MENU_ARM.Count);
+		Assert.Equal(Arm.goodsCapacity, Win.MENU_ARM.Count);
 		Assert.Equal("空间不足", TestGame.LastMessage());
 	}
 
@@ -155,7 +155,7 @@ public class ItemTests
 	public void FullBagRefusesToBuy()
 	{
 		Tables();
-		for (int i = 0; i < Arm.ࡤ; i++)
+		for (int i = 0; i < Arm.goodsCapacity; i++)
 		{
 			Arm.AddGoods(2);
 		}

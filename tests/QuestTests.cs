@@ -135,7 +135,7 @@ public class QuestTests
 		ItemTests.Tables();
 		Win.OpenShop("2");
 		Menu.SetMenuTopTxt(5, "&B", 0, 0, true, 0, 0, null);
-		MenuItem item = (MenuItem)Menu.GetMenu().script.frames[Menu.GetMenu().script.curFrameID].ࡾ[5];
+		MenuItem item = (MenuItem)Menu.GetMenu().script.frames[Menu.GetMenu().script.curFrameID].menuItems[5];
 		Assert.Equal("铁剑1级", item.colorFont.lines[0]);
 		Menu.DelMenuID(-1);
 	}

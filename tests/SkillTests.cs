@@ -119,14 +119,14 @@ public class SkillTests
 		Plays hero = Hero(50);
 		Skill.useSkillCD[0] = 1;
 		Win.RoleAttack();
-		Assert.Equal(10, hero.attack.ࣈ);
+		Assert.Equal(10, hero.attack.power);
 		hero.ResetAttackParam();
 		Skill.UseSkill(0, 100);
 		Win.ScriptRun(hero);
-		Assert.Equal(12, hero.attack.ࣈ);
+		Assert.Equal(12, hero.attack.power);
 		hero.ResetAttackParam();
 		Win.RoleAttack();
-		Assert.Equal(10, hero.attack.ࣈ);
+		Assert.Equal(10, hero.attack.power);
 	}
 
 	// A skill on quick slot 5 is drawn on the HUD's 技能5 button.

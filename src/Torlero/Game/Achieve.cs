@@ -59,11 +59,11 @@ namespace Torlero.Game
 
 		internal static int calcUseItemCount;
 
-		internal static int whNUM;
+		internal static int finishedMissionCount;
 
 		public static ArrayList achieveList = new ArrayList();
 
-		internal int bg;
+		internal int index;
 
 		internal int scaleType;
 
@@ -71,7 +71,7 @@ namespace Torlero.Game
 
 		public Achieve(int index)
 		{
-			this.bg = index;
+			this.index = index;
 			state = STATE_NO_OPEN;
 			// Column 1 of the data row selects which condition kind the achievement checks.
 			scaleType = achieveData.GetValue(index, 1);
@@ -83,8 +83,8 @@ namespace Torlero.Game
 			{
 				Achieve achieve = (Achieve)achieveList[i];
 				// List position equals the data row, so i is used directly as the row index.
-				int num = i;
-				bool flag = false;
+				int row = i;
+				bool reached = false;
 				// Only unopened achievements are checked, so the message below is shown once.
 				if (achieve.state != 0)
 				{
@@ -94,20 +94,20 @@ namespace Torlero.Game
 				{
 				case 0:
 				{
-					int value = achieveData.GetValue(num, 2);
-					int value2 = achieveData.GetValue(num, 3);
-					if (RoleData.selectedRole == value && Win.player.level >= value2)
+					int roleId = achieveData.GetValue(row, 2);
+					int minLevel = achieveData.GetValue(row, 3);
+					if (RoleData.selectedRole == roleId && Win.player.level >= minLevel)
 					{
-						flag = true;
+						reached = true;
 					}
 					break;
 				}
 				case 1:
 				{
-					int value3 = achieveData.GetValue(num, 4);
-					if (Win.money >= value3)
+					int minMoney = achieveData.GetValue(row, 4);
+					if (Win.money >= minMoney)
 					{
-						flag = true;
+						reached = true;
 					}
 					break;
 				}
@@ -115,26 +115,26 @@ namespace Torlero.Game
 				{
 					// Column 5 is the target count and column 6 picks which counter it is compared
 					// with: 0 deaths, 1 monsters, 2 bosses.
-					int value4 = achieveData.GetValue(num, 5);
-					int value5 = achieveData.GetValue(num, 6);
-					switch (value5)
+					int targetCount = achieveData.GetValue(row, 5);
+					int counterKind = achieveData.GetValue(row, 6);
+					switch (counterKind)
 					{
 					case 0:
-						if (calcRoleDeadCount >= value4)
+						if (calcRoleDeadCount >= targetCount)
 						{
-							flag = true;
+							reached = true;
 						}
 						break;
 					case 1:
-						if (calcKillMonsterCount >= value4)
+						if (calcKillMonsterCount >= targetCount)
 						{
-							flag = true;
+							reached = true;
 						}
 						break;
 					case 2:
-						if (calcKillBossCount >= value4)
+						if (calcKillBossCount >= targetCount)
 						{
-							flag = true;
+							reached = true;
 						}
 						break;
 					}
@@ -142,48 +142,48 @@ namespace Torlero.Game
 				}
 				case 3:
 				{
-					int value3 = achieveData.GetValue(num, 7);
+					int minHours = achieveData.GetValue(row, 7);
 					// Compares against whole hours of play time only.
-					if (Win.GetGamePlayTime(0) >= value3)
+					if (Win.GetGamePlayTime(0) >= minHours)
 					{
-						flag = true;
+						reached = true;
 					}
 					break;
 				}
 				case 4:
 				{
-					int value6 = achieveData.GetValue(num, 9);
-					if (calcUseSkillCount >= value6)
+					int minSkillUses = achieveData.GetValue(row, 9);
+					if (calcUseSkillCount >= minSkillUses)
 					{
-						flag = true;
+						reached = true;
 					}
 					break;
 				}
 				case 5:
 				{
-					int value7 = achieveData.GetValue(num, 10);
-					if (calcRecoverCount >= value7)
+					int minRecoveries = achieveData.GetValue(row, 10);
+					if (calcRecoverCount >= minRecoveries)
 					{
-						flag = true;
+						reached = true;
 					}
 					break;
 				}
 				case 6:
 				{
-					int value8 = achieveData.GetValue(num, 11);
-					if (calcUseItemCount >= value8)
+					int minItemUses = achieveData.GetValue(row, 11);
+					if (calcUseItemCount >= minItemUses)
 					{
-						flag = true;
+						reached = true;
 					}
 					break;
 				}
 				case 7:
 				{
-					int value9 = achieveData.GetValue(num, 12);
+					int minTeammates = achieveData.GetValue(row, 12);
 					// Reads calcTeammateCount of this class (Win has no copy).
-					if (Achieve.calcTeammateCount >= value9)
+					if (Achieve.calcTeammateCount >= minTeammates)
 					{
-						flag = true;
+						reached = true;
 					}
 					break;
 				}
@@ -192,11 +192,11 @@ namespace Torlero.Game
 					break;
 				}
 				}
-				if (flag)
+				if (reached)
 				{
 					achieve.state = STATE_OPEN;
-					string value10 = achieveData.GetString(0, num);
-					SoftMessage.AddMessage("完成成就:{1" + value10 + "}");
+					string achieveName = achieveData.GetString(0, row);
+					SoftMessage.AddMessage("完成成就:{1" + achieveName + "}");
 				}
 			}
 		}
@@ -205,10 +205,10 @@ namespace Torlero.Game
 		{
 			// Calling this twice appends a second set of entries to achieveList.
 			achieveData = new FinalData(dataPath);
-			for (int i = 0; i < achieveData.ࢮ; i++)
+			for (int i = 0; i < achieveData.DataLineNum; i++)
 			{
-				Achieve iv = new Achieve(i);
-				achieveList.Add(iv);
+				Achieve achieve = new Achieve(i);
+				achieveList.Add(achieve);
 			}
 		}
 
@@ -246,10 +246,10 @@ namespace Torlero.Game
 		{
 			for (int j = 0; j < achieveList.Count; j++)
 			{
-				Achieve iv = (Achieve)achieveList[j];
+				Achieve achieve = (Achieve)achieveList[j];
 				if (j == i)
 				{
-					return iv.state;
+					return achieve.state;
 				}
 			}
 			return STATE_NO_OPEN;
@@ -257,9 +257,9 @@ namespace Torlero.Game
 
 		public static string GetAchieveStates(int i)
 		{
-			int num = IsAchieveOK(i);
+			int achieveState = IsAchieveOK(i);
 			string result = string.Empty;
-			switch (num)
+			switch (achieveState)
 			{
 			case STATE_OPEN:
 				result = "已达成";
@@ -277,18 +277,18 @@ namespace Torlero.Game
 			int gamePlayTime = Win.GetGamePlayTime(0);
 			// Minutes and seconds are taken modulo 60; hours and minutes are omitted when zero,
 			// seconds always shown. "+" separates display lines.
-			int num = Win.GetGamePlayTime(1) % 60;
-			int num2 = Win.GetGamePlayTime(2) % 60;
+			int minutes = Win.GetGamePlayTime(1) % 60;
+			int seconds = Win.GetGamePlayTime(2) % 60;
 			text += "游戏时间：";
 			if (gamePlayTime > 0)
 			{
 				text = text + gamePlayTime + "小时";
 			}
-			if (num > 0)
+			if (minutes > 0)
 			{
-				text = text + num + "分钟";
+				text = text + minutes + "分钟";
 			}
-			text = text + num2 + "秒+";
+			text = text + seconds + "秒+";
 			string value = text;
 			text = value + "金钱：" + Win.money + "+";
 			value = text;
@@ -323,38 +323,38 @@ namespace Torlero.Game
 			achieve.state = STATE_HAVE_GET;
 			// Columns 14 to 17 hold money, experience, skill points and achievement points; zero
 			// or negative means none.
-			int value = achieveData.GetValue(index, 14);
-			int value2 = achieveData.GetValue(index, 15);
-			int value3 = achieveData.GetValue(index, 16);
-			int value4 = achieveData.GetValue(index, 17);
-			string value5 = achieveData.DataIndex[2][index];
-			if (value > 0)
+			int money = achieveData.GetValue(index, 14);
+			int exp = achieveData.GetValue(index, 15);
+			int skillPoints = achieveData.GetValue(index, 16);
+			int achievePoints = achieveData.GetValue(index, 17);
+			string rewardItems = achieveData.DataIndex[2][index];
+			if (money > 0)
 			{
-				Win.money += value;
-				MinMessage.AddMessage("获得金钱 " + value, 16776960);
+				Win.money += money;
+				MinMessage.AddMessage("获得金钱 " + money, 16776960);
 			}
-			if (value2 > 0)
+			if (exp > 0)
 			{
-				Win.player.exp += value2;
-				MinMessage.AddMessage("获得经验 " + value2, 16773120);
+				Win.player.exp += exp;
+				MinMessage.AddMessage("获得经验 " + exp, 16773120);
 			}
-			if (value3 > 0)
+			if (skillPoints > 0)
 			{
-				Skill.SKILL_POINT += value3;
-				MinMessage.AddMessage("获得技能点 " + value3, 4095);
+				Skill.SKILL_POINT += skillPoints;
+				MinMessage.AddMessage("获得技能点 " + skillPoints, 4095);
 			}
-			if (value4 > 0)
+			if (achievePoints > 0)
 			{
-				Win.achievePoint += value4;
-				MinMessage.AddMessage("获得成就点 " + value4, 4095);
+				Win.achievePoint += achievePoints;
+				MinMessage.AddMessage("获得成就点 " + achievePoints, 4095);
 			}
-			ArrayList armAndNumList = getArmAndNumList(value5);
+			ArrayList armAndNumList = getArmAndNumList(rewardItems);
 			for (int i = 0; i < armAndNumList.Count; i++)
 			{
-				int[] array = (int[])armAndNumList[i];
-				int num = array[0];
-				int num2 = array[1];
-				Arm.AddGoods(num, num2);
+				int[] entry = (int[])armAndNumList[i];
+				int armId = entry[0];
+				int count = entry[1];
+				Arm.AddGoods(armId, count);
 			}
 			SoftMessage.AddMessage("得到成就奖励!");
 			return 0;
@@ -363,36 +363,36 @@ namespace Torlero.Game
 		public static string GetMissionBoundTxt(int missionID)
 		{
 			StringBuilder stringBuilder = new StringBuilder();
-			int value = achieveData.GetValue(missionID, 14);
-			int value2 = achieveData.GetValue(missionID, 15);
-			int value3 = achieveData.GetValue(missionID, 16);
-			int value4 = achieveData.GetValue(missionID, 17);
-			string value5 = achieveData.DataIndex[2][missionID];
-			if (value > 0)
+			int money = achieveData.GetValue(missionID, 14);
+			int exp = achieveData.GetValue(missionID, 15);
+			int skillPoints = achieveData.GetValue(missionID, 16);
+			int achievePoints = achieveData.GetValue(missionID, 17);
+			string rewardItems = achieveData.DataIndex[2][missionID];
+			if (money > 0)
 			{
 				// Label columns 16 to 19 are offset by two from the value columns 14 to 17.
-				stringBuilder.Append(achieveData.GetItemName(16) + value + "|");
+				stringBuilder.Append(achieveData.GetItemName(16) + money + "|");
 			}
-			if (value2 > 0)
+			if (exp > 0)
 			{
-				stringBuilder.Append(achieveData.GetItemName(17) + value2 + "|");
+				stringBuilder.Append(achieveData.GetItemName(17) + exp + "|");
 			}
-			if (value3 > 0)
+			if (skillPoints > 0)
 			{
-				stringBuilder.Append(achieveData.GetItemName(18) + value3 + "|");
+				stringBuilder.Append(achieveData.GetItemName(18) + skillPoints + "|");
 			}
-			if (value4 > 0)
+			if (achievePoints > 0)
 			{
-				stringBuilder.Append(achieveData.GetItemName(19) + value4 + "|");
+				stringBuilder.Append(achieveData.GetItemName(19) + achievePoints + "|");
 			}
-			ArrayList armAndNumList = getArmAndNumList(value5);
+			ArrayList armAndNumList = getArmAndNumList(rewardItems);
 			for (int i = 0; i < armAndNumList.Count; i++)
 			{
-				int[] array = (int[])armAndNumList[i];
-				int index = array[0];
-				int num = array[1];
-				Arm arm = new Arm(index);
-				stringBuilder.Append(arm.name + string.Empty + num + "个  ");
+				int[] entry = (int[])armAndNumList[i];
+				int armId = entry[0];
+				int count = entry[1];
+				Arm arm = new Arm(armId);
+				stringBuilder.Append(arm.name + string.Empty + count + "个  ");
 			}
 			return stringBuilder.ToString();
 		}
@@ -401,23 +401,23 @@ namespace Torlero.Game
 		/// Parses "id,count+id,count"; "3,2+7,1" yields {3,2} and {7,1}. Empty segments are
 		/// skipped; a segment without a comma throws.
 		/// </summary>
-		public static ArrayList getArmAndNumList(string str)
+		public static ArrayList getArmAndNumList(string rewardText)
 		{
 			ArrayList arrayList = new ArrayList();
-			string[] array = str.Split('+');
-			if (array != null)
+			string[] parts = rewardText.Split('+');
+			if (parts != null)
 			{
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < parts.Length; i++)
 				{
-					if (array[i] == null || array[i].Length == 0)
+					if (parts[i] == null || parts[i].Length == 0)
 					{
 						continue;
 					}
-					string[] array2 = array[i].Split(',');
-					int num = Win.ToInt(array2[0]);
-					int num2 = Win.ToInt(array2[1]);
-					int[] value = new int[2] { num, num2 };
-					arrayList.Add(value);
+					string[] pair = parts[i].Split(',');
+					int armId = Win.ToInt(pair[0]);
+					int count = Win.ToInt(pair[1]);
+					int[] entry = new int[2] { armId, count };
+					arrayList.Add(entry);
 				}
 			}
 			return arrayList;
@@ -425,25 +425,25 @@ namespace Torlero.Game
 
 		public static string[] GetAchieveName()
 		{
-			string[] array = new string[achieveList.Count];
+			string[] names = new string[achieveList.Count];
 			for (int i = 0; i < achieveList.Count; i++)
 			{
 				Achieve achieve = (Achieve)achieveList[i];
-				array[i] = achieveData.GetString(0, i);
+				names[i] = achieveData.GetString(0, i);
 				switch (achieve.state)
 				{
 				case STATE_NO_OPEN:
-                        array[i] += "未完成";
+                        names[i] += "未完成";
 					break;
 				case STATE_OPEN:
-                        array[i] += "已完成";
+                        names[i] += "已完成";
 					break;
 				case STATE_HAVE_GET:
-					array[i] += "已领取";
+					names[i] += "已领取";
 					break;
 				}
 			}
-			return array;
+			return names;
 		}
 
 		public static void SetGameInfo()

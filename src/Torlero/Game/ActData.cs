@@ -83,14 +83,14 @@ namespace Torlero.Game
 				{
 					int pieceCount = dataInputStream.ReadShort();
 					frames[k] = new Frame();
-					frames[k].rect_a.x = dataInputStream.ReadShort();
-					frames[k].rect_a.y = dataInputStream.ReadShort();
-					frames[k].rect_a.w = dataInputStream.ReadShort();
-					frames[k].rect_a.h = dataInputStream.ReadShort();
-					frames[k].rect_b.x = dataInputStream.ReadShort();
-					frames[k].rect_b.y = dataInputStream.ReadShort();
-					frames[k].rect_b.w = dataInputStream.ReadShort();
-					frames[k].rect_b.h = dataInputStream.ReadShort();
+					frames[k].attackRect.x = dataInputStream.ReadShort();
+					frames[k].attackRect.y = dataInputStream.ReadShort();
+					frames[k].attackRect.w = dataInputStream.ReadShort();
+					frames[k].attackRect.h = dataInputStream.ReadShort();
+					frames[k].bodyRect.x = dataInputStream.ReadShort();
+					frames[k].bodyRect.y = dataInputStream.ReadShort();
+					frames[k].bodyRect.w = dataInputStream.ReadShort();
+					frames[k].bodyRect.h = dataInputStream.ReadShort();
 					for (int l = 0; l < pieceCount; l++)
 					{
 						int rectIndex = dataInputStream.ReadShort();
@@ -113,7 +113,7 @@ namespace Torlero.Game
 							rgb = dataInputStream.ReadInt();
 						}
 						FrameRect item = new FrameRect(rectIndex, offsetX, offsetY, pieceFlip, moveX, moveY, opCentreX, opacity, rgb);
-						frames[k].rect.Add(item);
+						frames[k].frameRects.Add(item);
 					}
 				}
 				int actionCount = dataInputStream.ReadShort();
@@ -137,7 +137,7 @@ namespace Torlero.Game
 						if (menuItemCount > 0)
 						{
 							// Frames with no menu items keep a null ࡾ.
-							frames[frameIndex].ࡾ = new System.Collections.ArrayList();
+							frames[frameIndex].menuItems = new System.Collections.ArrayList();
 						}
 						for (int itemIndex = 0; itemIndex < menuItemCount; itemIndex++)
 						{
@@ -167,7 +167,7 @@ namespace Torlero.Game
 							{
 								menuItem.layer = -1;
 							}
-							frames[frameIndex].ࡾ.Add(menuItem);
+							frames[frameIndex].menuItems.Add(menuItem);
 						}
 					}
 				}

@@ -483,19 +483,19 @@ namespace Torlero.Game
 			}
 			this.gPosX = x;
 			this.gPosY = y;
-			int pieceCount = this.frames[key].rect.Count;
+			int pieceCount = this.frames[key].frameRects.Count;
 			for (int i = 0; i < pieceCount; i++)
 			{
 				FrameRect f = this.frames[key].GetRect(i);
 				int moduleID = f.moduleID;
 				int ox = f.dx;
 				int oy = f.dy;
-				int drawFlip = f.wPos;
-				int operW = f.w;
-				int operH = f.h;
-				int operAngle = f.hType;
-				int alpha = f.express;
-				int frameH = f.hUiId;
+				int drawFlip = f.flip;
+				int operW = f.extraWidth;
+				int operH = f.extraHeight;
+				int operAngle = f.angle;
+				int alpha = f.alpha;
+				int frameH = f.color;
 				int moduleW = this.rects[moduleID].w;
 				int moduleH = this.rects[moduleID].h;
 				if (this.actFlip != 0)
@@ -589,17 +589,17 @@ namespace Torlero.Game
 			{
 			case 1:
 			case 3:
-				offXY.y = -(int)(max.h + f.h);
+				offXY.y = -(int)(max.h + f.extraHeight);
 				break;
 			case 4:
 			case 6:
-				offXY.x = (int)((max.h + f.h) / 2);
-				offXY.y = -(int)((max.h + f.h) / 2);
+				offXY.x = (int)((max.h + f.extraHeight) / 2);
+				offXY.y = -(int)((max.h + f.extraHeight) / 2);
 				break;
 			case 5:
 			case 7:
-				offXY.x = -(int)((max.h + f.h) / 2);
-				offXY.y = -(int)((max.h + f.h) / 2);
+				offXY.x = -(int)((max.h + f.extraHeight) / 2);
+				offXY.y = -(int)((max.h + f.extraHeight) / 2);
 				break;
 			}
 			return offXY;
@@ -610,7 +610,7 @@ namespace Torlero.Game
 		/// </summary>
 		public Rection GetMaxRection(int x, int y, int key)
 		{
-			int pieceCount = this.frames[key].rect.Count;
+			int pieceCount = this.frames[key].frameRects.Count;
 			int minX = 0;
 			int minY = 0;
 			int maxX = -9999;
@@ -643,33 +643,33 @@ namespace Torlero.Game
 			case 1:
 				if (Win.TransWH(drawFlip))
 				{
-					oy = ~oy + 1 - (int)(r.h + f.h);
+					oy = ~oy + 1 - (int)(r.h + f.extraHeight);
 				}
 				else
 				{
-					oy = ~oy + 1 - (int)(r.w + f.w);
+					oy = ~oy + 1 - (int)(r.w + f.extraWidth);
 				}
 				break;
 			case 2:
 				if (Win.TransWH(drawFlip))
 				{
-					ox = ~ox + 1 - (int)(r.w + f.w);
+					ox = ~ox + 1 - (int)(r.w + f.extraWidth);
 				}
 				else
 				{
-					ox = ~ox + 1 - (int)(r.h + f.h);
+					ox = ~ox + 1 - (int)(r.h + f.extraHeight);
 				}
 				break;
 			case 3:
 				if (Win.TransWH(drawFlip))
 				{
-					ox = ~ox + 1 - (int)(r.w + f.w);
-					oy = ~oy + 1 - (int)(r.h + f.h);
+					ox = ~ox + 1 - (int)(r.w + f.extraWidth);
+					oy = ~oy + 1 - (int)(r.h + f.extraHeight);
 				}
 				else
 				{
-					ox = ~ox + 1 - (int)(r.h + f.h);
-					oy = ~oy + 1 - (int)(r.w + f.w);
+					ox = ~ox + 1 - (int)(r.h + f.extraHeight);
+					oy = ~oy + 1 - (int)(r.w + f.extraWidth);
 				}
 				break;
 			case 4:
@@ -683,11 +683,11 @@ namespace Torlero.Game
 				t_y = ox;
 				if (Win.TransWH(drawFlip))
 				{
-					ox = t_x - (int)(r.h + f.h);
+					ox = t_x - (int)(r.h + f.extraHeight);
 				}
 				else
 				{
-					ox = t_x - (int)(r.w + f.w);
+					ox = t_x - (int)(r.w + f.extraWidth);
 				}
 				oy = t_y;
 				break;
@@ -696,24 +696,24 @@ namespace Torlero.Game
 				t_y = ox;
 				if (Win.TransWH(drawFlip))
 				{
-					oy = ~t_y + 1 - (int)(r.w + f.w);
+					oy = ~t_y + 1 - (int)(r.w + f.extraWidth);
 				}
 				else
 				{
-					oy = ~t_y + 1 - (int)(r.h + f.h);
+					oy = ~t_y + 1 - (int)(r.h + f.extraHeight);
 				}
 				ox = t_x;
 				break;
 			case 7:
 				if (Win.TransWH(drawFlip))
 				{
-					t_x = ~oy + 1 - (int)(r.h + f.h);
-					t_y = ~ox + 1 - (int)(r.w + f.w);
+					t_x = ~oy + 1 - (int)(r.h + f.extraHeight);
+					t_y = ~ox + 1 - (int)(r.w + f.extraWidth);
 				}
 				else
 				{
-					t_x = ~oy + 1 - (int)(r.w + f.w);
-					t_y = ~ox + 1 - (int)(r.h + f.h);
+					t_x = ~oy + 1 - (int)(r.w + f.extraWidth);
+					t_y = ~ox + 1 - (int)(r.h + f.extraHeight);
 				}
 				ox = t_x;
 				oy = t_y;
@@ -742,13 +742,13 @@ namespace Torlero.Game
 			{
 				return;
 			}
-			if (this.frames[this.curFrameID].ࡾ == null)
+			if (this.frames[this.curFrameID].menuItems == null)
 			{
 				return;
 			}
-			for (int i = 0; i < this.frames[this.curFrameID].ࡾ.Count; i++)
+			for (int i = 0; i < this.frames[this.curFrameID].menuItems.Count; i++)
 			{
-				MenuItem item = (MenuItem)this.frames[this.curFrameID].ࡾ[i];
+				MenuItem item = (MenuItem)this.frames[this.curFrameID].menuItems[i];
 				item.Draw(g, x, y, p, alpha, cameraRect);
 			}
 		}
@@ -978,17 +978,17 @@ namespace Torlero.Game
 			{
 				if (cycle >= 0 && cycle < this.frames.Length)
 				{
-					int size = this.frames[cycle].rect_a.x + this.frames[cycle].rect_a.y + this.frames[cycle].rect_a.w + this.frames[cycle].rect_a.h;
+					int size = this.frames[cycle].attackRect.x + this.frames[cycle].attackRect.y + this.frames[cycle].attackRect.w + this.frames[cycle].attackRect.h;
 					if (size != 0)
 					{
 						if (this.flip == 0)
 						{
-							return this.frames[cycle].rect_a;
+							return this.frames[cycle].attackRect;
 						}
-						int x = this.frames[cycle].rect_a.x;
-						int y = this.frames[cycle].rect_a.y;
-						int w = this.frames[cycle].rect_a.w;
-						int h = this.frames[cycle].rect_a.h;
+						int x = this.frames[cycle].attackRect.x;
+						int y = this.frames[cycle].attackRect.y;
+						int w = this.frames[cycle].attackRect.w;
+						int h = this.frames[cycle].attackRect.h;
 						x = ~x + 1 - w;
 						Rection r = new Rection(x, y, w, h);
 						return r;
@@ -1002,17 +1002,17 @@ namespace Torlero.Game
 		{
 			if (this.frames != null && cycle >= 0 && cycle < this.frames.Length)
 			{
-				int size = this.frames[cycle].rect_b.x + this.frames[cycle].rect_b.y + this.frames[cycle].rect_b.w + this.frames[cycle].rect_b.h;
+				int size = this.frames[cycle].bodyRect.x + this.frames[cycle].bodyRect.y + this.frames[cycle].bodyRect.w + this.frames[cycle].bodyRect.h;
 				if (size != 0)
 				{
 					if (this.flip == 0)
 					{
-						return this.frames[cycle].rect_b;
+						return this.frames[cycle].bodyRect;
 					}
-					int x = this.frames[cycle].rect_b.x;
-					int y = this.frames[cycle].rect_b.y;
-					int w = this.frames[cycle].rect_b.w;
-					int h = this.frames[cycle].rect_b.h;
+					int x = this.frames[cycle].bodyRect.x;
+					int y = this.frames[cycle].bodyRect.y;
+					int w = this.frames[cycle].bodyRect.w;
+					int h = this.frames[cycle].bodyRect.h;
 					x = ~x + 1 - w;
 					Rection r = new Rection(x, y, w, h);
 					return r;
@@ -1064,7 +1064,7 @@ namespace Torlero.Game
 			{
 				return null;
 			}
-			int numAll = this.frames[frameID].rect.Count;
+			int numAll = this.frames[frameID].frameRects.Count;
 			int minX = 99999;
 			int minY = 99999;
 			int maxX = -99999;
@@ -1077,7 +1077,7 @@ namespace Torlero.Game
 				int oy = (int)f.dy;
 				int moduleW = this.rects[moduleID].w;
 				int moduleH = this.rects[moduleID].h;
-				int flip = (int)f.wPos;
+				int flip = (int)f.flip;
 				if (!MyUtil.TransWH(flip))
 				{
 					int t = moduleW;

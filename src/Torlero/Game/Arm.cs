@@ -64,16 +64,16 @@ public class Arm
 	internal int specialB;
 	internal int modelId;
 	internal int combineCount;
-	internal int ࡎ;
+	internal int iconId;
 	internal int magic;
 	internal int price;
 	internal int levelGrowth;
 	internal int maxStack;
-	internal int ࡇ;
-	internal String ej;
-	internal String ࢩ;
-	internal int ࢺ;
-	internal int ࡅ;
+	internal int numberStyle;
+	internal String labelPrefix;
+	internal String labelSuffix;
+	internal int labelOffsetX;
+	internal int labelOffsetY;
 	internal String description;
 	internal int maxHoles;
 	internal int count;
@@ -84,14 +84,14 @@ public class Arm
 	internal int[] propValues;
 	internal int holeCount;
 	internal int[] holes;
-	internal int Reset = - 1;
-	public static int er;
-	public static int ࡩ;
-	public static int ࢥ;
-	public static int ev;
-	public static int ࠅ;
-	public static int ࢱ;
-	public static int ew;
+	internal int setKeyIndex = - 1;
+	public static int foundArmId;
+	public static int playerDefenseBonus;
+	public static int playerAttackBonus;
+	public static int moneyBonus;
+	public static int specialBTotal;
+	public static int equipEffectRate;
+	public static int equipEffectState;
 	public Arm(int armId) {
 		this.InitArm(armId, 0);
 	}
@@ -110,12 +110,12 @@ public class Arm
 		qualityColors = new int[] {15395559, 9551817, 9469116, 16691200, 16711890};
 	}
 
-	public static int ࡁ = 0;
-	public static int es = 1;
+	public static int tablePriceMode = 0;
+	public static int sellPriceMode = 1;
 	internal static int priceDivisor = 10;
 	internal static int columnStart = 6;
 	internal static int columnEnd = 21;
-	public static int ࡤ = 56;
+	public static int goodsCapacity = 56;
 	internal static int statColumnStart = 6;
 	internal static int statColumnEnd = 21;
 	public void InitArm(int armId, int mode) {
@@ -123,7 +123,7 @@ public class Arm
 		this.UpdataBase(armId);
 		this.name = armData.GetString(0, armId);
 		this.description = armData.GetString(1, armId);
-		this.Reset = - 1;
+		this.setKeyIndex = - 1;
 		this.count = 1;
 		// Mode 0 rolls random bonuses. Any other mode keeps only the table values.
 		if (mode == 0) {
@@ -143,7 +143,7 @@ public class Arm
 			int threshold;
 			// The loop never breaks, so quality ends as the last row whose column-1 threshold is
 			// above the roll. If no row qualifies, quality keeps its current value.
-			for (row = 0;row < qualityData.ࢮ;row ++ ) {
+			for (row = 0;row < qualityData.DataLineNum;row ++ ) {
 				threshold = qualityData.GetValue(row, 1);
 				if (roll < threshold) {
 					this.quality = row;
@@ -160,7 +160,7 @@ public class Arm
 			this.propIds = new int[propCount];
 			this.propValues = new int[propCount];
 			for (int i = 0;i < propCount;i ++ ) {
-				int propId = Win.GetRandom(0, propData.ࢮ);
+				int propId = Win.GetRandom(0, propData.DataLineNum);
 				int propMax = propData.GetValue(propId, 1);
 				int propDivisor = propData.GetValue(propId, 2);
 				if (propDivisor == 0) {
@@ -216,7 +216,7 @@ public class Arm
 		this.maxStack = armData.GetValue(armId, column ++ );
 		this.modelId = armData.GetValue(armId, column ++ );
 		this.combineCount = armData.GetValue(armId, column ++ );
-		this.ࡎ = armData.GetValue(armId, column ++ );
+		this.iconId = armData.GetValue(armId, column ++ );
 		this.combineTarget = armData.GetValue(armId, column ++ );
 		this.effectRate = armData.GetValue(armId, column ++ );
 		this.effectState = armData.GetValue(armId, column ++ );
@@ -435,7 +435,7 @@ public class Arm
 		this.Updata();
 	}
 	public String GetUseString() {
-		return this.GetUseString(ࡁ);
+		return this.GetUseString(tablePriceMode);
 	}
 	public String GetUseString(int mode) {
 		String plusText = "";
@@ -653,7 +653,7 @@ public class Arm
 	if (shownPrice != 0) {
 			String name = armData.GetItemName(priceColumn);
 			// With mode es the buy price is shown; otherwise the stored price is shown.
-			if (mode == es) {
+			if (mode == sellPriceMode) {
 				shownPrice = this.GetBuyPrice();
 			}
 
@@ -718,7 +718,7 @@ public class Arm
 		int row;
 		int rowPack;
 		int[] entry;
-		for (row = 0;row < armData.ࢮ;row ++ ) {
+		for (row = 0;row < armData.DataLineNum;row ++ ) {
 			rowPack = armData.GetValue(row, 20);
 			if (rowPack == packId && packId > 0) {
 				entry = new int[] {row};
@@ -787,7 +787,7 @@ public class Arm
 	/// none; the result is also kept in er.
 	/// </summary>
 	public static int GetFindArmID(String types, int minLevel, int maxLevel) {
-		er = - 1;
+		foundArmId = - 1;
 		String[] parts = Win.GetStrings(types, '+');
 		int[] typeIds = new int[parts.Length];
 		for (int i = 0;i < typeIds.Length;i ++ ) {
@@ -803,7 +803,7 @@ public class Arm
 			int rowLevel;
 			bool match;
 			int k;
-			for (row = 0;row < armData.ࢮ;row ++ ) {
+			for (row = 0;row < armData.DataLineNum;row ++ ) {
 				rowType = armData.GetValue(row, 2);
 				rowLevel = armData.GetValue(row, 5);
 				match = false;
@@ -837,12 +837,12 @@ public class Arm
 			output.Close();
 		if (found > 0) {
 				int pick = Win.GetRandom(0, found);
-				er = ids[pick];
+				foundArmId = ids[pick];
 			}
 		} catch (System.IO.IOException e) {
 			e.ToString();
 		}
-		return er;
+		return foundArmId;
 	}
 	/// <summary>
 	/// Example: level 5, value 3, quality 2, levelGrowth 4 gives 15 + 8 = 23.
@@ -910,7 +910,7 @@ public class Arm
 	/// </summary>
 	public static int[] GetArmListLevel(int min, int max, int column, int type) {
 		ArrayList list = new ArrayList();
-		for (int row = 0;row < armData.ࢮ;row ++ ) {
+		for (int row = 0;row < armData.DataLineNum;row ++ ) {
 			int value = armData.GetValue(row, column);
 			int rowType = armData.GetValue(row, 1);
 			if (rowType == type && value >= min && value <= max) {
@@ -933,7 +933,7 @@ public class Arm
 	public static int GetGoodsListID(int uid) {
 		for (int i = 0;i < Win.MENU_ARM.Count;i ++ ) {
 			Arm arm = (Arm)Win.MENU_ARM[i];
-			if (arm.Reset == uid) {
+			if (arm.setKeyIndex == uid) {
 				return i;
 			}
 		}
@@ -1048,12 +1048,12 @@ public class Arm
 			player.defendPower += arm.defense;
 			player.magicPower += arm.magic;
 			if (arm.effectRate > 0) {
-				ࢱ = arm.effectRate;
-				ew = arm.effectState;
+				equipEffectRate = arm.effectRate;
+				equipEffectState = arm.effectState;
 			}
 
-			ev += arm.specialA;
-		ࠅ += arm.specialB;
+			moneyBonus += arm.specialA;
+		specialBTotal += arm.specialB;
 		} else {
 			player.maxHp -= arm.maxHp;
 			player.maxMp -= arm.maxMp;
@@ -1063,12 +1063,12 @@ public class Arm
 			player.defendPower -= arm.defense;
 			player.magicPower -= arm.magic;
 			if (arm.effectRate > 0) {
-				ࢱ = 0;
-				ew = 0;
+				equipEffectRate = 0;
+				equipEffectState = 0;
 			}
 
-			ev -= arm.specialA;
-			ࠅ -= arm.specialB;
+			moneyBonus -= arm.specialA;
+			specialBTotal -= arm.specialB;
 			if (player.hp > player.maxHp) {
 				player.hp = player.maxHp;
 			}
@@ -1134,14 +1134,14 @@ public class Arm
 		AddGoods(arm);
 	}
 	public static bool IsGoodsFull() {
-		if (Win.MENU_ARM.Count >= ࡤ) {
+		if (Win.MENU_ARM.Count >= goodsCapacity) {
 			return true;
 		}
 
 		return false;
 	}
 	public static int IsGoodsNullNum() {
-		return ࡤ - Win.MENU_ARM.Count;
+		return goodsCapacity - Win.MENU_ARM.Count;
 	}
 	public static void SubGoods(Arm material, int index) {
 		if (material.combineTarget == 0) {

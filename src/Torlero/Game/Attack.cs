@@ -4,7 +4,7 @@ using System.Collections;
 
 namespace Torlero.Game {
 	public class Attack {
-		internal int ࡔ; // index of Attack
+		internal int knockMode; // index of Attack
 
 		internal String approachName; // info attack
 		internal String hitName;
@@ -12,36 +12,36 @@ namespace Torlero.Game {
 
 		internal int hpHit;
 		internal int baseId = -1;
-		internal int ࡠ;
-		internal int levelRequired;
-		internal int itemValue;
-		internal int fk;
+		internal int id;
+		internal int fallLength;
+		internal int stateLength;
+		internal int hitPause;
 		internal int mpCost;
-		internal int itemValue2;
-		internal int strCost;
-		internal int lukCost;
-		internal int fj;
-		internal int fh;
-		internal int ࡿ;
-		internal int ࢄ;
-		internal int fn;
-		internal int fl;
-		internal bool ࡐ;
-		internal int strDivisor;
-		internal int apDefDivisor;
+		internal int pushX;
+		internal int hitLock;
+		internal int hurtLength;
+		internal int hitStop;
+		internal int targetState;
+		internal int sufferState;
+		internal int hitType;
+		internal int attackType;
+		internal int liftSpeed;
+		internal bool grab;
+		internal int baseExceptionRate;
+		internal int baseExceptionId;
 
 		// Local Var
-		internal int extra; 
+		internal int liftLength; 
 		internal bool changed;
-		internal int ࣈ;
+		internal int power;
 		internal int direction; // Direction
 		internal int animationValue;
 		internal int animationType;
-		internal int ࡄ = -1;
+		internal int exceptionId = -1;
 		internal int exceptionRate; // 發動機率
 		internal int exceptionPower = 100; // 發動威力
-		internal ArrayList ࡢ = new ArrayList();
-		internal int ࠕ;
+		internal ArrayList hitMarkRanges = new ArrayList();
+		internal int ignoreHitLock;
 
 		/// <summary>
 		/// Only the low eight bits of the id are kept in baseId, so an id above 255 never equals
@@ -76,35 +76,35 @@ namespace Torlero.Game {
 			} else {
 				changed = false;
 			}
-			ࡠ = attackId;
-			levelRequired = Attack.data.GetValue(attackId, 1);
-			itemValue = Attack.data.GetValue(attackId, 2);
-			fk = Attack.data.GetValue(attackId, 3);
+			id = attackId;
+			fallLength = Attack.data.GetValue(attackId, 1);
+			stateLength = Attack.data.GetValue(attackId, 2);
+			hitPause = Attack.data.GetValue(attackId, 3);
 			direction = Attack.data.GetValue(attackId, 4);
-			itemValue2 = Attack.data.GetValue(attackId, 5);
-			strCost = Attack.data.GetValue(attackId, 6);
-			lukCost = Attack.data.GetValue(attackId, 7);
-			fj = Attack.data.GetValue(attackId, 8);
-			fh = Attack.data.GetValue(attackId, 9);
-			ࡿ = Attack.data.GetValue(attackId, 10);
-			ࢄ = Attack.data.GetValue(attackId, 11);
-			fn = Attack.data.GetValue(attackId, 12);
-			fl = Attack.data.GetValue(attackId, 13);
-			ࡐ = Attack.data.GetValueBoolean(attackId, 14);
-			strDivisor = Attack.data.GetValue(attackId, 15);
-			apDefDivisor = Attack.data.GetValue(attackId, 16);
-			ࣈ = Attack.data.GetValue(attackId, 17);
-			extra = Attack.data.GetValue(attackId, 18);
+			pushX = Attack.data.GetValue(attackId, 5);
+			hitLock = Attack.data.GetValue(attackId, 6);
+			hurtLength = Attack.data.GetValue(attackId, 7);
+			hitStop = Attack.data.GetValue(attackId, 8);
+			targetState = Attack.data.GetValue(attackId, 9);
+			sufferState = Attack.data.GetValue(attackId, 10);
+			hitType = Attack.data.GetValue(attackId, 11);
+			attackType = Attack.data.GetValue(attackId, 12);
+			liftSpeed = Attack.data.GetValue(attackId, 13);
+			grab = Attack.data.GetValueBoolean(attackId, 14);
+			baseExceptionRate = Attack.data.GetValue(attackId, 15);
+			baseExceptionId = Attack.data.GetValue(attackId, 16);
+			power = Attack.data.GetValue(attackId, 17);
+			liftLength = Attack.data.GetValue(attackId, 18);
 			// Column 16 is the status effect (0 none) and 15 its chance.
-			ࡄ = -1;
-			if (apDefDivisor > 0) {
-				SetExcetp(apDefDivisor, strDivisor, 0);
+			exceptionId = -1;
+			if (baseExceptionId > 0) {
+				SetExcetp(baseExceptionId, baseExceptionRate, 0);
 			}
 			// get String
 			approachName = Attack.data.DataIndex[0][attackId];
 			detail = Attack.data.DataIndex[1][attackId];
 			if (setIndex) {
-				ࡔ = attackIndex;
+				knockMode = attackIndex;
 				if (plays != null) {
 					if (((Animation) plays).roleId == 0) {
 						this.animationValue = 1;
@@ -118,9 +118,9 @@ namespace Torlero.Game {
 			// The table power is overwritten by the actor's attack value whenever plays is given,
 			// and a powered-down actor always deals power 1.
 			if (plays != null) {
-				ࣈ = plays.GetAttack();
+				power = plays.GetAttack();
 				if (plays.IisPowerDown()) {
-					ࣈ = 1;
+					power = 1;
 				}
 
 				// Set Direction
@@ -151,7 +151,7 @@ namespace Torlero.Game {
 		/// The strength divisor from column 15 scales the given value into power.
 		/// </summary>
 		public void InitAttack(int value) {
-			ࣈ = Win.GetNumCent(value, strDivisor);
+			power = Win.GetNumCent(value, baseExceptionRate);
 		}
 
 		/// <summary>
@@ -161,7 +161,7 @@ namespace Torlero.Game {
 		/// <param name="rate"></param>
 		/// <param name="powerPercent"></param>
 		public void SetExcetp(int id, int rate, int powerPercent) {
-			ࡄ = id;
+			exceptionId = id;
 			exceptionRate = rate;
 			exceptionPower = powerPercent;
 			if (exceptionRate == 0) {

@@ -3,29 +3,29 @@ using System;
 
 namespace Torlero.Game {
 	public class ExcepState {
-		internal int ࠔ; // id
+		internal int id; // id
 		internal int accuracy; // do chinh xac
-		internal int ࡤ; //  ti le hit
+		internal int time; //  ti le hit
 		internal int spare;
-		internal int value3;
-		internal int value4;
-		internal int ࡥ;
-		internal int gw; //  hp
-		internal int ࡅ;
+		internal int tickInterval;
+		internal int defense;
+		internal int speedDown;
+		internal int hp; //  hp
+		internal int iconAction;
 		internal int mp; //  mp
-		internal int he;
+		internal int endIconAction;
 		internal int attack; //  Num Of Attack
-		internal int value11;
-		internal int value12;
-		internal int value13;
-		internal int value14;
-		internal int value15;
-		internal int value16;
+		internal int endIconTime;
+		internal int iconOffsetMode;
+		internal int blockMove;
+		internal int blockUpdate;
+		internal int blockAttack;
+		internal int blockAI;
 		internal int value17;
 		internal int color;
 		internal int exp;
 		internal int gold;
-		internal int hf;
+		internal int duration;
 		internal string name;
 		internal string info;
 		internal int alpha;
@@ -39,23 +39,23 @@ namespace Torlero.Game {
 		/// </summary>
 		public ExcepState(int stateId) {
 			int column = 1;
-			ࠔ = stateId;
+			id = stateId;
 			accuracy = ExcepState.data.GetValue(stateId, column++);      // ACCURATE
-			ࡤ = ExcepState.data.GetValue(stateId, column++);      // RHIT
-			value3 = ExcepState.data.GetValue(stateId, column++);
-			value4 = ExcepState.data.GetValue(stateId, column++);
-			ࡥ = ExcepState.data.GetValue(stateId, column++);
-			gw = ExcepState.data.GetValue(stateId, column++);      // HP
-			ࡅ = ExcepState.data.GetValue(stateId, column++);
+			time = ExcepState.data.GetValue(stateId, column++);      // RHIT
+			tickInterval = ExcepState.data.GetValue(stateId, column++);
+			defense = ExcepState.data.GetValue(stateId, column++);
+			speedDown = ExcepState.data.GetValue(stateId, column++);
+			hp = ExcepState.data.GetValue(stateId, column++);      // HP
+			iconAction = ExcepState.data.GetValue(stateId, column++);
 			mp = ExcepState.data.GetValue(stateId, column++);      // MP
-			he = ExcepState.data.GetValue(stateId, column++);
+			endIconAction = ExcepState.data.GetValue(stateId, column++);
 			attack = ExcepState.data.GetValue(stateId, column++);      // ATACK
-			value11 = ExcepState.data.GetValue(stateId, column++);
-			value12 = ExcepState.data.GetValue(stateId, column++);
-			value13 = ExcepState.data.GetValue(stateId, column++);
-			value14 = ExcepState.data.GetValue(stateId, column++);
-			value15 = ExcepState.data.GetValue(stateId, column++);
-			value16 = ExcepState.data.GetValue(stateId, column++);
+			endIconTime = ExcepState.data.GetValue(stateId, column++);
+			iconOffsetMode = ExcepState.data.GetValue(stateId, column++);
+			blockMove = ExcepState.data.GetValue(stateId, column++);
+			blockUpdate = ExcepState.data.GetValue(stateId, column++);
+			blockAttack = ExcepState.data.GetValue(stateId, column++);
+			blockAI = ExcepState.data.GetValue(stateId, column++);
 			value17 = ExcepState.data.GetValue(stateId, column++);
 			alpha = ExcepState.data.GetValue(stateId, column++);
 			red = ExcepState.data.GetValue(stateId, column++);
@@ -65,7 +65,7 @@ namespace Torlero.Game {
 			gold = ExcepState.data.GetValue(stateId, column++);      // GOLD
 			color = GetColor(this.red, this.green, this.blue, this.alpha); // Color
 			// The starting hit rate is kept so the current one can be changed later and restored.
-			hf = ࡤ;
+			duration = time;
 			// Get String
 			name = ExcepState.data.GetString(0, stateId);
 			info = ExcepState.data.GetString(1, stateId);

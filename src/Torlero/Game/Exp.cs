@@ -14,7 +14,7 @@ namespace Torlero.Game {
 		public static int GetNextExp(int level) {
 			// Levels at or beyond the table size return a fixed cap instead of reading past the
 			// table.
-			if (level >= Exp.data.ࢮ) {
+			if (level >= Exp.data.DataLineNum) {
 				return 900000000;// MAX_EXO
 			}
 			return Exp.data.GetValue(level, 1);

@@ -21,7 +21,7 @@ namespace Torlero.Game
 		internal int DataCNum;
 
 		// 行数
-		internal int ࢮ;
+		internal int DataLineNum;
 
 		// 字段总字节数
 		internal int DataLen;
@@ -46,21 +46,21 @@ namespace Torlero.Game
 		public FinalData(string filename)
 		{
 			filename = Win.StaticPath + filename;
-			int num = 5;
+			int headerSize = 5;
 			StaticBuf = Win.LoadRes(filename);
 			// Header bytes 0-1 are the total column count and bytes 2-3 the row count, both
 			// big-endian; e.g. 0x00 0x0C gives 12.
 			DataCNum = (int)StaticBuf[0] << 8 | (StaticBuf[1] & 255);
-			ࢮ = (int)StaticBuf[2] << 8 | (StaticBuf[3] & 255);
+			DataLineNum = (int)StaticBuf[2] << 8 | (StaticBuf[3] & 255);
 			// Byte 4 is the number of stored columns; each of the next DataLen bytes is that
 			// column's width, so their sum is the row width.
 			DataLen = (int)StaticBuf[4];
 			DataByte = new byte[DataLen];
 			// Row data starts right after the width bytes; e.g. 3 columns gives offset 8.
-			DataOffset = num + DataLen;
+			DataOffset = headerSize + DataLen;
 			for (int i = 0; i < DataByte.Length; i++)
 			{
-				DataByte[i] = StaticBuf[i + num];
+				DataByte[i] = StaticBuf[i + headerSize];
 				DataRow += (int)DataByte[i];
 			}
 			// Columns beyond the stored ones are index-name columns that live in the text trailer,
@@ -69,65 +69,65 @@ namespace Torlero.Game
 			StaticIndex = DataCNum - DataOffSet;
 			// The trailer starts after the header, widths and all rows, plus 2 more bytes; e.g. 3
 			// columns of widths 1+2+4, 10 rows: 5+3+70+2 = 80.
-			int num2 = num + DataLen + ࢮ * DataRow + 2;
-			if (StaticBuf.Length - num2 > 0)
+			int trailerStart = headerSize + DataLen + DataLineNum * DataRow + 2;
+			if (StaticBuf.Length - trailerStart > 0)
 			{
 				try
 				{
-					byte[] array = new byte[StaticBuf.Length - num2];
-					int num3 = 0;
-					for (int j = num2; j < num2 + array.Length; j++)
+					byte[] trailer = new byte[StaticBuf.Length - trailerStart];
+					int trailerIndex = 0;
+					for (int j = trailerStart; j < trailerStart + trailer.Length; j++)
 					{
-						array[num3] = StaticBuf[j];
-						num3++;
+						trailer[trailerIndex] = StaticBuf[j];
+						trailerIndex++;
 					}
-					string text = GameMain.byteToString(array);
+					string text = GameMain.byteToString(trailer);
 					// Text before "^" holds the index names; text after it holds ';'-separated
 					// item names. With no "^", or "^" at position 0, everything is index text and
 					// DataItemName stays null.
-					int num4 = text.IndexOf("^");
-					string text2 = string.Empty;
-					string s = string.Empty;
-					if (num4 > 0)
+					int caretIndex = text.IndexOf("^");
+					string indexText = string.Empty;
+					string itemNameText = string.Empty;
+					if (caretIndex > 0)
 					{
-						text2 = text.Substring(0, num4);
+						indexText = text.Substring(0, caretIndex);
 					}
 					else
 					{
-						text2 = text.Substring(0, text.Length);
+						indexText = text.Substring(0, text.Length);
 					}
-					if (num4 > 0)
+					if (caretIndex > 0)
 					{
-						s = text.Substring(num4 + 1, text.Length - (num4 + 1));
-						DataItemName = Win.GetStrings(s, ';');
+						itemNameText = text.Substring(caretIndex + 1, text.Length - (caretIndex + 1));
+						DataItemName = Win.GetStrings(itemNameText, ';');
 					}
 					DataIndex = new string[DataOffSet][];
 					for (int k = 0; k < DataIndex.Length; k++)
 					{
-						DataIndex[k] = new string[ࢮ];
+						DataIndex[k] = new string[DataLineNum];
 					}
-					int num5 = DataOffSet;
-					int num6 = num5;
+					int indexCount = DataOffSet;
+					int indexColumns = indexCount;
 					// Only 1 to 4 index columns are filled; any other count leaves every DataIndex
 					// entry null.
-					if (num6 != 1)
+					if (indexColumns != 1)
 					{
-						if (num6 == 2)
+						if (indexColumns == 2)
 						{
-							Win.LoadIniInfo(text2, DataIndex[0], DataIndex[1], null, null, ';');
+							Win.LoadIniInfo(indexText, DataIndex[0], DataIndex[1], null, null, ';');
 						}
-						else if (num6 == 3)
+						else if (indexColumns == 3)
 						{
-							Win.LoadIniInfo(text2, DataIndex[0], DataIndex[1], DataIndex[2], null, ';');
+							Win.LoadIniInfo(indexText, DataIndex[0], DataIndex[1], DataIndex[2], null, ';');
 						}
-						else if (num6 == 4)
+						else if (indexColumns == 4)
 						{
-							Win.LoadIniInfo(text2, DataIndex[0], DataIndex[1], DataIndex[2], DataIndex[3], ';');
+							Win.LoadIniInfo(indexText, DataIndex[0], DataIndex[1], DataIndex[2], DataIndex[3], ';');
 						}
 					}
 					else
 					{
-						Win.LoadIniInfo(text2, DataIndex[0], null, null, null, ';');
+						Win.LoadIniInfo(indexText, DataIndex[0], null, null, null, ';');
 					}
 				}
 				catch (Exception)
@@ -142,7 +142,7 @@ namespace Torlero.Game
 		/// Searches every index column and returns the row of the first match, or -1; on a
 		/// duplicate name the earlier column and row win.
 		/// </summary>
-		public int GetIndex(string mc)
+		public int GetIndex(string name)
 		{
 			if (DataIndex == null)
 			{
@@ -152,7 +152,7 @@ namespace Torlero.Game
 			{
 				for (int j = 0; j < DataIndex[i].Length; j++)
 				{
-					if (DataIndex[i][j].Equals(mc))
+					if (DataIndex[i][j].Equals(name))
 					{
 						return j;
 					}
@@ -161,51 +161,51 @@ namespace Torlero.Game
 			return -1;
 		}
 
-		public string GetString(int _DataOffSet, int line)
+		public string GetString(int indexColumn, int line)
 		{
 			if (DataIndex == null)
 			{
 				return null;
 			}
-			if (_DataOffSet < 0 || line < 0 || _DataOffSet >= DataIndex.Length || line >= DataIndex[_DataOffSet].Length)
+			if (indexColumn < 0 || line < 0 || indexColumn >= DataIndex.Length || line >= DataIndex[indexColumn].Length)
 			{
 				return null;
 			}
-			return DataIndex[_DataOffSet][line];
+			return DataIndex[indexColumn][line];
 		}
 
 		/// <summary>
 		/// Scales by 10% of the stored value: state 0 is -10%, 2 is +10%, 3 is +20%, others
 		/// unchanged. E.g. 55 gives 5 as the step, so 50, 55, 60 or 65.
 		/// </summary>
-		public int GetValue(int line, int _DataOffSet, int lvState)
+		public int GetValue(int line, int column, int lvState)
 		{
-			int value = GetValue(line, _DataOffSet);
-			int result = value;
-			int num = value * 10 / 100;
+			int value = GetValue(line, column);
+			int original = value;
+			int step = value * 10 / 100;
 			switch (lvState)
 			{
 			case 0:
-				value -= num;
+				value -= step;
 				break;
 			case 2:
-				value += num;
+				value += step;
 				break;
 			case 3:
-				value += num * 2;
+				value += step * 2;
 				break;
 			}
 			// A positive value that goes negative is clamped to 1.
-			if (result > 0 && value < 0)
+			if (original > 0 && value < 0)
 			{
 				value = 1;
 			}
 			return value;
 		}
 
-		public bool GetValueBoolean(int line, int _DataOffSet)
+		public bool GetValueBoolean(int line, int column)
 		{
-			if (GetValue(line, _DataOffSet) == 0)
+			if (GetValue(line, column) == 0)
 			{
 				return false;
 			}
@@ -216,66 +216,66 @@ namespace Torlero.Game
 		/// Reads one big-endian field; a 1-byte field is signed, a 2-byte field is unsigned
 		/// 0..65535, and any other width returns 0.
 		/// </summary>
-		public int GetValue(int line, int _DataOffSet)
+		public int GetValue(int line, int column)
 		{
-			int dataOffSet = GetDataOffSet(_DataOffSet);
-			int num = line * DataRow + dataOffSet + DataOffset;
-			int num2 = DataByte[_DataOffSet];
+			int columnOffset = GetDataOffSet(column);
+			int position = line * DataRow + columnOffset + DataOffset;
+			int width = DataByte[column];
 			int result = 0;
-			switch (num2)
+			switch (width)
 			{
 			case 1:
-				result = (sbyte)StaticBuf[num];
+				result = (sbyte)StaticBuf[position];
 				break;
 			case 2:
-				result = (int)StaticBuf[num] << 8 | (StaticBuf[num + 1] & 255);
+				result = (int)StaticBuf[position] << 8 | (StaticBuf[position + 1] & 255);
 				break;
 			case 4:
-				result = (StaticBuf[num] & 255) << 24 | (StaticBuf[num + 1] & 255) << 16 | (StaticBuf[num + 2] & 255) << 8 | (StaticBuf[num + 3] & 255);
+				result = (StaticBuf[position] & 255) << 24 | (StaticBuf[position + 1] & 255) << 16 | (StaticBuf[position + 2] & 255) << 8 | (StaticBuf[position + 3] & 255);
 				break;
 			}
 			return result;
 		}
 
-		public string GetItemName(int bx)
+		public string GetItemName(int index)
 		{
 			if (DataItemName == null)
 			{
 				return null;
 			}
-			if (bx < 0 || bx >= DataItemName.Length)
+			if (index < 0 || index >= DataItemName.Length)
 			{
 				return null;
 			}
-			return DataItemName[bx];
+			return DataItemName[index];
 		}
 
 		/// <summary>
 		/// An out-of-range column falls back to offset 0.
 		/// </summary>
-		private int GetDataOffSet(int _DataOffSet)
+		private int GetDataOffSet(int column)
 		{
-			if (MyUtil.IsArrayOut(_DataOffSet, DataOffSets))
+			if (MyUtil.IsArrayOut(column, DataOffSets))
 			{
 				return 0;
 			}
-			return DataOffSets[_DataOffSet];
+			return DataOffSets[column];
 		}
 
 		/// <summary>
 		/// Byte offset of column j inside a row, the sum of the widths before it; e.g. widths 1,2,4
 		/// give 0,1,3.
 		/// </summary>
-		private int GetOffSet(int j)
+		private int GetOffSet(int column)
 		{
-			int num = 0;
+			int offset = 0;
 			for (int i = 0; i < DataByte.Length; i++)
 			{
-				if (i == j)
+				if (i == column)
 				{
-					return num;
+					return offset;
 				}
-				num += DataByte[i];
+				offset += DataByte[i];
 			}
 			return 0;
 		}

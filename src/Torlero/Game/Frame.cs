@@ -4,44 +4,44 @@ namespace Torlero.Game
 {
 	public class Frame
 	{
-		internal Rection rect_a;
+		internal Rection attackRect;
 
-		internal Rection rect_b;
+		internal Rection bodyRect;
 
-		internal ArrayList rect;
+		internal ArrayList frameRects;
 
-		internal ArrayList ࡾ;
+		internal ArrayList menuItems;
 
 		public Frame()
 		{
-			rect_a = new Rection();
-			rect_b = new Rection();
-			rect = new ArrayList();
+			attackRect = new Rection();
+			bodyRect = new Rection();
+			frameRects = new ArrayList();
 		}
 
 		/// <summary>
 		/// Returns null when k is outside ࡾ or ࡾ is absent.
 		/// </summary>
-		public Torlero.Game.MenuItem GetMenuItem(int k)
+		public Torlero.Game.MenuItem GetMenuItem(int index)
 		{
-			if (MyUtil.IsVectorOut(k, ࡾ))
+			if (MyUtil.IsVectorOut(index, menuItems))
 			{
 				return null;
 			}
-			return (Torlero.Game.MenuItem)ࡾ[k];
+			return (Torlero.Game.MenuItem)menuItems[index];
 		}
 
-		public Torlero.Game.MenuItem GetMenuItem(string idStr)
+		public Torlero.Game.MenuItem GetMenuItem(string name)
 		{
-			if (idStr == null || ࡾ == null)
+			if (name == null || menuItems == null)
 			{
 				return null;
 			}
-			for (int i = 0; i < ࡾ.Count; i++)
+			for (int i = 0; i < menuItems.Count; i++)
 			{
 				Torlero.Game.MenuItem mItem;
 				// Returns the first item with a matching name; items without a name are skipped.
-				if ((mItem = (Torlero.Game.MenuItem)ࡾ[i]).name != null && mItem.name.Equals((object)idStr))
+				if ((mItem = (Torlero.Game.MenuItem)menuItems[i]).name != null && mItem.name.Equals((object)name))
 				{
 					return mItem;
 				}
@@ -52,9 +52,9 @@ namespace Torlero.Game
 		/// <summary>
 		/// Throws when _Index is outside rect.
 		/// </summary>
-		public FrameRect GetRect(int _Index)
+		public FrameRect GetRect(int index)
 		{
-			return (FrameRect)rect[_Index];
+			return (FrameRect)frameRects[index];
 		}
 	}
 }

@@ -8,43 +8,43 @@ namespace Torlero.Game
 
 		internal short dy;
 
-		internal short wPos;
+		internal short flip;
 
-		internal short w;
+		internal short extraWidth;
 
-		internal short h;
+		internal short extraHeight;
 
-		internal short hType;
+		internal short angle;
 
-		internal int express;
+		internal int alpha;
 
-		internal int hUiId;
+		internal int color;
 
 		/// <summary>
 		/// express starts at 100 so short-form rects get the default.
 		/// </summary>
-		public FrameRect(int lc, int wl, int cl, int ll)
+		public FrameRect(int module, int offsetX, int offsetY, int transform)
 		{
-			express = 100;
-			moduleID = (short)lc;
-			dx = (short)wl;
-			dy = (short)cl;
-			wPos = (short)ll;
+			alpha = 100;
+			moduleID = (short)module;
+			dx = (short)offsetX;
+			dy = (short)offsetY;
+			flip = (short)transform;
 		}
 
-		public FrameRect(int lc, int wl, int cl, int ll, int lp, int wp, int cp, int hc, int lw)
+		public FrameRect(int module, int offsetX, int offsetY, int transform, int addedWidth, int addedHeight, int rotation, int opacity, int rgb)
 		{
-			express = 100;
-			moduleID = (short)lc;
-			dx = (short)wl;
-			dy = (short)cl;
-			wPos = (short)ll;
-			w = (short)lp;
-			h = (short)wp;
-			hType = (short)cp;
+			alpha = 100;
+			moduleID = (short)module;
+			dx = (short)offsetX;
+			dy = (short)offsetY;
+			flip = (short)transform;
+			extraWidth = (short)addedWidth;
+			extraHeight = (short)addedHeight;
+			angle = (short)rotation;
 			// Only the low 8 bits of hc are kept, so express is 0..255 here.
-			express = (byte)hc;
-			hUiId = lw;
+			alpha = (byte)opacity;
+			color = rgb;
 		}
 	}
 }

@@ -244,9 +244,9 @@ namespace Torlero.Game
 				int menuIndex = ui.curFrameID;
 				int wPosX = ui.curPosX;
 				int wPosY = ui.curPosY;
-				for (int j = 0; j < ui.frames[menuIndex].ࡾ.Count; j++)
+				for (int j = 0; j < ui.frames[menuIndex].menuItems.Count; j++)
 				{
-					Torlero.Game.MenuItem menuItem = (Torlero.Game.MenuItem)ui.frames[menuIndex].ࡾ[j];
+					Torlero.Game.MenuItem menuItem = (Torlero.Game.MenuItem)ui.frames[menuIndex].menuItems[j];
 					// The touch point is a 10x10 box centred on (px, py).
 					if (MyUtil.Collision(menuItem.rect.x + wPosX, menuItem.rect.y + wPosY, menuItem.rect.w, menuItem.rect.h, px - 10 / 2, py - 10 / 2, 10, 10))
 					{
@@ -337,10 +337,10 @@ namespace Torlero.Game
 				{
 					continue;
 				}
-				for (int k = 0; k < ui.frames[menuIndex].ࡾ.Count; k++)
+				for (int k = 0; k < ui.frames[menuIndex].menuItems.Count; k++)
 				{
 					Torlero.Game.MenuItem menuItem2;
-					(menuItem2 = (Torlero.Game.MenuItem)ui.frames[menuIndex].ࡾ[k]).os = 0;
+					(menuItem2 = (Torlero.Game.MenuItem)ui.frames[menuIndex].menuItems[k]).os = 0;
 				}
 			}
 		}

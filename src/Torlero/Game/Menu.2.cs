@@ -210,14 +210,14 @@ namespace Torlero.Game
                                     return;
                                 }
                                 int tw = ani.curFrameID;
-                                if (ani.frames[tw].ࡾ == null)
+                                if (ani.frames[tw].menuItems == null)
                                 {
                                     return;
                                 }
                                 int tid = -1;
-                                for (int i = 0; i < ani.frames[tw].ࡾ.Count; i++)
+                                for (int i = 0; i < ani.frames[tw].menuItems.Count; i++)
                                 {
-                                    MenuItem mmi = (MenuItem)ani.frames[tw].ࡾ[i];
+                                    MenuItem mmi = (MenuItem)ani.frames[tw].menuItems[i];
                                     if (mmi.name.Equals(sOpr))
                                     {
                                         tid = mmi.os;
@@ -507,11 +507,11 @@ namespace Torlero.Game
                             pic.GetFrameRect(fid_temp);
                             // The item's itemData is copied into every item of the picture's
                             // current frame so nested elements can read it.
-                            if (pic.frames[fid_temp].ࡾ != null)
+                            if (pic.frames[fid_temp].menuItems != null)
                             {
-                                for (int j = 0; j < pic.frames[fid_temp].ࡾ.Count; j++)
+                                for (int j = 0; j < pic.frames[fid_temp].menuItems.Count; j++)
                                 {
-                                    MenuItem itemtemp = (MenuItem)pic.frames[fid_temp].ࡾ[j];
+                                    MenuItem itemtemp = (MenuItem)pic.frames[fid_temp].menuItems[j];
                                     itemtemp.itemData = itemData;
                                 }
                             }
@@ -644,7 +644,7 @@ namespace Torlero.Game
                         {
                             break;
                         }
-                        Win.DrawIcon(g, 0, mainRole.equipment[rtid].ࡎ, x + rt, y + rtb);
+                        Win.DrawIcon(g, 0, mainRole.equipment[rtid].iconId, x + rt, y + rtb);
                         break;
 
                     case 8:
@@ -656,11 +656,11 @@ namespace Torlero.Game
                         Win.DrawImageNum(g, rsb.ToString(), x + rt, y + rtb, 0);
                         // The skill under the cursor becomes Menu.skillId, read from the
                         // data of the item the cursor points to in the current frame.
-                        if (MyUtil.IsVectorOut(ani.ownerMenu.pointIndex, ani.frames[ani.curFrameID].ࡾ))
+                        if (MyUtil.IsVectorOut(ani.ownerMenu.pointIndex, ani.frames[ani.curFrameID].menuItems))
                         {
                             return;
                         }
-                        MenuItem item = (MenuItem)ani.frames[ani.curFrameID].ࡾ[ani.ownerMenu.pointIndex];
+                        MenuItem item = (MenuItem)ani.frames[ani.curFrameID].menuItems[ani.ownerMenu.pointIndex];
                         if (item != null && item.rect != null)
                         {
                             Menu.skillId = Win.ToInt(item.data);

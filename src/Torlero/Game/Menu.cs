@@ -178,11 +178,11 @@ namespace Torlero.Game
 			{
 				for (int i = 0; i < script.frames.Length; i++)
 				{
-					if (script.frames[i].ࡾ != null)
+					if (script.frames[i].menuItems != null)
 					{
-						for (int j = 0; j < script.frames[i].ࡾ.Count; j++)
+						for (int j = 0; j < script.frames[i].menuItems.Count; j++)
 						{
-							MenuItem item = (MenuItem)script.frames[i].ࡾ[j];
+							MenuItem item = (MenuItem)script.frames[i].menuItems[j];
 							item.isInited = false;
 							item.menu = null;
 						}
@@ -487,18 +487,18 @@ namespace Torlero.Game
 									{
 										if (script != null)
 										{
-											script.DrawModule(g, cellX, cellY, goods.ࡎ, 0);
+											script.DrawModule(g, cellX, cellY, goods.iconId, 0);
 											System.Text.StringBuilder label = new System.Text.StringBuilder();
-											if (goods.ej != null)
+											if (goods.labelPrefix != null)
 											{
-												label.Append(goods.ej);
+												label.Append(goods.labelPrefix);
 											}
 											label.Append(index + 1);
-											if (goods.ࢩ != null)
+											if (goods.labelSuffix != null)
 											{
-												label.Append(goods.ࢩ);
+												label.Append(goods.labelSuffix);
 											}
-											Win.DrawImageNum(g, label.ToString(), cellX + goods.ࢺ, cellY + goods.ࡅ, goods.ࡇ);
+											Win.DrawImageNum(g, label.ToString(), cellX + goods.labelOffsetX, cellY + goods.labelOffsetY, goods.numberStyle);
 											if (lockAnimation != -1)
 											{
 												int unlocked = Win.GetValue(lockVariable);
@@ -511,7 +511,7 @@ namespace Torlero.Game
 									}
 									else
 									{
-										Win.DrawIcon(g, 0, goods.ࡎ, cellX + marginX, cellY + marginY);
+										Win.DrawIcon(g, 0, goods.iconId, cellX + marginX, cellY + marginY);
 										System.Text.StringBuilder count = new System.Text.StringBuilder();
 										if (goods.count > 1)
 										{
@@ -525,8 +525,8 @@ namespace Torlero.Game
 									
 									{
 										Achieve achieve = (Achieve)list[index];
-										string name = Achieve.GetAchieveName(achieve.bg);
-										string state = Achieve.GetAchieveStates(achieve.bg);
+										string name = Achieve.GetAchieveName(achieve.index);
+										string state = Achieve.GetAchieveStates(achieve.index);
 										g.DrawString(name + state, cellX + marginX, cellY + marginY);
 										break;
 									}
@@ -536,14 +536,14 @@ namespace Torlero.Game
 									
 									{
 										Skill skill = (Skill)list[index];
-										int iconWidth = Win.iconAni.rects[skill.xf].w;
-										int iconHeight = Win.iconAni.rects[skill.xf].h;
+										int iconWidth = Win.iconAni.rects[skill.imgID].w;
+										int iconHeight = Win.iconAni.rects[skill.imgID].h;
 										int iconOffsetX = iconWidth / 4;
 										int iconOffsetY = (cellHeight - iconHeight) / 2;
-										Win.iconAni.DrawModule(g, cellX + iconOffsetX, cellY + iconOffsetY, skill.xf, 0);
-										g.DrawString(skill.wy, cellX + marginX + iconWidth + iconOffsetX, cellY + marginY);
+										Win.iconAni.DrawModule(g, cellX + iconOffsetX, cellY + iconOffsetY, skill.imgID, 0);
+										g.DrawString(skill.strName, cellX + marginX + iconWidth + iconOffsetX, cellY + marginY);
 										int level = Skill.useSkillCD[skill.indexOfIni];
-										int nameWidth = Win.StringWidth(skill.wy);
+										int nameWidth = Win.StringWidth(skill.strName);
 										if (level > 0)
 										{
 											g.SetColor(0xff0000);
@@ -711,17 +711,17 @@ namespace Torlero.Game
 		public void PointDown()
 		{
 			pointIndex++;
-			if (pointIndex >= script.frames[script.curFrameID].ࡾ.Count)
+			if (pointIndex >= script.frames[script.curFrameID].menuItems.Count)
 			{
-				pointIndex = script.frames[script.curFrameID].ࡾ.Count - 1;
+				pointIndex = script.frames[script.curFrameID].menuItems.Count - 1;
 			}
 		}
 		
 		public MenuItem GetMenuItem(int type)
 		{
-			for (int i = 0; i < script.frames[script.curFrameID].ࡾ.Count; i++)
+			for (int i = 0; i < script.frames[script.curFrameID].menuItems.Count; i++)
 			{
-				MenuItem item = (MenuItem)script.frames[script.curFrameID].ࡾ[i];
+				MenuItem item = (MenuItem)script.frames[script.curFrameID].menuItems[i];
 				if (item.ࡲ == type)
 				{
 					return item;
@@ -732,20 +732,20 @@ namespace Torlero.Game
 		
 		public int GetMenuItemNum()
 		{
-			if (MyUtil.IsVectorOut(pointIndex, script.frames[script.curFrameID].ࡾ))
+			if (MyUtil.IsVectorOut(pointIndex, script.frames[script.curFrameID].menuItems))
 			{
 				return 0;
 			}
-			return script.frames[script.curFrameID].ࡾ.Count;
+			return script.frames[script.curFrameID].menuItems.Count;
 		}
 		
 		public void PointLocalUpdata(int frame, int index)
 		{
-			if (MyUtil.IsVectorOut(index, script.frames[script.curFrameID].ࡾ))
+			if (MyUtil.IsVectorOut(index, script.frames[script.curFrameID].menuItems))
 			{
 				return;
 			}
-			MenuItem item = (MenuItem)script.frames[script.curFrameID].ࡾ[index];
+			MenuItem item = (MenuItem)script.frames[script.curFrameID].menuItems[index];
 			if (item != null && item.rect != null)
 			{
 				pointerX = item.rect.x;
@@ -762,9 +762,9 @@ namespace Torlero.Game
 		
 		public int GetPointMax()
 		{
-			if (script.frames[script.curFrameID].ࡾ != null)
+			if (script.frames[script.curFrameID].menuItems != null)
 			{
-				return script.frames[script.curFrameID].ࡾ.Count;
+				return script.frames[script.curFrameID].menuItems.Count;
 			}
 			return 0;
 		}
@@ -775,11 +775,11 @@ namespace Torlero.Game
 			{
 				return;
 			}
-			if (MyUtil.IsVectorOut(index, script.frames[script.curFrameID].ࡾ))
+			if (MyUtil.IsVectorOut(index, script.frames[script.curFrameID].menuItems))
 			{
 				return;
 			}
-			MenuItem item = (MenuItem)script.frames[script.curFrameID].ࡾ[index];
+			MenuItem item = (MenuItem)script.frames[script.curFrameID].menuItems[index];
 			if (item.ࡲ == 6)
 			{
 				if (item.menu == null)
@@ -826,7 +826,7 @@ namespace Torlero.Game
 		
 		public void SetMenuAndMenu(int index)
 		{
-			MenuItem item = (MenuItem)script.frames[script.curFrameID].ࡾ[index];
+			MenuItem item = (MenuItem)script.frames[script.curFrameID].menuItems[index];
 			if (item.menu != null)
 			{
 				item.menu.showFocusText = true;
@@ -1065,11 +1065,11 @@ namespace Torlero.Game
 				Menu menu = (Menu)menus[currentMenu];
 				if (menu.script != null && menu.script.scriptText != null)
 				{
-					if (MyUtil.IsVectorOut(index, menu.script.frames[menu.script.curFrameID].ࡾ))
+					if (MyUtil.IsVectorOut(index, menu.script.frames[menu.script.curFrameID].menuItems))
 					{
 						return;
 					}
-					MenuItem item = (MenuItem)menu.script.frames[menu.script.curFrameID].ࡾ[index];
+					MenuItem item = (MenuItem)menu.script.frames[menu.script.curFrameID].menuItems[index];
 					item.data = text;
 					item.oi = show;
 					if (!show)
@@ -1116,11 +1116,11 @@ namespace Torlero.Game
 								break;
 							
 							case 80:
-								if (MyUtil.IsVectorOut(menu.pointIndex, menu.script.frames[menu.script.curFrameID].ࡾ))
+								if (MyUtil.IsVectorOut(menu.pointIndex, menu.script.frames[menu.script.curFrameID].menuItems))
 								{
 									return;
 								}
-								pointItem = (MenuItem)menu.script.frames[menu.script.curFrameID].ࡾ[menu.pointIndex];
+								pointItem = (MenuItem)menu.script.frames[menu.script.curFrameID].menuItems[menu.pointIndex];
 								equipIndex = -1;
 								if (pointItem != null && pointItem.rect != null)
 								{
@@ -1134,7 +1134,7 @@ namespace Torlero.Game
 									item.oi = false;
 									return;
 								}
-								text = role.equipment[equipIndex].GetUseString(Arm.es);
+								text = role.equipment[equipIndex].GetUseString(Arm.sellPriceMode);
 								break;
 							
 							case 66:
@@ -1177,7 +1177,7 @@ namespace Torlero.Game
 								}
 								skill = (Skill)Win.MENU_BUY[dataIndex];
 								skillId = skill.indexOfIni;
-								text = skill.wy;
+								text = skill.strName;
 								text += Skill.GetString(skillId);
 								break;
 							
@@ -1201,11 +1201,11 @@ namespace Torlero.Game
 								for (i = 0; i < item.pic.actions[dataIndex].frames.Length; i++)
 								{
 									frame = item.pic.actions[dataIndex].frames[i];
-									if (item.pic.frames[frame].ࡾ != null)
+									if (item.pic.frames[frame].menuItems != null)
 									{
-										for (j = 0; j < item.pic.frames[frame].ࡾ.Count; j++)
+										for (j = 0; j < item.pic.frames[frame].menuItems.Count; j++)
 										{
-											child = (MenuItem)item.pic.frames[frame].ࡾ[j];
+											child = (MenuItem)item.pic.frames[frame].menuItems[j];
 											child.itemData = tag;
 										}
 									}
@@ -1593,7 +1593,7 @@ namespace Torlero.Game
 			{
 				return -1;
 			}
-			if (script.frames[frame].ࡾ == null)
+			if (script.frames[frame].menuItems == null)
 			{
 				return -1;
 			}
@@ -1602,9 +1602,9 @@ namespace Torlero.Game
 			MenuItem item;
 			int size, rectX, rectY, rectWidth, rectHeight, step, speed, half, j;
 			MenuItem other;
-			for (i = 0; i < script.frames[frame].ࡾ.Count; i++)
+			for (i = 0; i < script.frames[frame].menuItems.Count; i++)
 			{
-				item = (MenuItem)script.frames[frame].ࡾ[i];
+				item = (MenuItem)script.frames[frame].menuItems[i];
 				if (item.IsPoint())
 				{
 					continue;
@@ -1762,9 +1762,9 @@ namespace Torlero.Game
 			// touched. This stops a stale press from triggering on a later release.
 			if (state == 2)
 			{
-				for (j = 0; j < script.frames[frame].ࡾ.Count; j++)
+				for (j = 0; j < script.frames[frame].menuItems.Count; j++)
 				{
-					other = (MenuItem)script.frames[frame].ࡾ[j];
+					other = (MenuItem)script.frames[frame].menuItems[j];
 					other.os = 0;
 				}
 			}
@@ -1868,7 +1868,7 @@ namespace Torlero.Game
 						// not handle them.
 						if (IsCMenu())
 						{
-							item = (MenuItem)script.frames[script.curFrameID].ࡾ[childItem];
+							item = (MenuItem)script.frames[script.curFrameID].menuItems[childItem];
 							if (item.menu != null)
 							{
 								item.menu.KeyPressed(key);

@@ -113,7 +113,7 @@ namespace Torlero.Game
 		public static void InitData(string missionFileName)
 		{
 			AMSSqlTable = new FinalData(missionFileName);
-			for (int i = 0; i < AMSSqlTable.ࢮ; i++)
+			for (int i = 0; i < AMSSqlTable.DataLineNum; i++)
 			{
 				Win.Script_AddValue("M" + i, 0);
 			}
@@ -124,17 +124,17 @@ namespace Torlero.Game
 		/// </summary>
 		public static int GetMissionOKNum()
 		{
-			int num = 0;
-			for (int i = 0; i < AMSSqlTable.ࢮ; i++)
+			int doneCount = 0;
+			for (int i = 0; i < AMSSqlTable.DataLineNum; i++)
 			{
 				int value = Win.GetValue("M" + i);
 				if (value == 2 || value == 3)
 				{
-					num++;
+					doneCount++;
 				}
 			}
-			Achieve.whNUM = num;
-			return num;
+			Achieve.finishedMissionCount = doneCount;
+			return doneCount;
 		}
 
 		/// <summary>
@@ -142,13 +142,13 @@ namespace Torlero.Game
 		/// </summary>
 		public static string[] GetMissionName()
 		{
-			string[] array = new string[mstSql.Count];
+			string[] names = new string[mstSql.Count];
 			for (int i = 0; i < mstSql.Count; i++)
 			{
-				int[] array2 = (int[])mstSql[i];
-				array[i] = AMSSqlTable.GetString(0, array2[0]);
+				int[] entry = (int[])mstSql[i];
+				names[i] = AMSSqlTable.GetString(0, entry[0]);
 			}
-			return array;
+			return names;
 		}
 
 		/// <summary>
@@ -159,9 +159,9 @@ namespace Torlero.Game
 		{
 			string str = AMSSqlTable.GetString(0, mId);
 			Win.SetValues("M" + mId, 1);
-			int[] array = new int[1];
-			array[0] = mId;
-			mstSql.Add(array);
+			int[] entry = new int[1];
+			entry[0] = mId;
+			mstSql.Add(entry);
 		}
 
 		/// <summary>
@@ -172,8 +172,8 @@ namespace Torlero.Game
 		{
 			for (int i = 0; i < mstSql.Count; i++)
 			{
-				int[] array = (int[])mstSql[i];
-				if (array[0] == mId)
+				int[] entry = (int[])mstSql[i];
+				if (entry[0] == mId)
 				{
 					// The value in column 6 decides the new status: 2 resets the mission to 0, and
 					// anything else sets it to 3.
@@ -244,7 +244,7 @@ namespace Torlero.Game
 			SoftMessage.AddMessage("得到任务奖励");
 			// Increments the counter without recounting, so a later GetMissionOKNum replaces this
 			// value.
-			Achieve.whNUM++;
+			Achieve.finishedMissionCount++;
 			return 0;
 		}
 
@@ -282,22 +282,22 @@ namespace Torlero.Game
 		public static int[] GetMissionGroup(int downMissionID)
 		{
 			ArrayList arrayList = new ArrayList();
-			for (int i = 0; i < AMSSqlTable.ࢮ; i++)
+			for (int i = 0; i < AMSSqlTable.DataLineNum; i++)
 			{
 				if (AMSSqlTable.GetValue(i, 1) == downMissionID)
 				{
-					int[] array = new int[1];
-					array[0] = i;
-					arrayList.Add(array);
+					int[] entry = new int[1];
+					entry[0] = i;
+					arrayList.Add(entry);
 				}
 			}
-			int[] array2 = new int[arrayList.Count];
-			for (int j = 0; j < array2.Length; j++)
+			int[] ids = new int[arrayList.Count];
+			for (int j = 0; j < ids.Length; j++)
 			{
-				int[] array3 = (int[])arrayList[j];
-				array2[j] = array3[0];
+				int[] entry = (int[])arrayList[j];
+				ids[j] = entry[0];
 			}
-			return array2;
+			return ids;
 		}
 
 		/// <summary>
@@ -312,10 +312,10 @@ namespace Torlero.Game
 			}
 			for (int i = 0; i < ids.Length; i++)
 			{
-				int num = ids[i];
-				if (GetMissionState(num) != 3)
+				int missionId = ids[i];
+				if (GetMissionState(missionId) != 3)
 				{
-					return num;
+					return missionId;
 				}
 			}
 			return -1;

@@ -1120,14 +1120,14 @@ namespace Torlero.Game
             for (int count = ((ActData)this).actions[frame].frames.Length, i = 0; i < count; i++)
             {
                 int part = ((ActData)this).actions[frame].frames[i];
-                int size = frames[part].rect_a.x + frames[part].rect_a.y + frames[part].rect_a.w + frames[part].rect_a.h;
+                int size = frames[part].attackRect.x + frames[part].attackRect.y + frames[part].attackRect.w + frames[part].attackRect.h;
                 // A box whose fields sum to zero is treated as no attack box.
                 if (size != 0)
                 {
-                    int attackX = frames[part].rect_a.x + this.worldX + Win.cameraX;
-                    int attackY = frames[part].rect_a.y + this.worldY + Win.cameraY;
-                    int attackW = frames[part].rect_a.w;
-                    int attackH = frames[part].rect_a.h;
+                    int attackX = frames[part].attackRect.x + this.worldX + Win.cameraX;
+                    int attackY = frames[part].attackRect.y + this.worldY + Win.cameraY;
+                    int attackW = frames[part].attackRect.w;
+                    int attackH = frames[part].attackRect.h;
                     Torlero.Game.Rection body = target.GetBodyRect();
                     if (body != null)
                     {
@@ -1236,41 +1236,41 @@ namespace Torlero.Game
             }
             this.attack = new Torlero.Game.Attack(attackId, this, attackLevel);
             this.attack.hitName = effect;
-            this.attack.ࠕ = 1;
+            this.attack.ignoreHitLock = 1;
             // selfStop > 0 also sets the target stop to selfStop + 2, unless targetStop > 0
             // overrides it below. A value of -1 forces zero, and 0 keeps the attack's default.
             if (selfStop > 0)
             {
-                this.attack.fj = selfStop;
-                this.attack.fk = selfStop + 2;
+                this.attack.hitStop = selfStop;
+                this.attack.hitPause = selfStop + 2;
             }
             else
             {
                 if (selfStop == -1)
                 {
-                    this.attack.fj = 0;
+                    this.attack.hitStop = 0;
                 }
             }
             if (targetStop > 0)
             {
-                this.attack.fk = targetStop;
+                this.attack.hitPause = targetStop;
             }
             else
             {
                 if (targetStop == -1)
                 {
-                    this.attack.fk = 0;
+                    this.attack.hitPause = 0;
                 }
             }
             // damagePercent > 0 scales the damage; for example, 150 makes 40 into 60. A negative
             // value zeroes it, and 0 leaves it as is.
             if (damagePercent > 0)
             {
-                this.attack.ࣈ = Win.GetNumCent(this.attack.ࣈ, damagePercent);
+                this.attack.power = Win.GetNumCent(this.attack.power, damagePercent);
             }
             if (damagePercent < 0)
             {
-                this.attack.ࣈ = 0;
+                this.attack.power = 0;
             }
             this.curFrame = 0;
             this.keepFrame = frameFlag;
@@ -1322,7 +1322,7 @@ namespace Torlero.Game
             Torlero.Game.ExcepState excep = IsExceptions(16);
             if (excep != null)
             {
-                return this.defendPower * excep.value4 / 100;
+                return this.defendPower * excep.defense / 100;
             }
             return 0;
         }
@@ -1557,11 +1557,11 @@ namespace Torlero.Game
             // same attack id, so one swing lands only once.
             if (target.hitLock > 0 && attack != null)
             {
-                if (attack.ࠕ == 0)
+                if (attack.ignoreHitLock == 0)
                 {
                     return false;
                 }
-                if (target.lastAttackId == attack.ࡠ)
+                if (target.lastAttackId == attack.id)
                 {
                     return false;
                 }
@@ -1680,13 +1680,13 @@ namespace Torlero.Game
                             hit = true;
                             npc.InitSuffer(this.attack, point, this);
                             // The equipment proc chance is a percentage rolled per hit target.
-                            if (Torlero.Game.Arm.ࢱ > 0 && Win.GetRandom(0, 100) < Torlero.Game.Arm.ࢱ)
+                            if (Torlero.Game.Arm.equipEffectRate > 0 && Win.GetRandom(0, 100) < Torlero.Game.Arm.equipEffectRate)
                             {
-                                npc.AddException(Torlero.Game.Arm.ew);
+                                npc.AddException(Torlero.Game.Arm.equipEffectState);
                             }
                             // A grab attack stops after the first target and returns before
                             // PowerGet, so grabs grant no power.
-                            if (attack != null && attack.ࡐ == true)
+                            if (attack != null && attack.grab == true)
                             {
                                 return hit;
                             }
@@ -1739,7 +1739,7 @@ namespace Torlero.Game
         {
             if (this.forceAttackType != -1 && this.attack != null)
             {
-                this.attack.fn = this.forceAttackType;
+                this.attack.attackType = this.forceAttackType;
                 this.attackType = this.forceAttackType;
             }
         }
@@ -2191,7 +2191,7 @@ namespace Torlero.Game
                             this.worldX = this.worldX + this.stepX;
                             this.curPosY = this.curPosY + this.stepY;
                             this.worldY = this.worldY + this.stepY;
-                            switch (this.attack.fn)
+                            switch (this.attack.attackType)
                             {
                                 case 0:
                                     {
@@ -2223,7 +2223,7 @@ namespace Torlero.Game
                 SetAction(this.curCycleID);
                 if (this.roleId == 0)
                 {
-                    if (this.attack != null && this.attack.fn != 3)
+                    if (this.attack != null && this.attack.attackType != 3)
                     {
                         RoleFight();
                     }
@@ -2244,7 +2244,7 @@ namespace Torlero.Game
                 {
                     if (this.attack != null)
                     {
-                        switch (this.attack.fn)
+                        switch (this.attack.attackType)
                         {
                             case 0:
                                 {
@@ -2638,7 +2638,7 @@ namespace Torlero.Game
                     skillAttack = Win.GetNumCent(this.attackPower, skillAttack);
                     result = result + skillAttack;
                 }
-                return result + GetAttackUP() + Torlero.Game.Arm.ࢥ;
+                return result + GetAttackUP() + Torlero.Game.Arm.playerAttackBonus;
             }
             return result + GetAttackUP();
         }
@@ -2647,7 +2647,7 @@ namespace Torlero.Game
         {
             if (this.roleId == 0)
             {
-                return this.defendPower + GetDefendUP() + Torlero.Game.Arm.ࡩ;
+                return this.defendPower + GetDefendUP() + Torlero.Game.Arm.playerDefenseBonus;
             }
             return this.defendPower + GetDefendUP();
         }
@@ -2666,7 +2666,7 @@ namespace Torlero.Game
                 for (int i = 0; i < this.exceptions.Count; i++)
                 {
                     Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
-                    if (excep.value16 == 1)
+                    if (excep.blockAI == 1)
                     {
                         return false;
                     }
@@ -2884,19 +2884,19 @@ namespace Torlero.Game
             }
             // Hit lock and the attack id are stored before the dodge roll, so a dodged attack
             // still cannot re-hit during the lock.
-            this.hitLock = hit.strCost;
-            this.lastAttackId = hit.ࡠ;
+            this.hitLock = hit.hitLock;
+            this.lastAttackId = hit.id;
             // A held fighter cannot dodge.
             if (IsPass() == true && this.isHeld == false)
             {
                 Win.AddAttackNum(1, point.x, point.y, 0, 2, 1, 0);
                 return;
             }
-            if (hit.ࡢ.Count > 0)
+            if (hit.hitMarkRanges.Count > 0)
             {
-                for (int i = 0; i < hit.ࡢ.Count; i++)
+                for (int i = 0; i < hit.hitMarkRanges.Count; i++)
                 {
-                    int[] range = (int[])hit.ࡢ[i];
+                    int[] range = (int[])hit.hitMarkRanges[i];
                     Win.AddAttackNum(1, point.x, point.y, 0, Win.GetRandom(range[0], range[1]), 0, point.Angle);
                 }
             }
@@ -2906,15 +2906,15 @@ namespace Torlero.Game
             }
             // Airborne targets hit by an attack without lift get a juggle version of it, keeping
             // the original damage.
-            if (this.height != this.floatHeight && hit.fl == 0 && hit.ࡐ == false && hit.ࢄ != 15)
+            if (this.height != this.floatHeight && hit.liftSpeed == 0 && hit.grab == false && hit.hitType != 15)
             {
-                int oldPower = hit.ࣈ;
-                hit.SetAttack(1, attacker, hit.ࡔ);
-                hit.ࣈ = oldPower;
+                int oldPower = hit.power;
+                hit.SetAttack(1, attacker, hit.knockMode);
+                hit.power = oldPower;
             }
             // ࡔ 0 and 1 set the knock direction from the attacker's facing; 2 pushes away from the
             // contact point.
-            switch (hit.ࡔ)
+            switch (hit.knockMode)
             {
                 case 0:
                     {
@@ -2966,12 +2966,12 @@ namespace Torlero.Game
                         break;
                     }
             }
-            this.stateLength = hit.itemValue;
-            this.hitPause = hit.fk;
-            this.hurtLength = hit.lukCost;
+            this.stateLength = hit.stateLength;
+            this.hitPause = hit.hitPause;
+            this.hurtLength = hit.hurtLength;
             if (attacker != null)
             {
-                attacker.hitStop = hit.fj;
+                attacker.hitStop = hit.hitStop;
             }
             // A keepAlive bullet that is struck is reflected: it takes the attacker's attack and
             // moves away from the attacker.
@@ -2983,8 +2983,8 @@ namespace Torlero.Game
                 }
                 else
                 {
-                    this.attack.fn = attacker.attack.fn;
-                    this.attack.ࣈ = attacker.attack.ࣈ;
+                    this.attack.attackType = attacker.attack.attackType;
+                    this.attack.power = attacker.attack.power;
                     this.stepX = Win.Abs(this.stepX);
                     this.flip = 0;
                     if (attacker.worldX >= this.worldX)
@@ -2994,16 +2994,16 @@ namespace Torlero.Game
                     }
                 }
             }
-            int damage = hit.ࣈ;
+            int damage = hit.power;
             if (this.type == 1 || this.type == 0 || this.type == 3)
             {
                 if (this.type == 0 || this.type == 3)
                 {
-                    damage = Win.GetAttack1(hit.ࣈ, this.defendPower);
+                    damage = Win.GetAttack1(hit.power, this.defendPower);
                 }
                 if (this.type == 1)
                 {
-                    damage = Win.GetAttack2(hit.ࣈ, this.defendPower);
+                    damage = Win.GetAttack2(hit.power, this.defendPower);
                 }
                 // Effect 4 doubles damage taken, and effect 6 on the attacker replaces damage with
                 // 1–10. The no-damage type 15 wins over both.
@@ -3015,11 +3015,11 @@ namespace Torlero.Game
                 {
                     damage = Win.GetRandom(1, 10);
                 }
-                if (hit.ࡄ >= 0 && Win.GetRandom(0, 100) < hit.exceptionRate)
+                if (hit.exceptionId >= 0 && Win.GetRandom(0, 100) < hit.exceptionRate)
                 {
-                    AddException(hit.ࡄ, hit.exceptionPower);
+                    AddException(hit.exceptionId, hit.exceptionPower);
                 }
-                if (hit.ࢄ == 15)
+                if (hit.hitType == 15)
                 {
                     damage = 0;
                 }
@@ -3085,7 +3085,7 @@ namespace Torlero.Game
                 }
                 this.objNpc = null;
             }
-            if (IisPower() == false && this.type != 1 && hit.ࢄ != 15)
+            if (IisPower() == false && this.type != 1 && hit.hitType != 15)
             {
                 ScriptReset();
             }
@@ -3098,14 +3098,14 @@ namespace Torlero.Game
             {
                 if (this.type == 1 || this.type == 0 || this.type == 3)
                 {
-                    if (interrupt == true && hit.ࢄ != 15)
+                    if (interrupt == true && hit.hitType != 15)
                     {
                         ScriptReset();
                         ResetAttackParam();
                         // resistGrab leaves isActing as reset, so the grab does not take hold.
                         if (this.resistGrab == false)
                         {
-                            this.isActing = hit.ࡐ;
+                            this.isActing = hit.grab;
                         }
                         if (this.isActing == true)
                         {
@@ -3116,11 +3116,11 @@ namespace Torlero.Game
                             this.isGrabbed = true;
                             this.loopFrame = 0;
                         }
-                        this.pushX = hit.itemValue2;
-                        this.liftSpeed = hit.fl;
-                        this.liftLength = hit.extra;
-                        this.fallLength = hit.levelRequired;
-                        if (hit.ࢄ != 15)
+                        this.pushX = hit.pushX;
+                        this.liftSpeed = hit.liftSpeed;
+                        this.liftLength = hit.liftLength;
+                        this.fallLength = hit.fallLength;
+                        if (hit.hitType != 15)
                         {
                             // A fighter already lying down only replays the impact. An airborne
                             // one only changes state if the hit lifts.
@@ -3132,15 +3132,15 @@ namespace Torlero.Game
                             {
                                 if (this.height == this.floatHeight)
                                 {
-                                    this.state = hit.fh;
-                                    this.sufferState = hit.ࡿ;
+                                    this.state = hit.targetState;
+                                    this.sufferState = hit.sufferState;
                                 }
                                 else
                                 {
                                     if (this.liftSpeed != 0)
                                     {
-                                        this.state = hit.fh;
-                                        this.sufferState = hit.ࡿ;
+                                        this.state = hit.targetState;
+                                        this.sufferState = hit.sufferState;
                                     }
                                 }
                             }
@@ -3171,7 +3171,7 @@ namespace Torlero.Game
             }
             if (hit.changed)
             {
-                hit.SetAttack(hit.baseId, attacker, hit.ࡔ, false);
+                hit.SetAttack(hit.baseId, attacker, hit.knockMode, false);
             }
             if (curCycleID >= 7 && this.type <= 1)
             {
@@ -3198,7 +3198,7 @@ namespace Torlero.Game
 
             if (this.isDead == false && this.hp > 0)
             {
-                if (this.height != this.floatHeight && this.isHeld == false && IisPower() == false && this.type <= 1 && hit.ࢄ != 15)
+                if (this.height != this.floatHeight && this.isHeld == false && IisPower() == false && this.type <= 1 && hit.hitType != 15)
                 {
                     SetAction(4);
                 }
@@ -3935,7 +3935,7 @@ namespace Torlero.Game
             if (excep != null)
             {
                 this.effectMode = 1;
-                if (excep.ࡤ % 3 == 0)
+                if (excep.time % 3 == 0)
                 {
                     Win.Script_AddNpc3(this.picName, 0, 0, 0, this.curCycleID, 0, this, 0, 0, 0, 0, 0, 0, false, 0, 0, 0, 0, 1, 0, 0, true, 0, 0, 0, 0, 0, 50, "0xff0000", 0);
                 }
@@ -4004,10 +4004,10 @@ namespace Torlero.Game
             for (int i = 0; i < this.exceptions.Count; i++)
             {
                 Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
-                if (Torlero.Game.Plays.exceptionAni != null && excep.ࡅ > 0)
+                if (Torlero.Game.Plays.exceptionAni != null && excep.iconAction > 0)
                 {
                     int offset = 0;
-                    switch ((int)excep.value12)
+                    switch ((int)excep.iconOffsetMode)
                     {
                         case 1:
                             {
@@ -4022,19 +4022,19 @@ namespace Torlero.Game
                             }
                     }
 
-                    if (excep.ࡤ < excep.value11 && excep.he != 0)
+                    if (excep.time < excep.endIconTime && excep.endIconAction != 0)
                     {
-                        excep.ࡅ = excep.he;
+                        excep.iconAction = excep.endIconAction;
                     }
                     if (Torlero.Game.Plays.exceptionAni != null && ((ActData)Torlero.Game.Plays.exceptionAni).actions != null)
                     {
-                        Torlero.Game.Plays.exceptionAni.DrawAnimation(g, x, y + this.height - offset, excep.ࡅ, 0, Win.frameCount);
+                        Torlero.Game.Plays.exceptionAni.DrawAnimation(g, x, y + this.height - offset, excep.iconAction, 0, Win.frameCount);
                     }
 
                 }
                 this.tintColor = excep.color;
                 this.opacity = excep.alpha;
-                switch (excep.ࠔ)
+                switch (excep.id)
                 {
                     case 2:
                     case 3:
@@ -4042,10 +4042,10 @@ namespace Torlero.Game
                         {
                             // Damage over time only ticks while HP is above the tick, so it never
                             // kills.
-                            if (excep.ࡤ % excep.value3 == 0 && this.hp > excep.gw)
+                            if (excep.time % excep.tickInterval == 0 && this.hp > excep.hp)
                             {
-                                this.hp = this.hp - excep.gw;
-                                Win.AddAttackNum(0, this.worldX + Win.cameraX, this.worldY + Win.cameraY, excep.gw, 0, 0, 0);
+                                this.hp = this.hp - excep.hp;
+                                Win.AddAttackNum(0, this.worldX + Win.cameraX, this.worldY + Win.cameraY, excep.hp, 0, 0, 0);
                             }
                             break;
                         }
@@ -4061,20 +4061,20 @@ namespace Torlero.Game
                         {
                             if (Win.rage > 0)
                             {
-                                Win.rage = excep.ࡤ / Win.rageFramesPerPoint;
+                                Win.rage = excep.time / Win.rageFramesPerPoint;
                             }
                             break;
                         }
                 }
-                excep.ࡤ--;
+                excep.time--;
                 // The effect name floats up during its first 10 frames.
-                if (excep.ࡤ > excep.hf - 10)
+                if (excep.time > excep.duration - 10)
                 {
-                    Win.DrawString(g, excep.name, x - Torlero.Game.MCanvas.lj, y + i * Torlero.Game.MCanvas.lk - (excep.hf - excep.ࡤ), 0);
+                    Win.DrawString(g, excep.name, x - Torlero.Game.MCanvas.lj, y + i * Torlero.Game.MCanvas.lk - (excep.duration - excep.time), 0);
                 }
-                if (excep.ࡤ <= 0)
+                if (excep.time <= 0)
                 {
-                    switch ((int)excep.ࠔ)
+                    switch ((int)excep.id)
                     {
                         case 15:
                             {
@@ -4109,7 +4109,7 @@ namespace Torlero.Game
             {
                 this.exceptions = new ArrayList();
             }
-            if (id < 0 || id > Torlero.Game.ExcepState.data.ࢮ)
+            if (id < 0 || id > Torlero.Game.ExcepState.data.DataLineNum)
             {
                 return;
             }
@@ -4118,7 +4118,7 @@ namespace Torlero.Game
                 Torlero.Game.ExcepState excep = new Torlero.Game.ExcepState(id);
                 if (time != 0)
                 {
-                    excep.hf = excep.ࡤ = time;
+                    excep.duration = excep.time = time;
                 }
                 this.exceptions.Add(excep);
             }
@@ -4127,9 +4127,9 @@ namespace Torlero.Game
                 for (int i = 0; i < this.exceptions.Count; i++)
                 {
                     Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
-                    if (excep.ࠔ == id && time != 0)
+                    if (excep.id == id && time != 0)
                     {
-                        excep.hf = excep.ࡤ = time;
+                        excep.duration = excep.time = time;
                     }
                 }
             }
@@ -4144,7 +4144,7 @@ namespace Torlero.Game
             for (int i = 0; i < this.exceptions.Count; i++)
             {
                 Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
-                if (excep.ࠔ == id)
+                if (excep.id == id)
                 {
                     this.exceptions.RemoveAt(i--);
                 }
@@ -4160,7 +4160,7 @@ namespace Torlero.Game
             for (int i = 0; i < this.exceptions.Count; i++)
             {
                 Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
-                if (excep.ࠔ == id)
+                if (excep.id == id)
                 {
                     return true;
                 }
@@ -4177,7 +4177,7 @@ namespace Torlero.Game
             for (int i = 0; i < this.exceptions.Count; i++)
             {
                 Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
-                if (excep.ࠔ == id)
+                if (excep.id == id)
                 {
                     return excep;
                 }
@@ -4215,13 +4215,13 @@ namespace Torlero.Game
             for (int i = 0; i < this.exceptions.Count; i++)
             {
                 Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
-                if (excep.ࠔ == 14 || excep.ࠔ == 17)
+                if (excep.id == 14 || excep.id == 17)
                 {
-                    if (excep.ࡥ >= this.speed)
+                    if (excep.speedDown >= this.speed)
                     {
                         return this.speed - this.speed / 5;
                     }
-                    return excep.ࡥ;
+                    return excep.speedDown;
                 }
             }
             return 0;
@@ -4263,7 +4263,7 @@ namespace Torlero.Game
             for (int i = 0; i < this.exceptions.Count; i++)
             {
                 Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
-                if (excep.value14 == 1)
+                if (excep.blockUpdate == 1)
                 {
                     return false;
                 }
@@ -4280,7 +4280,7 @@ namespace Torlero.Game
             for (int i = 0; i < this.exceptions.Count; i++)
             {
                 Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
-                if (excep.value15 == 1)
+                if (excep.blockAttack == 1)
                 {
                     return false;
                 }
@@ -4297,7 +4297,7 @@ namespace Torlero.Game
             for (int i = 0; i < this.exceptions.Count; i++)
             {
                 Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
-                if (excep.value13 == 1)
+                if (excep.blockMove == 1)
                 {
                     return false;
                 }

@@ -550,10 +550,10 @@ namespace Torlero.Game
 								// top as a bonus.
 								Win.money += Win.Abs(itemId);
 								System.String bonus = System.String.Empty;
-								if (Arm.ev > 0)
+								if (Arm.moneyBonus > 0)
 								{
-									Win.money += Arm.ev;
-									bonus = "+" + Arm.ev;
+									Win.money += Arm.moneyBonus;
+									bonus = "+" + Arm.moneyBonus;
 								}
 								MinMessage.AddMessage("获得金钱 " + Win.Abs(itemId) + bonus);
 							}
@@ -599,7 +599,7 @@ namespace Torlero.Game
 						{
 							item = new Arm(itemId);
 						}
-						module = item.ࡎ;
+						module = item.iconId;
 					}
 					else
 					{

@@ -76,7 +76,7 @@ namespace Torlero.Game
 				{
 					if(SetKeyList[i].bSort==USE_GOODS)
 					{
-						SetKeyList[i].arm.Reset=-1;
+						SetKeyList[i].arm.setKeyIndex=-1;
 					}
 					else
 					{
@@ -97,7 +97,7 @@ namespace Torlero.Game
 			// it moved to another key.
 			for (int i = 0; i < SetKeyList.Length; i++)
 			{
-				if (SetKeyList[i] != null && SetKeyList[i].bSort == USE_GOODS && SetKeyList[i].arm.Reset != i)
+				if (SetKeyList[i] != null && SetKeyList[i].bSort == USE_GOODS && SetKeyList[i].arm.setKeyIndex != i)
 				{
 					SetKeyList[i] = null;
 				}
@@ -140,13 +140,13 @@ namespace Torlero.Game
 				{
 					// Setting the same item onto the slot it already occupies acts as a toggle and
 					// empties the slot.
-					if (SetKeyList[key].arm.Reset == key && SetKeyList[key].arm.id == arm.id)
+					if (SetKeyList[key].arm.setKeyIndex == key && SetKeyList[key].arm.id == arm.id)
 					{
-						SetKeyList[key].arm.Reset = -1;
+						SetKeyList[key].arm.setKeyIndex = -1;
 						SetKeyList[key] = null;
 						return;
 					}
-					SetKeyList[key].arm.Reset = -1;
+					SetKeyList[key].arm.setKeyIndex = -1;
 				}
 				else
 				{
@@ -158,7 +158,7 @@ namespace Torlero.Game
 			SetKeyList[key] = new SetKey();
 			SetKeyList[key].bSort = USE_GOODS;
 			SetKeyList[key].arm = arm;
-			SetKeyList[key].arm.Reset = key;
+			SetKeyList[key].arm.setKeyIndex = key;
 			
 			// The item's Reset now names only the new key, so Reset() clears any other slot it was
 			// on before.
@@ -181,7 +181,7 @@ namespace Torlero.Game
 			{
 				if (SetKeyList[key].bSort == USE_GOODS)
 				{
-					SetKeyList[key].arm.Reset = -1;
+					SetKeyList[key].arm.setKeyIndex = -1;
 				}
 				else
 				{
@@ -238,7 +238,7 @@ namespace Torlero.Game
 			}
 
 			int movIndex = 0;
-			int buffLog = 0;
+			int number = 0;
 			if (SetKeyList[iSetkey_index].bSort == USE_SKILL)
 			{
 				movIndex = SetKeyList[iSetkey_index].skill.icon;
@@ -248,12 +248,12 @@ namespace Torlero.Game
 				}
 				// Reads the skill's level entry; for items this value is the remaining count drawn
 				// under the icon.
-				buffLog = Skill.useSkillCD[SetKeyList[iSetkey_index].skill.indexOfIni];
+				number = Skill.useSkillCD[SetKeyList[iSetkey_index].skill.indexOfIni];
 			}
 			else
 			{
-				movIndex = SetKeyList[iSetkey_index].arm.ࡎ;
-				buffLog = SetKeyList[iSetkey_index].arm.count;
+				movIndex = SetKeyList[iSetkey_index].arm.iconId;
+				number = SetKeyList[iSetkey_index].arm.count;
 			}
 
 			Win.DrawIcon(g, SetKeyList[iSetkey_index].bSort, movIndex, posX, posY);
@@ -261,13 +261,13 @@ namespace Torlero.Game
 			if (SetKeyList[iSetkey_index] != null && SetKeyList[iSetkey_index].bSort == USE_GOODS)
 			{
 				System.Text.StringBuilder strNum = new System.Text.StringBuilder();
-				strNum.Append(buffLog);
+				strNum.Append(number);
 
 				Win.DrawImageNum(g, strNum.ToString(), posX, posY, 0);
 
 				// An item whose count has reached zero is removed from the bar after its last
 				// draw.
-				if (buffLog <= 0)
+				if (number <= 0)
 				{
 					SetKeyList[iSetkey_index] = null;
 				}
@@ -286,19 +286,19 @@ namespace Torlero.Game
 				if (Skill.CD[skillIndex] > 0)
 				{
 					//剩余冷却时间
-					int spMov = Skill.CD[skillIndex];
+					int cooldownLeft = Skill.CD[skillIndex];
 					//冷却总时间
 					int cdTotal = Skill.CDDir[skillIndex];
 					//宽
 					int iMovWidth = Win.ani.rects[movIndex].w;
 					int iMovHeigh = Win.ani.rects[movIndex].h;
 					//做图索引
-					int indexImg = Win.GetLoadIndex(spMov, cdTotal, iMovHeigh);
-					Rection roles1 = new Rection(0, 0, iMovWidth, indexImg);
+					int coverHeight = Win.GetLoadIndex(cooldownLeft, cdTotal, iMovHeigh);
+					Rection coverClip = new Rection(0, 0, iMovWidth, coverHeight);
 					int dirImageIndex = 555555;
-					Win.ani.DrawModule(g, posX, posY, movIndex, 0, roles1, 0, 0, 100, dirImageIndex);
+					Win.ani.DrawModule(g, posX, posY, movIndex, 0, coverClip, 0, 0, 100, dirImageIndex);
 
-					Rection roles = new Rection(0, 0, iMovWidth, iMovHeigh);
+					Rection iconClip = new Rection(0, 0, iMovWidth, iMovHeigh);
 					if (Skill.CD[skillIndex] == 1)
 					{
 						dirImageIndex = 666666;
@@ -314,7 +314,7 @@ namespace Torlero.Game
 					// The extra overlay is drawn only in the last three ticks of the cooldown.
 					if (Skill.CD[skillIndex] < 4)
 					{
-						Win.ani.DrawModule(g, posX, posY, movIndex, 0, roles, 0, 0, 100, dirImageIndex);
+						Win.ani.DrawModule(g, posX, posY, movIndex, 0, iconClip, 0, 0, 100, dirImageIndex);
 					}
 				}
 			}
@@ -381,7 +381,7 @@ namespace Torlero.Game
 									//判断物品使用完，清理物品
 									if (SetKeyList[i].arm.count == 0)
 									{
-										SetKeyList[i].arm.Reset = -1;
+										SetKeyList[i].arm.setKeyIndex = -1;
 										SetKeyList[i] = null;
 									}
 								}

@@ -45,7 +45,7 @@ namespace Torlero.Game
 		/// <summary>
 		/// 技能名称
 		/// </summary>
-		internal string wy;
+		internal string strName;
 		
 		/// <summary>
 		/// 技能描述
@@ -117,7 +117,7 @@ namespace Torlero.Game
 		/// <summary>
 		/// 图标icon的图片编号
 		/// </summary>
-		internal int xf;
+		internal int imgID;
 		
 		/// <summary>
 		/// 技能编号
@@ -152,9 +152,9 @@ namespace Torlero.Game
 			iSetKeyIndex = -1;//默认快捷键为-1
 			
 			indexOfIni = index;
-			wy = Skill.skillData.GetString(0, index);
+			strName = Skill.skillData.GetString(0, index);
 			reqLev = Skill.skillData.GetValue(index, 1);
-			xf = Skill.skillData.GetValue(index, 2);
+			imgID = Skill.skillData.GetValue(index, 2);
 			CD_time = Skill.skillData.GetValue(index, 3);
 			costBase = Skill.skillData.GetValue(index, 4);
 			spenPV = Skill.skillData.GetValue(index, 5);
@@ -198,13 +198,13 @@ namespace Torlero.Game
 			// Each occupation owns ten consecutive rows, so occupation 2 covers rows 20 to 29.
 			for (int i = 0; i < 10; i++)
 			{
-				int check = RoleData.selectedRole * 10 + i;
+				int row = RoleData.selectedRole * 10 + i;
 				// Only skills with column 2 at or below Win.levelSkillNeed are refunded; the rest
 				// keep their levels.
-				if (useSkillCD[check] > 0 && skillData.GetValue(check, 2) <= Win.levelSkillNeed)
+				if (useSkillCD[row] > 0 && skillData.GetValue(row, 2) <= Win.levelSkillNeed)
 				{
-					SKILL_POINT += useSkillCD[check];
-					useSkillCD[check] = 0;
+					SKILL_POINT += useSkillCD[row];
+					useSkillCD[row] = 0;
 				}
 			}
 		}
@@ -218,8 +218,8 @@ namespace Torlero.Game
 			bool bResult = false;
 			for (int i = 0; i < 10; i++)
 			{
-				int check = (RoleData.selectedRole * 10) + i;
-				if (useSkillCD[check] > 0)
+				int row = (RoleData.selectedRole * 10) + i;
+				if (useSkillCD[row] > 0)
 				{//满足条件，滚出循环
 					bResult = true;
 					break;
@@ -231,12 +231,12 @@ namespace Torlero.Game
 		/// <summary>
 		/// 初始化结合技能使用
 		/// </summary>
-		/// <param name="str"></param>
-		public static void InitData(String str)
+		/// <param name="path"></param>
+		public static void InitData(String path)
 		{
-			skillData = new FinalData(str);
+			skillData = new FinalData(path);
 			
-			skillNumber = skillData.ࢮ;
+			skillNumber = skillData.DataLineNum;
 			
 			// Every per-skill array is reallocated, so existing levels and cooldowns are lost.
 			CD = new int[skillNumber];
@@ -268,7 +268,7 @@ namespace Torlero.Game
 		/// <returns></returns>
 		public static int GetIDinState(int id)
 		{
-			for (int i = 0; i < skillData.ࢮ; i++)
+			for (int i = 0; i < skillData.DataLineNum; i++)
 			{
 				// Searches by column 9, so the first row with a matching value wins; -1 means no
 				// match.
@@ -363,14 +363,14 @@ namespace Torlero.Game
 		/// <returns></returns>
 		public int getPrice()
 		{
-			int np = useSkillCD[indexOfIni];
-			if (np == 0)
+			int level = useSkillCD[indexOfIni];
+			if (level == 0)
 			{
 				return learnPrice;
 			}
 			// Learning at level zero costs learnPrice; after that the cost grows with level,
 			// scaled through GetNumCent(costBase, 30).
-			return upPrice + np * Win.GetNumCent(costBase, 30);
+			return upPrice + level * Win.GetNumCent(costBase, 30);
 		}
 
 		/// <summary>
@@ -399,29 +399,29 @@ namespace Torlero.Game
 			}
 
 			//主角能力判定
-			int iknowType = iSkillKeyIndex;
+			int skillIndex = iSkillKeyIndex;
 
 			//技能冷却中
-			if (CD[iknowType] > 0)
+			if (CD[skillIndex] > 0)
 			{
 				Win.player.skillState = 4;
 				return;
 			}
 
 			//动作判定中有 状态会影响技能发动
-			if (((Animation)Win.player).curCycleID == 1 && useSkillCD[iknowType] < 5 && Win.player.state != 14)
+			if (((Animation)Win.player).curCycleID == 1 && useSkillCD[skillIndex] < 5 && Win.player.state != 14)
 			{
 				return;
 			}
 
 			//技能属性判定
-			Skill skillData;
+			Skill skill;
 			// A fresh Skill is built on each use so the level-adjusted costs come from table data,
 			// not a cached object.
-			skillData = new Skill(iknowType);
+			skill = new Skill(skillIndex);
 
 			//发动技能所花费的MP调整
-			skillData.Updata();
+			skill.Updata();
 
 			//判定是不是符合当前状态发动条件
 			if (!Win.roleIsReAct(useType))
@@ -432,14 +432,14 @@ namespace Torlero.Game
 			}
 			
 			//查看当前法力能否释放技能,不够是否加蓝
-			if (Win.player.mp < skillData.spenPV)
+			if (Win.player.mp < skill.spenPV)
 			{
 				// When mana is short, one recovery item use is tried before the check is made
 				// again.
 				Win.instance.AmdUseGood(Win.player, 1);
 
 				//如果再次法力不足，警告
-				if (Win.player.mp < skillData.spenPV)
+				if (Win.player.mp < skill.spenPV)
 				{
 					MinMessage.AddMessage("法力不足!", 0xff0000);
 					Win.player.skillState = 4;
@@ -451,16 +451,16 @@ namespace Torlero.Game
 			Win.player.ResetAttackParam();
 			
 			//消耗体力
-			Win.stamina -= skillData.spenID;
+			Win.stamina -= skill.spenID;
 			
 			//增加攻击力持续时间
 			Win.player.targetPostionType = 10;
 			
 			//直接扣除蓝
-			Win.player.mp -= skillData.spenPV;
+			Win.player.mp -= skill.spenPV;
 				
 			//技能CD时间
-			CD[iknowType] = CDDir[iknowType] = skillData.CD_time;
+			CD[skillIndex] = CDDir[skillIndex] = skill.CD_time;
 			
 			//运行技能脚本
 			Win.player.StartScript(useType, true);

@@ -83,7 +83,7 @@ public class TouchGame
 				TouchGame.touchUI.DrawData(g, x, y, TouchGame.touchUI);
 				// The first rect of frame 0 is the joystick base, so its centre becomes the stick
 				// centre.
-				FrameRect frameRect = (FrameRect)TouchGame.touchUI.frames[0].rect[0];
+				FrameRect frameRect = (FrameRect)TouchGame.touchUI.frames[0].frameRects[0];
 				TouchGame.centerX = x + (int)frameRect.dx + (int)TouchGame.touchUI.rects[(int)frameRect.moduleID].w / 2;
 				TouchGame.centerY = y + (int)frameRect.dy + TouchGame.touchUI.rects[(int)frameRect.moduleID].h / 2;
 				int num = TouchGame.stickX;
@@ -183,18 +183,18 @@ public class TouchGame
 			int num2 = 10;
 			// A held item whose owning touch has moved off it is released, so a finger sliding
 			// away acts as a lift.
-			for (int i = 0; i < TouchGame.touchUI.frames[num].ࡾ.Count; i++)
+			for (int i = 0; i < TouchGame.touchUI.frames[num].menuItems.Count; i++)
 			{
-				MenuItem menuItem = (MenuItem)TouchGame.touchUI.frames[num].ࡾ[i];
+				MenuItem menuItem = (MenuItem)TouchGame.touchUI.frames[num].menuItems[i];
 				if (!MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem.rect.x + TouchGame.touchUI.curPosX, (int)menuItem.rect.y + TouchGame.touchUI.curPosY, menuItem.rect.w, menuItem.rect.h) && menuItem.os == 3 && menuItem.ࡺ == touchId)
 				{
 					menuItem.os = 2;
 					menuItem.ࡺ = -1;
 				}
 			}
-			for (int j = 0; j < TouchGame.touchUI.frames[num].ࡾ.Count; j++)
+			for (int j = 0; j < TouchGame.touchUI.frames[num].menuItems.Count; j++)
 			{
-				MenuItem menuItem2 = (MenuItem)TouchGame.touchUI.frames[num].ࡾ[j];
+				MenuItem menuItem2 = (MenuItem)TouchGame.touchUI.frames[num].menuItems[j];
 				if (MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem2.rect.x + TouchGame.touchUI.curPosX, (int)menuItem2.rect.y + TouchGame.touchUI.curPosY, menuItem2.rect.w, menuItem2.rect.h))
 				{
 					if (menuItem2.ࡺ == -1)
@@ -228,9 +228,9 @@ public class TouchGame
 			}
 			// States 1 and 3 mean held, and state 2 means just released. ࡑ makes the press keys
 			// fire once per hold.
-			for (int k = 0; k < TouchGame.touchUI.frames[num].ࡾ.Count; k++)
+			for (int k = 0; k < TouchGame.touchUI.frames[num].menuItems.Count; k++)
 			{
-				MenuItem menuItem3 = (MenuItem)TouchGame.touchUI.frames[num].ࡾ[k];
+				MenuItem menuItem3 = (MenuItem)TouchGame.touchUI.frames[num].menuItems[k];
 				int num3 = menuItem3.os;
 				int num6;
 				int num7;
@@ -628,9 +628,9 @@ public class TouchGame
 			if (TouchGame.IsOK() && TouchGame.touchUI != null)
 			{
 				int num2 = 10;
-				for (int i = 0; i < TouchGame.touchUI.frames[frame].ࡾ.Count; i++)
+				for (int i = 0; i < TouchGame.touchUI.frames[frame].menuItems.Count; i++)
 				{
-					MenuItem menuItem = (MenuItem)TouchGame.touchUI.frames[frame].ࡾ[i];
+					MenuItem menuItem = (MenuItem)TouchGame.touchUI.frames[frame].menuItems[i];
 					if (MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem.rect.x + TouchGame.touchUI.curPosX, (int)menuItem.rect.y + TouchGame.touchUI.curPosY, menuItem.rect.w, menuItem.rect.h))
 					{
 						// Item 5 counts as hit only when the Menu.menus stack is empty.
@@ -654,9 +654,9 @@ public class TouchGame
 		else if (TouchGame.touchUI != null)
 		{
 			int num3 = 10;
-			for (int j = 0; j < TouchGame.touchUI.frames[frame].ࡾ.Count; j++)
+			for (int j = 0; j < TouchGame.touchUI.frames[frame].menuItems.Count; j++)
 			{
-				MenuItem menuItem2 = (MenuItem)TouchGame.touchUI.frames[frame].ࡾ[j];
+				MenuItem menuItem2 = (MenuItem)TouchGame.touchUI.frames[frame].menuItems[j];
 				if (MyUtil.Collision(x - num3 / 2, y - num3 / 2, num3, num3, (int)menuItem2.rect.x + TouchGame.touchUI.curPosX, (int)menuItem2.rect.y + TouchGame.touchUI.curPosY, menuItem2.rect.w, menuItem2.rect.h))
 				{
 					num = j;

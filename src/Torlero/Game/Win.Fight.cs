@@ -341,7 +341,7 @@ namespace Torlero.Game
 			money -= s.getPrice();
 			Skill.SKILL_POINT--;
 			Skill.useSkillCD[s.indexOfIni]++;
-			ShowMessage(s.wy + " LV" + Skill.useSkillCD[s.indexOfIni]);
+			ShowMessage(s.strName + " LV" + Skill.useSkillCD[s.indexOfIni]);
 		}
 
 		/// <summary>

@@ -70,7 +70,7 @@ namespace Torlero.Game
 			int slot = -1;
 			if (key == 100)
 			{
-				MenuItem it = (MenuItem)m.script.frames[m.script.curFrameID].ࡾ[m.pointIndex];
+				MenuItem it = (MenuItem)m.script.frames[m.script.curFrameID].menuItems[m.pointIndex];
 				cmd = it.name;
 				if (it.ࡲ == 6 && it.menu != null)
 				{
@@ -191,7 +191,7 @@ namespace Torlero.Game
 				}
 				return;
 			}
-			ArrayList items = m.script.frames[m.script.curFrameID].ࡾ;
+			ArrayList items = m.script.frames[m.script.curFrameID].menuItems;
 			for (int i = 0; i < items.Count; i++)
 			{
 				it = (MenuItem)items[i];
@@ -220,7 +220,7 @@ namespace Torlero.Game
 		/// </summary>
 		static void ItemsText(Menu m)
 		{
-			ArrayList items = m.script.frames[m.script.curFrameID].ࡾ;
+			ArrayList items = m.script.frames[m.script.curFrameID].menuItems;
 			int descriptionIndex = -1;
 			for (int i = 0; i < items.Count; i++)
 			{

@@ -16,7 +16,7 @@ namespace Torlero.Game
 		{
 			FinalData d = new FinalData("/" + name + ".dat");
 			mapName = name;
-			int rows = d.ࢮ, cols = d.DataLen;
+			int rows = d.DataLineNum, cols = d.DataLen;
 			mapTile = ToInt(d.GetItemName(1));
 			short[][] tiles = new short[rows][];
 			byte[][] flips = new byte[rows][];

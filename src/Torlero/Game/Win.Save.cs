@@ -118,7 +118,7 @@ namespace Torlero.Game
 			Torlero.Game.RoleData.InitRoleData(new int[] { Torlero.Game.RoleData.selectedRole });
 			Arm[] equip = Torlero.Game.RoleData.GetRoleData(Torlero.Game.RoleData.selectedRole).equipment;
 			// The saved stats hold the equipment's bonuses; only Arm's static effects are put back.
-			Arm.ev = Arm.ࠅ = Arm.ࢱ = Arm.ew = 0;
+			Arm.moneyBonus = Arm.specialBTotal = Arm.equipEffectRate = Arm.equipEffectState = 0;
 			for (int k = 0; k < equip.Length; k++)
 			{
 				equip[k] = ReadArm(input);

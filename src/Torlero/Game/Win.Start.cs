@@ -57,7 +57,7 @@ namespace Torlero.Game
 			playTime = 0;
 			MENU_ARM.Clear();
 			attackNums.Clear();
-			Arm.ev = Arm.ࠅ = Arm.ࢱ = Arm.ew = 0;
+			Arm.moneyBonus = Arm.specialBTotal = Arm.equipEffectRate = Arm.equipEffectState = 0;
 			SetKey.ResetAll();
 			Skill.InitData("/skill.dat");
 			Skill.SKILL_POINT = 0;
