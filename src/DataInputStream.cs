@@ -31,9 +31,9 @@ internal class DataInputStream {
 		if (MyUtil.IsArrayOut(seek, bytebuf)) {
 			return false;
 		}
-		byte pos = bytebuf[seek];
+		byte value = bytebuf[seek];
 		seek++;
-		return pos != (byte) 0x00 ? true : false;
+		return value != (byte) 0x00 ? true : false;
 	}
 	/// <summary>
 	/// 读取long
@@ -140,7 +140,7 @@ internal class DataInputStream {
 			}
 			temp = GameMain.byteToString(bs);
 		} catch (Exception) {
-			GameMain.dy("字串读取时出错!!"+bytebuf.Length +"  "+ seek);
+			GameMain.DebugLog("字串读取时出错!!"+bytebuf.Length +"  "+ seek);
 		}
 		return temp;
 	}

@@ -35,7 +35,7 @@ public class GameMain : MonoBehaviour
     private Camera mainCamera;
 
     public static int fontSize = 20;
-    public static int scrTimeDif = 18;
+    public static int targetFrameRate = 18;
     public const int Platform_PC = 0;
     public const int Platform_Device = 1;
     public static int platform = Platform_Device;
@@ -54,7 +54,7 @@ public class GameMain : MonoBehaviour
     private Texture2D yintao;
 
     public static string errMsg;
-    private XMidlet jdm;
+    private XMidlet midlet;
     public static Texture2D pic;
 
     public int gametime;
@@ -68,11 +68,11 @@ public class GameMain : MonoBehaviour
     //是否测试状态
     public static bool bshowTest = false;
     //脚本文本框内容
-    public static string str1 = string.Empty;
-    public static string str2 = string.Empty;
+    public static string testExpression = string.Empty;
+    public static string testScriptName = string.Empty;
     //脚本输出内容
-    public static string str3 = string.Empty;
-    public static string p1 = "ttt1";
+    public static string testResult = string.Empty;
+    public static string funcParam = "ttt1";
     public static string func = "send";
 
     public static GUIStyle gLabel = new GUIStyle();
@@ -105,7 +105,7 @@ public class GameMain : MonoBehaviour
         // run.
         instance = this;
         //平锁FPS
-        Application.targetFrameRate = scrTimeDif;
+        Application.targetFrameRate = targetFrameRate;
 
         setPlatform();
         getGameTime();
@@ -132,31 +132,31 @@ public class GameMain : MonoBehaviour
         {
             touchOffNow = true;
             platform = Platform_PC;
-            dy("platform:电脑Win");
+            DebugLog("platform:电脑Win");
         }
         if (Application.isEditor)
         {
             platform = Platform_PC;
             platform = Platform_Device;
-            dy("platform:编辑器");
+            DebugLog("platform:编辑器");
         }
         if (Application.platform == RuntimePlatform.Android)
         {
             platform = Platform_Device;
-            dy("platform:安卓");
+            DebugLog("platform:安卓");
         }
         if (Application.platform == RuntimePlatform.WP8Player)
         {
             platform = Platform_Device;
-            dy("platform:wp8");
+            DebugLog("platform:wp8");
         }
         if (platform == Platform_PC)
         {
-            dy("资源加载方式:电脑加载路径=" + ResPC);
+            DebugLog("资源加载方式:电脑加载路径=" + ResPC);
         }
         else
         {
-            dy("资源加载方式:终端加载路径=" + ResAnd);
+            DebugLog("资源加载方式:终端加载路径=" + ResAnd);
         }
     }
 
@@ -173,7 +173,7 @@ public class GameMain : MonoBehaviour
         return false;
     }
 
-    public static void dy(object obj)
+    public static void DebugLog(object message)
     {
     }
 
@@ -184,12 +184,12 @@ public class GameMain : MonoBehaviour
 
     public static void DebugPrint(string s)
     {
-        dy(s);
+        DebugLog(s);
     }
 
     public static void errorLog(string s)
     {
-        dy(s);
+        DebugLog(s);
     }
 
     public static void saveTxt(string path,string content)
@@ -199,11 +199,11 @@ public class GameMain : MonoBehaviour
     public void onTouch(int x, int y, int groupIndex, int pointerId)
     {
         // Input is ignored until DrawGame has created the engine on the first repaint.
-        if (jdm == null)
+        if (midlet == null)
         {
             return;
         }
-        int mY;
+        int dragDistance;
         switch (groupIndex)
         {
             case 0:
@@ -218,8 +218,8 @@ public class GameMain : MonoBehaviour
             case 2:
                 // Drag is judged by the change in x plus the change in y since the press, each
                 // counted positive, so +20 in x and -20 in y makes 40. Only changes above 10 pass.
-                mY = Mathf.Abs(x - m_DX) + Mathf.Abs(y - m_DY);
-                if (mY > 10)
+                dragDistance = Mathf.Abs(x - m_DX) + Mathf.Abs(y - m_DY);
+                if (dragDistance > 10)
                 {
                     Win.instance.PointerDragged(x, y, groupIndex, pointerId);
                 }
@@ -231,18 +231,18 @@ public class GameMain : MonoBehaviour
     {
         // The engine is created lazily on the first repaint, not in Start. The MCanvas sizes and
         // font metrics must be set before StartApp reads them.
-        if (jdm == null)
+        if (midlet == null)
         {
-            MCanvas.ࢇ = screenWidth;
-            MCanvas.ll = screenHeight;
-            jdm = new XMidlet();
+            MCanvas.screenWidth = screenWidth;
+            MCanvas.screenHeight = screenHeight;
+            midlet = new XMidlet();
             MCanvas.fontSize = fontSize + 0;
-            MCanvas.lk = fontSize;
-            MCanvas.ࢾ = fontSize + 2;
-            MCanvas.lj = fontSize + 1;
-            jdm.StartApp();
+            MCanvas.charHeight = fontSize;
+            MCanvas.lineSpacing = fontSize + 2;
+            MCanvas.paddedSize = fontSize + 1;
+            midlet.StartApp();
         }
-        if (jdm != null)
+        if (midlet != null)
         {
             Win.instance.Paint(g);
         }
@@ -284,7 +284,7 @@ public class GameMain : MonoBehaviour
         float y1 = y;
         float widthT = txt2d.width;
         float heightT = txt2d.height;
-        bool square = false;
+        bool mirrored = false;
 
         // Same transform mapping as DrawRegionNew, but this overload never uses the resulting
         // angle or the mirror rectangle's rotation. Only the mirror flag changes what is drawn.
@@ -302,33 +302,33 @@ public class GameMain : MonoBehaviour
                 angle += 270;
                 break;
             case TRANS_MIRROR:
-                square = true;
+                mirrored = true;
                 break;
             case TRANS_MIRROR_ROT90:
-                square = true;
+                mirrored = true;
                 angle += 90;
                 break;
             case TRANS_MIRROR_ROT180:
-                square = true;
+                mirrored = true;
                 angle += 180;
                 break;
             case TRANS_MIRROR_ROT270:
-                square = true;
+                mirrored = true;
                 angle += 270;
                 break;
         }
         // The draw area is one pixel larger on every side and is clipped by the group. For
         // example, a 32-wide texture is drawn 34 wide from -1.
-        int index = -1;int index2 = 2;
-        Rect rect1 = new Rect(x1, y1, (float)widthT, (float)heightT);
-        Rect rectUV = new Rect(index, index, widthT + index2, heightT + index2);
-        if (square)
+        int edgeOffset = -1;int extraSize = 2;
+        Rect groupRect = new Rect(x1, y1, (float)widthT, (float)heightT);
+        Rect rectUV = new Rect(edgeOffset, edgeOffset, widthT + extraSize, heightT + extraSize);
+        if (mirrored)
         {
             // Mirroring uses a rectangle that starts at its right edge, with a negative width
             // covering the same enlarged area.
-            rectUV = new Rect(index + (widthT + index2), index, (float)(-(widthT + index2)), (float)heightT + index2);
+            rectUV = new Rect(edgeOffset + (widthT + extraSize), edgeOffset, (float)(-(widthT + extraSize)), (float)heightT + extraSize);
         }
-        GUI.BeginGroup(rect1);
+        GUI.BeginGroup(groupRect);
         GUI.DrawTexture(rectUV, txt2d, ScaleMode.StretchToFill);
         GUI.EndGroup();
     }
@@ -429,7 +429,7 @@ public class GameMain : MonoBehaviour
             d_m_handOff = 0;
             m_divX = GetMouseX() - m_RX;
             m_divY = GetMouseY() - m_RY;
-            dy("R=" + m_RX + "," + m_RY + "," + m_divY + "," + m_divX);
+            DebugLog("R=" + m_RX + "," + m_RY + "," + m_divY + "," + m_divX);
         }
         // Drags are sent only while the left button is held and the mouse has moved since the
         // previous frame.
@@ -542,7 +542,7 @@ public class GameMain : MonoBehaviour
 
     public void exitGame()
     {
-        dy("退出游戏");
+        DebugLog("退出游戏");
         Application.Quit();
     }
 
@@ -550,7 +550,7 @@ public class GameMain : MonoBehaviour
     {
         string str = DateTime.Now.ToString("yyyyMMddHHmmss");
         string path = "d:\\" + str + ".png";
-        dy("截图:" + path);
+        DebugLog("截图:" + path);
         Application.CaptureScreenshot(path);
     }
 
@@ -575,7 +575,7 @@ public class GameMain : MonoBehaviour
         // The engine runs its logic before input is read. Input gathered this frame is therefore
         // processed in the next Run.
         frameCount++;
-        if (jdm != null)
+        if (midlet != null)
         {
             Win.instance.Run();
         }
@@ -584,7 +584,7 @@ public class GameMain : MonoBehaviour
 
     public void keyPresseds(int keycode, int flag)
     {
-        if (jdm == null)
+        if (midlet == null)
         {
             return;
         }
@@ -633,8 +633,8 @@ public class GameMain : MonoBehaviour
         bshowTest = !bshowTest;
         if (bshowTest)
         {
-            str1 = Win.strP1;
-            str2 = Win.strLua;
+            testExpression = Win.strP1;
+            testScriptName = Win.strLua;
         }
     }
 
@@ -653,55 +653,55 @@ public class GameMain : MonoBehaviour
         {
             GUI.Label(new Rect(x, y, w, h), "变量");
             GUI.Label(new Rect(x, y + 60, w, h), "地图");
-            str1 = GUI.TextField(new Rect(x + 50, y, w, h), str1, 100);
-            str3 = GUI.TextField(new Rect(x + 50 + w, y + 20, str3.Length * fontSize, h), str3, str3.Length);
-            str2 = GUI.TextArea(new Rect(x + 50, y + 60, w, h), str2);
+            testExpression = GUI.TextField(new Rect(x + 50, y, w, h), testExpression, 100);
+            testResult = GUI.TextField(new Rect(x + 50 + w, y + 20, testResult.Length * fontSize, h), testResult, testResult.Length);
+            testScriptName = GUI.TextArea(new Rect(x + 50, y + 60, w, h), testScriptName);
             // A newline typed in the script box loads the script named by the text before it and
             // closes the panel. For example, typing 12 and then Enter loads "/12.ms".
-            int i = str2.IndexOf('\n');
+            int i = testScriptName.IndexOf('\n');
             if (i != -1)
             {
-                str2 = str2.Substring(0, i);
-                Win.Script_LoadScript("/" + str2 + ".ms");
+                testScriptName = testScriptName.Substring(0, i);
+                Win.Script_LoadScript("/" + testScriptName + ".ms");
                 bshowTest = false;
             }
 
-            Win.strP1 = str1;
-            Win.strLua = str2;
+            Win.strP1 = testExpression;
+            Win.strLua = testScriptName;
             // The text is evaluated when it has no '&', or when something follows its last '&'.
             // This avoids evaluating while an expression ends in a trailing '&'.
-            int ampIndex = str1.LastIndexOf('&');
+            int ampIndex = testExpression.LastIndexOf('&');
             if (ampIndex != -1)
             {
-                if (str1.Length > ampIndex + 1)
+                if (testExpression.Length > ampIndex + 1)
                 {
-                    str3 = Win.PrintScript(null, "000" + str1);
+                    testResult = Win.PrintScript(null, "000" + testExpression);
                 }
             }
             else
             {
-                str3 = Win.PrintScript(null, "000" + str1);
+                testResult = Win.PrintScript(null, "000" + testExpression);
             }
             i = 0;
             // A 3 by 3 grid of digit buttons 0 to 8 appends its digit to the script name.
-            for (int m = 0; m < 3; m++)
+            for (int row = 0; row < 3; row++)
             {
-                for (int n = 0; n < 3; n++)
+                for (int column = 0; column < 3; column++)
                 {
-                    if (GUI.Button(new Rect(x + 0 + 60 + n * 40, y + 120 + m * 40, 40, 40), string.Empty + i))
+                    if (GUI.Button(new Rect(x + 0 + 60 + column * 40, y + 120 + row * 40, 40, 40), string.Empty + i))
                     {
-                        str2 = str2 + i;
+                        testScriptName = testScriptName + i;
                     }
                     i++;
                 }
             }
             if (GUI.Button(new Rect(x + 60, y + 240, 120, 40), "-"))
             {
-                str2 = string.Empty;
+                testScriptName = string.Empty;
             }
             if (GUI.Button(new Rect(x + 150, y + 60, w, h), "确定"))
             {
-                Win.Script_LoadScript("/" + str2 + ".ms");
+                Win.Script_LoadScript("/" + testScriptName + ".ms");
                 Win.SaveSeting();
                 bshowTest = false;
             }
@@ -719,12 +719,12 @@ public class GameMain : MonoBehaviour
                 setTest();
             }
 
-            p1 = GUI.TextField(new Rect(x + 400, y, w, h), p1, 20);
+            funcParam = GUI.TextField(new Rect(x + 400, y, w, h), funcParam, 20);
             func = GUI.TextField(new Rect(x + 500, y, w, h), func, 20);
 
             if (GUI.Button(new Rect(x + 300, y, 100, h), "参数/方法"))
             {
-                android_function(func, new object[] { p1 });
+                android_function(func, new object[] { funcParam });
             }
             DrawRect(m_RX, m_RY, m_divX, m_divY);
         }
@@ -734,14 +734,14 @@ public class GameMain : MonoBehaviour
     /// </summary>
     public void sendSMS(string @param)
     {
-        dy("参数=" + @param);
+        DebugLog("参数=" + @param);
         // On PC or in the editor, sending is treated as successful at once, so the SMS flow can
         // finish without Android.
         if (Application.isEditor || Application.platform == RuntimePlatform.WindowsPlayer)
         {
             SMS.SendOK = true;
             SMS.progress = false;
-            dy("平台不对应直接返回!");
+            DebugLog("平台不对应直接返回!");
             return;
         }
         else
@@ -756,7 +756,7 @@ public class GameMain : MonoBehaviour
     /// <param name="msg"></param>
     public void messgae(string msg)
     {
-        dy("安卓发过来的消息:" + msg);
+        DebugLog("安卓发过来的消息:" + msg);
         // Called by the Android side with "OK" or "ERR". Any other message leaves the SMS state as
         // it is, including progress.
         if (msg.Equals("OK"))
@@ -775,7 +775,7 @@ public class GameMain : MonoBehaviour
     /// 调用安卓方法
     /// </summary>
     /// <returns></returns>
-    public static object android_function(string funname, object[] obj)
+    public static object android_function(string funname, object[] args)
     {
         // Calls the named method with the given arguments on the current Unity activity. It
         // returns true only if the call did not throw. Off Android the call fails and false is
@@ -784,17 +784,17 @@ public class GameMain : MonoBehaviour
         {
             using (AndroidJavaClass ajc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
             {
-                using (AndroidJavaObject jo = ajc.GetStatic<AndroidJavaObject>("currentActivity"))
+                using (AndroidJavaObject activity = ajc.GetStatic<AndroidJavaObject>("currentActivity"))
                 {
                     using AndroidJavaClass jc = new AndroidJavaClass("com.zenlavio.tom.pkxyxm2jztg.UnityPlayerNativeActivity");
-                    jo.Call(funname, obj);
+                    activity.Call(funname, args);
                     return true;
                 }
             }
         }
         catch (Exception)
         {
-            dy("调用安卓方法异常!" + funname);
+            DebugLog("调用安卓方法异常!" + funname);
         }
         return false;
     }
@@ -824,17 +824,17 @@ public class GameMain : MonoBehaviour
     /// <param name="src_i_height">剪裁高</param>
     /// <param name="dst_i_x">绘制点屏幕X</param>
     /// <param name="dst_i_y">绘制点屏幕Y</param>
-    /// <param name="flagX">绘制宽度增量</param>
-    /// <param name="flagY">绘制高度增量</param>
+    /// <param name="extraWidth">绘制宽度增量</param>
+    /// <param name="extraHeight">绘制高度增量</param>
     /// <param name="mirror">变幻选项</param>
     /// <param name="rotate">旋转角度</param>
     /// <param name="alpha">透明度百分比</param>
     /// <param name="col">叠加颜色</param>
     public static void DrawRegion(Image src, int src_i_x, int src_i_y, int src_i_width, int src_i_height, int dst_i_x,
-        int dst_i_y, int flagX, int flagY, int mirror, int rotate, int alpha, int col)
+        int dst_i_y, int extraWidth, int extraHeight, int mirror, int rotate, int alpha, int col)
     {
         DrawRegionNew(src, src_i_x, src_i_y, src_i_width, src_i_height, dst_i_x,
-        dst_i_y, flagX, flagY, mirror, rotate, alpha, col);
+        dst_i_y, extraWidth, extraHeight, mirror, rotate, alpha, col);
     }
 
     /// <summary>
@@ -847,20 +847,20 @@ public class GameMain : MonoBehaviour
     /// <param name="src_i_height">高度</param>
     /// <param name="dst_i_x">屏幕X点</param>
     /// <param name="dst_i_y">屏幕Y点</param>
-    /// <param name="flagX">绘制宽度增量</param>
-    /// <param name="flagY">绘制高度增量</param>
+    /// <param name="extraWidth">绘制宽度增量</param>
+    /// <param name="extraHeight">绘制高度增量</param>
     /// <param name="mirror">变幻选项</param>
-    /// <param name="haproway">旋转角度</param>
+    /// <param name="angle">旋转角度</param>
     /// <param name="alpha">透明度百分比</param>
     /// <param name="alphaRGB">RGB颜色</param>
     public static void DrawRegionNew(Image src, int src_i_x, int src_i_y, int src_i_width, int src_i_height, float dst_i_x,
-           float dst_i_y, float flagX, float flagY, int mirror, int haproway, int alpha, int alphaRGB)
+           float dst_i_y, float extraWidth, float extraHeight, int mirror, int angle, int alpha, int alphaRGB)
     {
         if (src == null || src.GetTexture() == null)
         {
             return;
         }
-        bool square = false; //是否镜像
+        bool mirrored = false; //是否镜像
 
         // Maps the transform codes onto a mirror flag plus an extra rotation in degrees. The extra
         // rotation is added to the angle passed in. Codes outside the eight listed add nothing.
@@ -869,28 +869,28 @@ public class GameMain : MonoBehaviour
             case TRANS_NONE:
                 break;
             case TRANS_ROT90:
-                haproway += 90;
+                angle += 90;
                 break;
             case TRANS_ROT180:
-                haproway += 180;
+                angle += 180;
                 break;
             case TRANS_ROT270:
-                haproway += 270;
+                angle += 270;
                 break;
             case TRANS_MIRROR:
-                square = true;
+                mirrored = true;
                 break;
             case TRANS_MIRROR_ROT90:
-                square = true;
-                haproway += 90;
+                mirrored = true;
+                angle += 90;
                 break;
             case TRANS_MIRROR_ROT180:
-                square = true;
-                haproway += 180;
+                mirrored = true;
+                angle += 180;
                 break;
             case TRANS_MIRROR_ROT270:
-                square = true;
-                haproway += 270;
+                mirrored = true;
+                angle += 270;
                 break;
         }
         float widthT = src.GetTexture().width;
@@ -901,8 +901,8 @@ public class GameMain : MonoBehaviour
         float srcWidth = src_i_width;
         float srcHeigt = src_i_height;
 
-        float size_X = src_i_width + flagX;
-        float size_Y = src_i_height + flagY;
+        float size_X = src_i_width + extraWidth;
+        float size_Y = src_i_height + extraHeight;
 
         // Flips the source rectangle vertically, because GUI texture coordinates start at the
         // bottom left while the source rectangle is given from the top. For example, a 64 by 32
@@ -917,18 +917,18 @@ public class GameMain : MonoBehaviour
         float src_Width = srcWidth / widthT;
         float src_Height = srcHeigt / heightT;
 
-        Rect rect1;
+        Rect destRect;
         Rect rectUV;
 
         // Mirroring uses a negative width, so the rectangle starts at its right edge and is drawn
         // back toward dst_i_x. It still covers the same screen area.
-        if (square)
+        if (mirrored)
         {
-            rect1 = new Rect(dst_i_x + size_X, dst_i_y, -size_X, size_Y);
+            destRect = new Rect(dst_i_x + size_X, dst_i_y, -size_X, size_Y);
         }
         else
         {
-            rect1 = new Rect(dst_i_x, dst_i_y, size_X, size_Y);
+            destRect = new Rect(dst_i_x, dst_i_y, size_X, size_Y);
         }
         rectUV = new Rect(src_X, src_Y, src_Width, src_Height);
 
@@ -958,22 +958,22 @@ public class GameMain : MonoBehaviour
         // The pivot is the centre of the destination rectangle multiplied by the current scale.
         // GUIUtility.RotateAroundPivot works in screen space, while rect1 is given in the unscaled
         // 800 by 480 space that GUI.matrix scales.
-        float centerX1 = (dst_i_x + size_X / 2) * screenScaleW;
-        float centerY1 = (dst_i_y + size_Y / 2) * screenScaleH;
+        float pivotX = (dst_i_x + size_X / 2) * screenScaleW;
+        float pivotY = (dst_i_y + size_Y / 2) * screenScaleH;
 
-        Vector2 vect11 = new Vector2(centerX1, centerY1);
+        Vector2 pivot = new Vector2(pivotX, pivotY);
 
-        if (haproway != 0)
+        if (angle != 0)
         {
-            GUIUtility.RotateAroundPivot(haproway, vect11);
+            GUIUtility.RotateAroundPivot(angle, pivot);
         }
 
-        GUI.DrawTextureWithTexCoords(rect1, src.GetTexture(), rectUV, true);
+        GUI.DrawTextureWithTexCoords(destRect, src.GetTexture(), rectUV, true);
         // The rotation is undone by the same angle around the same pivot, so that later draws in
         // this frame are not rotated.
-        if (haproway != 0)
+        if (angle != 0)
         {
-            GUIUtility.RotateAroundPivot(-haproway, vect11);
+            GUIUtility.RotateAroundPivot(-angle, pivot);
         }
         // GUI.color is a global setting for the frame, so it is restored even when no tint was
         // applied.
@@ -997,14 +997,14 @@ public class GameMain : MonoBehaviour
         UnityEngine.GUI.Label(rect, s);
         UnityEngine.GUI.color = oldColor;
     }
-    public static void DrawString(string s, int x, int y, int a, int anchor)
+    public static void DrawString(string s, int x, int y, int size, int anchor)
     {
         gLabel.normal.textColor = GraphicsJava.color;
-        gLabel.fontSize = a;
-        int heig = s.Length * fontSize;
+        gLabel.fontSize = size;
+        int labelWidth = s.Length * fontSize;
         // The label width is estimated as characters times fontSize, and the height is fixed at
         // 100.
-        UnityEngine.Rect rect = new UnityEngine.Rect(x, y, heig, 100);
+        UnityEngine.Rect rect = new UnityEngine.Rect(x, y, labelWidth, 100);
         UnityEngine.GUI.Label(rect, s, gLabel);
     }
     public static void DrawString(string s, int x, int y, int size)
@@ -1015,8 +1015,8 @@ public class GameMain : MonoBehaviour
     {
         gLabel.normal.textColor = GraphicsJava.color;
         gLabel.fontSize = fontSize;
-        int heig = s.Length * fontSize;
-        UnityEngine.Rect rect = new UnityEngine.Rect(x, y, heig, 100);
+        int labelWidth = s.Length * fontSize;
+        UnityEngine.Rect rect = new UnityEngine.Rect(x, y, labelWidth, 100);
         UnityEngine.GUI.Label(rect, s, gLabel);
     }
     public static void DrawLine(float x1, float y1, float x2, float y2)
@@ -1080,12 +1080,12 @@ public class GameMain : MonoBehaviour
             // Resources.Load cannot use folders or extensions here, so only the file name is kept
             // and its dots become underscores. For example, "data/map.bin" becomes "map_bin",
             // which must exist as a TextAsset.
-            int indexCount = name.LastIndexOf("/");
+            int nameStart = name.LastIndexOf("/");
             int indexEnd;
             indexEnd = indexEnd = name.Length;
-            if (indexCount == -1) { indexCount = 0; }
-            else { indexCount += 1; }
-            name = name.Substring(indexCount, indexEnd - indexCount);
+            if (nameStart == -1) { nameStart = 0; }
+            else { nameStart += 1; }
+            name = name.Substring(nameStart, indexEnd - nameStart);
             name = name.Replace('.', '_');
 
             try
@@ -1099,8 +1099,8 @@ public class GameMain : MonoBehaviour
             }
             catch (Exception e)
             {
-                dy("U3D加载终端文件时出错=" + name);
-                dy(e.ToString());
+                DebugLog("U3D加载终端文件时出错=" + name);
+                DebugLog(e.ToString());
             }
         }
 
@@ -1121,8 +1121,8 @@ public class GameMain : MonoBehaviour
             }
             catch (Exception e)
             {
-                dy("U3D加载PC文件时出错=" + name);
-                dy(e.ToString());
+                DebugLog("U3D加载PC文件时出错=" + name);
+                DebugLog(e.ToString());
             }
         }
         return buf;
@@ -1139,7 +1139,7 @@ public class GameMain : MonoBehaviour
     public static Image LoadImage(string name)
     {
         UnityEngine.Texture2D img = null;
-        Image img2 = null;
+        Image image = null;
 
         if (platform == Platform_Device)
         {
@@ -1149,11 +1149,11 @@ public class GameMain : MonoBehaviour
             try
             {
                 img = (UnityEngine.Texture2D)UnityEngine.Resources.Load(name, typeof(UnityEngine.Texture2D));
-                img2 = new Image(img);
+                image = new Image(img);
             }
             catch (Exception)
             {
-                dy("U3D加载图片时出错=" + name);
+                DebugLog("U3D加载图片时出错=" + name);
             }
         }
         if (platform == Platform_PC)
@@ -1164,14 +1164,14 @@ public class GameMain : MonoBehaviour
                 // The texture starts empty, and LoadImage resizes it to the decoded PNG or JPG.
                 img = new UnityEngine.Texture2D(0, 0);
                 img.LoadImage(LoadRes(name));
-                img2 = new Image(img);
+                image = new Image(img);
             }
             catch (Exception)
             {
-                dy("U3D加载图片时出错=" + name);
+                DebugLog("U3D加载图片时出错=" + name);
             }
         }
-        return img2;
+        return image;
     }
 
 
@@ -1193,13 +1193,13 @@ public class GameMain : MonoBehaviour
             }
             if (audio.clip == null)
             {
-                dy("Audioclip未加载成功=" + name);
+                DebugLog("Audioclip未加载成功=" + name);
             }
         }
         catch (Exception e)
         {
-            dy("Audio出错=" + name);
-            dy(e.ToString());
+            DebugLog("Audio出错=" + name);
+            DebugLog(e.ToString());
         }
         audio.playOnAwake = false;
         audio.loop = false;
@@ -1209,17 +1209,17 @@ public class GameMain : MonoBehaviour
     {
         // Keeps the text between the last '/' and the last '.'. For example, "img/hero.png"
         // becomes "hero" and "hero" stays "hero".
-        int aa = name.LastIndexOf("/");
+        int nameStart = name.LastIndexOf("/");
         int endIndex = name.LastIndexOf(".");
-        if (aa == -1)
+        if (nameStart == -1)
         {
-            aa = 0;
+            nameStart = 0;
         }
-        else { aa++; }
+        else { nameStart++; }
 
         if (endIndex == -1) { endIndex = name.Length; }
 
-        name = name.Substring(aa, endIndex - aa);
+        name = name.Substring(nameStart, endIndex - nameStart);
         return name;
     }
     public void testRun()
@@ -1229,7 +1229,7 @@ public class GameMain : MonoBehaviour
     }
     public static void save(byte[] data, string path)
     {
-        dy("保存文件:" + path + "  路径:" + Application.persistentDataPath + path);
+        DebugLog("保存文件:" + path + "  路径:" + Application.persistentDataPath + path);
         // path is appended directly, so it needs to start with a separator, for example
         // "/save.dat".
         path = Application.persistentDataPath + path;
@@ -1241,7 +1241,7 @@ public class GameMain : MonoBehaviour
 
     public static byte[] load(string path)
     {
-        dy("读取文件:" + path);
+        DebugLog("读取文件:" + path);
         //从设备目录取存档到内存
         path = Application.persistentDataPath + path;
 

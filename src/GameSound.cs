@@ -22,8 +22,8 @@ public class GameSound
 			Torlero.Game.Sound sound = (Torlero.Game.Sound)Torlero.Game.Sound.buffVector[i];
 			audioSources[i] = GameMain.instance.loadAudio(musicPath + sound.fileName);
 			// Stored volume is a percentage; 80 becomes 0.8 for AudioSource.
-			float num = (float)sound.volume / 100f;
-			audioSources[i].volume = num;
+			float volume = (float)sound.volume / 100f;
+			audioSources[i].volume = volume;
 			// A type of -1 marks a sound that loops until stopped.
 			if (sound.type == -1)
 			{

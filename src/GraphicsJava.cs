@@ -48,25 +48,25 @@ public class GraphicsJava
 		return color;
 	}
 
-	public void SetColor(int rgb, int a)
+	public void SetColor(int rgb, int alpha)
 	{
 		// Bits 24-31 are extracted but never used; colour takes bits 16-23, 8-15 and 0-7 as red,
 		// green, blue.
 		int num = (rgb >> 24) & 0xFF;
-		int num2 = (rgb >> 16) & 0xFF;
-		int num3 = (rgb >> 8) & 0xFF;
-		int num4 = rgb & 0xFF;
+		int red = (rgb >> 16) & 0xFF;
+		int green = (rgb >> 8) & 0xFF;
+		int blue = rgb & 0xFF;
 		// Channels and alpha are 0-255 and Color expects 0-1, so 0x808080 gives 128/255 each.
-		color = new Color((float)num2 / 255f, (float)num3 / 255f, (float)num4 / 255f, (float)a / 255f);
+		color = new Color((float)red / 255f, (float)green / 255f, (float)blue / 255f, (float)alpha / 255f);
 	}
 
 	public void SetColor(int rgb)
 	{
-		int num = (rgb >> 24) & 0xFF;
-		int num2 = (rgb >> 16) & 0xFF;
-		int num3 = (rgb >> 8) & 0xFF;
-		int num4 = rgb & 0xFF;
-		color = new Color((float)num2 / 255f, (float)num3 / 255f, (float)num4 / 255f);
+		int alpha = (rgb >> 24) & 0xFF;
+		int red = (rgb >> 16) & 0xFF;
+		int green = (rgb >> 8) & 0xFF;
+		int blue = rgb & 0xFF;
+		color = new Color((float)red / 255f, (float)green / 255f, (float)blue / 255f);
 	}
 
 	public void DrawChar(char ch, int x, int y, int maxWidth, int maxHeight, int anchor, int align)

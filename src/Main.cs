@@ -7,9 +7,9 @@ public class Main: MonoBehaviour {
 	public Main(){}
 	public static float posX = 200, posY=50;
 	void Start(){
-		GameMain.dy("start!!!!!!!!!!!!!!!");
+		GameMain.DebugLog("start!!!!!!!!!!!!!!!");
 		image = LoadImage("ys10");
-		GameMain.dy("img="+image);
+		GameMain.DebugLog("img="+image);
 	}
 	void Update(){
 		int speed = 3;
@@ -60,14 +60,14 @@ public class Main: MonoBehaviour {
 		// GUI space.
 		posX = mousePos.x - 80;
 		posY = mousePos.y;
-		GameMain.dy("tx="+posX+" ty ="+posY);
+		GameMain.DebugLog("tx="+posX+" ty ="+posY);
 		if (Input.GetMouseButtonDown(0)) {
 		}				
 		if(Input.GetMouseButtonDown(1)) {
-			GameMain.dy("1");
+			GameMain.DebugLog("1");
 		}				
 		if (Input.GetMouseButtonDown(2)) {
-			GameMain.dy("2");
+			GameMain.DebugLog("2");
 		}
 	}
 
@@ -78,8 +78,8 @@ public class Main: MonoBehaviour {
 	}  
 
 	public static Image LoadImage(String img){
-		Texture2D text = (Texture2D)Resources.Load(img, typeof(Texture2D)); 
-		Image image = new Image(text);
+		Texture2D loadedTexture = (Texture2D)Resources.Load(img, typeof(Texture2D)); 
+		Image image = new Image(loadedTexture);
 		return image;
 	}
 

@@ -22,12 +22,12 @@ public class DebugTests
 	{
 		OpenPanel();
 		Win.SetValues("t1", 4);
-		GameMain.str1 = "";
+		GameMain.testExpression = "";
 		TestGame.Run("click 160 40", "type (t1*2+1)&");
 		Assert.Equal("(t1*2+1)&", Win.strP1);
-		Assert.Equal("9", GameMain.str3);
+		Assert.Equal("9", GameMain.testResult);
 		TestGame.Run("type t1>5");
-		Assert.Equal("0", GameMain.str3);
+		Assert.Equal("0", GameMain.testResult);
 	}
 
 	[Fact]

@@ -68,7 +68,7 @@ public class TalkTests
 		TestGame.Start();
 		ColorFont f = new ColorFont("一二三四|b|c");
 		f.SetString("a", 9999);
-		Assert.Equal(MCanvas.ࢾ, f.height);
+		Assert.Equal(MCanvas.lineSpacing, f.height);
 		Assert.Equal(Win.StringWidth("a"), f.width);
 	}
 
@@ -99,17 +99,17 @@ public class TalkTests
 		Event.current = new Event { type = EventType.Repaint };
 		GraphicsJava g = new GraphicsJava();
 		GUI.drawn.Clear();
-		new MenuItem { ࡲ = 12, layer = 1, data = "层一" }.Draw(g, 0, 0, null, 1);
-		new MenuItem { ࡲ = 12, data = "层零" }.Draw(g, 0, 0, null, 1);
+		new MenuItem { type = 12, layer = 1, data = "层一" }.Draw(g, 0, 0, null, 1);
+		new MenuItem { type = 12, data = "层零" }.Draw(g, 0, 0, null, 1);
 		Assert.Contains(GUI.drawn, d => d.StartsWith("label \"层一\""));
 		Assert.DoesNotContain(GUI.drawn, d => d.StartsWith("label \"层零\""));
 		// A title list under an ordinary name shows its own lines.
 		GUI.drawn.Clear();
-		new MenuItem { ࡲ = 10, name = "列表", data = "甲+乙,0,21,-", rect = new Rection(0, 0, 100, 60) }.Draw(g, 100, 100, null);
+		new MenuItem { type = 10, name = "列表", data = "甲+乙,0,21,-", rect = new Rection(0, 0, 100, 60) }.Draw(g, 100, 100, null);
 		Assert.Contains(GUI.drawn, d => d.StartsWith("label \"乙\""));
 		// A role picture with a script field draws the hero.
 		GUI.drawn.Clear();
-		new MenuItem { ࡲ = 5, name = "role", data = "hero,0,0,0,npc1", rect = new Rection(0, 0, 48, 64) }.Draw(g, 100, 100, null);
+		new MenuItem { type = 5, name = "role", data = "hero,0,0,0,npc1", rect = new Rection(0, 0, 48, 64) }.Draw(g, 100, 100, null);
 		Assert.Contains(GUI.drawn, d => d.StartsWith("tex hero "));
 	}
 }

@@ -144,7 +144,7 @@ namespace Torlero.Game
 							MenuItem menuItem = new MenuItem();
 							menuItem.name = dataInputStream.ReadUTF();
 							menuItem.data = dataInputStream.ReadUTF();
-							menuItem.ࡲ = dataInputStream.ReadShort();
+							menuItem.type = dataInputStream.ReadShort();
 							menuItem.rect = new Rection();
 							menuItem.rect.x = dataInputStream.ReadShort();
 							menuItem.rect.y = dataInputStream.ReadShort();

@@ -772,7 +772,7 @@ public class Arm
 	}
 	public void InitTxt(int width, int mode) {
 		String text = this.GetUseString(mode);
-		textFont = new ColorFont(text, width - MCanvas.lj);
+		textFont = new ColorFont(text, width - MCanvas.paddedSize);
 	}
 	/// <summary>
 	/// Defaults to mode 1 (es), which shows the buy price.

@@ -84,11 +84,11 @@ namespace Torlero.Game {
 				} else {
 					trailing = false;
 				}
-				height += MCanvas.ࢾ;
+				height += MCanvas.lineSpacing;
 			}
-			height -= MCanvas.ࢾ * emptyLines;
+			height -= MCanvas.lineSpacing * emptyLines;
 			if (height <= 0) {
-				height = MCanvas.ࢾ;
+				height = MCanvas.lineSpacing;
 			}
 			this.scrollOffset = 0;
 			this.scrollTimer = 0;
@@ -98,7 +98,7 @@ namespace Torlero.Game {
 			if (scrolling) {
 				// While scrolling, drawing is clipped and positions become relative to the clip
 				// origin.
-				g.clipGroup(x, y, scrollWidth + MCanvas.lj * 2, scrollHeight);
+				g.clipGroup(x, y, scrollWidth + MCanvas.paddedSize * 2, scrollHeight);
 				x = (y = 0);
 			}
 			for (int line = 0; line < lines.Length; line++)  {
@@ -109,7 +109,7 @@ namespace Torlero.Game {
 						if (colors != null) {
 							g.SetColor(colors[line][i]);
 						}
-						Win.DrawChar(g, ch, x + offset, y + line * MCanvas.ࢾ + scrollOffset + 4, 0);
+						Win.DrawChar(g, ch, x + offset, y + line * MCanvas.lineSpacing + scrollOffset + 4, 0);
 						offset += Win.CharWidth(ch);
 					}
 				}
@@ -120,7 +120,7 @@ namespace Torlero.Game {
 				// fully left the area.
 				if (this.scrollTimer > 10) {
 					scrollOffset -= scrollSpeed;
-					if (scrollOffset < -(height + MCanvas.lk)) {
+					if (scrollOffset < -(height + MCanvas.charHeight)) {
 						scrollOffset = 0;
 						scrollTimer = 0;
 					}
@@ -144,7 +144,7 @@ namespace Torlero.Game {
 			}
 			count = lines.Length - count;
 			// Text scrolls when it is at least as tall as the area.
-			if (areaHeight <= count * MCanvas.ࢾ) {
+			if (areaHeight <= count * MCanvas.lineSpacing) {
 				return true;
 			}
 			return false;

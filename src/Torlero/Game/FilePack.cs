@@ -52,7 +52,7 @@ namespace Torlero.Game {
                     }
                     input.Close();
                 } catch (IOException e) {
-                    GameMain.dy(e.StackTrace);
+                    GameMain.DebugLog(e.StackTrace);
                 }
             }
         }

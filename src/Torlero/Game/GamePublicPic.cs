@@ -40,39 +40,39 @@ namespace Torlero.Game
 		/// index -1 clears the queue and -2 builds everything queued; other values are queued as
 		/// kinds.
 		/// </summary>
-		public static void AddPublicPic(int index, string _str)
+		public static void AddPublicPic(int kind, string _str)
 		{
-			if (index == -1)
+			if (kind == -1)
 			{
 				PublicPicRec.Clear();
 				return;
 			}
-			if (index == -2)
+			if (kind == -2)
 			{
 				InitAllPic();
 				return;
 			}
-			string[] item = new string[2]
+			string[] entry = new string[2]
 			{
-				string.Empty + index,
+				string.Empty + kind,
 				_str
 			};
-			PublicPicRec.Add(item);
+			PublicPicRec.Add(entry);
 		}
 
 		public static void InitAllPic()
 		{
 			for (int i = 0; i < PublicPicRec.Count; i++)
 			{
-				string[] array = (string[])PublicPicRec[i];
-				int num = Win.ToInt(array[0]);
+				string[] entry = (string[])PublicPicRec[i];
+				int kind = Win.ToInt(entry[0]);
 				string[] strings;
 				// Entries whose list cannot be split are skipped.
-				if ((strings = Win.GetStrings(array[1], '+')) == null)
+				if ((strings = Win.GetStrings(entry[1], '+')) == null)
 				{
 					continue;
 				}
-				switch (num)
+				switch (kind)
 				{
 				case 1:
 				{
@@ -89,28 +89,28 @@ namespace Torlero.Game
 				case 3:
 				{
 					Image image = Win.LoadImageRes(strings[0]);
-					int num2 = 0;
-					int mOffY = 0;
+					int digitHeight = 0;
+					int offsetY = 0;
 					if (strings.Length > 1)
 					{
-						num2 = Win.ToInt(strings[1]);
+						digitHeight = Win.ToInt(strings[1]);
 					}
 					if (strings.Length > 2)
 					{
-						mOffY = Win.ToInt(strings[2]);
+						offsetY = Win.ToInt(strings[2]);
 					}
 					// A height of 0 means the image's full height; a y offset of 0 means minus a
 					// quarter of the height, e.g. height 20 gives -5.
-					if (num2 == 0)
+					if (digitHeight == 0)
 					{
-						num2 = image.GetHeight();
+						digitHeight = image.GetHeight();
 					}
-					if (mOffY == 0)
+					if (offsetY == 0)
 					{
-						mOffY = -(num2 / 4);
+						offsetY = -(digitHeight / 4);
 					}
-					NumImg item2 = new NumImg(image, num2, mOffY);
-					Win.NumImage.Add(item2);
+					NumImg digits = new NumImg(image, digitHeight, offsetY);
+					Win.NumImage.Add(digits);
 					break;
 				}
 				case 4:

@@ -40,31 +40,31 @@ namespace Torlero.Game
 		/// gp selects the draw mode and list: -2 makes a particle entry, anything else an overlay.
 		/// lw is the id used by SetGameUI and GetUIMenu.
 		/// </summary>
-		public static void AddGameUI(string ks, int chuagnshu, int gw, int ll, int gp, int lw, string _scritpName, int lp, int cp, int wf)
+		public static void AddGameUI(string actPath, int action, int x, int y, int kind, int id, string _scritpName, int lp, int cp, int wf)
 		{
 			Plays menu = new Plays();
 			menu.ownerMenu = new Menu();
-			menu.uiId = lw;
-			menu.uiKind = gp;
-			if (gp == -2)
+			menu.uiId = id;
+			menu.uiKind = kind;
+			if (kind == -2)
 			{
-				menu.InitAni(ks, 0);
+				menu.InitAni(actPath, 0);
 			}
 			else
 			{
-				menu.InitAni(ks, 1);
+				menu.InitAni(actPath, 1);
 			}
-			menu.curPosX = gw;
-			menu.curPosY = ll;
+			menu.curPosX = x;
+			menu.curPosY = y;
 			menu.alternateAction = lp;
 			menu.hState = cp;
-			menu.upAction = (short)chuagnshu;
-			menu.SetAction(chuagnshu);
+			menu.upAction = (short)action;
+			menu.SetAction(action);
 			if (_scritpName != null && _scritpName.Length > 0)
 			{
 				menu.scriptText = Win.LoadStaticScript(Win.ExceptPath + _scritpName);
 			}
-			if (gp == -2)
+			if (kind == -2)
 			{
 				ParticleList.Add(menu);
 			}
@@ -78,19 +78,19 @@ namespace Torlero.Game
 		/// Moves every overlay with id lp by (lc, hp) and sets its action. hc -1 removes it, 0
 		/// shows it, 1 hides it.
 		/// </summary>
-		public static void SetGameUI(int lp, int lc, int hp, int hc, int gl)
+		public static void SetGameUI(int id, int dx, int dy, int visibility, int action)
 		{
 			for (int i = 0; i < GameUIList.Count; i++)
 			{
 				Plays menu;
-				if ((menu = (Plays)GameUIList[i]).uiId != lp)
+				if ((menu = (Plays)GameUIList[i]).uiId != id)
 				{
 					continue;
 				}
-				menu.curPosX += lc;
-				menu.curPosY += hp;
-				menu.SetAction(gl);
-				switch (hc)
+				menu.curPosX += dx;
+				menu.curPosY += dy;
+				menu.SetAction(action);
+				switch (visibility)
 				{
 				case -1:
 					// Steps i back so the item that shifts into this slot is not skipped.
@@ -158,17 +158,17 @@ namespace Torlero.Game
 					{
 						// The drag marker is kept inside the screen width: past the right edge it
 						// goes to w-8, below 0 it goes to 8.
-						int num = Win.clickX + Win.clickOffX;
-						int num2 = Win.clickY + Win.clickOffY;
-						if (num > MCanvas.ࢇ)
+						int markerX = Win.clickX + Win.clickOffX;
+						int markerY = Win.clickY + Win.clickOffY;
+						if (markerX > MCanvas.screenWidth)
 						{
-							num = MCanvas.ࢇ - 8;
+							markerX = MCanvas.screenWidth - 8;
 						}
-						if (num < 0)
+						if (markerX < 0)
 						{
-							num = 8;
+							markerX = 8;
 						}
-						menu.DrawAnimation(g, num, num2, menu.alternateAction, 0);
+						menu.DrawAnimation(g, markerX, markerY, menu.alternateAction, 0);
 					}
 					break;
 				case 2:
@@ -256,17 +256,17 @@ namespace Torlero.Game
 							// The key is menu page plus item index, so the same sum from different
 							// pages counts as a match.
 							LastPointIndex = menuIndex + j;
-							menuItem.os = 1;
+							menuItem.state = 1;
 							if (menuItem.info != null)
 							{
-								menuItem.info.px = px;
-								menuItem.info.py = py;
+								menuItem.info.dragAnchorX = px;
+								menuItem.info.dragAnchorY = py;
 							}
-							menuItem.tag = menuItem.offsetX;
-							menuItem.scriptValue = menuItem.offsetY;
+							menuItem.pressOffsetX = menuItem.offsetX;
+							menuItem.pressOffsetY = menuItem.offsetY;
 							break;
 						case 2:
-							if (menuIndex + j == LastPointIndex && menuItem.os == 1)
+							if (menuIndex + j == LastPointIndex && menuItem.state == 1)
 							{
 								ui.ownerMenu.pointIndex = j;
 								ui.StartScript(100, ifContinue: true);
@@ -277,17 +277,17 @@ namespace Torlero.Game
 						{
 							if (menuItem.info != null)
 							{
-								int num = MCanvas.lj;
+								int step = MCanvas.paddedSize;
 								// A drag of more than one font width scrolls one line and resets
 								// the anchor, so a long drag moves several lines.
-								if (py < menuItem.info.py - num)
+								if (py < menuItem.info.dragAnchorY - step)
 								{
-									menuItem.info.py = py;
+									menuItem.info.dragAnchorY = py;
 									menuItem.info.index++;
 								}
-								if (py > menuItem.info.py + num)
+								if (py > menuItem.info.dragAnchorY + step)
 								{
-									menuItem.info.py = py;
+									menuItem.info.dragAnchorY = py;
 									menuItem.info.index--;
 								}
 							}
@@ -295,36 +295,36 @@ namespace Torlero.Game
 							{
 								break;
 							}
-							if (menuItem.ࡲ == 6)
+							if (menuItem.type == 6)
 							{
-								int num2 = MCanvas.lj;
-								if (py < menuItem.menu.dragX - num2)
+								int step = MCanvas.paddedSize;
+								if (py < menuItem.menu.dragAnchorY - step)
 								{
-									menuItem.menu.dragX = py;
+									menuItem.menu.dragAnchorY = py;
 									menuItem.menu.IndexMove(1);
 								}
-								if (py > menuItem.menu.dragX + num2)
+								if (py > menuItem.menu.dragAnchorY + step)
 								{
-									menuItem.menu.dragX = py;
+									menuItem.menu.dragAnchorY = py;
 									menuItem.menu.IndexMove(0);
 								}
 							}
-							if (menuItem.ࡲ != 10 || menuItem.menu == null)
+							if (menuItem.type != 10 || menuItem.menu == null)
 							{
 								break;
 							}
 							// Kind-10 counters step once per half of their height in drag
 							// distance.
-							int num3 = menuItem.menu.lineHeight / 2;
-							if (py < menuItem.menu.dragX - num3)
+							int half = menuItem.menu.lineHeight / 2;
+							if (py < menuItem.menu.dragAnchorY - half)
 							{
-								menuItem.menu.dragX = py;
+								menuItem.menu.dragAnchorY = py;
 								menuItem.menu.selectedIndex++;
 								menuItem.menu.SetIndex(menuItem.menu.selectedIndex);
 							}
-							if (py > menuItem.menu.dragX + num3)
+							if (py > menuItem.menu.dragAnchorY + half)
 							{
-								menuItem.menu.dragX = py;
+								menuItem.menu.dragAnchorY = py;
 								menuItem.menu.selectedIndex--;
 								menuItem.menu.SetIndex(menuItem.menu.selectedIndex);
 							}
@@ -340,7 +340,7 @@ namespace Torlero.Game
 				for (int k = 0; k < ui.frames[menuIndex].menuItems.Count; k++)
 				{
 					Torlero.Game.MenuItem menuItem2;
-					(menuItem2 = (Torlero.Game.MenuItem)ui.frames[menuIndex].menuItems[k]).os = 0;
+					(menuItem2 = (Torlero.Game.MenuItem)ui.frames[menuIndex].menuItems[k]).state = 0;
 				}
 			}
 		}

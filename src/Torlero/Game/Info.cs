@@ -9,9 +9,9 @@ namespace Torlero.Game
 	{
 		internal static ArrayList VInfo = new ArrayList();
 
-		internal int px;
+		internal int dragAnchorX;
 
-		internal int py;
+		internal int dragAnchorY;
 
 		internal bool drawBackGround;
 
@@ -71,8 +71,8 @@ namespace Torlero.Game
 			retValue = "返回";
 			// Uses a height derived from the width via GetNumCent and centres the box.
 			int infoHeight = Win.GetNumCent(_infoWidth, 120);
-			int _px = (MCanvas.ࢇ - _infoWidth) / 2;
-			int _py = (MCanvas.ll - infoHeight) / 2;
+			int _px = (MCanvas.screenWidth - _infoWidth) / 2;
+			int _py = (MCanvas.screenHeight - infoHeight) / 2;
 			SetInfo(_title, _str, _px, _py, _infoWidth, infoHeight, 0);
 		}
 
@@ -100,7 +100,7 @@ namespace Torlero.Game
 				moveAble = true;
 			}
 			// Lines are wrapped to the width minus a margin of ࢾ on each side.
-			ColorFont colorFont = new ColorFont(_str, _infoWidth - MCanvas.ࢾ * 2);
+			ColorFont colorFont = new ColorFont(_str, _infoWidth - MCanvas.lineSpacing * 2);
 			VInfoString = colorFont.lines;
 			colorCode = colorFont.colors;
 			infoX = _px;
@@ -110,11 +110,11 @@ namespace Torlero.Game
 			// -1 for a position means centre it on that axis.
 			if (infoX == -1)
 			{
-				infoX = (MCanvas.ࢇ - infoWidth) / 2;
+				infoX = (MCanvas.screenWidth - infoWidth) / 2;
 			}
 			if (infoY == -1)
 			{
-				infoY = (MCanvas.ll - infoHeight) / 2;
+				infoY = (MCanvas.screenHeight - infoHeight) / 2;
 			}
 		}
 
@@ -180,21 +180,21 @@ namespace Torlero.Game
 					infoHeight = realInfoHeight;
 					moveAble = false;
 				}
-				infoX = (MCanvas.ࢇ - infoWidth) / 2;
-				infoY = (MCanvas.ll - infoHeight) / 2;
+				infoX = (MCanvas.screenWidth - infoWidth) / 2;
+				infoY = (MCanvas.screenHeight - infoHeight) / 2;
 			}
-			int num = 0;
-			int num2;
-			int num3;
+			int visibleLines = 0;
+			int textX;
+			int textY;
 			if (title != null)
 			{
-				num2 = infoX + MCanvas.ࢾ / 2;
-				num3 = infoY + MCanvas.lk;
+				textX = infoX + MCanvas.lineSpacing / 2;
+				textY = infoY + MCanvas.charHeight;
 			}
 			else
 			{
-				num2 = infoX + MCanvas.ࢾ / 2;
-				num3 = infoY;
+				textX = infoX + MCanvas.lineSpacing / 2;
+				textY = infoY;
 			}
 			if (drawBackGround)
 			{
@@ -207,29 +207,29 @@ namespace Torlero.Game
 			}
 			// Visible lines are the smallest count whose height reaches the box height minus three
 			// font heights.
-			while (num * MCanvas.lk < infoHeight - MCanvas.lk * 3)
+			while (visibleLines * MCanvas.charHeight < infoHeight - MCanvas.charHeight * 3)
 			{
-				num++;
+				visibleLines++;
 			}
-			showIndex = num;
+			showIndex = visibleLines;
 			// The scroll index is kept between 0 and the last full page; with fewer lines than fit
 			// it ends at 0.
-			if (index >= VInfoString.Length - num)
+			if (index >= VInfoString.Length - visibleLines)
 			{
-				index = VInfoString.Length - num;
+				index = VInfoString.Length - visibleLines;
 			}
 			if (index <= 0)
 			{
 				index = 0;
 			}
-			for (int i = index; i < index + num; i++)
+			for (int i = index; i < index + visibleLines; i++)
 			{
 				if (i >= VInfoString.Length)
 				{
 					break;
 				}
 				g.SetColor(0);
-				int num4 = 0;
+				int charX = 0;
 				for (int j = 0; j < VInfoString[i].Length; j++)
 				{
 					char ch = VInfoString[i].ToCharArray()[j];
@@ -237,8 +237,8 @@ namespace Torlero.Game
 					{
 						g.SetColor(colorCode[i][j]);
 					}
-					Win.DrawChar(g, ch, num2 + num4, num3 + i * MCanvas.lk - index * MCanvas.lk, 0);
-					num4 += Win.CharWidth(ch);
+					Win.DrawChar(g, ch, textX + charX, textY + i * MCanvas.charHeight - index * MCanvas.charHeight, 0);
+					charX += Win.CharWidth(ch);
 				}
 			}
 			g.SetColor(2730751);
@@ -247,29 +247,29 @@ namespace Torlero.Game
 			{
 				if (retValue != null)
 				{
-					Win.DrawString(g, retValue, infoX + 2, infoY + infoHeight - MCanvas.lj - 3, 0);
+					Win.DrawString(g, retValue, infoX + 2, infoY + infoHeight - MCanvas.paddedSize - 3, 0);
 				}
-				if (okValue != null && (IsInfoOk(num) || conditionIndex == 0))
+				if (okValue != null && (IsInfoOk(visibleLines) || conditionIndex == 0))
 				{
-					Win.DrawString(g, okValue, infoX + infoWidth - Win.StringWidth(okValue) - 2, infoY + infoHeight - MCanvas.lj - 3, 0);
+					Win.DrawString(g, okValue, infoX + infoWidth - Win.StringWidth(okValue) - 2, infoY + infoHeight - MCanvas.paddedSize - 3, 0);
 				}
 			}
 			else
 			{
-				if (okValue != null && (IsInfoOk(num) || conditionIndex == 0))
+				if (okValue != null && (IsInfoOk(visibleLines) || conditionIndex == 0))
 				{
-					Win.DrawString(g, okValue, infoX + 2, infoY + infoHeight - MCanvas.lj - 3, 0);
+					Win.DrawString(g, okValue, infoX + 2, infoY + infoHeight - MCanvas.paddedSize - 3, 0);
 				}
 				if (retValue != null)
 				{
-					Win.DrawString(g, retValue, infoX + infoWidth - Win.StringWidth(retValue) - 2, infoY + infoHeight - MCanvas.lj - 3, 0);
+					Win.DrawString(g, retValue, infoX + infoWidth - Win.StringWidth(retValue) - 2, infoY + infoHeight - MCanvas.paddedSize - 3, 0);
 				}
 			}
-			if (!moveAble && VInfoString.Length > num)
+			if (!moveAble && VInfoString.Length > visibleLines)
 			{
 				if (myScrollBar == null)
 				{
-					myScrollBar = new MyScrollBar(infoX + infoWidth - 5, infoY + 16, num * MCanvas.lk, VInfoString.Length - num);
+					myScrollBar = new MyScrollBar(infoX + infoWidth - 5, infoY + 16, visibleLines * MCanvas.charHeight, VInfoString.Length - visibleLines);
 				}
 				if (myScrollBar != null)
 				{

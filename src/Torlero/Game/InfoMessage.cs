@@ -12,16 +12,16 @@ namespace Torlero.Game
 			// grown in.
 			int num = 176;
 			int num2 = 204;
-			if (num > MCanvas.ࢇ)
+			if (num > MCanvas.screenWidth)
 			{
-				num = MCanvas.ࢇ;
+				num = MCanvas.screenWidth;
 			}
-			if (num2 > MCanvas.ll)
+			if (num2 > MCanvas.screenHeight)
 			{
-				num2 = MCanvas.ll;
+				num2 = MCanvas.screenHeight;
 			}
-			int num3 = (MCanvas.ࢇ - num) / 2;
-			int num4 = (MCanvas.ll - num2) / 2;
+			int num3 = (MCanvas.screenWidth - num) / 2;
+			int num4 = (MCanvas.screenHeight - num2) / 2;
 			Info inf = new Info(title, str, num3, num4, num, num2, 1);
 			Info.AddInfo(inf);
 		}

@@ -155,11 +155,11 @@ namespace Torlero.Game
         internal const int COLOR_F7EC00 = 16247808;
         internal const int COLOR_GRAY = 9803157;
 
-        internal static bool ࢩ;
-        internal static bool ࢤ;
-        internal static bool ࢦ;
-        internal static bool ࢋ;
-        internal static bool lf;
+        internal static bool upHeld;
+        internal static bool downHeld;
+        internal static bool leftHeld;
+        internal static bool rightHeld;
+        internal static bool fireHeld;
         internal static bool stateFlag6;
         internal static bool stateFlag7;
         internal static bool stateFlag8;
@@ -167,8 +167,8 @@ namespace Torlero.Game
         internal static bool stateFlag10;
         internal static bool stateFlag11;
         internal static bool isExchangeOperateKey;
-        internal static int ࢇ;
-        internal static int ll;
+        internal static int screenWidth;
+        internal static int screenHeight;
         internal static bool isOtherDevice;
 
         internal static UnityEngine.Font font = new Font();
@@ -179,32 +179,32 @@ namespace Torlero.Game
         /// Static fields start up in the order they are written, so fontSize must stay above the
         /// three sizes built from it.
         /// </summary>
-        internal static int lk = MCanvas.fontSize;
+        internal static int charHeight = MCanvas.fontSize;
         /// <summary>
         /// This uses integer division. A font size of 16 gives 16 + 4 = 20, and a size of 18 gives
         /// 18 + 4 = 22.
         /// </summary>
-        internal static int ࢾ = MCanvas.fontSize + MCanvas.fontSize / 4;
+        internal static int lineSpacing = MCanvas.fontSize + MCanvas.fontSize / 4;
         /// <summary>
         /// The size of 16 gives 18 here.
         /// </summary>
-        internal static int lj = MCanvas.fontSize + 2;
+        internal static int paddedSize = MCanvas.fontSize + 2;
 
         // < Functions
 
-        public static int TransKey(int x)
+        public static int TransKey(int keyCode)
         {
             // Negative and positive codes for the same key are folded together here, so everything
             // below sees only values of zero or more. A raw -3 arrives as 3. Only the W958c branch
             // reads the raw code, as its pound and star keys send -3 and -4.
-            int code = x;
-            x = System.Math.Abs(x);
+            int code = keyCode;
+            keyCode = System.Math.Abs(keyCode);
 
             // Only the four direction codes are claimed here. Any other code falls through to the
             // checks below, so for these phones 10, 11, 20, 21 and 22 still map the same way.
             if (isOtherDevice)    // 别的手机
             {
-                switch (x)
+                switch (keyCode)
                 {
                     case 1:
                         return KEY_UP;
@@ -222,7 +222,7 @@ namespace Torlero.Game
             if (Device.TestDevice("E2") ||
                 Device.TestDevice("V8"))
             {
-                switch (x)
+                switch (keyCode)
                 {
                     case 10:
                     case 22:
@@ -238,7 +238,7 @@ namespace Torlero.Game
             {
                 // On every other phone 21 is ENTER and 22 is SELECT. The codes 10, 11 and 20 mean
                 // the same in both branches.
-                switch (x)
+                switch (keyCode)
                 {
                     case 10:
                     case 21:
@@ -255,7 +255,7 @@ namespace Torlero.Game
             // example, 'm' = 109 becomes KEY_NUM0 and 'u' = 117 becomes KEY_POUND.
             if (Device.TestDevice("E62"))
             {
-                switch (x)
+                switch (keyCode)
                 {
                     case 109: return KEY_NUM0;
                     case 114: return KEY_NUM1;
@@ -310,16 +310,16 @@ namespace Torlero.Game
             }
             // Any code not matched above is returned as its absolute value. A phone that already
             // sends '0' (48) gets KEY_NUM0 back unchanged.
-            return x;
+            return keyCode;
         }
 
         /// <summary>
         /// Unlike TransKey, this takes no absolute value, so a negative code passes through
         /// unchanged. Any unmatched code is also returned as it is.
         /// </summary>
-        public static int TransAndroidKey(int x)
+        public static int TransAndroidKey(int keyCode)
         {
-            switch (x)
+            switch (keyCode)
             {
                 case 19: return KEY_UP;
                 case 20: return KEY_DOWN;
@@ -350,7 +350,7 @@ namespace Torlero.Game
                 case 16: return KEY_NUM9;
                 case 77: return KEY_NUM0;
             }
-            return x;
+            return keyCode;
         }
     }
 
@@ -379,9 +379,9 @@ namespace Torlero.Game
 
         public static int levelCount = 0;                                // < 关卡数
 
-        public MapData(int[][] x, int[][] mirror)
+        public MapData(int[][] data, int[][] mirror)
         {
-            this.data = x;
+            this.data = data;
             this.mirror = mirror;
         }
 
@@ -407,9 +407,9 @@ namespace Torlero.Game
                 return null;
             }
 
-            MapData x = (MapData)((System.Collections.ArrayList)MapData.mapList)[index];
+            MapData entry = (MapData)((System.Collections.ArrayList)MapData.mapList)[index];
 
-            return x.mirror;
+            return entry.mirror;
         }
 
         public static int[][] getMapData(int index)
@@ -420,25 +420,25 @@ namespace Torlero.Game
                 return null;
             }
 
-            MapData x = (MapData)((System.Collections.ArrayList)MapData.mapList)[index];
+            MapData entry = (MapData)((System.Collections.ArrayList)MapData.mapList)[index];
 
-            return x.data;
+            return entry.data;
         }
 
         public static void initMapData(int rows, int columns)
         {
-            for (int x = 0; x < MapData.tableCount; x++)
+            for (int table = 0; table < MapData.tableCount; table++)
             {
                 // A new int array starts as all zeros, so every cell of both grids begins at 0.
-                int[][] y = new int[rows][];
-                int[][] z = new int[rows][];
+                int[][] dataGrid = new int[rows][];
+                int[][] mirrorGrid = new int[rows][];
                 int row;
                 for (row = 0; row < rows; row++)
                 {
-                    y[row] = new int[columns];
-                    z[row] = new int[columns];
+                    dataGrid[row] = new int[columns];
+                    mirrorGrid[row] = new int[columns];
                 }
-                MapData entry = new MapData(y, z);
+                MapData entry = new MapData(dataGrid, mirrorGrid);
                 ((System.Collections.ArrayList)MapData.mapList).Add(entry);
             }
         }

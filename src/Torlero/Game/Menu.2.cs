@@ -28,7 +28,7 @@ namespace Torlero.Game
 
         public const int M_MENUITEM = 10;
 
-        public const int M_T = 11;
+        public const int M_SCROLLTEXT = 11;
 
         public const int M_RAND = 12;
 
@@ -52,9 +52,9 @@ namespace Torlero.Game
 
         internal Info info = null;
 
-        internal bool oi = false;
+        internal bool isShow = false;
 
-        internal int ࡲ = 0;
+        internal int type = 0;
 
         internal int layer = 0;
 
@@ -84,11 +84,11 @@ namespace Torlero.Game
 
         public int offsetY = 0;
 
-        public int tag = 0;
+        public int pressOffsetX = 0;
 
-        public int scriptValue = 0;
+        public int pressOffsetY = 0;
 
-        internal int os = 0;
+        internal int state = 0;
 
         internal string[] parts = null;
 
@@ -114,9 +114,9 @@ namespace Torlero.Game
 
         internal int[] adaptation = new int[] { -1, -1, -1, -1 };
 
-        internal int ࡺ = -1;
+        internal int touchId = -1;
 
-        internal bool ࡑ = true;
+        internal bool pressReady = true;
 
         internal int numStyle = 2;
 
@@ -193,7 +193,7 @@ namespace Torlero.Game
                 {
                     g.SetClip(clip.x, clip.y, clip.w, clip.h);
                 }
-                switch (ࡲ)
+                switch (type)
                 {
                     case 0:
                         if (data.Length > 3)
@@ -209,18 +209,18 @@ namespace Torlero.Game
                                 {
                                     return;
                                 }
-                                int tw = ani.curFrameID;
-                                if (ani.frames[tw].menuItems == null)
+                                int frame = ani.curFrameID;
+                                if (ani.frames[frame].menuItems == null)
                                 {
                                     return;
                                 }
                                 int tid = -1;
-                                for (int i = 0; i < ani.frames[tw].menuItems.Count; i++)
+                                for (int i = 0; i < ani.frames[frame].menuItems.Count; i++)
                                 {
-                                    MenuItem mmi = (MenuItem)ani.frames[tw].menuItems[i];
+                                    MenuItem mmi = (MenuItem)ani.frames[frame].menuItems[i];
                                     if (mmi.name.Equals(sOpr))
                                     {
-                                        tid = mmi.os;
+                                        tid = mmi.state;
                                         break;
                                     }
                                 }
@@ -232,9 +232,9 @@ namespace Torlero.Game
                             }
                             if (st.Equals("Z"))
                             {
-                                int je = data.IndexOf(",");
-                                string ttString = data.Substring(1, je - 1);
-                                string fileName = data.Substring(je + 1, data.Length - (je + 1));
+                                int commaIndex = data.IndexOf(",");
+                                string ttString = data.Substring(1, commaIndex - 1);
+                                string fileName = data.Substring(commaIndex + 1, data.Length - (commaIndex + 1));
                                 // A file box is built once, and only when the file is a path. A
                                 // name containing "ach" rebuilds the box from the achievement list
                                 // on every draw so it stays current.
@@ -347,10 +347,10 @@ namespace Torlero.Game
                         break;
 
                     case 3:
-                        string text1 = data;
+                        string text = data;
                         if (colorFont == null)
                         {
-                            colorFont = new ColorFont(text1);
+                            colorFont = new ColorFont(text);
                         }
                         if (colorFont != null)
                         {
@@ -358,48 +358,48 @@ namespace Torlero.Game
                             {
                                 if (Win.npc != null)
                                 {
-                                    text1 = Win.npc.roleName;
+                                    text = Win.npc.roleName;
                                 }
                                 else
                                 {
-                                    text1 = string.Empty;
+                                    text = string.Empty;
                                 }
                                 // The vertical position here is rect.h minus the font height, not
                                 // half of it, so these names sit on the bottom edge of the rect,
                                 // unlike the centred default below.
-                                Win.DrawString(g, text1, rtw + (rect.w - Win.StringWidth(text1)) / 2, rth + (rect.h - MCanvas.lk), 0);
+                                Win.DrawString(g, text, rtw + (rect.w - Win.StringWidth(text)) / 2, rth + (rect.h - MCanvas.charHeight), 0);
                             }
                             else if (data.Equals("bossname"))
                             {
                                 if (Win.boss != null)
                                 {
-                                    text1 = Win.boss.roleName;
+                                    text = Win.boss.roleName;
                                 }
                                 else
                                 {
-                                    text1 = string.Empty;
+                                    text = string.Empty;
                                 }
-                                Win.DrawString(g, text1, rtw + (rect.w - Win.StringWidth(text1)) / 2, rth + (rect.h - MCanvas.lk), 0);
+                                Win.DrawString(g, text, rtw + (rect.w - Win.StringWidth(text)) / 2, rth + (rect.h - MCanvas.charHeight), 0);
                             }
                             else if (data.Equals("load"))
                             {
                                 if (Win.loadProgress != null)
                                 {
-                                    text1 = name + Win.loadProgress;
-                                    Win.DrawString(g, text1, rtw + (rect.w - Win.StringWidth(text1)) / 2, rth + (rect.h - MCanvas.lk), 0);
+                                    text = name + Win.loadProgress;
+                                    Win.DrawString(g, text, rtw + (rect.w - Win.StringWidth(text)) / 2, rth + (rect.h - MCanvas.charHeight), 0);
                                 }
                             }
                             else if (data.Equals("loadtxt"))
                             {
                                 if (LoadTxt.txt != null)
                                 {
-                                    text1 = LoadTxt.txt;
-                                    Win.DrawString(g, text1, rtw + (rect.w - Win.StringWidth(text1)) / 2, rth + (rect.h - MCanvas.lk), 0);
+                                    text = LoadTxt.txt;
+                                    Win.DrawString(g, text, rtw + (rect.w - Win.StringWidth(text)) / 2, rth + (rect.h - MCanvas.charHeight), 0);
                                 }
                             }
                             else
                             {
-                                colorFont.Draw(g, rtw + (rect.w - colorFont.width) / 2, rth + (rect.h - MCanvas.lk) / 2);
+                                colorFont.Draw(g, rtw + (rect.w - colorFont.width) / 2, rth + (rect.h - MCanvas.charHeight) / 2);
                             }
                         }
                         break;
@@ -414,7 +414,7 @@ namespace Torlero.Game
                         // the raw id otherwise.
                         if (parts != null && 4 <= parts.Length)
                         {
-                            int at = Win.ToInt(parts[0]);
+                            int picMode = Win.ToInt(parts[0]);
                             if (idStrings == null)
                             {
                                 idStrings = Win.GetStrings(parts[1], '+');
@@ -436,7 +436,7 @@ namespace Torlero.Game
                             {
                                 // Mode 0 draws a single module, mode 1 a frame, and mode 2 plays
                                 // an action and advances it every draw.
-                                switch (at)
+                                switch (picMode)
                                 {
                                     case 0:
                                         pic.DrawModule(g, x + rt, y + rtb, tid, 0);
@@ -461,14 +461,14 @@ namespace Torlero.Game
                         // drawMode are reused, and picParams is left as parsed.
                         if (IsInits() && (picParams = Win.GetStrings(data, ',')) != null && 3 <= picParams.Length)
                         {
-                            string text2 = picParams[0];
+                            string picName = picParams[0];
                             action = Win.ToInt(picParams[1]);
                             drawMode = Win.ToInt(picParams[2]);
                             // An item named "role" draws the player instead of its own picture, so
                             // no pic is loaded for it.
                             if (!name.Equals("role"))
                             {
-                                InitPic(text2);
+                                InitPic(picName);
                                 if (picParams.Length >= 4)
                                 {
                                     pic.status = Win.ToInt(picParams[3]);
@@ -549,59 +549,59 @@ namespace Torlero.Game
                                 int rw = Win.ToInt(args[2]);
                                 int rh = Win.ToInt(args[3]);
                                 string kind = args[4];
-                                int ii = Win.ToInt(args[5]);
-                                int cx = -1;
-                                int nl = 0;
-                                int cl = 0;
+                                int shownCount = Win.ToInt(args[5]);
+                                int cellModule = -1;
+                                int marginX = 0;
+                                int marginY = 0;
                                 string skinName = string.Empty;
                                 if (10 <= args.Length)
                                 {
-                                    cx = Win.ToInt(args[6]);
+                                    cellModule = Win.ToInt(args[6]);
                                     skinName = args[7];
-                                    nl = Win.ToInt(args[8]);
-                                    cl = Win.ToInt(args[9]);
+                                    marginX = Win.ToInt(args[8]);
+                                    marginY = Win.ToInt(args[9]);
                                 }
                                 if (kind.Equals("arm"))
                                 {
-                                    menu = new Menu(nx, ny, Win.MENU_ARM, rw, rh, cx);
-                                    menu.marginX = nl;
-                                    menu.marginY = cl;
+                                    menu = new Menu(nx, ny, Win.MENU_ARM, rw, rh, cellModule);
+                                    menu.marginX = marginX;
+                                    menu.marginY = marginY;
                                     menu.script = new Plays();
                                     menu.script.InitAni("/" + skinName + ".act", 1);
                                 }
                                 else if (kind.Equals("buy"))
                                 {
-                                    menu = new Menu(nx, ny, Win.MENU_BUY, rw, rh, cx);
-                                    menu.marginX = nl;
-                                    menu.marginY = cl;
+                                    menu = new Menu(nx, ny, Win.MENU_BUY, rw, rh, cellModule);
+                                    menu.marginX = marginX;
+                                    menu.marginY = marginY;
                                     menu.script = new Plays();
                                     menu.script.InitAni("/" + skinName + ".act", 1);
                                 }
                                 else if (kind.Equals("arms"))
                                 {
-                                    menu = new Menu(nx, ny, Win.MENU_ARM, rw, rh, cx);
-                                    menu.marginX = nl;
-                                    menu.marginY = cl;
+                                    menu = new Menu(nx, ny, Win.MENU_ARM, rw, rh, cellModule);
+                                    menu.marginX = marginX;
+                                    menu.marginY = marginY;
                                     menu.script = new Plays();
                                     menu.script.InitAni("/" + skinName + ".act", 1);
                                 }
                                 else if (kind.Equals("set"))
                                 {
-                                    menu = new Menu(nx, ny, Win.MENU_BUY, rw, rh, cx);
-                                    menu.marginX = nl;
-                                    menu.marginY = cl;
+                                    menu = new Menu(nx, ny, Win.MENU_BUY, rw, rh, cellModule);
+                                    menu.marginX = marginX;
+                                    menu.marginY = marginY;
                                     menu.script = new Plays();
                                     menu.script.InitAni("/" + skinName + ".act", 1);
-                                    menu.mode = 0;
+                                    menu.iconKind = 0;
                                     if (name.Equals("成就菜单"))
                                     {
                                         menu.icons = Achieve.achieveList;
-                                        menu.mode = 1;
+                                        menu.iconKind = 1;
                                         menu.itemTotal = Achieve.achieveList.Count;
                                     }
                                     else if (name.Equals("技能菜单"))
                                     {
-                                        menu.mode = 3;
+                                        menu.iconKind = 3;
                                     }
                                 }
                                 if (menu == null)
@@ -618,7 +618,7 @@ namespace Torlero.Game
                                     menu.pointerAnimation = menu.script;
                                     menu.pointerAction = Win.ToInt(args[12]);
                                 }
-                                menu.visibleCount = ii;
+                                menu.visibleCount = shownCount;
                             }
                         }
                         if (menu != null)
@@ -649,7 +649,7 @@ namespace Torlero.Game
 
                     case 8:
                         int rvid = Win.ToInt(data);
-                        int rfid = Skill.skillData.GetValue(rvid, M_T);
+                        int rfid = Skill.skillData.GetValue(rvid, M_SCROLLTEXT);
                         Win.DrawIcon(g, 1, rfid, x + rt, y + rtb);
                         StringBuilder rsb = new StringBuilder();
                         rsb.Append(Skill.SKILL_KEY[rvid]);
@@ -680,7 +680,7 @@ namespace Torlero.Game
                             {
                                 string[] titles = Win.GetStrings(parms[0], '+');
                                 int show = Win.ToInt(parms[1]);
-                                int W = Win.ToInt(parms[2]);
+                                int rowHeight = Win.ToInt(parms[2]);
                                 string ScriptStr = parms[3];
                                 // A show value of 0, or one larger than the title count, means
                                 // that all titles are shown, as long as there is more than one.
@@ -710,11 +710,11 @@ namespace Torlero.Game
                                 this.menu = new Menu(x + rt, y + rtb, (string)null, titles, show);
                                 this.menu.InitScript(ScriptStr);
                                 // A non-positive row height falls back to 21 pixels.
-                                if (W <= 0)
+                                if (rowHeight <= 0)
                                 {
-                                    W = 21;
+                                    rowHeight = 21;
                                 }
-                                this.menu.lineHeight = (byte)W;
+                                this.menu.lineHeight = (byte)rowHeight;
                                 this.menu.width = w;
                                 this.menu.height = h;
                                 this.menu.posX = x + rt;
@@ -797,7 +797,7 @@ namespace Torlero.Game
                         break;
 
                     case 14:
-                        if (this.oi)
+                        if (this.isShow)
                         {
                             int lx = x + rt;
                             int ly = y + rtb;
@@ -815,13 +815,13 @@ namespace Torlero.Game
                             {
                                 ly = size;
                             }
-                            if (lw + lx > MCanvas.ࢇ - size)
+                            if (lw + lx > MCanvas.screenWidth - size)
                             {
-                                lx = MCanvas.ࢇ - lw - size;
+                                lx = MCanvas.screenWidth - lw - size;
                             }
-                            if (lh + ly > MCanvas.ll - size)
+                            if (lh + ly > MCanvas.screenHeight - size)
                             {
-                                ly = MCanvas.ll - lh - size;
+                                ly = MCanvas.screenHeight - lh - size;
                             }
                             // A name of "1" adds a frame that reaches 8 pixels past the text on
                             // each side.
@@ -957,7 +957,7 @@ namespace Torlero.Game
 
         public bool IsTouch()
         {
-            if (ࡲ == M_KEYINPUT)
+            if (type == M_KEYINPUT)
                 return false;
             return true;
         }
@@ -1003,7 +1003,7 @@ namespace Torlero.Game
 
         public bool IsAutoIndex()
         {
-            if (ࡲ == M_MENU || ࡲ == M_MENUITEM)
+            if (type == M_MENU || type == M_MENUITEM)
             {
                 return true;
             }
@@ -1062,30 +1062,30 @@ namespace Torlero.Game
         {
             if (0 < messages.Count)
             {
-                int thetime = time;
+                int openFrames = time;
                 int rctime = time;
-                if (thetime == -1)
+                if (openFrames == -1)
                 {
-                    thetime = 40;
+                    openFrames = 40;
                 }
 
                 // This width always exceeds the screen, so the clamp below always makes the box
                 // exactly the screen width and posX becomes 0.
-                boxWidth = MCanvas.ࢇ + MCanvas.lj * 3;
-                boxHeight = (lines.Length + 1) * MCanvas.ࢾ;
-                if (boxWidth > MCanvas.ࢇ)
+                boxWidth = MCanvas.screenWidth + MCanvas.paddedSize * 3;
+                boxHeight = (lines.Length + 1) * MCanvas.lineSpacing;
+                if (boxWidth > MCanvas.screenWidth)
                 {
-                    boxWidth = MCanvas.ࢇ;
+                    boxWidth = MCanvas.screenWidth;
                 }
-                if (boxHeight > MCanvas.ll)
+                if (boxHeight > MCanvas.screenHeight)
                 {
-                    boxHeight = MCanvas.ll;
+                    boxHeight = MCanvas.screenHeight;
                 }
-                posX = (MCanvas.ࢇ - boxWidth) / 2;
-                posY = MCanvas.ll / 2;
+                posX = (MCanvas.screenWidth - boxWidth) / 2;
+                posY = MCanvas.screenHeight / 2;
                 // While tick is below thetime the box is opening. curHeight is multiplied, not
                 // increased, so it grows only after the clamp below has raised it to 1.
-                if (tick < thetime)
+                if (tick < openFrames)
                 {
                     // speed must be non-zero here or this division throws. HideDialog resets it to
                     // 2, but a fresh Message starts with speed 0.
@@ -1093,7 +1093,7 @@ namespace Torlero.Game
                 }
                 else if (rctime != -1)
                 {
-                    if (tick == thetime)
+                    if (tick == openFrames)
                     {
                         // Closing restarts the shrink speed at 2, so the box collapses slowly at
                         // first and then faster as speed doubles below.
@@ -1102,7 +1102,7 @@ namespace Torlero.Game
                     curHeight -= boxHeight / speed;
                     // Once the box has shrunk to 10 pixels or less after the timeout, the current
                     // message is removed and drawing stops for this frame.
-                    if (tick > thetime && curHeight <= 10)
+                    if (tick > openFrames && curHeight <= 10)
                     {
                         HideDialog();
                         return;
@@ -1133,19 +1133,19 @@ namespace Torlero.Game
                 // Text is centred by the width of the first line only, and every line is drawn at
                 // that same x.
                 int stringWidth = Win.StringWidth(lines[0]);
-                int textHeight = lines.Length * MCanvas.ࢾ;
+                int textHeight = lines.Length * MCanvas.lineSpacing;
                 int tx = x + (w - stringWidth) / 2;
-                int ty = y + (h - textHeight) / 2 - MCanvas.lk / 4;
+                int ty = y + (h - textHeight) / 2 - MCanvas.charHeight / 4;
                 g.SetColor(0xFFFFFF);
                 // The clip leaves out a 7-pixel band at the top and bottom so the text does not
                 // draw over the box border. When h is under 14 the clip height is negative.
                 g.SetClip(x, y + 7, w, h - 14);
                 for (int i = 0; i < lines.Length; i++)
                 {
-                    Win.DrawString(g, lines[i], tx, ty + 5 + i * MCanvas.ࢾ, 0);
+                    Win.DrawString(g, lines[i], tx, ty + 5 + i * MCanvas.lineSpacing, 0);
                 }
                 tick++;
-                g.SetClip(0, 0, MCanvas.ࢇ, MCanvas.ll);
+                g.SetClip(0, 0, MCanvas.screenWidth, MCanvas.screenHeight);
             }
         }
 

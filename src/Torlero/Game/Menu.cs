@@ -27,8 +27,8 @@ namespace Torlero.Game
 		public static bool scrollToIcon;
 		public static bool refreshIcons;
 		internal int flag;
-		internal int dragX;
-		internal int mode;
+		internal int dragAnchorY;
+		internal int iconKind;
 		internal int dragStartX;
 		internal int dragStartY;
 		internal int offsetX;
@@ -137,7 +137,7 @@ namespace Torlero.Game
 			textColor = 0xfbeece;
 			focusColor = 0x8bc4f9;
 			charWidth = ((byte)Win.StringWidth("宽"));
-			charHeight = ((byte)MCanvas.lk);
+			charHeight = ((byte)MCanvas.charHeight);
 			showText = true;
 			showFocusText = true;
 			showRect = true;
@@ -146,7 +146,7 @@ namespace Torlero.Game
 			visible = true;
 			showBack = false;
 			touchFrame = -1;
-			slideX = MCanvas.ࢇ;
+			slideX = MCanvas.screenWidth;
 			slideSpeed = -1;
 		}
 		
@@ -156,7 +156,7 @@ namespace Torlero.Game
 			textColor = 0xfbeece;
 			focusColor = 0x8bc4f9;
 			charWidth = ((byte)Win.StringWidth("宽"));
-			charHeight = ((byte)MCanvas.lk);
+			charHeight = ((byte)MCanvas.charHeight);
 			showText = true;
 			showFocusText = true;
 			showRect = true;
@@ -165,7 +165,7 @@ namespace Torlero.Game
 			visible = true;
 			showBack = false;
 			touchFrame = -1;
-			slideX = MCanvas.ࢇ;
+			slideX = MCanvas.screenWidth;
 			slideSpeed = -1;
 			focusMenu = this;
 			posX = x;
@@ -203,7 +203,7 @@ namespace Torlero.Game
 			textColor = 0xfbeece;
 			focusColor = 0x8bc4f9;
 			charWidth = ((byte)Win.StringWidth("宽"));
-			charHeight = ((byte)MCanvas.lk);
+			charHeight = ((byte)MCanvas.charHeight);
 			showText = true;
 			showFocusText = true;
 			showRect = true;
@@ -212,7 +212,7 @@ namespace Torlero.Game
 			visible = true;
 			showBack = false;
 			touchFrame = -1;
-			slideX = MCanvas.ࢇ;
+			slideX = MCanvas.screenWidth;
 			slideSpeed = -1;
 			focusMenu = this;
 			icons = iconList;
@@ -231,7 +231,7 @@ namespace Torlero.Game
 			textColor = 0xfbeece;
 			focusColor = 0x8bc4f9;
 			charWidth = ((byte)Win.StringWidth("宽"));
-			charHeight = ((byte)MCanvas.lk);
+			charHeight = ((byte)MCanvas.charHeight);
 			showText = true;
 			showFocusText = true;
 			showRect = true;
@@ -240,7 +240,7 @@ namespace Torlero.Game
 			visible = true;
 			showBack = false;
 			touchFrame = -1;
-			slideX = MCanvas.ࢇ;
+			slideX = MCanvas.screenWidth;
 			slideSpeed = -1;
 			focusMenu = this;
 			posX = x;
@@ -254,7 +254,7 @@ namespace Torlero.Game
 			{
 				firstItemWidth = Win.StringWidth(lines[0]);
 			}
-			lineHeight = MCanvas.ࢾ;
+			lineHeight = MCanvas.lineSpacing;
 			items = lines;
 			visibleCount = rowsShown;
 			int i, count = lines == null ? 0 : lines.Length;
@@ -262,9 +262,9 @@ namespace Torlero.Game
 			// further, but without a margin.
 			for (i = 0; i < count; i++)
 			{
-				if (Win.StringWidth(items[i]) + MCanvas.lj * 2 > width)
+				if (Win.StringWidth(items[i]) + MCanvas.paddedSize * 2 > width)
 				{
-					width = Win.StringWidth(items[i]) + MCanvas.lj * 2;
+					width = Win.StringWidth(items[i]) + MCanvas.paddedSize * 2;
 				}
 			}
 			if (titleText != null && Win.StringWidth(titleText) > width)
@@ -351,7 +351,7 @@ namespace Torlero.Game
 			System.Collections.ArrayList list = null;
 			int i;
 			Arm arm;
-			switch (mode)
+			switch (iconKind)
 			{
 				case 0:
 					
@@ -475,7 +475,7 @@ namespace Torlero.Game
 						}
 						if (!MyUtil.IsVectorOut(index, list))
 						{
-							switch (mode)
+							switch (iconKind)
 							{
 								case 0:
 									
@@ -604,11 +604,11 @@ namespace Torlero.Game
 			// stored here, so callers set posX and posY themselves.
 			if (x <= 0)
 			{
-				posX = (MCanvas.ࢇ - width) / 2;
+				posX = (MCanvas.screenWidth - width) / 2;
 			}
 			if (y <= 0)
 			{
-				posY = (MCanvas.ll - height) / 2;
+				posY = (MCanvas.screenHeight - height) / 2;
 			}
 		}
 		
@@ -689,7 +689,7 @@ namespace Torlero.Game
 					slideSpeed = plays.faceImage.GetWidth() / 2;
 				}
 				int drawX = slideX;
-				int drawY = MCanvas.ll - plays.faceImage.GetHeight() - 40;
+				int drawY = MCanvas.screenHeight - plays.faceImage.GetHeight() - 40;
 				g.DrawImage(plays.faceImage, drawX, drawY, 0);
 				slideX -= slideSpeed;
 				if (slideSpeed > 0)
@@ -722,7 +722,7 @@ namespace Torlero.Game
 			for (int i = 0; i < script.frames[script.curFrameID].menuItems.Count; i++)
 			{
 				MenuItem item = (MenuItem)script.frames[script.curFrameID].menuItems[i];
-				if (item.ࡲ == type)
+				if (item.type == type)
 				{
 					return item;
 				}
@@ -780,7 +780,7 @@ namespace Torlero.Game
 				return;
 			}
 			MenuItem item = (MenuItem)script.frames[script.curFrameID].menuItems[index];
-			if (item.ࡲ == 6)
+			if (item.type == 6)
 			{
 				if (item.menu == null)
 				{
@@ -857,7 +857,7 @@ namespace Torlero.Game
 					{
 						if (title != null)
 						{
-							Win.DrawImageRect(g, posX - backMargin, posY - backMargin - MCanvas.ࢾ, width + backMargin * 2, height + backMargin * 2 + MCanvas.ࢾ, backStyle);
+							Win.DrawImageRect(g, posX - backMargin, posY - backMargin - MCanvas.lineSpacing, width + backMargin * 2, height + backMargin * 2 + MCanvas.lineSpacing, backStyle);
 						}
 						else
 						{
@@ -871,7 +871,7 @@ namespace Torlero.Game
 							int offset = (width - Win.StringWidth(items[i])) / 2;
 							int textX = posX + offset;
 							int textY = 0;
-							textY = posY + lineHeight * i + (lineHeight - MCanvas.lk) / 2 + 2 - scrollTop * lineHeight;
+							textY = posY + lineHeight * i + (lineHeight - MCanvas.charHeight) / 2 + 2 - scrollTop * lineHeight;
 							if (showRect)
 							{
 								int style = 0;
@@ -895,11 +895,11 @@ namespace Torlero.Game
 					{
 						if (titleFont != null)
 						{
-							titleFont.Draw(g, posX + (width - titleFont.width) / 2, posY - MCanvas.ࢾ);
+							titleFont.Draw(g, posX + (width - titleFont.width) / 2, posY - MCanvas.lineSpacing);
 						}
 						else
 						{
-							Win.DrawString(g, title, posX + (width - Win.StringWidth(title)) / 2, posY - MCanvas.ࢾ, 0);
+							Win.DrawString(g, title, posX + (width - Win.StringWidth(title)) / 2, posY - MCanvas.lineSpacing, 0);
 						}
 					}
 					break;
@@ -1071,7 +1071,7 @@ namespace Torlero.Game
 					}
 					MenuItem item = (MenuItem)menu.script.frames[menu.script.curFrameID].menuItems[index];
 					item.data = text;
-					item.oi = show;
+					item.isShow = show;
 					if (!show)
 					{
 						return;
@@ -1131,7 +1131,7 @@ namespace Torlero.Game
 								// item is hidden and no text is set.
 								if (MyUtil.IsArrayOut(equipIndex, role.equipment) || role.equipment[equipIndex] == null)
 								{
-									item.oi = false;
+									item.isShow = false;
 									return;
 								}
 								text = role.equipment[equipIndex].GetUseString(Arm.sellPriceMode);
@@ -1140,7 +1140,7 @@ namespace Torlero.Game
 							case 66:
 								if (MyUtil.IsVectorOut(dataIndex, Win.MENU_BUY))
 								{
-									item.oi = false;
+									item.isShow = false;
 									return;
 								}
 								arm = (Arm)Win.MENU_BUY[dataIndex];
@@ -1162,7 +1162,7 @@ namespace Torlero.Game
 								goodsList = Arm.GetGoodsList(goodsFilter, Win.MENU_ARM);
 								if (MyUtil.IsVectorOut(dataIndex, goodsList))
 								{
-									item.oi = false;
+									item.isShow = false;
 									return;
 								}
 								goods = (Arm)goodsList[dataIndex];
@@ -1172,7 +1172,7 @@ namespace Torlero.Game
 							case 83:
 								if (MyUtil.IsVectorOut(dataIndex, Win.MENU_BUY))
 								{
-									item.oi = false;
+									item.isShow = false;
 									return;
 								}
 								skill = (Skill)Win.MENU_BUY[dataIndex];
@@ -1219,19 +1219,19 @@ namespace Torlero.Game
 							default:
 								break;
 							}
-						fontWidth = Win.GetNumCent(MCanvas.ࢇ, 70);
+						fontWidth = Win.GetNumCent(MCanvas.screenWidth, 70);
 						// When x and y are both -1, the text wraps to the item's own width minus a
 						// margin. The text then scrolls inside the item's rectangle, as set below,
 						// instead of resizing the item.
 						if (x == -1 && y == -1)
 						{
-							fontWidth = item.rect.w - MCanvas.lj;
+							fontWidth = item.rect.w - MCanvas.paddedSize;
 						}
 						item.colorFont = new ColorFont(text, fontWidth);
 					}
 					else
 					{
-						item.colorFont = new ColorFont(text, Win.GetNumCent(MCanvas.ࢇ, 70));
+						item.colorFont = new ColorFont(text, Win.GetNumCent(MCanvas.screenWidth, 70));
 					}
 					if (x != -1 && y != -1)
 					{
@@ -1245,7 +1245,7 @@ namespace Torlero.Game
 							x = menu.pointerX;
 							y = menu.pointerY;
 							screenX = menu.posX + x;
-							if (screenX - 20 > MCanvas.ࢇ / 2)
+							if (screenX - 20 > MCanvas.screenWidth / 2)
 							{
 								x -= item.rect.w + 50;
 							}
@@ -1626,21 +1626,21 @@ namespace Torlero.Game
 				// so small items are easier to hit.
 				if (MyUtil.Collision(rectX, rectY, rectWidth, rectHeight, px - size / 2, py - size / 2, size, size))
 				{
-					touchedItemType = item.ࡲ;
+					touchedItemType = item.type;
 					int pressState = state;
 					switch (pressState)
 					{
 						case 1:
 							
 							pressedItem = frame + i;
-							item.os = 1;
+							item.state = 1;
 							if (item.info != null)
 							{
-								item.info.px = px;
-								item.info.py = py;
+								item.info.dragAnchorX = px;
+								item.info.dragAnchorY = py;
 							}
-							item.tag = item.offsetX;
-							item.scriptValue = item.offsetY;
+							item.pressOffsetX = item.offsetX;
+							item.pressOffsetY = item.offsetY;
 							if (item.menu != null)
 							{
 								item.menu.dragStartX = item.menu.offsetX;
@@ -1655,7 +1655,7 @@ namespace Torlero.Game
 							// received the press. pressedItem holds frame + i, which is only an
 							// approximate key because different frame and index pairs can add up
 							// to the same value.
-							if (frame + i == pressedItem && item.os == 1)
+							if (frame + i == pressedItem && item.state == 1)
 							{
 								script.ownerMenu.pointIndex = i;
 								if (item.menu != null)
@@ -1695,24 +1695,24 @@ namespace Torlero.Game
 							
 							if (item.info != null)
 							{
-								step = MCanvas.lk;
+								step = MCanvas.charHeight;
 								// Each full line height of vertical drag moves the value by one,
 								// and the reference point is reset so the next step is measured
 								// from here.
-								if (py < item.info.py - step)
+								if (py < item.info.dragAnchorY - step)
 								{
-									item.info.py = py;
+									item.info.dragAnchorY = py;
 									item.info.index++;
 								}
-								if (py > item.info.py + step)
+								if (py > item.info.dragAnchorY + step)
 								{
-									item.info.py = py;
+									item.info.dragAnchorY = py;
 									item.info.index--;
 								}
 							}
 							if (item.menu != null)
 							{
-								if (item.ࡲ == 6)
+								if (item.type == 6)
 								{
 									// The grid follows the finger directly. The new offset is the
 									// offset at press time plus the vertical distance moved since
@@ -1733,21 +1733,21 @@ namespace Torlero.Game
 									averageSpeed = speed;
 									lastTouchY = py;
 								}
-								if (item.ࡲ == 10 && item.menu != null)
+								if (item.type == 10 && item.menu != null)
 								{
 									half = item.menu.lineHeight / 2;
 									// The list moves one entry for every half line of vertical
 									// drag. Dragging up increases the index and dragging down
 									// decreases it.
-									if (py < item.menu.dragX - half)
+									if (py < item.menu.dragAnchorY - half)
 									{
-										item.menu.dragX = py;
+										item.menu.dragAnchorY = py;
 										item.menu.selectedIndex++;
 										item.menu.SetIndex(item.menu.selectedIndex);
 									}
-									if (py > item.menu.dragX + half)
+									if (py > item.menu.dragAnchorY + half)
 									{
-										item.menu.dragX = py;
+										item.menu.dragAnchorY = py;
 										item.menu.selectedIndex--;
 										item.menu.SetIndex(item.menu.selectedIndex);
 									}
@@ -1765,7 +1765,7 @@ namespace Torlero.Game
 				for (j = 0; j < script.frames[frame].menuItems.Count; j++)
 				{
 					other = (MenuItem)script.frames[frame].menuItems[j];
-					other.os = 0;
+					other.state = 0;
 				}
 			}
 			return result;

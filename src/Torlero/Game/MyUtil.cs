@@ -53,7 +53,7 @@ namespace Torlero.Game
 					return angle;
 				}
 
-		public static int getPSize(double x1,double y1,double x2,double y2)
+		public static int getDistance(double x1,double y1,double x2,double y2)
 			{
 				double disX=x2-x1;
 				double disY=y2-y1;
@@ -64,11 +64,11 @@ namespace Torlero.Game
 		/// <summary>
 		/// Moves disX units from (x1,y1) in the direction of angle degrees, then truncates to int.
 		/// </summary>
-		public static Point getNextP(double x1,double y1,int disX,double angle)
+		public static Point getPointAtAngle(double x1,double y1,int distance,double angle)
 			{
-				double xx2=x1+disX*Math.Cos(angle*(Math.PI/180));
-				double yy2=y1+disX*Math.Sin(angle*(Math.PI/180));
-				return new Point((int)xx2,(int)yy2);
+				double pointX=x1+distance*Math.Cos(angle*(Math.PI/180));
+				double pointY=y1+distance*Math.Sin(angle*(Math.PI/180));
+				return new Point((int)pointX,(int)pointY);
 			}
 
 		/// <summary>
@@ -77,8 +77,8 @@ namespace Torlero.Game
 		/// </summary>
 		public static Point rotation(double x1,double y1,double x,double y,double angle)
 			{
-				int disX=getPSize(x1,y1,x,y);
-				return getNextP(x1,y1,disX,angle);
+				int distance=getDistance(x1,y1,x,y);
+				return getPointAtAngle(x1,y1,distance,angle);
 			}
 
 		/// <summary>
@@ -149,7 +149,7 @@ namespace Torlero.Game
 			return	Image.CreateRGBImage(pixels,w,h,true);
 		}
 
-		public static Image Rotate(Image	src,int	x,int	y,double	angle,int[]	ss)
+		public static Image Rotate(Image	src,int	x,int	y,double	angle,int[]	offset)
 			{
 				// Angles within 1 degree of a multiple of 360 return the source image itself, not
 				// a copy.
@@ -181,8 +181,8 @@ namespace Torlero.Game
 								rgb2[(int)yy*h+(int)xx]=rgb[j*srcWidth+i];
 					}
 				}
-						ss[0]=(int)(x-radius);
-						ss[1]=(int)(y-radius);
+						offset[0]=(int)(x-radius);
+						offset[1]=(int)(y-radius);
 						return	Image.CreateRGBImage(rgb2,h,h,true);
 			}
 
@@ -252,7 +252,7 @@ namespace Torlero.Game
 		/// cutNum. cutNum must be greater than 0. Each channel step is at least 1, and every value
 		/// is clamped to 0 to 255.
 		/// </summary>
-		public static void DrawColorRect(GraphicsJava g,int x,int y,int height,int cutNum,int startColor,int	endColor)
+		public static void DrawColorRect(GraphicsJava g,int x,int y,int lineLength,int cutNum,int startColor,int	endColor)
 		{
 			int startRed=(startColor&0xFF0000)>>16;
 			int	startGreen=((startColor&0xFF00)>>8);
@@ -324,7 +324,7 @@ namespace Torlero.Game
 								startBlue=255;
 							}
 							g.SetColor(startRed,startGreen,startBlue);
-							g.DrawLine(x,y+i,x+height-1,y+i);
+							g.DrawLine(x,y+i,x+lineLength-1,y+i);
 						}
 		}
 
@@ -420,10 +420,10 @@ namespace Torlero.Game
 					// Each ring is drawn 15 pixels further in on every side than the one before.
 					g.fillArc(x-r+r/2+len*cutNum,y-startY+startY/2+len*cutNum,r*2-len*cutNum*2,startY*2-len*cutNum*2,0,360);
 				}
-						int num=10;
-						int average=360/num;
+						int markCount=10;
+						int average=360/markCount;
 						int radiu=10;
-						for(int	i=0;i<num;i++)
+						for(int	i=0;i<markCount;i++)
 						{
 							g.SetColor(startColor);
 							// drawCount changes on every call, so the 10 small marks move around

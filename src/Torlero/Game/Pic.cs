@@ -5,17 +5,17 @@ namespace	Torlero.Game
 {
 	internal	class	NumImg
 		{
-		public	Image	nim;
+		public	Image	image;
 
-		public	int	width;
+		public	int	digitHeight;
 
-		public	int	height;
+		public	int	offsetY;
 
-		public NumImg(Image	nim,int	width,int	height)
+		public NumImg(Image	image,int	digitHeight,int	offsetY)
 				{
-					this.nim=nim;
-					this.width=width;
-					this.height=height;
+					this.image=image;
+					this.digitHeight=digitHeight;
+					this.offsetY=offsetY;
 				}
 		}
 

@@ -875,7 +875,7 @@ namespace Torlero.Game
 
         public void RoleMove(int way)
         {
-            ScreenMove(way, GetSpeed(), 0, 0, Torlero.Game.MCanvas.ࢇ, Torlero.Game.MCanvas.ll);
+            ScreenMove(way, GetSpeed(), 0, 0, Torlero.Game.MCanvas.screenWidth, Torlero.Game.MCanvas.screenHeight);
         }
 
         /// <summary>
@@ -1414,9 +1414,9 @@ namespace Torlero.Game
                 {
                     boxY = 0;
                 }
-                if (boxX + boxW > Torlero.Game.MCanvas.ࢇ)
+                if (boxX + boxW > Torlero.Game.MCanvas.screenWidth)
                 {
-                    boxX = Torlero.Game.MCanvas.ࢇ - boxW;
+                    boxX = Torlero.Game.MCanvas.screenWidth - boxW;
                 }
                 Win.DrawRect(g, boxX, boxY, boxW, boxH);
                 int tailX = boxX + boxW / 2;
@@ -2807,7 +2807,7 @@ namespace Torlero.Game
                 }
                 step = Win.Abs(step);
             }
-            if (Win.CheckNpcMove(this, way, step) == true && CheckMapBorder(way, step, 0, 0, Torlero.Game.MCanvas.ࢇ, Torlero.Game.MCanvas.ll) == true)
+            if (Win.CheckNpcMove(this, way, step) == true && CheckMapBorder(way, step, 0, 0, Torlero.Game.MCanvas.screenWidth, Torlero.Game.MCanvas.screenHeight) == true)
             {
                 switch (way)
                 {
@@ -2837,7 +2837,7 @@ namespace Torlero.Game
                     way = 1;
                 }
                 int stepY = Win.Abs(this.pushY);
-                if (Win.CheckNpcMove(this, way, stepY) == true && CheckMapBorder(way, stepY, 0, 0, Torlero.Game.MCanvas.ࢇ, Torlero.Game.MCanvas.ll) == true)
+                if (Win.CheckNpcMove(this, way, stepY) == true && CheckMapBorder(way, stepY, 0, 0, Torlero.Game.MCanvas.screenWidth, Torlero.Game.MCanvas.screenHeight) == true)
                 {
                     switch (way)
                     {
@@ -3529,7 +3529,7 @@ namespace Torlero.Game
             {
                 if (this.pushX > 0)
                 {
-                    if (Win.CheckNpcMove(this, way, this.pushX) && CheckMapBorder(way, this.pushX, 0, 0, Torlero.Game.MCanvas.ࢇ, Torlero.Game.MCanvas.ll))
+                    if (Win.CheckNpcMove(this, way, this.pushX) && CheckMapBorder(way, this.pushX, 0, 0, Torlero.Game.MCanvas.screenWidth, Torlero.Game.MCanvas.screenHeight))
                     {
                         switch (way)
                         {
@@ -3559,7 +3559,7 @@ namespace Torlero.Game
                     {
                         way = 1;
                     }
-                    if (Win.CheckNpcMove(this, way, this.pushY) && CheckMapBorder(way, this.pushY, 0, 0, Torlero.Game.MCanvas.ࢇ, Torlero.Game.MCanvas.ll))
+                    if (Win.CheckNpcMove(this, way, this.pushY) && CheckMapBorder(way, this.pushY, 0, 0, Torlero.Game.MCanvas.screenWidth, Torlero.Game.MCanvas.screenHeight))
                     {
                         switch (way)
                         {
@@ -4070,7 +4070,7 @@ namespace Torlero.Game
                 // The effect name floats up during its first 10 frames.
                 if (excep.time > excep.duration - 10)
                 {
-                    Win.DrawString(g, excep.name, x - Torlero.Game.MCanvas.lj, y + i * Torlero.Game.MCanvas.lk - (excep.duration - excep.time), 0);
+                    Win.DrawString(g, excep.name, x - Torlero.Game.MCanvas.paddedSize, y + i * Torlero.Game.MCanvas.charHeight - (excep.duration - excep.time), 0);
                 }
                 if (excep.time <= 0)
                 {

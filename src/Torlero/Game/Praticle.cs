@@ -377,7 +377,7 @@ namespace Torlero.Game
 					if (trail != null && !hit && speedX <= 100)
 					{
 						double angle = MyUtil.getAngle(new Point(posX, posY), new Point(Win.player.worldX, ((Animation)Win.player).worldY - speedY));
-						Point next = MyUtil.getNextP(posX, posY, speedX, angle);
+						Point next = MyUtil.getPointAtAngle(posX, posY, speedX, angle);
 						posX = next.x;
 						posY = next.y;
 						next.Angle = (short) (angle);

@@ -23,7 +23,7 @@ namespace Torlero.Game
         internal int margin = 8;
         internal int[] colors;
         internal bool complete = true;
-        internal int portraitX = MCanvas.ࢇ;
+        internal int portraitX = MCanvas.screenWidth;
         internal int portraitStep = - 1;
         internal int frame;
         internal static Image background;
@@ -51,8 +51,8 @@ namespace Torlero.Game
         public void  InitSay(System.String speaker, System.String text, int side, int style)
         {
             this.speaker = speaker;
-            int width = MCanvas.ࢇ - MCanvas.lj - padding * 2;
-            int charCount = width / MCanvas.lj;
+            int width = MCanvas.screenWidth - MCanvas.paddedSize - padding * 2;
+            int charCount = width / MCanvas.paddedSize;
             // Reserves 2 pixels per character to match the 2-pixel letter gap that SayTxt.Draw
             // adds.
             width -= charCount * 2;
@@ -90,12 +90,12 @@ namespace Torlero.Game
             }
             this.side = side;
             this.style = style;
-            boxWidth = MCanvas.ࢇ - 20;
-            boxHeight = visibleLines * MCanvas.ࢾ + padding * 2;
+            boxWidth = MCanvas.screenWidth - 20;
+            boxHeight = visibleLines * MCanvas.lineSpacing + padding * 2;
             boxX = 10;
             // Box sits 5 pixels above the bottom of the screen and is tall enough for visibleLines
             // rows plus padding.
-            boxY = MCanvas.ll - boxHeight - 5;
+            boxY = MCanvas.screenHeight - boxHeight - 5;
         }
         /// <summary>
         /// Slides the speaker portrait in from the right edge, halving its step each frame; it
@@ -133,20 +133,20 @@ namespace Torlero.Game
             if (speaker != null)
             {
                 int titleX = boxX;
-                int titleY = boxY - MCanvas.lk * 2;
-                int titleWidth = Win.StringWidth(speaker) + MCanvas.lj * 2;
-                int titleHeight = MCanvas.lk * 2;
+                int titleY = boxY - MCanvas.charHeight * 2;
+                int titleWidth = Win.StringWidth(speaker) + MCanvas.paddedSize * 2;
+                int titleHeight = MCanvas.charHeight * 2;
                 // Side 0 places the name tab at the right of the box; any other side places it at
                 // the left.
                 if (side == 0)
                 {
                     Win.DrawImageRect(g, boxX + boxWidth - titleWidth, titleY, titleWidth, titleHeight, 0);
-                    Win.DrawStringRect(g, speaker, boxWidth - titleWidth + boxX + MCanvas.lj, boxY - MCanvas.lk - MCanvas.lk / 2, 168640, 11789055);
+                    Win.DrawStringRect(g, speaker, boxWidth - titleWidth + boxX + MCanvas.paddedSize, boxY - MCanvas.charHeight - MCanvas.charHeight / 2, 168640, 11789055);
                 }
                 else
                 {
                     Win.DrawImageRect(g, titleX, titleY, titleWidth, titleHeight, 0);
-                    Win.DrawStringRect(g, speaker, boxX + MCanvas.lj, boxY - MCanvas.lk - MCanvas.lk / 2, 168640, 11789055);
+                    Win.DrawStringRect(g, speaker, boxX + MCanvas.paddedSize, boxY - MCanvas.charHeight - MCanvas.charHeight / 2, 168640, 11789055);
                 }
             }
             // Shows two lines at a time; the second one only starts typing after the first has
@@ -156,7 +156,7 @@ namespace Torlero.Game
                 texts[currentLine].Draw(g, boxX + padding, boxY + padding);
                 if (texts[currentLine].done)
                 {
-                    texts[currentLine + 1].Draw(g, boxX + padding, boxY + padding + MCanvas.lk);
+                    texts[currentLine + 1].Draw(g, boxX + padding, boxY + padding + MCanvas.charHeight);
                 }
                 if (texts[currentLine].done && texts[currentLine + 1].done)
                 {
@@ -186,7 +186,7 @@ namespace Torlero.Game
         {
             if (Win.uiAni != null)
             {
-                DrawPoint(g, MCanvas.ࢇ - Win.uiAni.GetModule(pointModule).h, MCanvas.ll - Win.uiAni.GetModule(pointModule).w - Win.frameCount % 3);
+                DrawPoint(g, MCanvas.screenWidth - Win.uiAni.GetModule(pointModule).h, MCanvas.screenHeight - Win.uiAni.GetModule(pointModule).w - Win.frameCount % 3);
             }
         }
         public bool IsOver()

@@ -37,15 +37,15 @@ namespace Torlero.Game
 		/// <summary>
 		/// 判断改符号是否是buff定义符
 		/// </summary>
-		/// <param name="strImg"></param>
+		/// <param name="name"></param>
 		/// <returns></returns>
-		internal static bool IsScriptBuffer(System.String strImg)
+		internal static bool IsScriptBuffer(System.String name)
 		{
-			if (strImg != null)
+			if (name != null)
 			{
 				// A buffer name is exactly two characters starting with 'S'; the second character
 				// is not checked here.
-				if (strImg.Length == 2 && strImg[0] == 'S')
+				if (name.Length == 2 && name[0] == 'S')
 				{
 					return true;
 				}

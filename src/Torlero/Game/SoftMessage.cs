@@ -22,8 +22,8 @@ namespace Torlero.Game
 		/// </summary>
 		/// <param name="str">消息内容</param>
 		/// <param name="time">消失时间</param>
-		/// <param name="codea">结束按键</param>
-		public SoftMessage(String str, int time, int codea)
+		/// <param name="key">结束按键</param>
+		public SoftMessage(String str, int time, int key)
 		{
 			this.message = new ColorFont(str);
 			if (time == 0)
@@ -36,7 +36,7 @@ namespace Torlero.Game
 				maxTime = time;
 			}
 
-			int i = codea;
+			int i = key;
 			switch (i)
 			{
 				// Codes 0 to 9 map to the character codes '0' to '9'; 10 and 11 map to 6 and 7;
@@ -181,11 +181,11 @@ namespace Torlero.Game
 					if (y < 10)
 						y = 10;
 
-					if (x + w > MCanvas.ࢇ)
-						x = MCanvas.ࢇ - w;
+					if (x + w > MCanvas.screenWidth)
+						x = MCanvas.screenWidth - w;
 
-					if (y + h > MCanvas.ll)
-						y = MCanvas.ll - h;
+					if (y + h > MCanvas.screenHeight)
+						y = MCanvas.screenHeight - h;
 
 					Win.DrawRect(g, x - 5, y, w, h);
 
@@ -194,10 +194,10 @@ namespace Torlero.Game
 				else
 				{
 					int x = -4;
-					int y = Win.GetNumCent(MCanvas.ll, 70);
-					Win.DrawRect(g, x, y - 2, MCanvas.ࢇ + 18, MCanvas.lk * 2);
+					int y = Win.GetNumCent(MCanvas.screenHeight, 70);
+					Win.DrawRect(g, x, y - 2, MCanvas.screenWidth + 18, MCanvas.charHeight * 2);
 
-					sm.message.Draw(g, (MCanvas.ࢇ - sm.message.width) / 2, y);
+					sm.message.Draw(g, (MCanvas.screenWidth - sm.message.width) / 2, y);
 				}
 				
 				// maxTime -1 means the message never expires and is closed only by key or touch.

@@ -144,9 +144,9 @@ namespace Torlero.Game
 		/// <summary>
 		/// 停止当前声音特效的播放
 		/// </summary>
-		public static void StopSound(System.String soundPath)
+		public static void StopSound(System.String soundName)
 		{
-			if (soundPath == null)
+			if (soundName == null)
 			{
 				return ;
 			}
@@ -155,7 +155,7 @@ namespace Torlero.Game
 			for (int i = 0; i < buffVector.Count; i++)
 			{
 				Sound so = (Sound) buffVector[i];
-				if (so.nameSound.Equals(soundPath))
+				if (so.nameSound.Equals(soundName))
 				{
 					sound = so;
 					break;

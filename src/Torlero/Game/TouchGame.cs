@@ -63,8 +63,8 @@ public class TouchGame
 		TouchGame.touchUI = new Plays("touchui", null);
 		// The layout is drawn around the screen centre; every hit rect below is offset by cf and
 		// cg.
-		TouchGame.touchUI.curPosX = MCanvas.ࢇ / 2;
-		TouchGame.touchUI.curPosY = MCanvas.ll / 2;
+		TouchGame.touchUI.curPosX = MCanvas.screenWidth / 2;
+		TouchGame.touchUI.curPosY = MCanvas.screenHeight / 2;
 	}
 
 	public static void Draw(GraphicsJava g)
@@ -86,15 +86,15 @@ public class TouchGame
 				FrameRect frameRect = (FrameRect)TouchGame.touchUI.frames[0].frameRects[0];
 				TouchGame.centerX = x + (int)frameRect.dx + (int)TouchGame.touchUI.rects[(int)frameRect.moduleID].w / 2;
 				TouchGame.centerY = y + (int)frameRect.dy + TouchGame.touchUI.rects[(int)frameRect.moduleID].h / 2;
-				int num = TouchGame.stickX;
-				int num2 = TouchGame.stickY;
+				int knobX = TouchGame.stickX;
+				int knobY = TouchGame.stickY;
 				// With no touch the knob is drawn resting on the centre.
 				if (!TouchGame.isTouching)
 				{
-					num = TouchGame.centerX;
-					num2 = TouchGame.centerY;
+					knobX = TouchGame.centerX;
+					knobY = TouchGame.centerY;
 				}
-				TouchGame.touchUI.DrawAnimation(g, num, num2, 4, 0);
+				TouchGame.touchUI.DrawAnimation(g, knobX, knobY, 4, 0);
 				if (Menu.menus.Count == 0 && Win.gameMode == 2)
 				{
 					TouchGame.touchUI.DrawAnimation(g, x, y, 1, 0);
@@ -125,17 +125,17 @@ public class TouchGame
 	{
 		TouchGame.isTouching = true;
 		int angle = (int)MyUtil.getAngle(TouchGame.centerX, TouchGame.centerY, touchX, touchY);
-		Point nextP = MyUtil.getNextP(TouchGame.centerX, TouchGame.centerY, TouchGame.stickRadius, angle);
-		int pSize = MyUtil.getPSize(TouchGame.centerX, TouchGame.centerY, touchX, touchY);
-		int pSize2 = MyUtil.getPSize(TouchGame.centerX, TouchGame.centerY, nextP.x, nextP.y);
+		Point nextP = MyUtil.getPointAtAngle(TouchGame.centerX, TouchGame.centerY, TouchGame.stickRadius, angle);
+		int touchDistance = MyUtil.getDistance(TouchGame.centerX, TouchGame.centerY, touchX, touchY);
+		int rimDistance = MyUtil.getDistance(TouchGame.centerX, TouchGame.centerY, nextP.x, nextP.y);
 		TouchGame.touchAngle = angle;
 		// Beyond the radius the knob is clamped to the rim point along the same angle.
-		if (pSize > pSize2)
+		if (touchDistance > rimDistance)
 		{
 			TouchGame.stickX = nextP.x;
 			TouchGame.stickY = nextP.y;
 		}
-		else if (pSize < pSize2 - 20)
+		else if (touchDistance < rimDistance - 20)
 		{
 			TouchGame.stickX = TouchGame.centerX;
 			TouchGame.stickY = TouchGame.centerY;
@@ -170,77 +170,77 @@ public class TouchGame
 	/// z is the touch phase: 0 sets state 1, 1 sets state 2 and frees the item, 2 sets state 3.
 	/// Each item in frame 0 belongs to the touchId that first lands on it.
 	/// </summary>
-	public static void touch(int x, int y, int z, int touchId)
+	public static void touch(int x, int y, int phase, int touchId)
 	{
 		if (Win.touchUIEnabled == 0 || !Win.instance.isRunGame())
 		{
 			return;
 		}
-		int num = 0;
+		int frame = 0;
 		if (TouchGame.touchUI != null)
 		{
 			// Each touch is tested as a 10 by 10 box centred on the point.
-			int num2 = 10;
+			int boxSize = 10;
 			// A held item whose owning touch has moved off it is released, so a finger sliding
 			// away acts as a lift.
-			for (int i = 0; i < TouchGame.touchUI.frames[num].menuItems.Count; i++)
+			for (int i = 0; i < TouchGame.touchUI.frames[frame].menuItems.Count; i++)
 			{
-				MenuItem menuItem = (MenuItem)TouchGame.touchUI.frames[num].menuItems[i];
-				if (!MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem.rect.x + TouchGame.touchUI.curPosX, (int)menuItem.rect.y + TouchGame.touchUI.curPosY, menuItem.rect.w, menuItem.rect.h) && menuItem.os == 3 && menuItem.ࡺ == touchId)
+				MenuItem menuItem = (MenuItem)TouchGame.touchUI.frames[frame].menuItems[i];
+				if (!MyUtil.Collision(x - boxSize / 2, y - boxSize / 2, boxSize, boxSize, (int)menuItem.rect.x + TouchGame.touchUI.curPosX, (int)menuItem.rect.y + TouchGame.touchUI.curPosY, menuItem.rect.w, menuItem.rect.h) && menuItem.state == 3 && menuItem.touchId == touchId)
 				{
-					menuItem.os = 2;
-					menuItem.ࡺ = -1;
+					menuItem.state = 2;
+					menuItem.touchId = -1;
 				}
 			}
-			for (int j = 0; j < TouchGame.touchUI.frames[num].menuItems.Count; j++)
+			for (int j = 0; j < TouchGame.touchUI.frames[frame].menuItems.Count; j++)
 			{
-				MenuItem menuItem2 = (MenuItem)TouchGame.touchUI.frames[num].menuItems[j];
-				if (MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem2.rect.x + TouchGame.touchUI.curPosX, (int)menuItem2.rect.y + TouchGame.touchUI.curPosY, menuItem2.rect.w, menuItem2.rect.h))
+				MenuItem item = (MenuItem)TouchGame.touchUI.frames[frame].menuItems[j];
+				if (MyUtil.Collision(x - boxSize / 2, y - boxSize / 2, boxSize, boxSize, (int)item.rect.x + TouchGame.touchUI.curPosX, (int)item.rect.y + TouchGame.touchUI.curPosY, item.rect.w, item.rect.h))
 				{
-					if (menuItem2.ࡺ == -1)
+					if (item.touchId == -1)
 					{
-						menuItem2.ࡺ = touchId;
+						item.touchId = touchId;
 					}
-					if (menuItem2.ࡺ == touchId)
+					if (item.touchId == touchId)
 					{
-						int num3 = z;
+						int num3 = phase;
 						if (num3 != 0)
 						{
 							if (num3 != 1)
 							{
 								if (num3 == 2)
 								{
-									menuItem2.os = 3;
+									item.state = 3;
 								}
 							}
 							else
 							{
-								menuItem2.os = 2;
-								menuItem2.ࡺ = -1;
+								item.state = 2;
+								item.touchId = -1;
 							}
 						}
 						else
 						{
-							menuItem2.os = 1;
+							item.state = 1;
 						}
 					}
 				}
 			}
 			// States 1 and 3 mean held, and state 2 means just released. ࡑ makes the press keys
 			// fire once per hold.
-			for (int k = 0; k < TouchGame.touchUI.frames[num].menuItems.Count; k++)
+			for (int k = 0; k < TouchGame.touchUI.frames[frame].menuItems.Count; k++)
 			{
-				MenuItem menuItem3 = (MenuItem)TouchGame.touchUI.frames[num].menuItems[k];
-				int num3 = menuItem3.os;
-				int num6;
-				int num7;
+				MenuItem item = (MenuItem)TouchGame.touchUI.frames[frame].menuItems[k];
+				int state = item.state;
+				int slot;
+				int partyIndex;
 				Animation animation;
 				Plays plays;
-				switch (num3)
+				switch (state)
 				{
 				case 1:
 				case 3:
-					if (menuItem3.data != null && menuItem3.data.Equals("touch") && menuItem3.ࡺ == touchId)
+					if (item.data != null && item.data.Equals("touch") && item.touchId == touchId)
 					{
 						TouchGame.setTouchWay(x, y);
 						if (TouchGame.isTouching)
@@ -251,40 +251,40 @@ public class TouchGame
 							switch (TouchGame.direction)
 							{
 							case 0:
-								MCanvas.ࢋ = true;
+								MCanvas.rightHeld = true;
 								break;
 							case 1:
-								MCanvas.ࢤ = true;
-								MCanvas.ࢋ = true;
+								MCanvas.downHeld = true;
+								MCanvas.rightHeld = true;
 								break;
 							case 2:
-								MCanvas.ࢤ = true;
+								MCanvas.downHeld = true;
 								break;
 							case 3:
-								MCanvas.ࢦ = true;
-								MCanvas.ࢤ = true;
+								MCanvas.leftHeld = true;
+								MCanvas.downHeld = true;
 								break;
 							case 4:
-								MCanvas.ࢦ = true;
+								MCanvas.leftHeld = true;
 								break;
 							case 5:
-								MCanvas.ࢩ = true;
-								MCanvas.ࢦ = true;
+								MCanvas.upHeld = true;
+								MCanvas.leftHeld = true;
 								break;
 							case 6:
-								MCanvas.ࢩ = true;
+								MCanvas.upHeld = true;
 								break;
 							case 7:
-								MCanvas.ࢩ = true;
-								MCanvas.ࢋ = true;
+								MCanvas.upHeld = true;
+								MCanvas.rightHeld = true;
 								break;
 							}
 						}
 					}
-					if (menuItem3.ࡑ)
+					if (item.pressReady)
 					{
-						menuItem3.ࡑ = false;
-						if (menuItem3.data != null && menuItem3.data.Equals("touch"))
+						item.pressReady = false;
+						if (item.data != null && item.data.Equals("touch"))
 						{
 							switch (TouchGame.direction)
 							{
@@ -352,8 +352,8 @@ public class TouchGame
 						case 19:
 							// Slots are 50 pixels wide; x / 50 picks the nth Plays with ࢰ == 3 in
 							// Win.zo. For example x = 120 gives the third one.
-							num6 = x / 50;
-							num7 = 0;
+							slot = x / 50;
+							partyIndex = 0;
 							for (int l = 0; l < Win.animations.Count; l++)
 							{
 								animation = (Animation)Win.animations[l];
@@ -362,7 +362,7 @@ public class TouchGame
 									plays = (Plays)animation;
 									if (plays.type == 3)
 									{
-										if (num7 == num6)
+										if (partyIndex == slot)
 										{
 											if (plays.hp < plays.maxHp)
 											{
@@ -370,7 +370,7 @@ public class TouchGame
 											}
 											break;
 										}
-										num7++;
+										partyIndex++;
 									}
 								}
 							}
@@ -381,9 +381,9 @@ public class TouchGame
 				// Release: the item goes back to idle, ࡑ is re-armed for the next press, and the
 				// keys pressed for it are released.
 				case 2:
-					menuItem3.ࡑ = true;
-					menuItem3.os = 0;
-					if (menuItem3.data != null && menuItem3.data.Equals("touch"))
+					item.pressReady = true;
+					item.state = 0;
+					if (item.data != null && item.data.Equals("touch"))
 					{
 						TouchGame.isTouching = false;
 						Win.instance.RelesedKey();
@@ -483,10 +483,10 @@ public class TouchGame
 
 	public static void ReleaseWay()
 	{
-		MCanvas.ࢋ = false;
-		MCanvas.ࢦ = false;
-		MCanvas.ࢤ = false;
-		MCanvas.ࢩ = false;
+		MCanvas.rightHeld = false;
+		MCanvas.leftHeld = false;
+		MCanvas.downHeld = false;
+		MCanvas.upHeld = false;
 	}
 
 	public static void TouchGameState(int x, int y)
@@ -495,14 +495,14 @@ public class TouchGame
 		// in the listed states or while Info.VInfo holds entries.
 		if (Win.gameMode == -1 || Win.gameMode == 6 || Win.gameMode == 7 || Win.gameMode == 17 || Win.gameMode == 15 || Win.gameMode == 25 || !Win.aej || Info.VInfo.Count != 0)
 		{
-			int num = 10;
-			int num2 = 100;
-			if (MyUtil.Collision(x - num / 2, y - num / 2, num, num, 0, MCanvas.ll - num2, num2, num2))
+			int boxSize = 10;
+			int cornerSize = 100;
+			if (MyUtil.Collision(x - boxSize / 2, y - boxSize / 2, boxSize, boxSize, 0, MCanvas.screenHeight - cornerSize, cornerSize, cornerSize))
 			{
 				Win.instance.KeyPressed(6);
 				return;
 			}
-			if (MyUtil.Collision(x - num / 2, y - num / 2, num, num, MCanvas.ࢇ - num2, MCanvas.ll - num2, num2, num2))
+			if (MyUtil.Collision(x - boxSize / 2, y - boxSize / 2, boxSize, boxSize, MCanvas.screenWidth - cornerSize, MCanvas.screenHeight - cornerSize, cornerSize, cornerSize))
 			{
 				Win.instance.KeyPressed(7);
 			}
@@ -513,7 +513,7 @@ public class TouchGame
 	{
 	}
 
-	public static void TouchLogicMove(int x)
+	public static void TouchLogicMove(int buttonId)
 	{
 		// Any open dialog, message or queued overlay blocks movement, and in that case the held
 		// flags stay as they were.
@@ -524,52 +524,52 @@ public class TouchGame
 		// Clears all four flags first so the ids below can set one or two without earlier ones
 		// lingering.
 		TouchGame.ReleaseWay();
-		int num = x;
+		int num = buttonId;
 		switch (num)
 		{
 		case 0:
-			MCanvas.ࢩ = true;
+			MCanvas.upHeld = true;
 			break;
 		case 1:
-			MCanvas.ࢤ = true;
+			MCanvas.downHeld = true;
 			break;
 		case 2:
-			MCanvas.ࢦ = true;
+			MCanvas.leftHeld = true;
 			break;
 		case 3:
-			MCanvas.ࢋ = true;
+			MCanvas.rightHeld = true;
 			break;
 		case 4:
-			MCanvas.lf = true;
+			MCanvas.fireHeld = true;
 			break;
 		default:
 			switch (num)
 			{
 			case 7:
-				MCanvas.ࢩ = true;
-				MCanvas.ࢦ = true;
+				MCanvas.upHeld = true;
+				MCanvas.leftHeld = true;
 				break;
 			case 8:
-				MCanvas.ࢩ = true;
-				MCanvas.ࢋ = true;
+				MCanvas.upHeld = true;
+				MCanvas.rightHeld = true;
 				break;
 			case 9:
-				MCanvas.ࢤ = true;
-				MCanvas.ࢋ = true;
+				MCanvas.downHeld = true;
+				MCanvas.rightHeld = true;
 				break;
 			case 10:
-				MCanvas.ࢤ = true;
-				MCanvas.ࢦ = true;
+				MCanvas.downHeld = true;
+				MCanvas.leftHeld = true;
 				break;
 			}
 			break;
 		}
 	}
 
-	public static void TouchLogicKey(int x)
+	public static void TouchLogicKey(int buttonId)
 	{
 		TouchGame.ReleaseWay();
-		int num = x;
+		int num = buttonId;
 		switch (num)
 		{
 		case 0:
@@ -622,30 +622,30 @@ public class TouchGame
 
 	public static int GetTouchUIID(int x, int y, int frame)
 	{
-		int num = -1;
+		int hitId = -1;
 		if (frame == 0)
 		{
 			if (TouchGame.IsOK() && TouchGame.touchUI != null)
 			{
-				int num2 = 10;
+				int boxSize = 10;
 				for (int i = 0; i < TouchGame.touchUI.frames[frame].menuItems.Count; i++)
 				{
 					MenuItem menuItem = (MenuItem)TouchGame.touchUI.frames[frame].menuItems[i];
-					if (MyUtil.Collision(x - num2 / 2, y - num2 / 2, num2, num2, (int)menuItem.rect.x + TouchGame.touchUI.curPosX, (int)menuItem.rect.y + TouchGame.touchUI.curPosY, menuItem.rect.w, menuItem.rect.h))
+					if (MyUtil.Collision(x - boxSize / 2, y - boxSize / 2, boxSize, boxSize, (int)menuItem.rect.x + TouchGame.touchUI.curPosX, (int)menuItem.rect.y + TouchGame.touchUI.curPosY, menuItem.rect.w, menuItem.rect.h))
 					{
 						// Item 5 counts as hit only when the Menu.menus stack is empty.
 						if (i == 5)
 						{
 							if (Menu.menus.Count == 0)
 							{
-								num = i;
+								hitId = i;
 							}
 						}
 						else
 						{
 							// Items are checked in list order, so when rects overlap the last
 							// matching item wins.
-							num = i;
+							hitId = i;
 						}
 					}
 				}
@@ -653,17 +653,17 @@ public class TouchGame
 		}
 		else if (TouchGame.touchUI != null)
 		{
-			int num3 = 10;
+			int boxSize = 10;
 			for (int j = 0; j < TouchGame.touchUI.frames[frame].menuItems.Count; j++)
 			{
-				MenuItem menuItem2 = (MenuItem)TouchGame.touchUI.frames[frame].menuItems[j];
-				if (MyUtil.Collision(x - num3 / 2, y - num3 / 2, num3, num3, (int)menuItem2.rect.x + TouchGame.touchUI.curPosX, (int)menuItem2.rect.y + TouchGame.touchUI.curPosY, menuItem2.rect.w, menuItem2.rect.h))
+				MenuItem item = (MenuItem)TouchGame.touchUI.frames[frame].menuItems[j];
+				if (MyUtil.Collision(x - boxSize / 2, y - boxSize / 2, boxSize, boxSize, (int)item.rect.x + TouchGame.touchUI.curPosX, (int)item.rect.y + TouchGame.touchUI.curPosY, item.rect.w, item.rect.h))
 				{
-					num = j;
+					hitId = j;
 				}
 			}
 		}
-		return num;
+		return hitId;
 	}
 
 	public static void TruchMain(int x, int y)

@@ -72,21 +72,21 @@ namespace Torlero.Game
 			{
 				MenuItem it = (MenuItem)m.script.frames[m.script.curFrameID].menuItems[m.pointIndex];
 				cmd = it.name;
-				if (it.ࡲ == 6 && it.menu != null)
+				if (it.type == 6 && it.menu != null)
 				{
 					m.PointLocalUpdata(m.pointIndex);
 					itemSide = it.menu.icons == MENU_ARM ? 0 : 1;
 				}
-				else if (it.ࡲ == 7 && Torlero.Game.RoleData.GetRoleData(Torlero.Game.RoleData.selectedRole).equipment[ToInt(it.data)] != null)
+				else if (it.type == 7 && Torlero.Game.RoleData.GetRoleData(Torlero.Game.RoleData.selectedRole).equipment[ToInt(it.data)] != null)
 				{
 					itemSide = 2;
 					Menu.iconIndex = ToInt(it.data);
 				}
-				else if (it.ࡲ == 9)
+				else if (it.type == 9)
 				{
 					slot = ToInt(it.data);
 				}
-				else if (it.ࡲ == 10 && it.menu != null)
+				else if (it.type == 10 && it.menu != null)
 				{
 					int row = (Menu.touchY - m.posY - it.rect.y) / it.menu.lineHeight + it.menu.scrollTop;
 					if (row >= 0 && row < it.menu.items.Length)
@@ -195,7 +195,7 @@ namespace Torlero.Game
 			for (int i = 0; i < items.Count; i++)
 			{
 				it = (MenuItem)items[i];
-				if (it.ࡲ == 6 && it.menu != null && (it.menu.icons == MENU_ARM) == (itemSide != 1))
+				if (it.type == 6 && it.menu != null && (it.menu.icons == MENU_ARM) == (itemSide != 1))
 				{
 					int n = Menu.iconIndex + (key == 1 ? -it.menu.columns : key == 2 ? it.menu.columns : key == 3 ? -1 : 1);
 					if (n >= 0 && n < it.menu.icons.Count)
@@ -225,7 +225,7 @@ namespace Torlero.Game
 			for (int i = 0; i < items.Count; i++)
 			{
 				MenuItem it = (MenuItem)items[i];
-				if (it.ࡲ == 6 && it.menu != null)
+				if (it.type == 6 && it.menu != null)
 				{
 					it.menu.pointerAnimation = (it.menu.icons == MENU_ARM) == (itemSide == 0) ? it.menu.script : null;
 				}

@@ -36,7 +36,7 @@ namespace Torlero.Game
 			}
 			mapWidth = cols * mapTile;
 			mapHeight = rows * mapTile;
-			mapBuffer = new CarmackMapBuffer(MCanvas.ࢇ, MCanvas.ll, mapTile);
+			mapBuffer = new CarmackMapBuffer(MCanvas.screenWidth, MCanvas.screenHeight, mapTile);
 			mapBuffer.SetMap(LoadImage("/" + d.GetItemName(0) + ".png"), tiles, flips);
 			Script.Remove();
 			animations.Clear();
@@ -53,8 +53,8 @@ namespace Torlero.Game
 		/// </summary>
 		public static void SetCamera()
 		{
-			int x = Math.Max(0, Math.Min(player.worldX - MCanvas.ࢇ / 2, mapWidth - MCanvas.ࢇ));
-			int y = Math.Max(0, Math.Min(player.worldY - MCanvas.ll / 2, mapHeight - MCanvas.ll));
+			int x = Math.Max(0, Math.Min(player.worldX - MCanvas.screenWidth / 2, mapWidth - MCanvas.screenWidth));
+			int y = Math.Max(0, Math.Min(player.worldY - MCanvas.screenHeight / 2, mapHeight - MCanvas.screenHeight));
 			mapBuffer.Scroll(x - mapBuffer.scrollX, y - mapBuffer.scrollY);
 			cameraX = -mapBuffer.scrollX;
 			cameraY = -mapBuffer.scrollY;
@@ -181,19 +181,19 @@ namespace Torlero.Game
 			if (player.state == 1 && IsKeyWay() && player.IsUpdata())
 			{
 				int step = player.GetSpeed();
-				if (MCanvas.ࢩ)
+				if (MCanvas.upHeld)
 				{
 					RoleWalk(1, step);
 				}
-				if (MCanvas.ࢤ)
+				if (MCanvas.downHeld)
 				{
 					RoleWalk(0, step);
 				}
-				if (MCanvas.ࢦ)
+				if (MCanvas.leftHeld)
 				{
 					RoleWalk(3, step);
 				}
-				if (MCanvas.ࢋ)
+				if (MCanvas.rightHeld)
 				{
 					RoleWalk(2, step);
 				}
@@ -266,16 +266,16 @@ namespace Torlero.Game
 			switch (key)
 			{
 			case 1:
-				MCanvas.ࢩ = down;
+				MCanvas.upHeld = down;
 				break;
 			case 2:
-				MCanvas.ࢤ = down;
+				MCanvas.downHeld = down;
 				break;
 			case 3:
-				MCanvas.ࢦ = down;
+				MCanvas.leftHeld = down;
 				break;
 			case 4:
-				MCanvas.ࢋ = down;
+				MCanvas.rightHeld = down;
 				break;
 			}
 		}

@@ -61,8 +61,8 @@ namespace Torlero.Game
 				DrawRect(g, 200, 180, 400, 100);
 				g.SetColor(0xffffff);
 				DrawString(g, "是否退出游戏？", 400 - StringWidth("是否退出游戏？") / 2, 215, 0);
-				DrawString(g, "确定", 10, MCanvas.ll - 30, 0);
-				DrawString(g, "返回", MCanvas.ࢇ - 50, MCanvas.ll - 30, 0);
+				DrawString(g, "确定", 10, MCanvas.screenHeight - 30, 0);
+				DrawString(g, "返回", MCanvas.screenWidth - 50, MCanvas.screenHeight - 30, 0);
 			}
 		}
 

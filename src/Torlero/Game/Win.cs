@@ -82,7 +82,7 @@ namespace Torlero.Game
 
 		public static bool IsKeyWay()
 		{
-			return MCanvas.ࢩ || MCanvas.ࢤ || MCanvas.ࢦ || MCanvas.ࢋ;
+			return MCanvas.upHeld || MCanvas.downHeld || MCanvas.leftHeld || MCanvas.rightHeld;
 		}
 
 		/// <summary>
@@ -224,13 +224,13 @@ namespace Torlero.Game
 				return;
 			}
 			NumImg n = (NumImg)NumImage[style];
-			int w = n.nim.GetWidth() / 10;
+			int w = n.image.GetWidth() / 10;
 			for (int i = 0; i < digits.Length; i++)
 			{
 				int d = digits[i] - '0';
 				if (d >= 0 && d <= 9)
 				{
-					g.DrawRegion(n.nim, d * w, 0, w, n.width, 0, x, y + n.height, 0);
+					g.DrawRegion(n.image, d * w, 0, w, n.digitHeight, 0, x, y + n.offsetY, 0);
 				}
 				x += w + spacing;
 			}
@@ -249,7 +249,7 @@ namespace Torlero.Game
 
 		public static void ResetClip(GraphicsJava g)
 		{
-			g.SetClip(0, 0, MCanvas.ࢇ, MCanvas.ll);
+			g.SetClip(0, 0, MCanvas.screenWidth, MCanvas.screenHeight);
 		}
 
 		public static int GetLoadIndex(int cur, int total, int size)
