@@ -533,7 +533,7 @@ public class GameMain : MonoBehaviour
     public void exitGameMsg()
     {
         // The exit prompt appears only when the engine exists and Win.menuMode is 0 and
-        // Win.zw is 2; otherwise Escape and Home do nothing.
+        // Win.gameMode is 2; otherwise Escape and Home do nothing.
         if (Win.instance != null && Win.menuMode == 0 && Win.gameMode == 2)
         {
             Win.GameToMsg(5);

@@ -149,7 +149,7 @@ public class FightTests
 		Assert.Equal(new[] { 1, 2 }, new[] { LastNum()[0], LastNum()[4] });
 	}
 
-	// Floating numbers go to screen positions (the camera's Win.agb/agc added): a burn tick over
+	// Floating numbers go to screen positions (the camera's Win.cameraX/cameraY added): a burn tick over
 	// its enemy, the pick-up mark where the drop is taken.
 	[Fact]
 	public void BurnAndPickUpNumbersSitOnScreen()

@@ -1,4 +1,4 @@
-"""Dialogue portraits (Win.GetSprite(row).tn = /face<row>.png): blank placeholders."""
+"""Dialogue portraits (Win.GetSprite(row).faceImage = /face<row>.png): blank placeholders."""
 from mkres import png
 
 for row in (0, 1):

@@ -136,7 +136,7 @@ namespace Torlero.Game
 						int menuItemCount = dataInputStream.ReadShort();
 						if (menuItemCount > 0)
 						{
-							// Frames with no menu items keep a null ࡾ.
+							// Frames with no menu items keep a null menuItems.
 							frames[frameIndex].menuItems = new System.Collections.ArrayList();
 						}
 						for (int itemIndex = 0; itemIndex < menuItemCount; itemIndex++)

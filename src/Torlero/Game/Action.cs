@@ -1,7 +1,7 @@
 namespace Torlero.Game
 {
 	/// <summary>
-	/// Holds frame indices into ActData.bk, in playback order.
+	/// Holds frame indices into ActData.frames, in playback order.
 	/// </summary>
 	public class Action
 	{

@@ -448,7 +448,7 @@ namespace Torlero.Game
 			{
 				return;
 			}
-			// Steps its own actFrame counter, which is separate from ࡧ. It wraps to 0 after
+			// Steps its own actFrame counter, which is separate from curFrame. It wraps to 0 after
 			// the last frame of the action being drawn.
 			int key = this.GetActionFrameID(actID, this.actFrame);
 			this.Draw(g, x, y, key, this.imgs, flip);
@@ -533,7 +533,7 @@ namespace Torlero.Game
 				{
 					alpha = this.opacity;
 				}
-				// Stretching is kept centred: cw = 6 makes the piece 6 wider and moves it 3 to
+				// Stretching is kept centred: widthAdd = 6 makes the piece 6 wider and moves it 3 to
 				// the left.
 				if (this.widthAdd != 0)
 				{
@@ -545,7 +545,7 @@ namespace Torlero.Game
 					operH += this.heightAdd;
 					oy -= this.heightAdd / 2;
 				}
-				// Each piece's centre is rotated around rotateX,cv, and the piece is then
+				// Each piece's centre is rotated around rotateX,rotateY, and the piece is then
 				// placed so that its centre lands on the rotated point.
 				if (this.rotateAngle != 0)
 				{
@@ -630,7 +630,7 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// Mirrors or swaps a piece offset for flip f1. Win.TransWH on the piece's own flip chooses
+		/// Mirrors or swaps a piece offset for flip appliedFlip. Win.TransWH on the piece's own flip chooses
 		/// whether width or height is used as the extent. Flip 4 only swaps x and y.
 		/// </summary>
 		public Point GetPointFlip(int ox, int oy, Rection r, FrameRect f, int drawFlip, int appliedFlip)
@@ -924,8 +924,8 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// Past the end, playback jumps to ࡢ, which is clamped to the last frame. With 6
-		/// frames and ࡢ 9, it holds frame 5.
+		/// Past the end, playback jumps to loopFrame, which is clamped to the last frame. With 6
+		/// frames and loopFrame 9, it holds frame 5.
 		/// </summary>
 		public virtual void Reset()
 		{
@@ -1118,7 +1118,7 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// A script only restarts if it is not already running (ࢣ 1), unless ifContinue
+		/// A script only restarts if it is not already running (scriptRunState 1), unless ifContinue
 		/// forces it back to the first line.
 		/// </summary>
 		public void StartScript(bool ifContinue)

@@ -652,7 +652,7 @@ public class Arm
 		int shownPrice = this.price;
 	if (shownPrice != 0) {
 			String name = armData.GetItemName(priceColumn);
-			// With mode es the buy price is shown; otherwise the stored price is shown.
+			// With mode sellPriceMode the buy price is shown; otherwise the stored price is shown.
 			if (mode == sellPriceMode) {
 				shownPrice = this.GetBuyPrice();
 			}
@@ -775,7 +775,7 @@ public class Arm
 		textFont = new ColorFont(text, width - MCanvas.paddedSize);
 	}
 	/// <summary>
-	/// Defaults to mode 1 (es), which shows the buy price.
+	/// Defaults to mode 1 (sellPriceMode), which shows the buy price.
 	/// </summary>
 	public void InitTxt(int width) {
 		this.InitTxt(width, 1);
@@ -784,7 +784,7 @@ public class Arm
 	/// types is a '+'-separated id list. Rows are matched on column 2, which UpdataBase stores as
 	/// subType, and on column 5 (level), inclusive of both bounds. Matches go through a memory
 	/// stream because their number is unknown until the scan ends. Returns a random match, or -1 if
-	/// none; the result is also kept in er.
+	/// none; the result is also kept in foundArmId.
 	/// </summary>
 	public static int GetFindArmID(String types, int minLevel, int maxLevel) {
 		foundArmId = - 1;
@@ -928,7 +928,7 @@ public class Arm
 		return result;
 	}
 	/// <summary>
-	/// Looks up by Reset, not by position; returns -1 when absent.
+	/// Looks up by setKeyIndex, not by position; returns -1 when absent.
 	/// </summary>
 	public static int GetGoodsListID(int uid) {
 		for (int i = 0;i < Win.MENU_ARM.Count;i ++ ) {

@@ -20,7 +20,7 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// Returns null when k is outside ࡾ or ࡾ is absent.
+		/// Returns null when k is outside menuItems or menuItems is absent.
 		/// </summary>
 		public Torlero.Game.MenuItem GetMenuItem(int index)
 		{

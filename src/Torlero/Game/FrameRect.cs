@@ -21,7 +21,7 @@ namespace Torlero.Game
 		internal int color;
 
 		/// <summary>
-		/// express starts at 100 so short-form rects get the default.
+		/// alpha starts at 100 so short-form rects get the default.
 		/// </summary>
 		public FrameRect(int module, int offsetX, int offsetY, int transform)
 		{
@@ -42,7 +42,7 @@ namespace Torlero.Game
 			extraWidth = (short)addedWidth;
 			extraHeight = (short)addedHeight;
 			angle = (short)rotation;
-			// Only the low 8 bits of hc are kept, so express is 0..255 here.
+			// Only the low 8 bits of opacity are kept, so alpha is 0..255 here.
 			alpha = (byte)opacity;
 			color = rgb;
 		}

@@ -37,8 +37,8 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// gp selects the draw mode and list: -2 makes a particle entry, anything else an overlay.
-		/// lw is the id used by SetGameUI and GetUIMenu.
+		/// kind selects the draw mode and list: -2 makes a particle entry, anything else an overlay.
+		/// id is the one SetGameUI and GetUIMenu look up.
 		/// </summary>
 		public static void AddGameUI(string actPath, int action, int x, int y, int kind, int id, string _scritpName, int lp, int cp, int wf)
 		{
@@ -75,7 +75,7 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// Moves every overlay with id lp by (lc, hp) and sets its action. hc -1 removes it, 0
+		/// Moves every overlay with the given id by (dx, dy) and sets its action. visibility -1 removes it, 0
 		/// shows it, 1 hides it.
 		/// </summary>
 		public static void SetGameUI(int id, int dx, int dy, int visibility, int action)

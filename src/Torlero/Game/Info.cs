@@ -99,7 +99,7 @@ namespace Torlero.Game
 			{
 				moveAble = true;
 			}
-			// Lines are wrapped to the width minus a margin of ࢾ on each side.
+			// Lines are wrapped to the width minus a margin of lineSpacing on each side.
 			ColorFont colorFont = new ColorFont(_str, _infoWidth - MCanvas.lineSpacing * 2);
 			VInfoString = colorFont.lines;
 			colorCode = colorFont.colors;

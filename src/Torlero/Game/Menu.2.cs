@@ -273,7 +273,7 @@ namespace Torlero.Game
                                     if (play.type == 3)
                                     {
                                         // Each party member with side 3 gets a 50-pixel-wide slot,
-                                        // laid out left to right in the order of Win.zo.
+                                        // laid out left to right in the order of Win.animations.
                                         int tx = x + rt + tr * 50;
                                         int ty = y + rtb;
                                         int tt = 27;
@@ -474,7 +474,7 @@ namespace Torlero.Game
                                     pic.status = Win.ToInt(picParams[3]);
                                 }
                             }
-                            // A fifth field is a script name that loads from Win.abm with
+                            // A fifth field is a script name that loads from Win.scriptPath with
                             // the .ms extension. A "role" item has no pic to take it.
                             if (picParams.Length >= 5 && pic != null)
                             {

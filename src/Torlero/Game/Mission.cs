@@ -120,7 +120,7 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// Counts missions with status 2 or 3 and also overwrites Achieve.whNUM with that count.
+		/// Counts missions with status 2 or 3 and also overwrites Achieve.finishedMissionCount with that count.
 		/// </summary>
 		public static int GetMissionOKNum()
 		{

@@ -11,7 +11,7 @@ namespace Torlero.Game
     public class Plays : Animation
     {
         /// <summary>
-        /// Type codes are compared against ࢰ throughout. Bullets (10) and UI (12) are not
+        /// Type codes are compared against type throughout. Bullets (10) and UI (12) are not
         /// consecutive with the others, so do not treat the codes as a dense range.
         /// </summary>
         internal const byte TypeRole = 0;
@@ -219,7 +219,7 @@ namespace Torlero.Game
         internal int sufferState;
 
         /// <summary>
-        /// A value of -1 means the type is kept when an action ends; otherwise Reset switches ࢰ
+        /// A value of -1 means the type is kept when an action ends; otherwise Reset switches type
         /// back to this value.
         /// </summary>
         internal int restoreType = -1;
@@ -645,8 +645,8 @@ namespace Torlero.Game
         }
 
         /// <summary>
-        /// Snaps HP to just under the next multiple of aik. With aik 100 and hp 250: 250 - 50 + 99
-        /// = 299. HP at or below aik is left unchanged.
+        /// Snaps HP to just under the next multiple of bossHpStep. With bossHpStep 100 and hp 250: 250 - 50 + 99
+        /// = 299. HP at or below bossHpStep is left unchanged.
         /// </summary>
         public void addCatHP()
         {
@@ -660,7 +660,7 @@ namespace Torlero.Game
         }
 
         /// <summary>
-        /// Preloads every picture the script references, but only when Win.zw is 5.
+        /// Preloads every picture the script references, but only when Win.gameMode is 5.
         /// </summary>
         public void InitScriptPic()
         {
@@ -1000,7 +1000,7 @@ namespace Torlero.Game
         }
 
         /// <summary>
-        /// Converts to screen position by adding the camera offset, unless ࡏ is 2, in which case
+        /// Converts to screen position by adding the camera offset, unless drawLayer is 2, in which case
         /// the coordinates are already screen-space.
         /// </summary>
         public int GetMapX()
@@ -1056,7 +1056,7 @@ namespace Torlero.Game
         }
 
         /// <summary>
-        /// Like the static version, but for horizontal directions it also sets the facing flag cd.
+        /// Like the static version, but for horizontal directions it also sets the facing flag flip.
         /// Bullets, objects and held fighters keep their raw direction.
         /// </summary>
         public int GetCurrentDir()
@@ -1553,7 +1553,7 @@ namespace Torlero.Game
             {
                 return false;
             }
-            // While hit-locked, a target ignores attacks whose ࠕ is 0 and repeat hits from the
+            // While hit-locked, a target ignores attacks whose ignoreHitLock is 0 and repeat hits from the
             // same attack id, so one swing lands only once.
             if (target.hitLock > 0 && attack != null)
             {
@@ -1609,7 +1609,7 @@ namespace Torlero.Game
         }
 
         /// <summary>
-        /// Attack by the player side against everything except index 0 of zo, entries with the same
+        /// Attack by the player side against everything except index 0 of animations, entries with the same
         /// id, and partners. It returns whether anything was hit; any hit grants power via
         /// PowerGet.
         /// </summary>
@@ -1711,7 +1711,7 @@ namespace Torlero.Game
         }
 
         /// <summary>
-        /// Critical chance is rs + 5 percent, so even an rs of 0 crits 5% of the time.
+        /// Critical chance is powerRate + 5 percent, so even a powerRate of 0 crits 5% of the time.
         /// </summary>
         public bool IisPowerAttack()
         {
@@ -2184,7 +2184,7 @@ namespace Torlero.Game
                     case 10:
                         {
                             // A bullet moves by its step each frame and then hits according to
-                            // attack.fn: 0 hits the player side, 1 hits enemies, 2 hits both. A
+                            // attack.attackType: 0 hits the player side, 1 hits enemies, 2 hits both. A
                             // bullet's attack must not be null here.
                             SetAction(this.dir);
                             this.curPosX = this.curPosX + this.stepX;
@@ -2219,7 +2219,7 @@ namespace Torlero.Game
             else
             {
                 // The acting branch runs the scripted action and its hit checks. For the player,
-                // hits are skipped when fn is 3.
+                // hits are skipped when attackType is 3.
                 SetAction(this.curCycleID);
                 if (this.roleId == 0)
                 {
@@ -2444,8 +2444,8 @@ namespace Torlero.Game
                     SetAction(0);
                 }
             }
-            // Attached bullets follow their owner each frame. ce 0 copies the owner's facing and
-            // ce 1 mirrors it.
+            // Attached bullets follow their owner each frame. attachFlipMode 0 copies the owner's facing and
+            // attachFlipMode 1 mirrors it.
             if (this.type == 10 && this.objNpc != null)
             {
                 this.worldX = (int)(this.curPosX = this.objNpc.GetRLX(this.selectedValue) + this.objNpc.worldX);
@@ -2912,7 +2912,7 @@ namespace Torlero.Game
                 hit.SetAttack(1, attacker, hit.knockMode);
                 hit.power = oldPower;
             }
-            // ࡔ 0 and 1 set the knock direction from the attacker's facing; 2 pushes away from the
+            // knockMode 0 and 1 set the knock direction from the attacker's facing; 2 pushes away from the
             // contact point.
             switch (hit.knockMode)
             {
@@ -3030,7 +3030,7 @@ namespace Torlero.Game
                     if (IisPowerAttack() == true)
                     {
                         Win.AddAttackNum(1, point.x, point.y, 0, 0, 1, 0);
-                        // A critical adds Win.ࢺ percent, shakes the screen, and lengthens both hit
+                        // A critical adds Win.criticalDamagePercent percent, shakes the screen, and lengthens both hit
                         // pause and the attacker's stop.
                         damage = damage + Win.GetNumCent(damage, Win.criticalDamagePercent);
                         critLevel = 2;
@@ -3668,7 +3668,7 @@ namespace Torlero.Game
             {
                 return;
             }
-            // While Win.ࡈ࣌ > 0 only the player, enemies and bullets are drawn.
+            // While Win.fightersOnlyMode > 0 only the player, enemies and bullets are drawn.
             if (this.type != 1 && this.type != 0 && this.type != 10 && Win.fightersOnlyMode > 0)
             {
                 return;
@@ -3927,7 +3927,7 @@ namespace Torlero.Game
 
         /// <summary>
         /// Effect 19 spawns a red afterimage every third tick. The trail records a snapshot per
-        /// frame and draws each with fading alpha (20 + 8 per step), keeping at most Win.ࢶ entries.
+        /// frame and draws each with fading alpha (20 + 8 per step), keeping at most Win.maxShadowCount entries.
         /// </summary>
         public void DrawShadow(GraphicsJava g, int frame)
         {
@@ -3975,7 +3975,7 @@ namespace Torlero.Game
                         int posHeight = item[2];
                         int itemFrame = item[3];
                         int itemFlip = item[4];
-                        // cx and cy are set for the trail draw and reset right after, so the main
+                        // tintColor and opacity are set for the trail draw and reset right after, so the main
                         // sprite is unaffected.
                         this.tintColor = 267765;
                         this.opacity = 20 + i * 8;
@@ -4100,7 +4100,7 @@ namespace Torlero.Game
         }
 
         /// <summary>
-        /// Ids outside 0..ExcepState.data.ࢮ are ignored. A repeat of an active effect only refreshes its time,
+        /// Ids outside 0..ExcepState.data.DataLineNum are ignored. A repeat of an active effect only refreshes its time,
         /// and only when time is non-zero.
         /// </summary>
         public void AddException(int id, int time, int power)
@@ -4228,7 +4228,7 @@ namespace Torlero.Game
         }
 
         /// <summary>
-        /// Returns whether the fighter may act this frame. Objects with ࡏ 2 always may. In battle
+        /// Returns whether the fighter may act this frame. Objects with drawLayer 2 always may. In battle
         /// mode, pauses and menus block everything except UI, and any freezing effect blocks too.
         /// </summary>
         public bool IsUpdata()

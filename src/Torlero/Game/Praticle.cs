@@ -546,7 +546,7 @@ namespace Torlero.Game
 							}
 							else
 							{
-								// Money amount is the absolute value of itemId; Arm.ev is added on
+								// Money amount is the absolute value of itemId; Arm.moneyBonus is added on
 								// top as a bonus.
 								Win.money += Win.Abs(itemId);
 								System.String bonus = System.String.Empty;
@@ -621,7 +621,7 @@ namespace Torlero.Game
 				}
 				else if (trail != null)
 				{
-					// Later trail points are drawn with a larger cy value, 10 + i*12.
+					// Later trail points are drawn with a larger opacity value, 10 + i*12.
 					for (int i = 0; i < trail.Count; i++)
 					{
 						Point point = (Point) trail[i];

@@ -112,7 +112,7 @@ namespace Torlero.Game
 							continue;
 						
 					}
-					// Type-0 doors stay inactive while Win.aex is positive, which matches the skip
+					// Type-0 doors stay inactive while Win.doorDelay is positive, which matches the skip
 					// in Draw.
 					if (script.type == 0 && Win.doorDelay > 0)
 					{

@@ -53,7 +53,7 @@ namespace Torlero.Game
 			{
 				return;
 			}
-			// A skill loses its key index before the slot is cleared; an item's Reset is left as
+			// A skill loses its key index before the slot is cleared; an item's setKeyIndex is left as
 			// it was.
 			if (SetKeyList[key] != null && SetKeyList[key].bSort == USE_SKILL)
 			{
@@ -160,7 +160,7 @@ namespace Torlero.Game
 			SetKeyList[key].arm = arm;
 			SetKeyList[key].arm.setKeyIndex = key;
 			
-			// The item's Reset now names only the new key, so Reset() clears any other slot it was
+			// The item's setKeyIndex now names only the new key, so Reset() clears any other slot it was
 			// on before.
 			Reset();
 		}

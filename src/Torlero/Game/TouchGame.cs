@@ -61,8 +61,8 @@ public class TouchGame
 	public static void Init()
 	{
 		TouchGame.touchUI = new Plays("touchui", null);
-		// The layout is drawn around the screen centre; every hit rect below is offset by cf and
-		// cg.
+		// The layout is drawn around the screen centre; every hit rect below is offset by curPosX and
+		// curPosY.
 		TouchGame.touchUI.curPosX = MCanvas.screenWidth / 2;
 		TouchGame.touchUI.curPosY = MCanvas.screenHeight / 2;
 	}
@@ -167,7 +167,7 @@ public class TouchGame
 	}
 
 	/// <summary>
-	/// z is the touch phase: 0 sets state 1, 1 sets state 2 and frees the item, 2 sets state 3.
+	/// phase is the touch phase: 0 sets state 1, 1 sets state 2 and frees the item, 2 sets state 3.
 	/// Each item in frame 0 belongs to the touchId that first lands on it.
 	/// </summary>
 	public static void touch(int x, int y, int phase, int touchId)
@@ -226,7 +226,7 @@ public class TouchGame
 					}
 				}
 			}
-			// States 1 and 3 mean held, and state 2 means just released. ࡑ makes the press keys
+			// States 1 and 3 mean held, and state 2 means just released. pressReady makes the press keys
 			// fire once per hold.
 			for (int k = 0; k < TouchGame.touchUI.frames[frame].menuItems.Count; k++)
 			{
@@ -350,8 +350,8 @@ public class TouchGame
 							}
 							break;
 						case 19:
-							// Slots are 50 pixels wide; x / 50 picks the nth Plays with ࢰ == 3 in
-							// Win.zo. For example x = 120 gives the third one.
+							// Slots are 50 pixels wide; x / 50 picks the nth Plays with type == 3 in
+							// Win.animations. For example x = 120 gives the third one.
 							slot = x / 50;
 							partyIndex = 0;
 							for (int l = 0; l < Win.animations.Count; l++)
@@ -378,7 +378,7 @@ public class TouchGame
 						}
 					}
 					break;
-				// Release: the item goes back to idle, ࡑ is re-armed for the next press, and the
+				// Release: the item goes back to idle, pressReady is re-armed for the next press, and the
 				// keys pressed for it are released.
 				case 2:
 					item.pressReady = true;

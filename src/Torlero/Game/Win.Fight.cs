@@ -125,7 +125,7 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// The hero attacks with attack-table row 0; enemies use row 1, bosses (ca 1) row 5.
+		/// The hero attacks with attack-table row 0; enemies use row 1, bosses (subType 1) row 5.
 		/// </summary>
 		public static void RoleAttack()
 		{

@@ -9,7 +9,7 @@ namespace Torlero.Game
 	public partial class Win
 	{
 		/// <summary>
-		/// Where the cursor is: 0 the bag grid, 1 the ࡐࡈ grid (shop stock or skills), 2 an
+		/// Where the cursor is: 0 the bag grid, 1 the MENU_BUY grid (shop stock or skills), 2 an
 		/// equipment slot (Menu.iconIndex is then the slot number).
 		/// </summary>
 		public static int itemSide;

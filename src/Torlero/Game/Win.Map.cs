@@ -229,7 +229,7 @@ namespace Torlero.Game
 		{
 			mapBuffer.DarwMap(g, 0, 0);
 			Script.Draw(g, cameraX, cameraY);
-			// Sorted by y in a copy: the fight code takes zo[0] for the hero.
+			// Sorted by y in a copy: the fight code takes animations[0] for the hero.
 			ArrayList sorted = new ArrayList(animations);
 			for (int i = 1; i < sorted.Count; i++)
 			{

@@ -124,7 +124,7 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// Paused (mode 29), the screen of the mode it left (zd) stays drawn.
+		/// Paused (mode 29), the screen of the mode it left (modeBeforePause) stays drawn.
 		/// </summary>
 		public void Paint(GraphicsJava g)
 		{

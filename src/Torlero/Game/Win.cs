@@ -4,7 +4,7 @@ using System.Collections;
 namespace Torlero.Game
 {
 	/// <summary>
-	/// The engine: one instance (abf) runs the game; the rest is shared static state and helpers.
+	/// The engine: one instance (Win.instance) runs the game; the rest is shared static state and helpers.
 	/// </summary>
 	public partial class Win
 	{
@@ -237,7 +237,7 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// Items and skills (kind 0, 1) share the one icon sheet (ani = aaw).
+		/// Items and skills (kind 0, 1) share the one icon sheet (ani = iconAni).
 		/// </summary>
 		public static void DrawIcon(GraphicsJava g, int kind, int index, int x, int y)
 		{

@@ -1,7 +1,7 @@
 namespace Torlero.Game
 {
 	/// <summary>
-	/// Starter: creates the one Win engine (Win.abf) and initialises it.
+	/// Starter: creates the one Win engine (Win.instance) and initialises it.
 	/// </summary>
 	public class XMidlet
 	{
