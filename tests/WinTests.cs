@@ -1,7 +1,7 @@
 using Torlero.Game;
 using Xunit;
 
-// Rules of Win's helpers as the first commit's classes use them.
+// Rules of Win's helpers as the game's other classes use them.
 [Collection("game")]
 public class WinTests
 {
