@@ -632,9 +632,9 @@ namespace Torlero.Game
             this.defendPower = Torlero.Game.Plays.finalData.GetValue(index, 6);
             this.speed = Torlero.Game.Plays.finalData.GetValue(index, 7);
             this.magicPower = Torlero.Game.Plays.finalData.GetValue(index, 8);
-            this.roleName = (string)Torlero.Game.Plays.finalData.DataIndex[0][this.roleId];
-            this.picName = (string)Torlero.Game.Plays.finalData.DataIndex[1][this.roleId];
-            this.scriptName = (string)Torlero.Game.Plays.finalData.DataIndex[2][this.roleId];
+            this.roleName = Torlero.Game.Plays.finalData.DataIndex[0][this.roleId];
+            this.picName = Torlero.Game.Plays.finalData.DataIndex[1][this.roleId];
+            this.scriptName = Torlero.Game.Plays.finalData.DataIndex[2][this.roleId];
             // The base values keep the unscaled table stats so later scaling (SetType2) is always
             // computed from them and does not compound.
             this.baseHp = this.maxHp;
@@ -736,8 +736,8 @@ namespace Torlero.Game
                     case 3:
                         {
                             int npcIndex = Win.GetIntParam(line, 1, this);
-                            pic = (string)Torlero.Game.Plays.finalData.DataIndex[1][npcIndex];
-                            script = (string)Torlero.Game.Plays.finalData.DataIndex[2][npcIndex];
+                            pic = Torlero.Game.Plays.finalData.DataIndex[1][npcIndex];
+                            script = Torlero.Game.Plays.finalData.DataIndex[2][npcIndex];
                             if (script != null && script.Length > 0 && !script.Equals("-"))
                             {
                                 Win.InitStaticScript(script);
@@ -1100,14 +1100,14 @@ namespace Torlero.Game
         /// </summary>
         public bool GetAttackCheck(int frame, Torlero.Game.Plays target, int mode)
         {
-            if (((ActData)this).actions == null)
+            if (this.actions == null)
             {
                 return false;
             }
             this.GetCurrentDir();
             // The frame is offset by the facing flag, so facing left reads the next frame.
             frame += flip;
-            if (frame < 0 || frame >= ((ActData)this).actions.Length)
+            if (frame < 0 || frame >= this.actions.Length)
             {
                 frame = 0;
             }
@@ -1117,9 +1117,9 @@ namespace Torlero.Game
                 return false;
             }
             bool hit = false;
-            for (int count = ((ActData)this).actions[frame].frames.Length, i = 0; i < count; i++)
+            for (int count = this.actions[frame].frames.Length, i = 0; i < count; i++)
             {
-                int part = ((ActData)this).actions[frame].frames[i];
+                int part = this.actions[frame].frames[i];
                 int size = frames[part].attackRect.x + frames[part].attackRect.y + frames[part].attackRect.w + frames[part].attackRect.h;
                 // A box whose fields sum to zero is treated as no attack box.
                 if (size != 0)
@@ -1483,7 +1483,7 @@ namespace Torlero.Game
                             continue;
                         }
                         Torlero.Game.Plays victim = null;
-                        switch ((int)npc.type)
+                        switch (npc.type)
                         {
                             case 0:
                             case 3:
@@ -1590,7 +1590,7 @@ namespace Torlero.Game
             {
                 return false;
             }
-            switch ((int)target.type)
+            switch (target.type)
             {
                 case 0:
                 case 1:
@@ -2448,8 +2448,8 @@ namespace Torlero.Game
             // attachFlipMode 1 mirrors it.
             if (this.type == 10 && this.objNpc != null)
             {
-                this.worldX = (int)(this.curPosX = this.objNpc.GetRLX(this.selectedValue) + this.objNpc.worldX);
-                this.worldY = (int)(this.curPosY = this.attachOffsetY + this.objNpc.worldY + this.attachExtraY);
+                this.worldX = this.curPosX = this.objNpc.GetRLX(this.selectedValue) + this.objNpc.worldX;
+                this.worldY = this.curPosY = this.attachOffsetY + this.objNpc.worldY + this.attachExtraY;
                 this.height = this.attachOffsetHeight + this.objNpc.height;
                 if (this.attachFlipMode == 0)
                 {
@@ -3595,7 +3595,7 @@ namespace Torlero.Game
                     this.loopFrame = this.totalFrame - 1;
                 }
                 this.curFrame = this.loopFrame;
-                switch ((int)this.type)
+                switch (this.type)
                 {
                     case 10:
                         {
@@ -3742,7 +3742,7 @@ namespace Torlero.Game
                 Win.hpBarAni.DrawAnimation(g, x + this.shakeX, y + this.height - top, 1, 0);
                 if (rect == null)
                 {
-                    rect = new Torlero.Game.Rection(barX, barY, (int)Win.hpBarAni.rects[frame].w, (int)Win.hpBarAni.rects[frame].h);
+                    rect = new Torlero.Game.Rection(barX, barY, Win.hpBarAni.rects[frame].w, Win.hpBarAni.rects[frame].h);
                 }
                 Torlero.Game.MenuItem.drawLoads(g, x + this.shakeX + barX, y + this.height - top + barY, value, max, Win.hpBarAni, frame, 0, rect, offset);
             }
@@ -4007,7 +4007,7 @@ namespace Torlero.Game
                 if (Torlero.Game.Plays.exceptionAni != null && excep.iconAction > 0)
                 {
                     int offset = 0;
-                    switch ((int)excep.iconOffsetMode)
+                    switch (excep.iconOffsetMode)
                     {
                         case 1:
                             {
@@ -4026,7 +4026,7 @@ namespace Torlero.Game
                     {
                         excep.iconAction = excep.endIconAction;
                     }
-                    if (Torlero.Game.Plays.exceptionAni != null && ((ActData)Torlero.Game.Plays.exceptionAni).actions != null)
+                    if (Torlero.Game.Plays.exceptionAni != null && Torlero.Game.Plays.exceptionAni.actions != null)
                     {
                         Torlero.Game.Plays.exceptionAni.DrawAnimation(g, x, y + this.height - offset, excep.iconAction, 0, Win.frameCount);
                     }
@@ -4074,7 +4074,7 @@ namespace Torlero.Game
                 }
                 if (excep.time <= 0)
                 {
-                    switch ((int)excep.id)
+                    switch (excep.id)
                     {
                         case 15:
                             {

@@ -376,7 +376,7 @@ namespace Torlero.Game
 					}
 					if (trail != null && !hit && speedX <= 100)
 					{
-						double angle = MyUtil.getAngle(new Point(posX, posY), new Point(Win.player.worldX, ((Animation)Win.player).worldY - speedY));
+						double angle = MyUtil.getAngle(new Point(posX, posY), new Point(Win.player.worldX, Win.player.worldY - speedY));
 						Point next = MyUtil.getPointAtAngle(posX, posY, speedX, angle);
 						posX = next.x;
 						posY = next.y;
@@ -399,13 +399,13 @@ namespace Torlero.Game
 					}
 					// Only the first overlap with the player's box counts, and each one spawns a
 					// single spark at the player.
-					if (Win.Collision(posX, posY + jumpOffset, 10, 10, Win.player.worldX - ((Animation)Win.player).xBody / 2, ((Animation)Win.player).worldY + Win.player.height - ((Animation)Win.player).yBody, ((Animation)Win.player).xBody, ((Animation)Win.player).yBody) && !hit)
+					if (Win.Collision(posX, posY + jumpOffset, 10, 10, Win.player.worldX - Win.player.xBody / 2, Win.player.worldY + Win.player.height - Win.player.yBody, Win.player.xBody, Win.player.yBody) && !hit)
 					{
 						hit = true;
 						Win.soulCount++;
 						Praticle spark = new Praticle("/lizi", 0);
 						spark.posX = Win.player.worldX + 10;
-						spark.posY = ((Animation)Win.player).worldY + Win.player.height - ((Animation)Win.player).yBody + Win.GetRandom(0, ((Animation)Win.player).yBody);
+						spark.posY = Win.player.worldY + Win.player.height - Win.player.yBody + Win.GetRandom(0, Win.player.yBody);
 						spark.drawLayer = 1;
 						spark.Init(1);
 						Win.SpriteAdd(spark);
@@ -477,7 +477,7 @@ namespace Torlero.Game
 						int itemWidth = rect.w;
 						int itemHeight = rect.h;
 						int playerX = Win.player.worldX + Win.cameraX;
-						int playerY = ((Animation)Win.player).worldY + Win.player.height + Win.cameraY - 10;
+						int playerY = Win.player.worldY + Win.player.height + Win.cameraY - 10;
 						int playerWidth = 16;
 						int playerHeight = 16;
 						int attractRange = 50;
@@ -571,7 +571,7 @@ namespace Torlero.Game
 				
 				case 8: 
 					posX = Win.player.worldX;
-					posY = ((Animation)Win.player).worldY;
+					posY = Win.player.worldY;
 					break;
 				
 				case 9: 
