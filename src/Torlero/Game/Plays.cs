@@ -106,9 +106,9 @@ namespace Torlero.Game
 
         internal const byte StateLand = 27;
 
-        internal Torlero.Game.Plays objNpc;
+        internal Plays objNpc;
 
-        internal Torlero.Game.Plays linkNpc;
+        internal Plays linkNpc;
 
         internal static FinalData finalData;
 
@@ -196,7 +196,7 @@ namespace Torlero.Game
 
         internal int showHp;
 
-        internal Torlero.Game.Rection hpRect;
+        internal Rection hpRect;
 
         internal int aiState;
 
@@ -351,7 +351,7 @@ namespace Torlero.Game
 
         internal bool imageLoaded;
 
-        internal static Torlero.Game.Rection actRect;
+        internal static Rection actRect;
 
         internal int baseHp;
 
@@ -385,7 +385,7 @@ namespace Torlero.Game
 
         internal int windAxis;
 
-        internal Torlero.Game.Attack attack;
+        internal Attack attack;
 
         internal int attackBonus;
 
@@ -393,11 +393,11 @@ namespace Torlero.Game
 
         internal int sayTime;
 
-        internal Torlero.Game.ColorFont sayFont;
+        internal ColorFont sayFont;
 
         internal int hitLock;
 
-        internal Torlero.Game.Plays lockTarget;
+        internal Plays lockTarget;
 
         internal bool isActing;
 
@@ -612,7 +612,7 @@ namespace Torlero.Game
 
         public static void InitData(string path)
         {
-            Torlero.Game.Plays.finalData = new Torlero.Game.FinalData(path);
+            Plays.finalData = new FinalData(path);
         }
 
         /// <summary>
@@ -621,20 +621,20 @@ namespace Torlero.Game
         /// </summary>
         public void InitData(int index)
         {
-            this.roleId = Torlero.Game.Plays.finalData.GetValue(index, 0);
-            this.type = (byte)Torlero.Game.Plays.finalData.GetValue(index, 1);
-            this.level = (byte)Torlero.Game.Plays.finalData.GetValue(index, 2);
-            this.maxHp = Torlero.Game.Plays.finalData.GetValue(index, 3);
+            this.roleId = Plays.finalData.GetValue(index, 0);
+            this.type = (byte)Plays.finalData.GetValue(index, 1);
+            this.level = (byte)Plays.finalData.GetValue(index, 2);
+            this.maxHp = Plays.finalData.GetValue(index, 3);
             this.hp = maxHp;
-            this.maxMp = Torlero.Game.Plays.finalData.GetValue(index, 4);
+            this.maxMp = Plays.finalData.GetValue(index, 4);
             this.mp = maxMp;
-            this.attackPower = Torlero.Game.Plays.finalData.GetValue(index, 5);
-            this.defendPower = Torlero.Game.Plays.finalData.GetValue(index, 6);
-            this.speed = Torlero.Game.Plays.finalData.GetValue(index, 7);
-            this.magicPower = Torlero.Game.Plays.finalData.GetValue(index, 8);
-            this.roleName = Torlero.Game.Plays.finalData.DataIndex[0][this.roleId];
-            this.picName = Torlero.Game.Plays.finalData.DataIndex[1][this.roleId];
-            this.scriptName = Torlero.Game.Plays.finalData.DataIndex[2][this.roleId];
+            this.attackPower = Plays.finalData.GetValue(index, 5);
+            this.defendPower = Plays.finalData.GetValue(index, 6);
+            this.speed = Plays.finalData.GetValue(index, 7);
+            this.magicPower = Plays.finalData.GetValue(index, 8);
+            this.roleName = Plays.finalData.DataIndex[0][this.roleId];
+            this.picName = Plays.finalData.DataIndex[1][this.roleId];
+            this.scriptName = Plays.finalData.DataIndex[2][this.roleId];
             // The base values keep the unscaled table stats so later scaling (SetType2) is always
             // computed from them and does not compound.
             this.baseHp = this.maxHp;
@@ -736,8 +736,8 @@ namespace Torlero.Game
                     case 3:
                         {
                             int npcIndex = Win.GetIntParam(line, 1, this);
-                            pic = Torlero.Game.Plays.finalData.DataIndex[1][npcIndex];
-                            script = Torlero.Game.Plays.finalData.DataIndex[2][npcIndex];
+                            pic = Plays.finalData.DataIndex[1][npcIndex];
+                            script = Plays.finalData.DataIndex[2][npcIndex];
                             if (script != null && script.Length > 0 && !script.Equals("-"))
                             {
                                 Win.InitStaticScript(script);
@@ -875,7 +875,7 @@ namespace Torlero.Game
 
         public void RoleMove(int way)
         {
-            ScreenMove(way, GetSpeed(), 0, 0, Torlero.Game.MCanvas.screenWidth, Torlero.Game.MCanvas.screenHeight);
+            ScreenMove(way, GetSpeed(), 0, 0, MCanvas.screenWidth, MCanvas.screenHeight);
         }
 
         /// <summary>
@@ -1098,7 +1098,7 @@ namespace Torlero.Game
         /// returns on the first overlap; any other mode scans every box. A frame out of range falls
         /// back to 0.
         /// </summary>
-        public bool GetAttackCheck(int frame, Torlero.Game.Plays target, int mode)
+        public bool GetAttackCheck(int frame, Plays target, int mode)
         {
             if (this.actions == null)
             {
@@ -1128,7 +1128,7 @@ namespace Torlero.Game
                     int attackY = frames[part].attackRect.y + this.worldY + Win.cameraY;
                     int attackW = frames[part].attackRect.w;
                     int attackH = frames[part].attackRect.h;
-                    Torlero.Game.Rection body = target.GetBodyRect();
+                    Rection body = target.GetBodyRect();
                     if (body != null)
                     {
                         int bodyX = body.x + target.worldX + Win.cameraX;
@@ -1234,7 +1234,7 @@ namespace Torlero.Game
             {
                 this.loopFrame = loopFrame;
             }
-            this.attack = new Torlero.Game.Attack(attackId, this, attackLevel);
+            this.attack = new Attack(attackId, this, attackLevel);
             this.attack.hitName = effect;
             this.attack.ignoreHitLock = 1;
             // selfStop > 0 also sets the target stop to selfStop + 2, unless targetStop > 0
@@ -1305,7 +1305,7 @@ namespace Torlero.Game
         /// </summary>
         public int GetAttackUP()
         {
-            Torlero.Game.ExcepState excep = IsExceptions(15);
+            ExcepState excep = IsExceptions(15);
             if (excep == null)
             {
                 excep = IsExceptions(19);
@@ -1319,7 +1319,7 @@ namespace Torlero.Game
 
         public int GetDefendUP()
         {
-            Torlero.Game.ExcepState excep = IsExceptions(16);
+            ExcepState excep = IsExceptions(16);
             if (excep != null)
             {
                 return this.defendPower * excep.defense / 100;
@@ -1383,7 +1383,7 @@ namespace Torlero.Game
             this.sayText = text;
             this.sayTime = time;
             int width = Win.StringWidth(text);
-            this.sayFont = new Torlero.Game.ColorFont(text, width);
+            this.sayFont = new ColorFont(text, width);
         }
 
         /// <summary>
@@ -1394,7 +1394,7 @@ namespace Torlero.Game
         {
             if (this.sayTime != 0 && this.sayFont != null)
             {
-                if (Torlero.Game.Menu.menus.Count > 0)
+                if (Menu.menus.Count > 0)
                 {
                     return;
                 }
@@ -1414,9 +1414,9 @@ namespace Torlero.Game
                 {
                     boxY = 0;
                 }
-                if (boxX + boxW > Torlero.Game.MCanvas.screenWidth)
+                if (boxX + boxW > MCanvas.screenWidth)
                 {
-                    boxX = Torlero.Game.MCanvas.screenWidth - boxW;
+                    boxX = MCanvas.screenWidth - boxW;
                 }
                 Win.DrawRect(g, boxX, boxY, boxW, boxH);
                 int tailX = boxX + boxW / 2;
@@ -1463,26 +1463,26 @@ namespace Torlero.Game
                 return false;
             }
             // actRect is static, so it is shared across fighters and only valid during this call.
-            Torlero.Game.Plays.actRect = null;
-            Torlero.Game.Rection rect = GetActRect();
+            Plays.actRect = null;
+            Rection rect = GetActRect();
             if (rect != null)
             {
-                Torlero.Game.Plays.actRect = rect;
+                Plays.actRect = rect;
             }
-            if (Torlero.Game.Plays.actRect != null)
+            if (Plays.actRect != null)
             {
                 int i = 0;
                 for (; i < Win.animations.Count; i++)
                 {
-                    Torlero.Game.Animation ani = (Torlero.Game.Animation)Win.animations[i];
+                    Animation ani = (Animation)Win.animations[i];
                     if (ani == null || ani.playType == 0)
                     {
-                        Torlero.Game.Plays npc = (Torlero.Game.Plays)ani;
+                        Plays npc = (Plays)ani;
                         if (npc == null)
                         {
                             continue;
                         }
-                        Torlero.Game.Plays victim = null;
+                        Plays victim = null;
                         switch (npc.type)
                         {
                             case 0:
@@ -1502,22 +1502,22 @@ namespace Torlero.Game
                         {
                             continue;
                         }
-                        Torlero.Game.Rection body = victim.GetBodyRect();
+                        Rection body = victim.GetBodyRect();
                         if (IsFights(victim) == false || this.isGrabbed)
                         {
                             continue;
                         }
                         if (body != null)
                         {
-                            int attackX = Torlero.Game.Plays.actRect.x + this.worldX + Win.cameraX;
-                            int attackY = Torlero.Game.Plays.actRect.y + this.worldY + Win.cameraY + this.height;
-                            int attackW = Torlero.Game.Plays.actRect.w;
-                            int attackH = Torlero.Game.Plays.actRect.h;
+                            int attackX = Plays.actRect.x + this.worldX + Win.cameraX;
+                            int attackY = Plays.actRect.y + this.worldY + Win.cameraY + this.height;
+                            int attackW = Plays.actRect.w;
+                            int attackH = Plays.actRect.h;
                             int bodyX = body.x + victim.worldX + Win.cameraX;
                             int bodyY = body.y + victim.worldY + Win.cameraY + victim.height;
                             int bodyW = body.w;
                             int bodyH = body.h;
-                            Torlero.Game.Point point = Win.CollisionPoint(bodyX, bodyY, bodyW, bodyH, attackX, attackY, attackW, attackH);
+                            Point point = Win.CollisionPoint(bodyX, bodyY, bodyW, bodyH, attackX, attackY, attackW, attackH);
                             if (point != null)
                             {
                                 // A bullet without keepAlive is spent on contact: a lifeTime of 0
@@ -1539,7 +1539,7 @@ namespace Torlero.Game
         /// Decides whether this fighter's current attack may hit the target. Every check must pass;
         /// the type list at the end limits hits to fighters, objects and bullets.
         /// </summary>
-        public bool IsFights(Torlero.Game.Plays target)
+        public bool IsFights(Plays target)
         {
             if (System.Math.Abs(target.worldY - this.worldY) >= fightRange)
             {
@@ -1616,18 +1616,18 @@ namespace Torlero.Game
         public bool RoleFight()
         {
             bool hit = false;
-            Torlero.Game.Plays.actRect = null;
-            Torlero.Game.Rection rect = GetActRect();
+            Plays.actRect = null;
+            Rection rect = GetActRect();
             if (rect != null)
             {
-                Torlero.Game.Plays.actRect = rect;
+                Plays.actRect = rect;
             }
-            if (Torlero.Game.Plays.actRect != null)
+            if (Plays.actRect != null)
             {
                 int i = 0;
                 for (; i < Win.animations.Count; i++)
                 {
-                    Torlero.Game.Animation ani = (Torlero.Game.Animation)Win.animations[i];
+                    Animation ani = (Animation)Win.animations[i];
                     if (i == 0)
                     {
                         continue;
@@ -1636,7 +1636,7 @@ namespace Torlero.Game
                     {
                         continue;
                     }
-                    Torlero.Game.Plays npc = (Torlero.Game.Plays)ani;
+                    Plays npc = (Plays)ani;
                     if (!IsFights(npc))
                     {
                         continue;
@@ -1645,18 +1645,18 @@ namespace Torlero.Game
                     {
                         continue;
                     }
-                    Torlero.Game.Rection body = npc.GetBodyRect();
+                    Rection body = npc.GetBodyRect();
                     if (body != null)
                     {
-                        int attackX = Torlero.Game.Plays.actRect.x + this.worldX + Win.cameraX;
-                        int attackY = Torlero.Game.Plays.actRect.y + this.worldY + Win.cameraY + this.height;
-                        int attackW = Torlero.Game.Plays.actRect.w;
-                        int attackH = Torlero.Game.Plays.actRect.h;
+                        int attackX = Plays.actRect.x + this.worldX + Win.cameraX;
+                        int attackY = Plays.actRect.y + this.worldY + Win.cameraY + this.height;
+                        int attackW = Plays.actRect.w;
+                        int attackH = Plays.actRect.h;
                         int bodyX = body.x + npc.worldX + Win.cameraX;
                         int bodyY = body.y + npc.worldY + Win.cameraY + npc.height;
                         int bodyW = body.w;
                         int bodyH = body.h;
-                        Torlero.Game.Point point = Win.CollisionPoint(attackX, attackY, attackW, attackH, bodyX, bodyY, bodyW, bodyH);
+                        Point point = Win.CollisionPoint(attackX, attackY, attackW, attackH, bodyX, bodyY, bodyW, bodyH);
                         if (point != null)
                         {
                             if (this.keepAlive == false)
@@ -1680,9 +1680,9 @@ namespace Torlero.Game
                             hit = true;
                             npc.InitSuffer(this.attack, point, this);
                             // The equipment proc chance is a percentage rolled per hit target.
-                            if (Torlero.Game.Arm.equipEffectRate > 0 && Win.GetRandom(0, 100) < Torlero.Game.Arm.equipEffectRate)
+                            if (Arm.equipEffectRate > 0 && Win.GetRandom(0, 100) < Arm.equipEffectRate)
                             {
-                                npc.AddException(Torlero.Game.Arm.equipEffectState);
+                                npc.AddException(Arm.equipEffectState);
                             }
                             // A grab attack stops after the first target and returns before
                             // PowerGet, so grabs grant no power.
@@ -1726,12 +1726,12 @@ namespace Torlero.Game
         {
             if (this.type == 1)
             {
-                Torlero.Game.Praticle.AddParaticles(4, this.worldX, this.worldY, 0);
+                Praticle.AddParaticles(4, this.worldX, this.worldY, 0);
             }
             int i = 0;
             for (; i < count; i++)
             {
-                Torlero.Game.Praticle.AddParaticles(5, this.worldX, this.worldY, 0);
+                Praticle.AddParaticles(5, this.worldX, this.worldY, 0);
             }
         }
 
@@ -2633,12 +2633,12 @@ namespace Torlero.Game
             {
                 if (this.count > 99 && this.scriptRunState == 1)
                 {
-                    int skillId = Torlero.Game.Skill.GetIDinState(this.count);
-                    int skillAttack = Torlero.Game.Skill.GetLevelAttack(skillId);
+                    int skillId = Skill.GetIDinState(this.count);
+                    int skillAttack = Skill.GetLevelAttack(skillId);
                     skillAttack = Win.GetNumCent(this.attackPower, skillAttack);
                     result = result + skillAttack;
                 }
-                return result + GetAttackUP() + Torlero.Game.Arm.playerAttackBonus;
+                return result + GetAttackUP() + Arm.playerAttackBonus;
             }
             return result + GetAttackUP();
         }
@@ -2647,7 +2647,7 @@ namespace Torlero.Game
         {
             if (this.roleId == 0)
             {
-                return this.defendPower + GetDefendUP() + Torlero.Game.Arm.playerDefenseBonus;
+                return this.defendPower + GetDefendUP() + Arm.playerDefenseBonus;
             }
             return this.defendPower + GetDefendUP();
         }
@@ -2665,7 +2665,7 @@ namespace Torlero.Game
             {
                 for (int i = 0; i < this.exceptions.Count; i++)
                 {
-                    Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
+                    ExcepState excep = (ExcepState)this.exceptions[i];
                     if (excep.blockAI == 1)
                     {
                         return false;
@@ -2807,7 +2807,7 @@ namespace Torlero.Game
                 }
                 step = Win.Abs(step);
             }
-            if (Win.CheckNpcMove(this, way, step) == true && CheckMapBorder(way, step, 0, 0, Torlero.Game.MCanvas.screenWidth, Torlero.Game.MCanvas.screenHeight) == true)
+            if (Win.CheckNpcMove(this, way, step) == true && CheckMapBorder(way, step, 0, 0, MCanvas.screenWidth, MCanvas.screenHeight) == true)
             {
                 switch (way)
                 {
@@ -2837,7 +2837,7 @@ namespace Torlero.Game
                     way = 1;
                 }
                 int stepY = Win.Abs(this.pushY);
-                if (Win.CheckNpcMove(this, way, stepY) == true && CheckMapBorder(way, stepY, 0, 0, Torlero.Game.MCanvas.screenWidth, Torlero.Game.MCanvas.screenHeight) == true)
+                if (Win.CheckNpcMove(this, way, stepY) == true && CheckMapBorder(way, stepY, 0, 0, MCanvas.screenWidth, MCanvas.screenHeight) == true)
                 {
                     switch (way)
                     {
@@ -2859,7 +2859,7 @@ namespace Torlero.Game
             }
         }
 
-        public void InitSuffer(Torlero.Game.Attack hit, Torlero.Game.Point point, Torlero.Game.Plays attacker)
+        public void InitSuffer(Attack hit, Point point, Plays attacker)
         {
             InitSuffer(hit, point, attacker, true);
         }
@@ -2869,18 +2869,18 @@ namespace Torlero.Game
         /// change and scripts, in that order. A null hit becomes a basic attack and a null point
         /// uses the body centre.
         /// </summary>
-        public void InitSuffer(Torlero.Game.Attack hit, Torlero.Game.Point point, Torlero.Game.Plays attacker, bool interrupt)
+        public void InitSuffer(Attack hit, Point point, Plays attacker, bool interrupt)
         {
             if (hit == null)
             {
-                hit = new Torlero.Game.Attack(0, attacker);
+                hit = new Attack(0, attacker);
             }
             Sound.PlaySound(hit);
             this.isActive = true;
             this.showHp = 1;
             if (point == null)
             {
-                point = new Torlero.Game.Point(this.worldX, this.worldY - 30 + this.height);
+                point = new Point(this.worldX, this.worldY - 30 + this.height);
             }
             // Hit lock and the attack id are stored before the dodge roll, so a dodged attack
             // still cannot re-hit during the lock.
@@ -3213,10 +3213,10 @@ namespace Torlero.Game
 
         public void InitSuffer(int attackId)
         {
-            InitSuffer(new Torlero.Game.Attack(attackId), new Torlero.Game.Point(this.worldX, this.worldY - 30 + this.height));
+            InitSuffer(new Attack(attackId), new Point(this.worldX, this.worldY - 30 + this.height));
         }
 
-        public void InitSuffer(Torlero.Game.Attack hit, Torlero.Game.Point point)
+        public void InitSuffer(Attack hit, Point point)
         {
             InitSuffer(hit, point, null);
         }
@@ -3228,12 +3228,12 @@ namespace Torlero.Game
         {
             for (int i = 0; i < Win.animations.Count; i++)
             {
-                Torlero.Game.Animation ani = (Torlero.Game.Animation)Win.animations[i];
+                Animation ani = (Animation)Win.animations[i];
                 if (ani == null || ani.playType != 0)
                 {
                     continue;
                 }
-                Torlero.Game.Plays npc = (Torlero.Game.Plays)ani;
+                Plays npc = (Plays)ani;
                 if (npc.objNpc != null && npc.objNpc.roleId == id)
                 {
                     npc.objNpc.isHeld = false;
@@ -3529,7 +3529,7 @@ namespace Torlero.Game
             {
                 if (this.pushX > 0)
                 {
-                    if (Win.CheckNpcMove(this, way, this.pushX) && CheckMapBorder(way, this.pushX, 0, 0, Torlero.Game.MCanvas.screenWidth, Torlero.Game.MCanvas.screenHeight))
+                    if (Win.CheckNpcMove(this, way, this.pushX) && CheckMapBorder(way, this.pushX, 0, 0, MCanvas.screenWidth, MCanvas.screenHeight))
                     {
                         switch (way)
                         {
@@ -3559,7 +3559,7 @@ namespace Torlero.Game
                     {
                         way = 1;
                     }
-                    if (Win.CheckNpcMove(this, way, this.pushY) && CheckMapBorder(way, this.pushY, 0, 0, Torlero.Game.MCanvas.screenWidth, Torlero.Game.MCanvas.screenHeight))
+                    if (Win.CheckNpcMove(this, way, this.pushY) && CheckMapBorder(way, this.pushY, 0, 0, MCanvas.screenWidth, MCanvas.screenHeight))
                     {
                         switch (way)
                         {
@@ -3732,7 +3732,7 @@ namespace Torlero.Game
         /// Draws a small HP bar above the head. The default bar rect is built from the frame size
         /// when none is given.
         /// </summary>
-        public void drawMinHp(GraphicsJava g, int x, int y, int frame, int value, int max, int offset, Torlero.Game.Rection rect)
+        public void drawMinHp(GraphicsJava g, int x, int y, int frame, int value, int max, int offset, Rection rect)
         {
             int barX = -38;
             int barY = -9;
@@ -3742,9 +3742,9 @@ namespace Torlero.Game
                 Win.hpBarAni.DrawAnimation(g, x + this.shakeX, y + this.height - top, 1, 0);
                 if (rect == null)
                 {
-                    rect = new Torlero.Game.Rection(barX, barY, Win.hpBarAni.rects[frame].w, Win.hpBarAni.rects[frame].h);
+                    rect = new Rection(barX, barY, Win.hpBarAni.rects[frame].w, Win.hpBarAni.rects[frame].h);
                 }
-                Torlero.Game.MenuItem.drawLoads(g, x + this.shakeX + barX, y + this.height - top + barY, value, max, Win.hpBarAni, frame, 0, rect, offset);
+                MenuItem.drawLoads(g, x + this.shakeX + barX, y + this.height - top + barY, value, max, Win.hpBarAni, frame, 0, rect, offset);
             }
         }
 
@@ -3759,12 +3759,12 @@ namespace Torlero.Game
             {
                 for (int i = 0; i < Win.animations.Count; i++)
                 {
-                    Torlero.Game.Animation ani = (Torlero.Game.Animation)Win.animations[i];
+                    Animation ani = (Animation)Win.animations[i];
                     if (ani == null || ani.playType != 0)
                     {
                         continue;
                     }
-                    Torlero.Game.Plays npc = (Torlero.Game.Plays)ani;
+                    Plays npc = (Plays)ani;
                     if (npc.type == this.windTargetType)
                     {
                         if (!Win.Collision(Win.cameraX + npc.worldX, Win.cameraY + npc.worldY, 1, 1, Win.cameraX + this.windX - this.windWidth, Win.cameraY + this.windY - this.windHeight, this.windWidth * 2, this.windHeight * 2))
@@ -3931,7 +3931,7 @@ namespace Torlero.Game
         /// </summary>
         public void DrawShadow(GraphicsJava g, int frame)
         {
-            Torlero.Game.ExcepState excep = IsExceptions(19);
+            ExcepState excep = IsExceptions(19);
             if (excep != null)
             {
                 this.effectMode = 1;
@@ -4003,8 +4003,8 @@ namespace Torlero.Game
             }
             for (int i = 0; i < this.exceptions.Count; i++)
             {
-                Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
-                if (Torlero.Game.Plays.exceptionAni != null && excep.iconAction > 0)
+                ExcepState excep = (ExcepState)this.exceptions[i];
+                if (Plays.exceptionAni != null && excep.iconAction > 0)
                 {
                     int offset = 0;
                     switch (excep.iconOffsetMode)
@@ -4026,9 +4026,9 @@ namespace Torlero.Game
                     {
                         excep.iconAction = excep.endIconAction;
                     }
-                    if (Torlero.Game.Plays.exceptionAni != null && Torlero.Game.Plays.exceptionAni.actions != null)
+                    if (Plays.exceptionAni != null && Plays.exceptionAni.actions != null)
                     {
-                        Torlero.Game.Plays.exceptionAni.DrawAnimation(g, x, y + this.height - offset, excep.iconAction, 0, Win.frameCount);
+                        Plays.exceptionAni.DrawAnimation(g, x, y + this.height - offset, excep.iconAction, 0, Win.frameCount);
                     }
 
                 }
@@ -4070,7 +4070,7 @@ namespace Torlero.Game
                 // The effect name floats up during its first 10 frames.
                 if (excep.time > excep.duration - 10)
                 {
-                    Win.DrawString(g, excep.name, x - Torlero.Game.MCanvas.paddedSize, y + i * Torlero.Game.MCanvas.charHeight - (excep.duration - excep.time), 0);
+                    Win.DrawString(g, excep.name, x - MCanvas.paddedSize, y + i * MCanvas.charHeight - (excep.duration - excep.time), 0);
                 }
                 if (excep.time <= 0)
                 {
@@ -4109,13 +4109,13 @@ namespace Torlero.Game
             {
                 this.exceptions = new ArrayList();
             }
-            if (id < 0 || id > Torlero.Game.ExcepState.data.DataLineNum)
+            if (id < 0 || id > ExcepState.data.DataLineNum)
             {
                 return;
             }
             if (!IsException(id))
             {
-                Torlero.Game.ExcepState excep = new Torlero.Game.ExcepState(id);
+                ExcepState excep = new ExcepState(id);
                 if (time != 0)
                 {
                     excep.duration = excep.time = time;
@@ -4126,7 +4126,7 @@ namespace Torlero.Game
             {
                 for (int i = 0; i < this.exceptions.Count; i++)
                 {
-                    Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
+                    ExcepState excep = (ExcepState)this.exceptions[i];
                     if (excep.id == id && time != 0)
                     {
                         excep.duration = excep.time = time;
@@ -4143,7 +4143,7 @@ namespace Torlero.Game
             }
             for (int i = 0; i < this.exceptions.Count; i++)
             {
-                Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
+                ExcepState excep = (ExcepState)this.exceptions[i];
                 if (excep.id == id)
                 {
                     this.exceptions.RemoveAt(i--);
@@ -4159,7 +4159,7 @@ namespace Torlero.Game
             }
             for (int i = 0; i < this.exceptions.Count; i++)
             {
-                Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
+                ExcepState excep = (ExcepState)this.exceptions[i];
                 if (excep.id == id)
                 {
                     return true;
@@ -4168,7 +4168,7 @@ namespace Torlero.Game
             return false;
         }
 
-        public Torlero.Game.ExcepState IsExceptions(int id)
+        public ExcepState IsExceptions(int id)
         {
             if (this.exceptions == null)
             {
@@ -4176,7 +4176,7 @@ namespace Torlero.Game
             }
             for (int i = 0; i < this.exceptions.Count; i++)
             {
-                Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
+                ExcepState excep = (ExcepState)this.exceptions[i];
                 if (excep.id == id)
                 {
                     return excep;
@@ -4214,7 +4214,7 @@ namespace Torlero.Game
             }
             for (int i = 0; i < this.exceptions.Count; i++)
             {
-                Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
+                ExcepState excep = (ExcepState)this.exceptions[i];
                 if (excep.id == 14 || excep.id == 17)
                 {
                     if (excep.speedDown >= this.speed)
@@ -4251,7 +4251,7 @@ namespace Torlero.Game
                 {
                     return true;
                 }
-                if (Torlero.Game.Menu.menus.Count > 0)
+                if (Menu.menus.Count > 0)
                 {
                     return false;
                 }
@@ -4262,7 +4262,7 @@ namespace Torlero.Game
             }
             for (int i = 0; i < this.exceptions.Count; i++)
             {
-                Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
+                ExcepState excep = (ExcepState)this.exceptions[i];
                 if (excep.blockUpdate == 1)
                 {
                     return false;
@@ -4279,7 +4279,7 @@ namespace Torlero.Game
             }
             for (int i = 0; i < this.exceptions.Count; i++)
             {
-                Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
+                ExcepState excep = (ExcepState)this.exceptions[i];
                 if (excep.blockAttack == 1)
                 {
                     return false;
@@ -4296,7 +4296,7 @@ namespace Torlero.Game
             }
             for (int i = 0; i < this.exceptions.Count; i++)
             {
-                Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
+                ExcepState excep = (ExcepState)this.exceptions[i];
                 if (excep.blockMove == 1)
                 {
                     return false;
@@ -4372,7 +4372,7 @@ namespace Torlero.Game
                     {
                         Win.maxComboCount = Win.comboCount;
                     }
-                    Torlero.Game.Plays uiMenu = Torlero.Game.GameUI.GetUIMenu(9995);
+                    Plays uiMenu = GameUI.GetUIMenu(9995);
                     if (uiMenu != null)
                     {
                         uiMenu.curFrame = 0;
