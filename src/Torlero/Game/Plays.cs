@@ -534,7 +534,7 @@ namespace Torlero.Game
             int scale = 0;
             // A scale of zero or less is raised to 1 so the percentages are never multiplied by
             // zero.
-            if (this.type == 1)
+            if (this.type == TypeEnemy)
             {
                 scale = Win.monsterScale;
                 if (scale <= 0)
@@ -550,7 +550,7 @@ namespace Torlero.Game
                 Win.agi = false;
                 this.speed += Win.monsterSpeedBonus;
             }
-            if (this.type == 3)
+            if (this.type == TypePartner)
             {
                 // The favor array is indexed by the id minus 123; an id below 123 gives a negative
                 // index and throws.
@@ -596,7 +596,7 @@ namespace Torlero.Game
             }
             InitScriptPic();
             // Player and partner types load their animation with flag 1; every other type uses 0.
-            if (this.type == 0 || this.type == 3)
+            if (this.type == TypeRole || this.type == TypePartner)
             {
                 InitAni(pngPath, actPath, 1);
             }
@@ -1061,7 +1061,7 @@ namespace Torlero.Game
         /// </summary>
         public int GetCurrentDir()
         {
-            if (this.type == 10 || this.type == 2 || this.isHeld == true)
+            if (this.type == TypeBullet || this.type == TypeObject || this.isHeld == true)
             {
                 return this.dir;
             }
@@ -1485,8 +1485,8 @@ namespace Torlero.Game
                         Plays victim = null;
                         switch (npc.type)
                         {
-                            case 0:
-                            case 3:
+                            case TypeRole:
+                            case TypePartner:
                                 {
                                     victim = npc;
                                     break;
@@ -1545,7 +1545,7 @@ namespace Torlero.Game
             {
                 return false;
             }
-            if (target.isDead && target.type == 1)
+            if (target.isDead && target.type == TypeEnemy)
             {
                 return false;
             }
@@ -1592,11 +1592,11 @@ namespace Torlero.Game
             }
             switch (target.type)
             {
-                case 0:
-                case 1:
-                case 2:
-                case 3:
-                case 10:
+                case TypeRole:
+                case TypeEnemy:
+                case TypeObject:
+                case TypePartner:
+                case TypeBullet:
                     {
                         return true;
                     }
@@ -1641,7 +1641,7 @@ namespace Torlero.Game
                     {
                         continue;
                     }
-                    if (npc.type == 3)
+                    if (npc.type == TypePartner)
                     {
                         continue;
                     }
@@ -1662,14 +1662,14 @@ namespace Torlero.Game
                             if (this.keepAlive == false)
                             {
                                 this.lifeTime = 0;
-                                if (npc.type == 10)
+                                if (npc.type == TypeBullet)
                                 {
                                     Win.aip++;
                                 }
                             }
                             // Remembers the last normal and the last sub-type-1 enemy hit, in
                             // separate globals.
-                            if (npc.type == 1 && npc.subType != 1)
+                            if (npc.type == TypeEnemy && npc.subType != 1)
                             {
                                 Win.npc = npc;
                             }
@@ -1724,7 +1724,7 @@ namespace Torlero.Game
 
         public void Soul(int count)
         {
-            if (this.type == 1)
+            if (this.type == TypeEnemy)
             {
                 Praticle.AddParaticles(4, this.worldX, this.worldY, 0);
             }
@@ -1758,10 +1758,10 @@ namespace Torlero.Game
             }
             // Dead enemies and partners always take the physics branch, even mid-action, so they
             // finish falling.
-            if (!this.isActing || (this.isDead && (this.type == 1 || this.type == 3)))
+            if (!this.isActing || (this.isDead && (this.type == TypeEnemy || this.type == TypePartner)))
             {
                 this.GetCurrentDir();
-                if (this.type == 0)
+                if (this.type == TypeRole)
                 {
                     if (Win.IsKeyWay() || this.stepCount > 0 || (this.autoPath != null && this.autoPath.Count > 0))
                     {
@@ -1801,9 +1801,9 @@ namespace Torlero.Game
                     {
                         switch (this.type)
                         {
-                            case 0:
-                            case 1:
-                            case 3:
+                            case TypeRole:
+                            case TypeEnemy:
+                            case TypePartner:
                                 {
                                     if (this.height != this.floatHeight)
                                     {
@@ -1821,9 +1821,9 @@ namespace Torlero.Game
                 }
                 switch (this.type)
                 {
-                    case 0:
-                    case 1:
-                    case 3:
+                    case TypeRole:
+                    case TypeEnemy:
+                    case TypePartner:
                         {
                             switch (this.state)
                             {
@@ -2175,13 +2175,13 @@ namespace Torlero.Game
                             break;
                         }
 
-                    case 2:
+                    case TypeObject:
                         {
                             SetAction(this.curCycleID);
                             break;
                         }
 
-                    case 10:
+                    case TypeBullet:
                         {
                             // A bullet moves by its step each frame and then hits according to
                             // attack.attackType: 0 hits the player side, 1 hits enemies, 2 hits both. A
@@ -2365,7 +2365,7 @@ namespace Torlero.Game
             }
             // Non-player fighters regenerate every 5th frame, and only while their HP and MP are
             // still above zero.
-            if (Win.gameMode == 2 && this.isDead == false && this.IsUpdata() == true && Win.frameCount % 5 == 0 && this.type != 0)
+            if (Win.gameMode == 2 && this.isDead == false && this.IsUpdata() == true && Win.frameCount % 5 == 0 && this.type != TypeRole)
             {
                 if (this.hp > 0)
                 {
@@ -2446,7 +2446,7 @@ namespace Torlero.Game
             }
             // Attached bullets follow their owner each frame. attachFlipMode 0 copies the owner's facing and
             // attachFlipMode 1 mirrors it.
-            if (this.type == 10 && this.objNpc != null)
+            if (this.type == TypeBullet && this.objNpc != null)
             {
                 this.worldX = this.curPosX = this.objNpc.GetRLX(this.selectedValue) + this.objNpc.worldX;
                 this.worldY = this.curPosY = this.attachOffsetY + this.objNpc.worldY + this.attachExtraY;
@@ -2476,7 +2476,7 @@ namespace Torlero.Game
         {
             // A bullet counts down only while not acting. It is removed once lifeTime drops below
             // 0; a lifeTime that starts below 0 never expires.
-            if (this.type == 10 && this.isActing == false && this.lifeTime >= 0)
+            if (this.type == TypeBullet && this.isActing == false && this.lifeTime >= 0)
             {
                 this.lifeTime--;
                 if (this.lifeTime < 0)
@@ -2733,7 +2733,7 @@ namespace Torlero.Game
                 }
                 this.objNpc = null;
             }
-            if (this.type == 0 && Win.keepFightersOnlyMode != 1 && Win.fightersOnlyMode != -1)
+            if (this.type == TypeRole && Win.keepFightersOnlyMode != 1 && Win.fightersOnlyMode != -1)
             {
                 Win.fightersOnlyMode = 0;
             }
@@ -2773,7 +2773,7 @@ namespace Torlero.Game
                 }
                 this.objNpc = null;
             }
-            if (this.type == 0 && Win.keepFightersOnlyMode != 1 && Win.fightersOnlyMode != -1)
+            if (this.type == TypeRole && Win.keepFightersOnlyMode != 1 && Win.fightersOnlyMode != -1)
             {
                 Win.fightersOnlyMode = 0;
             }
@@ -2975,7 +2975,7 @@ namespace Torlero.Game
             }
             // A keepAlive bullet that is struck is reflected: it takes the attacker's attack and
             // moves away from the attacker.
-            if (this.type == 10 && attacker != null)
+            if (this.type == TypeBullet && attacker != null)
             {
                 if (this.keepAlive == false)
                 {
@@ -2995,13 +2995,13 @@ namespace Torlero.Game
                 }
             }
             int damage = hit.power;
-            if (this.type == 1 || this.type == 0 || this.type == 3)
+            if (this.type == TypeEnemy || this.type == TypeRole || this.type == TypePartner)
             {
-                if (this.type == 0 || this.type == 3)
+                if (this.type == TypeRole || this.type == TypePartner)
                 {
                     damage = Win.GetAttack1(hit.power, this.defendPower);
                 }
-                if (this.type == 1)
+                if (this.type == TypeEnemy)
                 {
                     damage = Win.GetAttack2(hit.power, this.defendPower);
                 }
@@ -3042,7 +3042,7 @@ namespace Torlero.Game
                         }
                         numStyle = 4;
                     }
-                    if (this.type == 1)
+                    if (this.type == TypeEnemy)
                     {
                         Win.AddAttackNum(0, point.x, point.y - 30, damage, 0, numStyle, 0);
                     }
@@ -3055,7 +3055,7 @@ namespace Torlero.Game
             }
             // The player never has hit pause and always gets a short invulnerability: 6 frames, or
             // 4 when held.
-            if (this.type == 0)
+            if (this.type == TypeRole)
             {
                 Win.PowerGet(1);
                 this.hitPause = 0;
@@ -3085,18 +3085,18 @@ namespace Torlero.Game
                 }
                 this.objNpc = null;
             }
-            if (IisPower() == false && this.type != 1 && hit.hitType != 15)
+            if (IisPower() == false && this.type != TypeEnemy && hit.hitType != 15)
             {
                 ScriptReset();
             }
-            if (this.type == 2)
+            if (this.type == TypeObject)
             {
                 ScriptReset();
             }
             // Fighters with super armor or effect 7 are damaged but not interrupted or moved.
             if (IisPower() == false)
             {
-                if (this.type == 1 || this.type == 0 || this.type == 3)
+                if (this.type == TypeEnemy || this.type == TypeRole || this.type == TypePartner)
                 {
                     if (interrupt == true && hit.hitType != 15)
                     {
@@ -3173,7 +3173,7 @@ namespace Torlero.Game
             {
                 hit.SetAttack(hit.baseId, attacker, hit.knockMode, false);
             }
-            if (curCycleID >= 7 && this.type <= 1)
+            if (curCycleID >= 7 && this.type <= TypeEnemy)
             {
                 Win.AddAttackNum(1, point.x, point.y, 0, 1, 1, 0);
             }
@@ -3184,7 +3184,7 @@ namespace Torlero.Game
             this.hitCount++;
             // Script 3 runs on hit unless a living fighter is mid-action or held. The dead and
             // other types always run it.
-            if ((this.type == 1 || this.type == 0 || this.type == 3) && this.isDead == false && this.hp > 0)
+            if ((this.type == TypeEnemy || this.type == TypeRole || this.type == TypePartner) && this.isDead == false && this.hp > 0)
             {
                 if (this.isActing == false && this.isHeld == false)
                 {
@@ -3198,7 +3198,7 @@ namespace Torlero.Game
 
             if (this.isDead == false && this.hp > 0)
             {
-                if (this.height != this.floatHeight && this.isHeld == false && IisPower() == false && this.type <= 1 && hit.hitType != 15)
+                if (this.height != this.floatHeight && this.isHeld == false && IisPower() == false && this.type <= TypeEnemy && hit.hitType != 15)
                 {
                     SetAction(4);
                 }
@@ -3418,7 +3418,7 @@ namespace Torlero.Game
                 this.fallTime = 0;
                 if (this.isDead == true)
                 {
-                    if (this.type == 0)
+                    if (this.type == TypeRole)
                     {
                         if (Win.gameOverPending == true)
                         {
@@ -3433,7 +3433,7 @@ namespace Torlero.Game
                         if (this.isRemoved == false)
                         {
                             this.isRemoved = true;
-                            if (this.type == 1)
+                            if (this.type == TypeEnemy)
                             {
                                 if (this.subType == 1)
                                 {
@@ -3472,7 +3472,7 @@ namespace Torlero.Game
         /// </summary>
         public void UpdateMove(int way)
         {
-            if (this.type == 0)
+            if (this.type == TypeRole)
             {
                 if (way == 0 || way == 1)
                 {
@@ -3597,7 +3597,7 @@ namespace Torlero.Game
                 this.curFrame = this.loopFrame;
                 switch (this.type)
                 {
-                    case 10:
+                    case TypeBullet:
                         {
                             this.state = 0;
                             break;
@@ -3669,7 +3669,7 @@ namespace Torlero.Game
                 return;
             }
             // While Win.fightersOnlyMode > 0 only the player, enemies and bullets are drawn.
-            if (this.type != 1 && this.type != 0 && this.type != 10 && Win.fightersOnlyMode > 0)
+            if (this.type != TypeEnemy && this.type != TypeRole && this.type != TypeBullet && Win.fightersOnlyMode > 0)
             {
                 return;
             }
@@ -3677,7 +3677,7 @@ namespace Torlero.Game
             int y = this.GetMapY();
             if (this.IsShow() == true)
             {
-                if (this.type != 2 && this.type != 10 || this.showShadow == true)
+                if (this.type != TypeObject && this.type != TypeBullet || this.showShadow == true)
                 {
                     if (Win.shadowAni != null)
                     {
@@ -3707,15 +3707,15 @@ namespace Torlero.Game
                 {
                     Draw(g, x + this.shakeX, y + this.height, this.curFrameID, this.imgs, 2);
                 }
-                if (this.type == 1 || this.type == 3)
+                if (this.type == TypeEnemy || this.type == TypePartner)
                 {
                     if (this.hp > 0 && this.showHp == 1)
                     {
-                        if (this.type == 1)
+                        if (this.type == TypeEnemy)
                         {
                             drawMinHp(g, x, y, 10, this.hp, this.maxHp, -2, this.hpRect);
                         }
-                        if (this.type == 3)
+                        if (this.type == TypePartner)
                         {
                             drawMinHp(g, x, y, 11, this.hp, this.maxHp, -2, this.hpRect);
                         }
@@ -3919,7 +3919,7 @@ namespace Torlero.Game
 
         public void DrawRoleEffect(GraphicsJava g)
         {
-            if (this.type == 0 && Win.frameCount % 1 == 0)
+            if (this.type == TypeRole && Win.frameCount % 1 == 0)
             {
                 Win.Script_AddNpc3("reff", 0, 0, 10, 0, 0, this, 0, Win.GetRandom(-50, 50), Win.GetRandom(-5, 5), Win.GetRandom(-100, 10));
             }
@@ -4247,7 +4247,7 @@ namespace Torlero.Game
                 {
                     return false;
                 }
-                if (this.type == 12)
+                if (this.type == TypeUI)
                 {
                     return true;
                 }
@@ -4355,16 +4355,16 @@ namespace Torlero.Game
         /// </summary>
         public void DecHp(int damage)
         {
-            if (this.type == 1 || this.type == 0 || this.type == 3)
+            if (this.type == TypeEnemy || this.type == TypeRole || this.type == TypePartner)
             {
                 this.hp = this.hp - damage;
                 this.lostHp = this.lostHp + damage;
                 this.lostHpStep = 1;
-                if (this.type == 0 && Win.fightersOnlyMode != -1)
+                if (this.type == TypeRole && Win.fightersOnlyMode != -1)
                 {
                     Win.fightersOnlyMode = 0;
                 }
-                if (this.type == 1)
+                if (this.type == TypeEnemy)
                 {
                     Win.comboTime = 25;
                     Win.comboCount++;
@@ -4496,7 +4496,7 @@ namespace Torlero.Game
 
         public bool IsAction()
         {
-            if (this.type == 1)
+            if (this.type == TypeEnemy)
             {
                 if (this.curCycleID == 0 || this.curCycleID == 1)
                 {
