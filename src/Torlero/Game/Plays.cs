@@ -1398,10 +1398,8 @@ namespace Torlero.Game
                 {
                     return;
                 }
-                int textX = this.worldX + Win.cameraX - this.sayFont.width / 2;
-                int textY = this.worldY + Win.cameraY - this.sayFont.height - this.yBody + this.height - 30;
-                int boxX = textX;
-                int boxY = textY;
+                int boxX = this.worldX + Win.cameraX - this.sayFont.width / 2;
+                int boxY = this.worldY + Win.cameraY - this.sayFont.height - this.yBody + this.height - 30;
                 int boxW = this.sayFont.width + 10;
                 int boxH = this.sayFont.height;
                 // The box is clamped to the left, top and right edges of the screen; the bottom is
@@ -3026,14 +3024,12 @@ namespace Torlero.Game
                 int numStyle = 3;
                 if (damage > 0)
                 {
-                    int critLevel = 1;
                     if (IisPowerAttack() == true)
                     {
                         Win.AddAttackNum(1, point.x, point.y, 0, 0, 1, 0);
                         // A critical adds Win.criticalDamagePercent percent, shakes the screen, and lengthens both hit
                         // pause and the attacker's stop.
                         damage = damage + Win.GetNumCent(damage, Win.criticalDamagePercent);
-                        critLevel = 2;
                         Win.ScreenShakes(4, 4);
                         this.hitPause++;
                         if (attacker != null)
@@ -3771,14 +3767,13 @@ namespace Torlero.Game
                         {
                             continue;
                         }
-                        int calm = this.windPower;
                         int oldX = npc.worldX;
                         int oldY = npc.worldY;
                         // The player is moved directly and the screen is synced; others go through
                         // collision-checked Move.
                         if (npc.roleId == 0)
                         {
-                            if (npc.worldX < this.windX - calm)
+                            if (npc.worldX < this.windX - this.windPower)
                             {
                                 if (this.windAxis == 0 || this.windAxis == 1)
                                 {
@@ -3792,7 +3787,7 @@ namespace Torlero.Game
                                     }
                                 }
                             }
-                            if (npc.worldX > this.windX + calm)
+                            if (npc.worldX > this.windX + this.windPower)
                             {
                                 if (this.windAxis == 0 || this.windAxis == 1)
                                 {
@@ -3806,7 +3801,7 @@ namespace Torlero.Game
                                     }
                                 }
                             }
-                            if (npc.worldY < this.windY - calm)
+                            if (npc.worldY < this.windY - this.windPower)
                             {
                                 if (this.windAxis == 0 || this.windAxis == 2)
                                 {
@@ -3820,7 +3815,7 @@ namespace Torlero.Game
                                     }
                                 }
                             }
-                            if (npc.worldY > this.windY + calm)
+                            if (npc.worldY > this.windY + this.windPower)
                             {
                                 if (this.windAxis == 0 || this.windAxis == 2)
                                 {
@@ -3842,7 +3837,7 @@ namespace Torlero.Game
                         }
                         else
                         {
-                            if (npc.worldX < this.windX - calm)
+                            if (npc.worldX < this.windX - this.windPower)
                             {
                                 if (this.windAxis == 0 || this.windAxis == 1)
                                 {
@@ -3856,7 +3851,7 @@ namespace Torlero.Game
                                     }
                                 }
                             }
-                            if (npc.worldX > this.windX + calm)
+                            if (npc.worldX > this.windX + this.windPower)
                             {
                                 if (this.windAxis == 0 || this.windAxis == 1)
                                 {
@@ -3870,7 +3865,7 @@ namespace Torlero.Game
                                     }
                                 }
                             }
-                            if (npc.worldY < this.windY - calm)
+                            if (npc.worldY < this.windY - this.windPower)
                             {
                                 if (this.windAxis == 0 || this.windAxis == 2)
                                 {
@@ -3884,7 +3879,7 @@ namespace Torlero.Game
                                     }
                                 }
                             }
-                            if (npc.worldY > this.windY + calm)
+                            if (npc.worldY > this.windY + this.windPower)
                             {
                                 if (this.windAxis == 0 || this.windAxis == 2)
                                 {

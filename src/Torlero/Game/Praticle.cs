@@ -213,8 +213,7 @@ namespace Torlero.Game
 		public static void  AddParaticles(int type, int x, int y, int variant)
 		{
 			Praticle praticle = null;
-			int kind = type;
-			switch (kind)
+			switch (type)
 			{
 				
 				case 0: 
