@@ -616,7 +616,7 @@ namespace Torlero.Game
         }
 
         /// <summary>
-        /// Fills stats from row index: columns 0–8 in order. The names come from table hm, indexed
+        /// Fills stats from row index: columns 0–8 in order. The names come from DataIndex, indexed
         /// by the id in column 0, not by the row.
         /// </summary>
         public void InitData(int index)
@@ -1782,8 +1782,8 @@ namespace Torlero.Game
                 }
                 if (this.state == 0 || this.state == 1)
                 {
-                    // Fighters with a float height sink 12 per frame until they reach it. Grounded
-                    // fighter types rise 12 per frame back to 0. Height is negative upward.
+                    // Fighters with a float height rise 12 per frame until they reach it. Grounded
+                    // fighter types sink 12 per frame back to 0. Height is negative upward.
                     if (this.floatHeight != 0)
                     {
                         if (this.height > this.floatHeight)
@@ -2500,8 +2500,8 @@ namespace Torlero.Game
 
         /// <summary>
         /// Grabs objNpc, which must already be set. With limit set, an offset larger than the
-        /// current distance is halved to that distance. faceDir -1 matches this fighter's facing, 1
-        /// faces right, and 2 or more faces left.
+        /// current distance is cut to half that distance. faceDir -1 matches this fighter's facing, 1
+        /// faces left, and 2 or more faces right.
         /// </summary>
         public void SetObjNpc(int action, int offsetX, int offsetY, int offsetHeight, int rotate, bool limit, int faceDir, bool follow)
         {
@@ -2651,7 +2651,7 @@ namespace Torlero.Game
         }
 
         /// <summary>
-        /// AI stops while the fighter is held or while any effect with ࢯ set to 1 is active.
+        /// AI stops while the fighter is held or while any effect with blockAI set to 1 is active.
         /// </summary>
         public bool IsAIRun()
         {
@@ -3679,7 +3679,7 @@ namespace Torlero.Game
                     {
                         int minX = -100;
                         int minY = -10;
-                        // The ground shadow moves and shrinks with height, within limits of -100
+                        // The ground shadow shrinks with height, within limits of -100
                         // and -10.
                         Win.shadowAni.widthAdd = this.shadowX + this.height / 2;
                         if (Win.shadowAni.widthAdd < minX)
@@ -4224,7 +4224,7 @@ namespace Torlero.Game
 
         /// <summary>
         /// Returns whether the fighter may act this frame. Objects with drawLayer 2 always may. In battle
-        /// mode, pauses and menus block everything except UI, and any freezing effect blocks too.
+        /// mode, pauses block everything, menus everything except UI, and any freezing effect blocks too.
         /// </summary>
         public bool IsUpdata()
         {

@@ -208,7 +208,7 @@ namespace Torlero.Game
 		}
 		
 		/// <summary>
-		/// Spawns one effect by type at a screen point; type 0 and unknown types spawn nothing.
+		/// Spawns one effect by type at a map point; type 0 and unknown types spawn nothing.
 		/// </summary>
 		public static void  AddParaticles(int type, int x, int y, int variant)
 		{
@@ -449,8 +449,8 @@ namespace Torlero.Game
 							velocityY = Win.Abs(velocityY);
 						}
 						frameCount++;
-						// For the first riseFrames frames the pickup rises by a halving step, for
-						// example 20, 10, 5, 2, 1; after that it falls by a doubling step until
+						// For the first riseFrames - 1 frames the pickup rises by a halving step, for
+						// example 20, 10, 5, 2; after that it falls by a doubling step until
 						// jumpOffset reaches zero or goes above it.
 						if (frameCount < riseFrames)
 						{
