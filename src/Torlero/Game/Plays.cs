@@ -106,9 +106,9 @@ namespace Torlero.Game
 
         internal const byte StateLand = 27;
 
-        internal Torlero.Game.Plays objNpc;
+        internal Plays objNpc;
 
-        internal Torlero.Game.Plays linkNpc;
+        internal Plays linkNpc;
 
         internal static FinalData finalData;
 
@@ -196,7 +196,7 @@ namespace Torlero.Game
 
         internal int showHp;
 
-        internal Torlero.Game.Rection hpRect;
+        internal Rection hpRect;
 
         internal int aiState;
 
@@ -351,7 +351,7 @@ namespace Torlero.Game
 
         internal bool imageLoaded;
 
-        internal static Torlero.Game.Rection actRect;
+        internal static Rection actRect;
 
         internal int baseHp;
 
@@ -385,7 +385,7 @@ namespace Torlero.Game
 
         internal int windAxis;
 
-        internal Torlero.Game.Attack attack;
+        internal Attack attack;
 
         internal int attackBonus;
 
@@ -393,11 +393,11 @@ namespace Torlero.Game
 
         internal int sayTime;
 
-        internal Torlero.Game.ColorFont sayFont;
+        internal ColorFont sayFont;
 
         internal int hitLock;
 
-        internal Torlero.Game.Plays lockTarget;
+        internal Plays lockTarget;
 
         internal bool isActing;
 
@@ -534,7 +534,7 @@ namespace Torlero.Game
             int scale = 0;
             // A scale of zero or less is raised to 1 so the percentages are never multiplied by
             // zero.
-            if (this.type == 1)
+            if (this.type == TypeEnemy)
             {
                 scale = Win.monsterScale;
                 if (scale <= 0)
@@ -550,7 +550,7 @@ namespace Torlero.Game
                 Win.agi = false;
                 this.speed += Win.monsterSpeedBonus;
             }
-            if (this.type == 3)
+            if (this.type == TypePartner)
             {
                 // The favor array is indexed by the id minus 123; an id below 123 gives a negative
                 // index and throws.
@@ -596,7 +596,7 @@ namespace Torlero.Game
             }
             InitScriptPic();
             // Player and partner types load their animation with flag 1; every other type uses 0.
-            if (this.type == 0 || this.type == 3)
+            if (this.type == TypeRole || this.type == TypePartner)
             {
                 InitAni(pngPath, actPath, 1);
             }
@@ -612,29 +612,29 @@ namespace Torlero.Game
 
         public static void InitData(string path)
         {
-            Torlero.Game.Plays.finalData = new Torlero.Game.FinalData(path);
+            Plays.finalData = new FinalData(path);
         }
 
         /// <summary>
-        /// Fills stats from row index: columns 0–8 in order. The names come from table hm, indexed
+        /// Fills stats from row index: columns 0–8 in order. The names come from DataIndex, indexed
         /// by the id in column 0, not by the row.
         /// </summary>
         public void InitData(int index)
         {
-            this.roleId = Torlero.Game.Plays.finalData.GetValue(index, 0);
-            this.type = (byte)Torlero.Game.Plays.finalData.GetValue(index, 1);
-            this.level = (byte)Torlero.Game.Plays.finalData.GetValue(index, 2);
-            this.maxHp = Torlero.Game.Plays.finalData.GetValue(index, 3);
+            this.roleId = Plays.finalData.GetValue(index, 0);
+            this.type = (byte)Plays.finalData.GetValue(index, 1);
+            this.level = (byte)Plays.finalData.GetValue(index, 2);
+            this.maxHp = Plays.finalData.GetValue(index, 3);
             this.hp = maxHp;
-            this.maxMp = Torlero.Game.Plays.finalData.GetValue(index, 4);
+            this.maxMp = Plays.finalData.GetValue(index, 4);
             this.mp = maxMp;
-            this.attackPower = Torlero.Game.Plays.finalData.GetValue(index, 5);
-            this.defendPower = Torlero.Game.Plays.finalData.GetValue(index, 6);
-            this.speed = Torlero.Game.Plays.finalData.GetValue(index, 7);
-            this.magicPower = Torlero.Game.Plays.finalData.GetValue(index, 8);
-            this.roleName = (string)Torlero.Game.Plays.finalData.DataIndex[0][this.roleId];
-            this.picName = (string)Torlero.Game.Plays.finalData.DataIndex[1][this.roleId];
-            this.scriptName = (string)Torlero.Game.Plays.finalData.DataIndex[2][this.roleId];
+            this.attackPower = Plays.finalData.GetValue(index, 5);
+            this.defendPower = Plays.finalData.GetValue(index, 6);
+            this.speed = Plays.finalData.GetValue(index, 7);
+            this.magicPower = Plays.finalData.GetValue(index, 8);
+            this.roleName = Plays.finalData.DataIndex[0][this.roleId];
+            this.picName = Plays.finalData.DataIndex[1][this.roleId];
+            this.scriptName = Plays.finalData.DataIndex[2][this.roleId];
             // The base values keep the unscaled table stats so later scaling (SetType2) is always
             // computed from them and does not compound.
             this.baseHp = this.maxHp;
@@ -736,8 +736,8 @@ namespace Torlero.Game
                     case 3:
                         {
                             int npcIndex = Win.GetIntParam(line, 1, this);
-                            pic = (string)Torlero.Game.Plays.finalData.DataIndex[1][npcIndex];
-                            script = (string)Torlero.Game.Plays.finalData.DataIndex[2][npcIndex];
+                            pic = Plays.finalData.DataIndex[1][npcIndex];
+                            script = Plays.finalData.DataIndex[2][npcIndex];
                             if (script != null && script.Length > 0 && !script.Equals("-"))
                             {
                                 Win.InitStaticScript(script);
@@ -875,7 +875,7 @@ namespace Torlero.Game
 
         public void RoleMove(int way)
         {
-            ScreenMove(way, GetSpeed(), 0, 0, Torlero.Game.MCanvas.screenWidth, Torlero.Game.MCanvas.screenHeight);
+            ScreenMove(way, GetSpeed(), 0, 0, MCanvas.screenWidth, MCanvas.screenHeight);
         }
 
         /// <summary>
@@ -1061,7 +1061,7 @@ namespace Torlero.Game
         /// </summary>
         public int GetCurrentDir()
         {
-            if (this.type == 10 || this.type == 2 || this.isHeld == true)
+            if (this.type == TypeBullet || this.type == TypeObject || this.isHeld == true)
             {
                 return this.dir;
             }
@@ -1098,16 +1098,16 @@ namespace Torlero.Game
         /// returns on the first overlap; any other mode scans every box. A frame out of range falls
         /// back to 0.
         /// </summary>
-        public bool GetAttackCheck(int frame, Torlero.Game.Plays target, int mode)
+        public bool GetAttackCheck(int frame, Plays target, int mode)
         {
-            if (((ActData)this).actions == null)
+            if (this.actions == null)
             {
                 return false;
             }
             this.GetCurrentDir();
             // The frame is offset by the facing flag, so facing left reads the next frame.
             frame += flip;
-            if (frame < 0 || frame >= ((ActData)this).actions.Length)
+            if (frame < 0 || frame >= this.actions.Length)
             {
                 frame = 0;
             }
@@ -1117,9 +1117,9 @@ namespace Torlero.Game
                 return false;
             }
             bool hit = false;
-            for (int count = ((ActData)this).actions[frame].frames.Length, i = 0; i < count; i++)
+            for (int count = this.actions[frame].frames.Length, i = 0; i < count; i++)
             {
-                int part = ((ActData)this).actions[frame].frames[i];
+                int part = this.actions[frame].frames[i];
                 int size = frames[part].attackRect.x + frames[part].attackRect.y + frames[part].attackRect.w + frames[part].attackRect.h;
                 // A box whose fields sum to zero is treated as no attack box.
                 if (size != 0)
@@ -1128,7 +1128,7 @@ namespace Torlero.Game
                     int attackY = frames[part].attackRect.y + this.worldY + Win.cameraY;
                     int attackW = frames[part].attackRect.w;
                     int attackH = frames[part].attackRect.h;
-                    Torlero.Game.Rection body = target.GetBodyRect();
+                    Rection body = target.GetBodyRect();
                     if (body != null)
                     {
                         int bodyX = body.x + target.worldX + Win.cameraX;
@@ -1234,7 +1234,7 @@ namespace Torlero.Game
             {
                 this.loopFrame = loopFrame;
             }
-            this.attack = new Torlero.Game.Attack(attackId, this, attackLevel);
+            this.attack = new Attack(attackId, this, attackLevel);
             this.attack.hitName = effect;
             this.attack.ignoreHitLock = 1;
             // selfStop > 0 also sets the target stop to selfStop + 2, unless targetStop > 0
@@ -1305,7 +1305,7 @@ namespace Torlero.Game
         /// </summary>
         public int GetAttackUP()
         {
-            Torlero.Game.ExcepState excep = IsExceptions(15);
+            ExcepState excep = IsExceptions(15);
             if (excep == null)
             {
                 excep = IsExceptions(19);
@@ -1319,7 +1319,7 @@ namespace Torlero.Game
 
         public int GetDefendUP()
         {
-            Torlero.Game.ExcepState excep = IsExceptions(16);
+            ExcepState excep = IsExceptions(16);
             if (excep != null)
             {
                 return this.defendPower * excep.defense / 100;
@@ -1383,7 +1383,7 @@ namespace Torlero.Game
             this.sayText = text;
             this.sayTime = time;
             int width = Win.StringWidth(text);
-            this.sayFont = new Torlero.Game.ColorFont(text, width);
+            this.sayFont = new ColorFont(text, width);
         }
 
         /// <summary>
@@ -1394,14 +1394,12 @@ namespace Torlero.Game
         {
             if (this.sayTime != 0 && this.sayFont != null)
             {
-                if (Torlero.Game.Menu.menus.Count > 0)
+                if (Menu.menus.Count > 0)
                 {
                     return;
                 }
-                int textX = this.worldX + Win.cameraX - this.sayFont.width / 2;
-                int textY = this.worldY + Win.cameraY - this.sayFont.height - this.yBody + this.height - 30;
-                int boxX = textX;
-                int boxY = textY;
+                int boxX = this.worldX + Win.cameraX - this.sayFont.width / 2;
+                int boxY = this.worldY + Win.cameraY - this.sayFont.height - this.yBody + this.height - 30;
                 int boxW = this.sayFont.width + 10;
                 int boxH = this.sayFont.height;
                 // The box is clamped to the left, top and right edges of the screen; the bottom is
@@ -1414,9 +1412,9 @@ namespace Torlero.Game
                 {
                     boxY = 0;
                 }
-                if (boxX + boxW > Torlero.Game.MCanvas.screenWidth)
+                if (boxX + boxW > MCanvas.screenWidth)
                 {
-                    boxX = Torlero.Game.MCanvas.screenWidth - boxW;
+                    boxX = MCanvas.screenWidth - boxW;
                 }
                 Win.DrawRect(g, boxX, boxY, boxW, boxH);
                 int tailX = boxX + boxW / 2;
@@ -1463,30 +1461,30 @@ namespace Torlero.Game
                 return false;
             }
             // actRect is static, so it is shared across fighters and only valid during this call.
-            Torlero.Game.Plays.actRect = null;
-            Torlero.Game.Rection rect = GetActRect();
+            Plays.actRect = null;
+            Rection rect = GetActRect();
             if (rect != null)
             {
-                Torlero.Game.Plays.actRect = rect;
+                Plays.actRect = rect;
             }
-            if (Torlero.Game.Plays.actRect != null)
+            if (Plays.actRect != null)
             {
                 int i = 0;
                 for (; i < Win.animations.Count; i++)
                 {
-                    Torlero.Game.Animation ani = (Torlero.Game.Animation)Win.animations[i];
+                    Animation ani = (Animation)Win.animations[i];
                     if (ani == null || ani.playType == 0)
                     {
-                        Torlero.Game.Plays npc = (Torlero.Game.Plays)ani;
+                        Plays npc = (Plays)ani;
                         if (npc == null)
                         {
                             continue;
                         }
-                        Torlero.Game.Plays victim = null;
-                        switch ((int)npc.type)
+                        Plays victim = null;
+                        switch (npc.type)
                         {
-                            case 0:
-                            case 3:
+                            case TypeRole:
+                            case TypePartner:
                                 {
                                     victim = npc;
                                     break;
@@ -1502,22 +1500,22 @@ namespace Torlero.Game
                         {
                             continue;
                         }
-                        Torlero.Game.Rection body = victim.GetBodyRect();
+                        Rection body = victim.GetBodyRect();
                         if (IsFights(victim) == false || this.isGrabbed)
                         {
                             continue;
                         }
                         if (body != null)
                         {
-                            int attackX = Torlero.Game.Plays.actRect.x + this.worldX + Win.cameraX;
-                            int attackY = Torlero.Game.Plays.actRect.y + this.worldY + Win.cameraY + this.height;
-                            int attackW = Torlero.Game.Plays.actRect.w;
-                            int attackH = Torlero.Game.Plays.actRect.h;
+                            int attackX = Plays.actRect.x + this.worldX + Win.cameraX;
+                            int attackY = Plays.actRect.y + this.worldY + Win.cameraY + this.height;
+                            int attackW = Plays.actRect.w;
+                            int attackH = Plays.actRect.h;
                             int bodyX = body.x + victim.worldX + Win.cameraX;
                             int bodyY = body.y + victim.worldY + Win.cameraY + victim.height;
                             int bodyW = body.w;
                             int bodyH = body.h;
-                            Torlero.Game.Point point = Win.CollisionPoint(bodyX, bodyY, bodyW, bodyH, attackX, attackY, attackW, attackH);
+                            Point point = Win.CollisionPoint(bodyX, bodyY, bodyW, bodyH, attackX, attackY, attackW, attackH);
                             if (point != null)
                             {
                                 // A bullet without keepAlive is spent on contact: a lifeTime of 0
@@ -1539,13 +1537,13 @@ namespace Torlero.Game
         /// Decides whether this fighter's current attack may hit the target. Every check must pass;
         /// the type list at the end limits hits to fighters, objects and bullets.
         /// </summary>
-        public bool IsFights(Torlero.Game.Plays target)
+        public bool IsFights(Plays target)
         {
             if (System.Math.Abs(target.worldY - this.worldY) >= fightRange)
             {
                 return false;
             }
-            if (target.isDead && target.type == 1)
+            if (target.isDead && target.type == TypeEnemy)
             {
                 return false;
             }
@@ -1590,13 +1588,13 @@ namespace Torlero.Game
             {
                 return false;
             }
-            switch ((int)target.type)
+            switch (target.type)
             {
-                case 0:
-                case 1:
-                case 2:
-                case 3:
-                case 10:
+                case TypeRole:
+                case TypeEnemy:
+                case TypeObject:
+                case TypePartner:
+                case TypeBullet:
                     {
                         return true;
                     }
@@ -1616,18 +1614,18 @@ namespace Torlero.Game
         public bool RoleFight()
         {
             bool hit = false;
-            Torlero.Game.Plays.actRect = null;
-            Torlero.Game.Rection rect = GetActRect();
+            Plays.actRect = null;
+            Rection rect = GetActRect();
             if (rect != null)
             {
-                Torlero.Game.Plays.actRect = rect;
+                Plays.actRect = rect;
             }
-            if (Torlero.Game.Plays.actRect != null)
+            if (Plays.actRect != null)
             {
                 int i = 0;
                 for (; i < Win.animations.Count; i++)
                 {
-                    Torlero.Game.Animation ani = (Torlero.Game.Animation)Win.animations[i];
+                    Animation ani = (Animation)Win.animations[i];
                     if (i == 0)
                     {
                         continue;
@@ -1636,40 +1634,40 @@ namespace Torlero.Game
                     {
                         continue;
                     }
-                    Torlero.Game.Plays npc = (Torlero.Game.Plays)ani;
+                    Plays npc = (Plays)ani;
                     if (!IsFights(npc))
                     {
                         continue;
                     }
-                    if (npc.type == 3)
+                    if (npc.type == TypePartner)
                     {
                         continue;
                     }
-                    Torlero.Game.Rection body = npc.GetBodyRect();
+                    Rection body = npc.GetBodyRect();
                     if (body != null)
                     {
-                        int attackX = Torlero.Game.Plays.actRect.x + this.worldX + Win.cameraX;
-                        int attackY = Torlero.Game.Plays.actRect.y + this.worldY + Win.cameraY + this.height;
-                        int attackW = Torlero.Game.Plays.actRect.w;
-                        int attackH = Torlero.Game.Plays.actRect.h;
+                        int attackX = Plays.actRect.x + this.worldX + Win.cameraX;
+                        int attackY = Plays.actRect.y + this.worldY + Win.cameraY + this.height;
+                        int attackW = Plays.actRect.w;
+                        int attackH = Plays.actRect.h;
                         int bodyX = body.x + npc.worldX + Win.cameraX;
                         int bodyY = body.y + npc.worldY + Win.cameraY + npc.height;
                         int bodyW = body.w;
                         int bodyH = body.h;
-                        Torlero.Game.Point point = Win.CollisionPoint(attackX, attackY, attackW, attackH, bodyX, bodyY, bodyW, bodyH);
+                        Point point = Win.CollisionPoint(attackX, attackY, attackW, attackH, bodyX, bodyY, bodyW, bodyH);
                         if (point != null)
                         {
                             if (this.keepAlive == false)
                             {
                                 this.lifeTime = 0;
-                                if (npc.type == 10)
+                                if (npc.type == TypeBullet)
                                 {
                                     Win.aip++;
                                 }
                             }
                             // Remembers the last normal and the last sub-type-1 enemy hit, in
                             // separate globals.
-                            if (npc.type == 1 && npc.subType != 1)
+                            if (npc.type == TypeEnemy && npc.subType != 1)
                             {
                                 Win.npc = npc;
                             }
@@ -1680,9 +1678,9 @@ namespace Torlero.Game
                             hit = true;
                             npc.InitSuffer(this.attack, point, this);
                             // The equipment proc chance is a percentage rolled per hit target.
-                            if (Torlero.Game.Arm.equipEffectRate > 0 && Win.GetRandom(0, 100) < Torlero.Game.Arm.equipEffectRate)
+                            if (Arm.equipEffectRate > 0 && Win.GetRandom(0, 100) < Arm.equipEffectRate)
                             {
-                                npc.AddException(Torlero.Game.Arm.equipEffectState);
+                                npc.AddException(Arm.equipEffectState);
                             }
                             // A grab attack stops after the first target and returns before
                             // PowerGet, so grabs grant no power.
@@ -1724,14 +1722,14 @@ namespace Torlero.Game
 
         public void Soul(int count)
         {
-            if (this.type == 1)
+            if (this.type == TypeEnemy)
             {
-                Torlero.Game.Praticle.AddParaticles(4, this.worldX, this.worldY, 0);
+                Praticle.AddParaticles(4, this.worldX, this.worldY, 0);
             }
             int i = 0;
             for (; i < count; i++)
             {
-                Torlero.Game.Praticle.AddParaticles(5, this.worldX, this.worldY, 0);
+                Praticle.AddParaticles(5, this.worldX, this.worldY, 0);
             }
         }
 
@@ -1758,10 +1756,10 @@ namespace Torlero.Game
             }
             // Dead enemies and partners always take the physics branch, even mid-action, so they
             // finish falling.
-            if (!this.isActing || (this.isDead && (this.type == 1 || this.type == 3)))
+            if (!this.isActing || (this.isDead && (this.type == TypeEnemy || this.type == TypePartner)))
             {
                 this.GetCurrentDir();
-                if (this.type == 0)
+                if (this.type == TypeRole)
                 {
                     if (Win.IsKeyWay() || this.stepCount > 0 || (this.autoPath != null && this.autoPath.Count > 0))
                     {
@@ -1784,8 +1782,8 @@ namespace Torlero.Game
                 }
                 if (this.state == 0 || this.state == 1)
                 {
-                    // Fighters with a float height sink 12 per frame until they reach it. Grounded
-                    // fighter types rise 12 per frame back to 0. Height is negative upward.
+                    // Fighters with a float height rise 12 per frame until they reach it. Grounded
+                    // fighter types sink 12 per frame back to 0. Height is negative upward.
                     if (this.floatHeight != 0)
                     {
                         if (this.height > this.floatHeight)
@@ -1801,9 +1799,9 @@ namespace Torlero.Game
                     {
                         switch (this.type)
                         {
-                            case 0:
-                            case 1:
-                            case 3:
+                            case TypeRole:
+                            case TypeEnemy:
+                            case TypePartner:
                                 {
                                     if (this.height != this.floatHeight)
                                     {
@@ -1821,9 +1819,9 @@ namespace Torlero.Game
                 }
                 switch (this.type)
                 {
-                    case 0:
-                    case 1:
-                    case 3:
+                    case TypeRole:
+                    case TypeEnemy:
+                    case TypePartner:
                         {
                             switch (this.state)
                             {
@@ -2175,13 +2173,13 @@ namespace Torlero.Game
                             break;
                         }
 
-                    case 2:
+                    case TypeObject:
                         {
                             SetAction(this.curCycleID);
                             break;
                         }
 
-                    case 10:
+                    case TypeBullet:
                         {
                             // A bullet moves by its step each frame and then hits according to
                             // attack.attackType: 0 hits the player side, 1 hits enemies, 2 hits both. A
@@ -2365,7 +2363,7 @@ namespace Torlero.Game
             }
             // Non-player fighters regenerate every 5th frame, and only while their HP and MP are
             // still above zero.
-            if (Win.gameMode == 2 && this.isDead == false && this.IsUpdata() == true && Win.frameCount % 5 == 0 && this.type != 0)
+            if (Win.gameMode == 2 && this.isDead == false && this.IsUpdata() == true && Win.frameCount % 5 == 0 && this.type != TypeRole)
             {
                 if (this.hp > 0)
                 {
@@ -2446,10 +2444,10 @@ namespace Torlero.Game
             }
             // Attached bullets follow their owner each frame. attachFlipMode 0 copies the owner's facing and
             // attachFlipMode 1 mirrors it.
-            if (this.type == 10 && this.objNpc != null)
+            if (this.type == TypeBullet && this.objNpc != null)
             {
-                this.worldX = (int)(this.curPosX = this.objNpc.GetRLX(this.selectedValue) + this.objNpc.worldX);
-                this.worldY = (int)(this.curPosY = this.attachOffsetY + this.objNpc.worldY + this.attachExtraY);
+                this.worldX = this.curPosX = this.objNpc.GetRLX(this.selectedValue) + this.objNpc.worldX;
+                this.worldY = this.curPosY = this.attachOffsetY + this.objNpc.worldY + this.attachExtraY;
                 this.height = this.attachOffsetHeight + this.objNpc.height;
                 if (this.attachFlipMode == 0)
                 {
@@ -2476,7 +2474,7 @@ namespace Torlero.Game
         {
             // A bullet counts down only while not acting. It is removed once lifeTime drops below
             // 0; a lifeTime that starts below 0 never expires.
-            if (this.type == 10 && this.isActing == false && this.lifeTime >= 0)
+            if (this.type == TypeBullet && this.isActing == false && this.lifeTime >= 0)
             {
                 this.lifeTime--;
                 if (this.lifeTime < 0)
@@ -2502,8 +2500,8 @@ namespace Torlero.Game
 
         /// <summary>
         /// Grabs objNpc, which must already be set. With limit set, an offset larger than the
-        /// current distance is halved to that distance. faceDir -1 matches this fighter's facing, 1
-        /// faces right, and 2 or more faces left.
+        /// current distance is cut to half that distance. faceDir -1 matches this fighter's facing, 1
+        /// faces left, and 2 or more faces right.
         /// </summary>
         public void SetObjNpc(int action, int offsetX, int offsetY, int offsetHeight, int rotate, bool limit, int faceDir, bool follow)
         {
@@ -2633,12 +2631,12 @@ namespace Torlero.Game
             {
                 if (this.count > 99 && this.scriptRunState == 1)
                 {
-                    int skillId = Torlero.Game.Skill.GetIDinState(this.count);
-                    int skillAttack = Torlero.Game.Skill.GetLevelAttack(skillId);
+                    int skillId = Skill.GetIDinState(this.count);
+                    int skillAttack = Skill.GetLevelAttack(skillId);
                     skillAttack = Win.GetNumCent(this.attackPower, skillAttack);
                     result = result + skillAttack;
                 }
-                return result + GetAttackUP() + Torlero.Game.Arm.playerAttackBonus;
+                return result + GetAttackUP() + Arm.playerAttackBonus;
             }
             return result + GetAttackUP();
         }
@@ -2647,13 +2645,13 @@ namespace Torlero.Game
         {
             if (this.roleId == 0)
             {
-                return this.defendPower + GetDefendUP() + Torlero.Game.Arm.playerDefenseBonus;
+                return this.defendPower + GetDefendUP() + Arm.playerDefenseBonus;
             }
             return this.defendPower + GetDefendUP();
         }
 
         /// <summary>
-        /// AI stops while the fighter is held or while any effect with ࢯ set to 1 is active.
+        /// AI stops while the fighter is held or while any effect with blockAI set to 1 is active.
         /// </summary>
         public bool IsAIRun()
         {
@@ -2665,7 +2663,7 @@ namespace Torlero.Game
             {
                 for (int i = 0; i < this.exceptions.Count; i++)
                 {
-                    Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
+                    ExcepState excep = (ExcepState)this.exceptions[i];
                     if (excep.blockAI == 1)
                     {
                         return false;
@@ -2733,7 +2731,7 @@ namespace Torlero.Game
                 }
                 this.objNpc = null;
             }
-            if (this.type == 0 && Win.keepFightersOnlyMode != 1 && Win.fightersOnlyMode != -1)
+            if (this.type == TypeRole && Win.keepFightersOnlyMode != 1 && Win.fightersOnlyMode != -1)
             {
                 Win.fightersOnlyMode = 0;
             }
@@ -2773,7 +2771,7 @@ namespace Torlero.Game
                 }
                 this.objNpc = null;
             }
-            if (this.type == 0 && Win.keepFightersOnlyMode != 1 && Win.fightersOnlyMode != -1)
+            if (this.type == TypeRole && Win.keepFightersOnlyMode != 1 && Win.fightersOnlyMode != -1)
             {
                 Win.fightersOnlyMode = 0;
             }
@@ -2807,7 +2805,7 @@ namespace Torlero.Game
                 }
                 step = Win.Abs(step);
             }
-            if (Win.CheckNpcMove(this, way, step) == true && CheckMapBorder(way, step, 0, 0, Torlero.Game.MCanvas.screenWidth, Torlero.Game.MCanvas.screenHeight) == true)
+            if (Win.CheckNpcMove(this, way, step) == true && CheckMapBorder(way, step, 0, 0, MCanvas.screenWidth, MCanvas.screenHeight) == true)
             {
                 switch (way)
                 {
@@ -2837,7 +2835,7 @@ namespace Torlero.Game
                     way = 1;
                 }
                 int stepY = Win.Abs(this.pushY);
-                if (Win.CheckNpcMove(this, way, stepY) == true && CheckMapBorder(way, stepY, 0, 0, Torlero.Game.MCanvas.screenWidth, Torlero.Game.MCanvas.screenHeight) == true)
+                if (Win.CheckNpcMove(this, way, stepY) == true && CheckMapBorder(way, stepY, 0, 0, MCanvas.screenWidth, MCanvas.screenHeight) == true)
                 {
                     switch (way)
                     {
@@ -2859,7 +2857,7 @@ namespace Torlero.Game
             }
         }
 
-        public void InitSuffer(Torlero.Game.Attack hit, Torlero.Game.Point point, Torlero.Game.Plays attacker)
+        public void InitSuffer(Attack hit, Point point, Plays attacker)
         {
             InitSuffer(hit, point, attacker, true);
         }
@@ -2869,18 +2867,18 @@ namespace Torlero.Game
         /// change and scripts, in that order. A null hit becomes a basic attack and a null point
         /// uses the body centre.
         /// </summary>
-        public void InitSuffer(Torlero.Game.Attack hit, Torlero.Game.Point point, Torlero.Game.Plays attacker, bool interrupt)
+        public void InitSuffer(Attack hit, Point point, Plays attacker, bool interrupt)
         {
             if (hit == null)
             {
-                hit = new Torlero.Game.Attack(0, attacker);
+                hit = new Attack(0, attacker);
             }
             Sound.PlaySound(hit);
             this.isActive = true;
             this.showHp = 1;
             if (point == null)
             {
-                point = new Torlero.Game.Point(this.worldX, this.worldY - 30 + this.height);
+                point = new Point(this.worldX, this.worldY - 30 + this.height);
             }
             // Hit lock and the attack id are stored before the dodge roll, so a dodged attack
             // still cannot re-hit during the lock.
@@ -2975,7 +2973,7 @@ namespace Torlero.Game
             }
             // A keepAlive bullet that is struck is reflected: it takes the attacker's attack and
             // moves away from the attacker.
-            if (this.type == 10 && attacker != null)
+            if (this.type == TypeBullet && attacker != null)
             {
                 if (this.keepAlive == false)
                 {
@@ -2995,13 +2993,13 @@ namespace Torlero.Game
                 }
             }
             int damage = hit.power;
-            if (this.type == 1 || this.type == 0 || this.type == 3)
+            if (this.type == TypeEnemy || this.type == TypeRole || this.type == TypePartner)
             {
-                if (this.type == 0 || this.type == 3)
+                if (this.type == TypeRole || this.type == TypePartner)
                 {
                     damage = Win.GetAttack1(hit.power, this.defendPower);
                 }
-                if (this.type == 1)
+                if (this.type == TypeEnemy)
                 {
                     damage = Win.GetAttack2(hit.power, this.defendPower);
                 }
@@ -3026,14 +3024,12 @@ namespace Torlero.Game
                 int numStyle = 3;
                 if (damage > 0)
                 {
-                    int critLevel = 1;
                     if (IisPowerAttack() == true)
                     {
                         Win.AddAttackNum(1, point.x, point.y, 0, 0, 1, 0);
                         // A critical adds Win.criticalDamagePercent percent, shakes the screen, and lengthens both hit
                         // pause and the attacker's stop.
                         damage = damage + Win.GetNumCent(damage, Win.criticalDamagePercent);
-                        critLevel = 2;
                         Win.ScreenShakes(4, 4);
                         this.hitPause++;
                         if (attacker != null)
@@ -3042,7 +3038,7 @@ namespace Torlero.Game
                         }
                         numStyle = 4;
                     }
-                    if (this.type == 1)
+                    if (this.type == TypeEnemy)
                     {
                         Win.AddAttackNum(0, point.x, point.y - 30, damage, 0, numStyle, 0);
                     }
@@ -3055,7 +3051,7 @@ namespace Torlero.Game
             }
             // The player never has hit pause and always gets a short invulnerability: 6 frames, or
             // 4 when held.
-            if (this.type == 0)
+            if (this.type == TypeRole)
             {
                 Win.PowerGet(1);
                 this.hitPause = 0;
@@ -3085,18 +3081,18 @@ namespace Torlero.Game
                 }
                 this.objNpc = null;
             }
-            if (IisPower() == false && this.type != 1 && hit.hitType != 15)
+            if (IisPower() == false && this.type != TypeEnemy && hit.hitType != 15)
             {
                 ScriptReset();
             }
-            if (this.type == 2)
+            if (this.type == TypeObject)
             {
                 ScriptReset();
             }
             // Fighters with super armor or effect 7 are damaged but not interrupted or moved.
             if (IisPower() == false)
             {
-                if (this.type == 1 || this.type == 0 || this.type == 3)
+                if (this.type == TypeEnemy || this.type == TypeRole || this.type == TypePartner)
                 {
                     if (interrupt == true && hit.hitType != 15)
                     {
@@ -3173,7 +3169,7 @@ namespace Torlero.Game
             {
                 hit.SetAttack(hit.baseId, attacker, hit.knockMode, false);
             }
-            if (curCycleID >= 7 && this.type <= 1)
+            if (curCycleID >= 7 && this.type <= TypeEnemy)
             {
                 Win.AddAttackNum(1, point.x, point.y, 0, 1, 1, 0);
             }
@@ -3184,7 +3180,7 @@ namespace Torlero.Game
             this.hitCount++;
             // Script 3 runs on hit unless a living fighter is mid-action or held. The dead and
             // other types always run it.
-            if ((this.type == 1 || this.type == 0 || this.type == 3) && this.isDead == false && this.hp > 0)
+            if ((this.type == TypeEnemy || this.type == TypeRole || this.type == TypePartner) && this.isDead == false && this.hp > 0)
             {
                 if (this.isActing == false && this.isHeld == false)
                 {
@@ -3198,7 +3194,7 @@ namespace Torlero.Game
 
             if (this.isDead == false && this.hp > 0)
             {
-                if (this.height != this.floatHeight && this.isHeld == false && IisPower() == false && this.type <= 1 && hit.hitType != 15)
+                if (this.height != this.floatHeight && this.isHeld == false && IisPower() == false && this.type <= TypeEnemy && hit.hitType != 15)
                 {
                     SetAction(4);
                 }
@@ -3213,10 +3209,10 @@ namespace Torlero.Game
 
         public void InitSuffer(int attackId)
         {
-            InitSuffer(new Torlero.Game.Attack(attackId), new Torlero.Game.Point(this.worldX, this.worldY - 30 + this.height));
+            InitSuffer(new Attack(attackId), new Point(this.worldX, this.worldY - 30 + this.height));
         }
 
-        public void InitSuffer(Torlero.Game.Attack hit, Torlero.Game.Point point)
+        public void InitSuffer(Attack hit, Point point)
         {
             InitSuffer(hit, point, null);
         }
@@ -3228,12 +3224,12 @@ namespace Torlero.Game
         {
             for (int i = 0; i < Win.animations.Count; i++)
             {
-                Torlero.Game.Animation ani = (Torlero.Game.Animation)Win.animations[i];
+                Animation ani = (Animation)Win.animations[i];
                 if (ani == null || ani.playType != 0)
                 {
                     continue;
                 }
-                Torlero.Game.Plays npc = (Torlero.Game.Plays)ani;
+                Plays npc = (Plays)ani;
                 if (npc.objNpc != null && npc.objNpc.roleId == id)
                 {
                     npc.objNpc.isHeld = false;
@@ -3418,7 +3414,7 @@ namespace Torlero.Game
                 this.fallTime = 0;
                 if (this.isDead == true)
                 {
-                    if (this.type == 0)
+                    if (this.type == TypeRole)
                     {
                         if (Win.gameOverPending == true)
                         {
@@ -3433,7 +3429,7 @@ namespace Torlero.Game
                         if (this.isRemoved == false)
                         {
                             this.isRemoved = true;
-                            if (this.type == 1)
+                            if (this.type == TypeEnemy)
                             {
                                 if (this.subType == 1)
                                 {
@@ -3472,7 +3468,7 @@ namespace Torlero.Game
         /// </summary>
         public void UpdateMove(int way)
         {
-            if (this.type == 0)
+            if (this.type == TypeRole)
             {
                 if (way == 0 || way == 1)
                 {
@@ -3529,7 +3525,7 @@ namespace Torlero.Game
             {
                 if (this.pushX > 0)
                 {
-                    if (Win.CheckNpcMove(this, way, this.pushX) && CheckMapBorder(way, this.pushX, 0, 0, Torlero.Game.MCanvas.screenWidth, Torlero.Game.MCanvas.screenHeight))
+                    if (Win.CheckNpcMove(this, way, this.pushX) && CheckMapBorder(way, this.pushX, 0, 0, MCanvas.screenWidth, MCanvas.screenHeight))
                     {
                         switch (way)
                         {
@@ -3559,7 +3555,7 @@ namespace Torlero.Game
                     {
                         way = 1;
                     }
-                    if (Win.CheckNpcMove(this, way, this.pushY) && CheckMapBorder(way, this.pushY, 0, 0, Torlero.Game.MCanvas.screenWidth, Torlero.Game.MCanvas.screenHeight))
+                    if (Win.CheckNpcMove(this, way, this.pushY) && CheckMapBorder(way, this.pushY, 0, 0, MCanvas.screenWidth, MCanvas.screenHeight))
                     {
                         switch (way)
                         {
@@ -3595,9 +3591,9 @@ namespace Torlero.Game
                     this.loopFrame = this.totalFrame - 1;
                 }
                 this.curFrame = this.loopFrame;
-                switch ((int)this.type)
+                switch (this.type)
                 {
-                    case 10:
+                    case TypeBullet:
                         {
                             this.state = 0;
                             break;
@@ -3669,7 +3665,7 @@ namespace Torlero.Game
                 return;
             }
             // While Win.fightersOnlyMode > 0 only the player, enemies and bullets are drawn.
-            if (this.type != 1 && this.type != 0 && this.type != 10 && Win.fightersOnlyMode > 0)
+            if (this.type != TypeEnemy && this.type != TypeRole && this.type != TypeBullet && Win.fightersOnlyMode > 0)
             {
                 return;
             }
@@ -3677,13 +3673,13 @@ namespace Torlero.Game
             int y = this.GetMapY();
             if (this.IsShow() == true)
             {
-                if (this.type != 2 && this.type != 10 || this.showShadow == true)
+                if (this.type != TypeObject && this.type != TypeBullet || this.showShadow == true)
                 {
                     if (Win.shadowAni != null)
                     {
                         int minX = -100;
                         int minY = -10;
-                        // The ground shadow moves and shrinks with height, within limits of -100
+                        // The ground shadow shrinks with height, within limits of -100
                         // and -10.
                         Win.shadowAni.widthAdd = this.shadowX + this.height / 2;
                         if (Win.shadowAni.widthAdd < minX)
@@ -3707,15 +3703,15 @@ namespace Torlero.Game
                 {
                     Draw(g, x + this.shakeX, y + this.height, this.curFrameID, this.imgs, 2);
                 }
-                if (this.type == 1 || this.type == 3)
+                if (this.type == TypeEnemy || this.type == TypePartner)
                 {
                     if (this.hp > 0 && this.showHp == 1)
                     {
-                        if (this.type == 1)
+                        if (this.type == TypeEnemy)
                         {
                             drawMinHp(g, x, y, 10, this.hp, this.maxHp, -2, this.hpRect);
                         }
-                        if (this.type == 3)
+                        if (this.type == TypePartner)
                         {
                             drawMinHp(g, x, y, 11, this.hp, this.maxHp, -2, this.hpRect);
                         }
@@ -3732,7 +3728,7 @@ namespace Torlero.Game
         /// Draws a small HP bar above the head. The default bar rect is built from the frame size
         /// when none is given.
         /// </summary>
-        public void drawMinHp(GraphicsJava g, int x, int y, int frame, int value, int max, int offset, Torlero.Game.Rection rect)
+        public void drawMinHp(GraphicsJava g, int x, int y, int frame, int value, int max, int offset, Rection rect)
         {
             int barX = -38;
             int barY = -9;
@@ -3742,9 +3738,9 @@ namespace Torlero.Game
                 Win.hpBarAni.DrawAnimation(g, x + this.shakeX, y + this.height - top, 1, 0);
                 if (rect == null)
                 {
-                    rect = new Torlero.Game.Rection(barX, barY, (int)Win.hpBarAni.rects[frame].w, (int)Win.hpBarAni.rects[frame].h);
+                    rect = new Rection(barX, barY, Win.hpBarAni.rects[frame].w, Win.hpBarAni.rects[frame].h);
                 }
-                Torlero.Game.MenuItem.drawLoads(g, x + this.shakeX + barX, y + this.height - top + barY, value, max, Win.hpBarAni, frame, 0, rect, offset);
+                MenuItem.drawLoads(g, x + this.shakeX + barX, y + this.height - top + barY, value, max, Win.hpBarAni, frame, 0, rect, offset);
             }
         }
 
@@ -3759,26 +3755,25 @@ namespace Torlero.Game
             {
                 for (int i = 0; i < Win.animations.Count; i++)
                 {
-                    Torlero.Game.Animation ani = (Torlero.Game.Animation)Win.animations[i];
+                    Animation ani = (Animation)Win.animations[i];
                     if (ani == null || ani.playType != 0)
                     {
                         continue;
                     }
-                    Torlero.Game.Plays npc = (Torlero.Game.Plays)ani;
+                    Plays npc = (Plays)ani;
                     if (npc.type == this.windTargetType)
                     {
                         if (!Win.Collision(Win.cameraX + npc.worldX, Win.cameraY + npc.worldY, 1, 1, Win.cameraX + this.windX - this.windWidth, Win.cameraY + this.windY - this.windHeight, this.windWidth * 2, this.windHeight * 2))
                         {
                             continue;
                         }
-                        int calm = this.windPower;
                         int oldX = npc.worldX;
                         int oldY = npc.worldY;
                         // The player is moved directly and the screen is synced; others go through
                         // collision-checked Move.
                         if (npc.roleId == 0)
                         {
-                            if (npc.worldX < this.windX - calm)
+                            if (npc.worldX < this.windX - this.windPower)
                             {
                                 if (this.windAxis == 0 || this.windAxis == 1)
                                 {
@@ -3792,7 +3787,7 @@ namespace Torlero.Game
                                     }
                                 }
                             }
-                            if (npc.worldX > this.windX + calm)
+                            if (npc.worldX > this.windX + this.windPower)
                             {
                                 if (this.windAxis == 0 || this.windAxis == 1)
                                 {
@@ -3806,7 +3801,7 @@ namespace Torlero.Game
                                     }
                                 }
                             }
-                            if (npc.worldY < this.windY - calm)
+                            if (npc.worldY < this.windY - this.windPower)
                             {
                                 if (this.windAxis == 0 || this.windAxis == 2)
                                 {
@@ -3820,7 +3815,7 @@ namespace Torlero.Game
                                     }
                                 }
                             }
-                            if (npc.worldY > this.windY + calm)
+                            if (npc.worldY > this.windY + this.windPower)
                             {
                                 if (this.windAxis == 0 || this.windAxis == 2)
                                 {
@@ -3842,7 +3837,7 @@ namespace Torlero.Game
                         }
                         else
                         {
-                            if (npc.worldX < this.windX - calm)
+                            if (npc.worldX < this.windX - this.windPower)
                             {
                                 if (this.windAxis == 0 || this.windAxis == 1)
                                 {
@@ -3856,7 +3851,7 @@ namespace Torlero.Game
                                     }
                                 }
                             }
-                            if (npc.worldX > this.windX + calm)
+                            if (npc.worldX > this.windX + this.windPower)
                             {
                                 if (this.windAxis == 0 || this.windAxis == 1)
                                 {
@@ -3870,7 +3865,7 @@ namespace Torlero.Game
                                     }
                                 }
                             }
-                            if (npc.worldY < this.windY - calm)
+                            if (npc.worldY < this.windY - this.windPower)
                             {
                                 if (this.windAxis == 0 || this.windAxis == 2)
                                 {
@@ -3884,7 +3879,7 @@ namespace Torlero.Game
                                     }
                                 }
                             }
-                            if (npc.worldY > this.windY + calm)
+                            if (npc.worldY > this.windY + this.windPower)
                             {
                                 if (this.windAxis == 0 || this.windAxis == 2)
                                 {
@@ -3919,7 +3914,7 @@ namespace Torlero.Game
 
         public void DrawRoleEffect(GraphicsJava g)
         {
-            if (this.type == 0 && Win.frameCount % 1 == 0)
+            if (this.type == TypeRole && Win.frameCount % 1 == 0)
             {
                 Win.Script_AddNpc3("reff", 0, 0, 10, 0, 0, this, 0, Win.GetRandom(-50, 50), Win.GetRandom(-5, 5), Win.GetRandom(-100, 10));
             }
@@ -3931,7 +3926,7 @@ namespace Torlero.Game
         /// </summary>
         public void DrawShadow(GraphicsJava g, int frame)
         {
-            Torlero.Game.ExcepState excep = IsExceptions(19);
+            ExcepState excep = IsExceptions(19);
             if (excep != null)
             {
                 this.effectMode = 1;
@@ -4003,11 +3998,11 @@ namespace Torlero.Game
             }
             for (int i = 0; i < this.exceptions.Count; i++)
             {
-                Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
-                if (Torlero.Game.Plays.exceptionAni != null && excep.iconAction > 0)
+                ExcepState excep = (ExcepState)this.exceptions[i];
+                if (Plays.exceptionAni != null && excep.iconAction > 0)
                 {
                     int offset = 0;
-                    switch ((int)excep.iconOffsetMode)
+                    switch (excep.iconOffsetMode)
                     {
                         case 1:
                             {
@@ -4026,9 +4021,9 @@ namespace Torlero.Game
                     {
                         excep.iconAction = excep.endIconAction;
                     }
-                    if (Torlero.Game.Plays.exceptionAni != null && ((ActData)Torlero.Game.Plays.exceptionAni).actions != null)
+                    if (Plays.exceptionAni != null && Plays.exceptionAni.actions != null)
                     {
-                        Torlero.Game.Plays.exceptionAni.DrawAnimation(g, x, y + this.height - offset, excep.iconAction, 0, Win.frameCount);
+                        Plays.exceptionAni.DrawAnimation(g, x, y + this.height - offset, excep.iconAction, 0, Win.frameCount);
                     }
 
                 }
@@ -4070,11 +4065,11 @@ namespace Torlero.Game
                 // The effect name floats up during its first 10 frames.
                 if (excep.time > excep.duration - 10)
                 {
-                    Win.DrawString(g, excep.name, x - Torlero.Game.MCanvas.paddedSize, y + i * Torlero.Game.MCanvas.charHeight - (excep.duration - excep.time), 0);
+                    Win.DrawString(g, excep.name, x - MCanvas.paddedSize, y + i * MCanvas.charHeight - (excep.duration - excep.time), 0);
                 }
                 if (excep.time <= 0)
                 {
-                    switch ((int)excep.id)
+                    switch (excep.id)
                     {
                         case 15:
                             {
@@ -4109,13 +4104,13 @@ namespace Torlero.Game
             {
                 this.exceptions = new ArrayList();
             }
-            if (id < 0 || id > Torlero.Game.ExcepState.data.DataLineNum)
+            if (id < 0 || id > ExcepState.data.DataLineNum)
             {
                 return;
             }
             if (!IsException(id))
             {
-                Torlero.Game.ExcepState excep = new Torlero.Game.ExcepState(id);
+                ExcepState excep = new ExcepState(id);
                 if (time != 0)
                 {
                     excep.duration = excep.time = time;
@@ -4126,7 +4121,7 @@ namespace Torlero.Game
             {
                 for (int i = 0; i < this.exceptions.Count; i++)
                 {
-                    Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
+                    ExcepState excep = (ExcepState)this.exceptions[i];
                     if (excep.id == id && time != 0)
                     {
                         excep.duration = excep.time = time;
@@ -4143,7 +4138,7 @@ namespace Torlero.Game
             }
             for (int i = 0; i < this.exceptions.Count; i++)
             {
-                Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
+                ExcepState excep = (ExcepState)this.exceptions[i];
                 if (excep.id == id)
                 {
                     this.exceptions.RemoveAt(i--);
@@ -4159,7 +4154,7 @@ namespace Torlero.Game
             }
             for (int i = 0; i < this.exceptions.Count; i++)
             {
-                Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
+                ExcepState excep = (ExcepState)this.exceptions[i];
                 if (excep.id == id)
                 {
                     return true;
@@ -4168,7 +4163,7 @@ namespace Torlero.Game
             return false;
         }
 
-        public Torlero.Game.ExcepState IsExceptions(int id)
+        public ExcepState IsExceptions(int id)
         {
             if (this.exceptions == null)
             {
@@ -4176,7 +4171,7 @@ namespace Torlero.Game
             }
             for (int i = 0; i < this.exceptions.Count; i++)
             {
-                Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
+                ExcepState excep = (ExcepState)this.exceptions[i];
                 if (excep.id == id)
                 {
                     return excep;
@@ -4214,7 +4209,7 @@ namespace Torlero.Game
             }
             for (int i = 0; i < this.exceptions.Count; i++)
             {
-                Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
+                ExcepState excep = (ExcepState)this.exceptions[i];
                 if (excep.id == 14 || excep.id == 17)
                 {
                     if (excep.speedDown >= this.speed)
@@ -4229,7 +4224,7 @@ namespace Torlero.Game
 
         /// <summary>
         /// Returns whether the fighter may act this frame. Objects with drawLayer 2 always may. In battle
-        /// mode, pauses and menus block everything except UI, and any freezing effect blocks too.
+        /// mode, pauses block everything, menus everything except UI, and any freezing effect blocks too.
         /// </summary>
         public bool IsUpdata()
         {
@@ -4247,11 +4242,11 @@ namespace Torlero.Game
                 {
                     return false;
                 }
-                if (this.type == 12)
+                if (this.type == TypeUI)
                 {
                     return true;
                 }
-                if (Torlero.Game.Menu.menus.Count > 0)
+                if (Menu.menus.Count > 0)
                 {
                     return false;
                 }
@@ -4262,7 +4257,7 @@ namespace Torlero.Game
             }
             for (int i = 0; i < this.exceptions.Count; i++)
             {
-                Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
+                ExcepState excep = (ExcepState)this.exceptions[i];
                 if (excep.blockUpdate == 1)
                 {
                     return false;
@@ -4279,7 +4274,7 @@ namespace Torlero.Game
             }
             for (int i = 0; i < this.exceptions.Count; i++)
             {
-                Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
+                ExcepState excep = (ExcepState)this.exceptions[i];
                 if (excep.blockAttack == 1)
                 {
                     return false;
@@ -4296,7 +4291,7 @@ namespace Torlero.Game
             }
             for (int i = 0; i < this.exceptions.Count; i++)
             {
-                Torlero.Game.ExcepState excep = (Torlero.Game.ExcepState)this.exceptions[i];
+                ExcepState excep = (ExcepState)this.exceptions[i];
                 if (excep.blockMove == 1)
                 {
                     return false;
@@ -4355,16 +4350,16 @@ namespace Torlero.Game
         /// </summary>
         public void DecHp(int damage)
         {
-            if (this.type == 1 || this.type == 0 || this.type == 3)
+            if (this.type == TypeEnemy || this.type == TypeRole || this.type == TypePartner)
             {
                 this.hp = this.hp - damage;
                 this.lostHp = this.lostHp + damage;
                 this.lostHpStep = 1;
-                if (this.type == 0 && Win.fightersOnlyMode != -1)
+                if (this.type == TypeRole && Win.fightersOnlyMode != -1)
                 {
                     Win.fightersOnlyMode = 0;
                 }
-                if (this.type == 1)
+                if (this.type == TypeEnemy)
                 {
                     Win.comboTime = 25;
                     Win.comboCount++;
@@ -4372,7 +4367,7 @@ namespace Torlero.Game
                     {
                         Win.maxComboCount = Win.comboCount;
                     }
-                    Torlero.Game.Plays uiMenu = Torlero.Game.GameUI.GetUIMenu(9995);
+                    Plays uiMenu = GameUI.GetUIMenu(9995);
                     if (uiMenu != null)
                     {
                         uiMenu.curFrame = 0;
@@ -4496,7 +4491,7 @@ namespace Torlero.Game
 
         public bool IsAction()
         {
-            if (this.type == 1)
+            if (this.type == TypeEnemy)
             {
                 if (this.curCycleID == 0 || this.curCycleID == 1)
                 {

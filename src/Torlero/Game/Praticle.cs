@@ -208,13 +208,12 @@ namespace Torlero.Game
 		}
 		
 		/// <summary>
-		/// Spawns one effect by type at a screen point; type 0 and unknown types spawn nothing.
+		/// Spawns one effect by type at a map point; type 0 and unknown types spawn nothing.
 		/// </summary>
 		public static void  AddParaticles(int type, int x, int y, int variant)
 		{
 			Praticle praticle = null;
-			int kind = type;
-			switch (kind)
+			switch (type)
 			{
 				
 				case 0: 
@@ -376,7 +375,7 @@ namespace Torlero.Game
 					}
 					if (trail != null && !hit && speedX <= 100)
 					{
-						double angle = MyUtil.getAngle(new Point(posX, posY), new Point(Win.player.worldX, ((Animation)Win.player).worldY - speedY));
+						double angle = MyUtil.getAngle(new Point(posX, posY), new Point(Win.player.worldX, Win.player.worldY - speedY));
 						Point next = MyUtil.getPointAtAngle(posX, posY, speedX, angle);
 						posX = next.x;
 						posY = next.y;
@@ -399,13 +398,13 @@ namespace Torlero.Game
 					}
 					// Only the first overlap with the player's box counts, and each one spawns a
 					// single spark at the player.
-					if (Win.Collision(posX, posY + jumpOffset, 10, 10, Win.player.worldX - ((Animation)Win.player).xBody / 2, ((Animation)Win.player).worldY + Win.player.height - ((Animation)Win.player).yBody, ((Animation)Win.player).xBody, ((Animation)Win.player).yBody) && !hit)
+					if (Win.Collision(posX, posY + jumpOffset, 10, 10, Win.player.worldX - Win.player.xBody / 2, Win.player.worldY + Win.player.height - Win.player.yBody, Win.player.xBody, Win.player.yBody) && !hit)
 					{
 						hit = true;
 						Win.soulCount++;
 						Praticle spark = new Praticle("/lizi", 0);
 						spark.posX = Win.player.worldX + 10;
-						spark.posY = ((Animation)Win.player).worldY + Win.player.height - ((Animation)Win.player).yBody + Win.GetRandom(0, ((Animation)Win.player).yBody);
+						spark.posY = Win.player.worldY + Win.player.height - Win.player.yBody + Win.GetRandom(0, Win.player.yBody);
 						spark.drawLayer = 1;
 						spark.Init(1);
 						Win.SpriteAdd(spark);
@@ -450,8 +449,8 @@ namespace Torlero.Game
 							velocityY = Win.Abs(velocityY);
 						}
 						frameCount++;
-						// For the first riseFrames frames the pickup rises by a halving step, for
-						// example 20, 10, 5, 2, 1; after that it falls by a doubling step until
+						// For the first riseFrames - 1 frames the pickup rises by a halving step, for
+						// example 20, 10, 5, 2; after that it falls by a doubling step until
 						// jumpOffset reaches zero or goes above it.
 						if (frameCount < riseFrames)
 						{
@@ -477,7 +476,7 @@ namespace Torlero.Game
 						int itemWidth = rect.w;
 						int itemHeight = rect.h;
 						int playerX = Win.player.worldX + Win.cameraX;
-						int playerY = ((Animation)Win.player).worldY + Win.player.height + Win.cameraY - 10;
+						int playerY = Win.player.worldY + Win.player.height + Win.cameraY - 10;
 						int playerWidth = 16;
 						int playerHeight = 16;
 						int attractRange = 50;
@@ -571,7 +570,7 @@ namespace Torlero.Game
 				
 				case 8: 
 					posX = Win.player.worldX;
-					posY = ((Animation)Win.player).worldY;
+					posY = Win.player.worldY;
 					break;
 				
 				case 9: 
