@@ -36,58 +36,57 @@ namespace Torlero.Game
 				maxTime = time;
 			}
 
-			int i = key;
-			switch (i)
+			switch (key)
 			{
 				// Codes 0 to 9 map to the character codes '0' to '9'; 10 and 11 map to 6 and 7;
 				// any other value keeps code 0.
 				case 0: 
-					this.code = 0x30;
+					this.code = MCanvas.KEY_NUM0;
 					break;
 				
 				case 1: 
-					this.code = 0x31;
+					this.code = MCanvas.KEY_NUM1;
 					break;
 				
 				case 2: 
-					this.code = 0x32;
+					this.code = MCanvas.KEY_NUM2;
 					break;
 				
 				case 3: 
-					this.code = 0x33;
+					this.code = MCanvas.KEY_NUM3;
 					break;
 				
 				
 				case 4: 
-					this.code = 0x34;
+					this.code = MCanvas.KEY_NUM4;
 					break;
 				
 				case 5: 
-					this.code = 0x35;
+					this.code = MCanvas.KEY_NUM5;
 					break;
 				
 				case 6: 
-					this.code = 0x36;
+					this.code = MCanvas.KEY_NUM6;
 					break;
 				
 				case 7: 
-					this.code = 0x37;
+					this.code = MCanvas.KEY_NUM7;
 					break;
 				
 				case 8: 
-					this.code = 0x38;
+					this.code = MCanvas.KEY_NUM8;
 					break;
 				
 				case 9: 
-					this.code = 0x39;
+					this.code = MCanvas.KEY_NUM9;
 					break;
 				
 				case 10:
-					this.code = 6;
+					this.code = MCanvas.KEY_SELECT;
 					break;
 				
 				case 11:
-					this.code = 7;
+					this.code = MCanvas.KEY_ENTER;
 					break;
 				}
 			}
