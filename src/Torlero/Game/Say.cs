@@ -99,7 +99,7 @@ namespace Torlero.Game
         }
         /// <summary>
         /// Slides the speaker portrait in from the right edge, halving its step each frame; it
-        /// returns -1 when the speaker has no sprite.
+        /// returns -1 when the speaker's name is not in the actor table.
         /// </summary>
         public int DrawHane(GraphicsJava g)
         {
@@ -115,9 +115,8 @@ namespace Torlero.Game
                 {
                     portraitStep = sprite.faceImage.GetWidth() / 2;
                 }
-                int drawX = portraitX;
                 int drawY = boxY - sprite.faceImage.GetHeight();
-                g.DrawImage(sprite.faceImage, drawX, drawY, 0);
+                g.DrawImage(sprite.faceImage, portraitX, drawY, 0);
                 portraitX -= portraitStep;
                 if (portraitStep > 0)
                 {
@@ -128,11 +127,10 @@ namespace Torlero.Game
         }
         public void  Draw(GraphicsJava g)
         {
-            int spriteIndex = DrawHane(g);
+            DrawHane(g);
             Win.DrawImageRect(g, boxX, boxY, boxWidth, boxHeight, 0);
             if (speaker != null)
             {
-                int titleX = boxX;
                 int titleY = boxY - MCanvas.charHeight * 2;
                 int titleWidth = Win.StringWidth(speaker) + MCanvas.paddedSize * 2;
                 int titleHeight = MCanvas.charHeight * 2;
@@ -145,7 +143,7 @@ namespace Torlero.Game
                 }
                 else
                 {
-                    Win.DrawImageRect(g, titleX, titleY, titleWidth, titleHeight, 0);
+                    Win.DrawImageRect(g, boxX, titleY, titleWidth, titleHeight, 0);
                     Win.DrawStringRect(g, speaker, boxX + MCanvas.paddedSize, boxY - MCanvas.charHeight - MCanvas.charHeight / 2, 168640, 11789055);
                 }
             }
