@@ -52,8 +52,8 @@ namespace Torlero.Game {
 			SetString(text, maxWidth, defaultColor);
 		}
 
-		// Format: aaa{4}bbb
-		// Output: [aaabbb,{-1,-1,-1,4,4,...}]
+		// Format: aaa{4bbb}
+		// Output: [aaabbb,{color,color,color,fontColors[4],fontColors[4],fontColors[4]}]
 		public void SetString(String text, int maxWidth, int color) {
 			// A backslash is turned into the line separator '|' before splitting.
 			if (text != null && text.IndexOf("\\") != -1) {
@@ -168,21 +168,18 @@ namespace Torlero.Game {
 			char[] chars = text.ToCharArray();
 			for (int i = 0; i < chars.Length; i++) {
 				if (chars[i] == colorMarks[0] || chars[i] == colorMarks[1]) {
-					int colorIndex = -1;
 					if (chars[i] == colorMarks[0]) {
 						// The digit after '{' is replaced with a tab so it is stripped with the
 						// marks; only one digit is read, and a '{' as the last character reads
 						// beyond the array.
 						int value = chars[i + 1] - 48;
 						if (value >= 0 && value < fontColors.Length) {
-							colorIndex = value;
 							chars[i + 1] = colorMarks[2];
 						}
 					}
 				}
 			}
-			string result = new string(chars);
-			return result;
+			return new string(chars);
 		}
 
 		public static string[] GetStringColorTxt(string text, int maxWidth) {
@@ -197,9 +194,9 @@ namespace Torlero.Game {
 			return text;
 		}
 
-		// Format: aaa{4}bbb{14}ccc
-		// Out: [-1,-1,-1,4,4,-1,-1,-1,-1,-1,...,-1,14,14...]
-		// Số -1 cuối cho mỗi dòng chấm dứt it nhat bằng dấu |
+		// Format: aaa{4bbb}ccc
+		// Out: [c,c,c,f4,f4,f4,c,c,c,c,c,c], with c = color (white here) and f4 = fontColors[4]
+		// The array is as long as the tagged text, so it ends with spare entries of c.
 		public static int[] GetStringColor(string text) {
 			return GetStringColor(text, 0xffffff);
 		}
