@@ -143,13 +143,13 @@ namespace Torlero.Game
 			inf.KeyPressed(key);
 			switch (key)
 			{
-			case 6:
+			case MCanvas.KEY_SELECT:
 				if (inf.scritpName.Length > 0 && Win.TempScritps.Count == 0 && (inf.IsInfoOk(inf.showIndex) || inf.conditionIndex == 0))
 				{
 					Win.Script_LoadScript(inf.scritpName);
 				}
 				break;
-			case 7:
+			case MCanvas.KEY_ENTER:
 				VInfo.RemoveAt(VInfo.Count - 1);
 				break;
 			}
@@ -297,16 +297,16 @@ namespace Torlero.Game
 		{
 			switch (keyType)
 			{
-			case 1:
-			case 50:
+			case MCanvas.KEY_UP:
+			case MCanvas.KEY_NUM2:
 				index--;
 				break;
-			case 2:
-			case 56:
+			case MCanvas.KEY_DOWN:
+			case MCanvas.KEY_NUM8:
 				index++;
 				break;
-			case 6:
-			case 7:
+			case MCanvas.KEY_SELECT:
+			case MCanvas.KEY_ENTER:
 				return false;
 			}
 			return true;
