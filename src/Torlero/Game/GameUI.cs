@@ -141,7 +141,7 @@ namespace Torlero.Game
 			{
 				Plays menu;
 				// While DrawBgType is above 0, only kind-4 overlays are drawn.
-				if (!(menu = (Plays)GameUIList[i]).isVisible || (Win.DrawBgType > 0 && menu.uiKind != 4))
+				if (!(menu = (Plays)GameUIList[i]).isVisible || (Win.DrawBgType > 0 && menu.uiKind != SHOW_VAR))
 				{
 					continue;
 				}
@@ -174,21 +174,17 @@ namespace Torlero.Game
 				case 2:
 					if (Win.CurrentItem != null && Win.CurrentItem.count > 0)
 					{
-						int wPosX = menu.curPosX;
-						int wPosY = menu.curPosY;
 						menu.SetAction(menu.alternateAction);
-						menu.Draw(g, wPosX, wPosY);
-						menu.DrawData(g, wPosX, wPosY, menu);
+						menu.Draw(g, menu.curPosX, menu.curPosY);
+						menu.DrawData(g, menu.curPosX, menu.curPosY, menu);
 					}
 					break;
-				case 6:
+				case SHOW_EQUIP:
 					if (Win.CurrentEquip != null && Win.CurrentEquip.count > 0)
 					{
-						int wPosX2 = menu.curPosX;
-						int wPosY2 = menu.curPosY;
 						menu.SetAction(menu.alternateAction);
-						menu.Draw(g, wPosX2, wPosY2);
-						menu.DrawData(g, wPosX2, wPosY2, menu);
+						menu.Draw(g, menu.curPosX, menu.curPosY);
+						menu.DrawData(g, menu.curPosX, menu.curPosY, menu);
 					}
 					break;
 				case 3:
@@ -197,7 +193,7 @@ namespace Torlero.Game
 					menu.Updata();
 					Win.instance.NpcScriptRun(menu);
 					break;
-				case 4:
+				case SHOW_VAR:
 					// Kind 4 shows for ShowVarTime frames; when the count runs out, the frame and
 					// shown value are reset.
 					if (Win.ShowVarTime > 0)
@@ -246,7 +242,7 @@ namespace Torlero.Game
 				int wPosY = ui.curPosY;
 				for (int j = 0; j < ui.frames[menuIndex].menuItems.Count; j++)
 				{
-					Torlero.Game.MenuItem menuItem = (Torlero.Game.MenuItem)ui.frames[menuIndex].menuItems[j];
+					MenuItem menuItem = (MenuItem)ui.frames[menuIndex].menuItems[j];
 					// The touch point is a 10x10 box centred on (px, py).
 					if (MyUtil.Collision(menuItem.rect.x + wPosX, menuItem.rect.y + wPosY, menuItem.rect.w, menuItem.rect.h, px - 10 / 2, py - 10 / 2, 10, 10))
 					{
@@ -295,21 +291,21 @@ namespace Torlero.Game
 							{
 								break;
 							}
-							if (menuItem.type == 6)
+							if (menuItem.type == MenuItem.M_MENU)
 							{
 								int step = MCanvas.paddedSize;
 								if (py < menuItem.menu.dragAnchorY - step)
 								{
 									menuItem.menu.dragAnchorY = py;
-									menuItem.menu.IndexMove(1);
+									menuItem.menu.IndexMove(Menu.MoveDown);
 								}
 								if (py > menuItem.menu.dragAnchorY + step)
 								{
 									menuItem.menu.dragAnchorY = py;
-									menuItem.menu.IndexMove(0);
+									menuItem.menu.IndexMove(Menu.MoveUp);
 								}
 							}
-							if (menuItem.type != 10 || menuItem.menu == null)
+							if (menuItem.type != MenuItem.M_MENUITEM || menuItem.menu == null)
 							{
 								break;
 							}
@@ -339,8 +335,7 @@ namespace Torlero.Game
 				}
 				for (int k = 0; k < ui.frames[menuIndex].menuItems.Count; k++)
 				{
-					Torlero.Game.MenuItem menuItem2;
-					(menuItem2 = (Torlero.Game.MenuItem)ui.frames[menuIndex].menuItems[k]).state = 0;
+					((MenuItem)ui.frames[menuIndex].menuItems[k]).state = 0;
 				}
 			}
 		}
