@@ -84,8 +84,8 @@ public class TouchGame
 				// The first rect of frame 0 is the joystick base, so its centre becomes the stick
 				// centre.
 				FrameRect frameRect = (FrameRect)TouchGame.touchUI.frames[0].frameRects[0];
-				TouchGame.centerX = x + (int)frameRect.dx + (int)TouchGame.touchUI.rects[(int)frameRect.moduleID].w / 2;
-				TouchGame.centerY = y + (int)frameRect.dy + TouchGame.touchUI.rects[(int)frameRect.moduleID].h / 2;
+				TouchGame.centerX = x + frameRect.dx + TouchGame.touchUI.rects[frameRect.moduleID].w / 2;
+				TouchGame.centerY = y + frameRect.dy + TouchGame.touchUI.rects[frameRect.moduleID].h / 2;
 				int knobX = TouchGame.stickX;
 				int knobY = TouchGame.stickY;
 				// With no touch the knob is drawn resting on the centre.
@@ -186,7 +186,7 @@ public class TouchGame
 			for (int i = 0; i < TouchGame.touchUI.frames[frame].menuItems.Count; i++)
 			{
 				MenuItem menuItem = (MenuItem)TouchGame.touchUI.frames[frame].menuItems[i];
-				if (!MyUtil.Collision(x - boxSize / 2, y - boxSize / 2, boxSize, boxSize, (int)menuItem.rect.x + TouchGame.touchUI.curPosX, (int)menuItem.rect.y + TouchGame.touchUI.curPosY, menuItem.rect.w, menuItem.rect.h) && menuItem.state == 3 && menuItem.touchId == touchId)
+				if (!MyUtil.Collision(x - boxSize / 2, y - boxSize / 2, boxSize, boxSize, menuItem.rect.x + TouchGame.touchUI.curPosX, menuItem.rect.y + TouchGame.touchUI.curPosY, menuItem.rect.w, menuItem.rect.h) && menuItem.state == 3 && menuItem.touchId == touchId)
 				{
 					menuItem.state = 2;
 					menuItem.touchId = -1;
@@ -195,7 +195,7 @@ public class TouchGame
 			for (int j = 0; j < TouchGame.touchUI.frames[frame].menuItems.Count; j++)
 			{
 				MenuItem item = (MenuItem)TouchGame.touchUI.frames[frame].menuItems[j];
-				if (MyUtil.Collision(x - boxSize / 2, y - boxSize / 2, boxSize, boxSize, (int)item.rect.x + TouchGame.touchUI.curPosX, (int)item.rect.y + TouchGame.touchUI.curPosY, item.rect.w, item.rect.h))
+				if (MyUtil.Collision(x - boxSize / 2, y - boxSize / 2, boxSize, boxSize, item.rect.x + TouchGame.touchUI.curPosX, item.rect.y + TouchGame.touchUI.curPosY, item.rect.w, item.rect.h))
 				{
 					if (item.touchId == -1)
 					{
@@ -203,12 +203,11 @@ public class TouchGame
 					}
 					if (item.touchId == touchId)
 					{
-						int num3 = phase;
-						if (num3 != 0)
+						if (phase != 0)
 						{
-							if (num3 != 1)
+							if (phase != 1)
 							{
-								if (num3 == 2)
+								if (phase == 2)
 								{
 									item.state = 3;
 								}
@@ -231,12 +230,11 @@ public class TouchGame
 			for (int k = 0; k < TouchGame.touchUI.frames[frame].menuItems.Count; k++)
 			{
 				MenuItem item = (MenuItem)TouchGame.touchUI.frames[frame].menuItems[k];
-				int state = item.state;
 				int slot;
 				int partyIndex;
 				Animation animation;
 				Plays plays;
-				switch (state)
+				switch (item.state)
 				{
 				case 1:
 				case 3:
@@ -289,32 +287,32 @@ public class TouchGame
 							switch (TouchGame.direction)
 							{
 							case 0:
-								Win.instance.KeyPressed(4);
+								Win.instance.KeyPressed(MCanvas.KEY_RIGHT);
 								break;
 							case 1:
-								Win.instance.KeyPressed(4);
-								Win.instance.KeyPressed(2);
+								Win.instance.KeyPressed(MCanvas.KEY_RIGHT);
+								Win.instance.KeyPressed(MCanvas.KEY_DOWN);
 								break;
 							case 2:
-								Win.instance.KeyPressed(2);
+								Win.instance.KeyPressed(MCanvas.KEY_DOWN);
 								break;
 							case 3:
-								Win.instance.KeyPressed(3);
-								Win.instance.KeyPressed(2);
+								Win.instance.KeyPressed(MCanvas.KEY_LEFT);
+								Win.instance.KeyPressed(MCanvas.KEY_DOWN);
 								break;
 							case 4:
-								Win.instance.KeyPressed(3);
+								Win.instance.KeyPressed(MCanvas.KEY_LEFT);
 								break;
 							case 5:
-								Win.instance.KeyPressed(3);
-								Win.instance.KeyPressed(1);
+								Win.instance.KeyPressed(MCanvas.KEY_LEFT);
+								Win.instance.KeyPressed(MCanvas.KEY_UP);
 								break;
 							case 6:
-								Win.instance.KeyPressed(1);
+								Win.instance.KeyPressed(MCanvas.KEY_UP);
 								break;
 							case 7:
-								Win.instance.KeyPressed(4);
-								Win.instance.KeyPressed(1);
+								Win.instance.KeyPressed(MCanvas.KEY_RIGHT);
+								Win.instance.KeyPressed(MCanvas.KEY_UP);
 								break;
 							}
 						}
@@ -341,7 +339,7 @@ public class TouchGame
 							SetKey.UseSetKey(5);
 							break;
 						case 7:
-							Win.instance.KeyPressed(5);
+							Win.instance.KeyPressed(MCanvas.KEY_FIRE);
 							break;
 						case 11:
 							if (Win.rage >= 100 && Win.player.rageLock == 0)
@@ -360,7 +358,7 @@ public class TouchGame
 								if (animation.playType == 0)
 								{
 									plays = (Plays)animation;
-									if (plays.type == 3)
+									if (plays.type == Plays.TypePartner)
 									{
 										if (partyIndex == slot)
 										{
@@ -392,57 +390,57 @@ public class TouchGame
 						switch (TouchGame.direction)
 						{
 						case 0:
-							Win.instance.KeyReleased(4);
+							Win.instance.KeyReleased(MCanvas.KEY_RIGHT);
 							break;
 						case 1:
-							Win.instance.KeyReleased(4);
-							Win.instance.KeyReleased(2);
+							Win.instance.KeyReleased(MCanvas.KEY_RIGHT);
+							Win.instance.KeyReleased(MCanvas.KEY_DOWN);
 							break;
 						case 2:
-							Win.instance.KeyReleased(2);
+							Win.instance.KeyReleased(MCanvas.KEY_DOWN);
 							break;
 						case 3:
-							Win.instance.KeyReleased(3);
-							Win.instance.KeyReleased(2);
+							Win.instance.KeyReleased(MCanvas.KEY_LEFT);
+							Win.instance.KeyReleased(MCanvas.KEY_DOWN);
 							break;
 						case 4:
-							Win.instance.KeyReleased(3);
+							Win.instance.KeyReleased(MCanvas.KEY_LEFT);
 							break;
 						case 5:
-							Win.instance.KeyReleased(3);
-							Win.instance.KeyReleased(1);
+							Win.instance.KeyReleased(MCanvas.KEY_LEFT);
+							Win.instance.KeyReleased(MCanvas.KEY_UP);
 							break;
 						case 6:
-							Win.instance.KeyReleased(1);
+							Win.instance.KeyReleased(MCanvas.KEY_UP);
 							break;
 						case 7:
-							Win.instance.KeyReleased(4);
-							Win.instance.KeyReleased(1);
+							Win.instance.KeyReleased(MCanvas.KEY_RIGHT);
+							Win.instance.KeyReleased(MCanvas.KEY_UP);
 							break;
 						}
 					}
 					switch (k)
 					{
 					case 1:
-						Win.instance.KeyReleased(49);
+						Win.instance.KeyReleased(MCanvas.KEY_NUM1);
 						break;
 					case 2:
-						Win.instance.KeyReleased(51);
+						Win.instance.KeyReleased(MCanvas.KEY_NUM3);
 						break;
 					case 3:
-						Win.instance.KeyReleased(55);
+						Win.instance.KeyReleased(MCanvas.KEY_NUM7);
 						break;
 					case 4:
-						Win.instance.KeyReleased(57);
+						Win.instance.KeyReleased(MCanvas.KEY_NUM9);
 						break;
 					case 5:
-						Win.instance.KeyReleased(6);
+						Win.instance.KeyReleased(MCanvas.KEY_SELECT);
 						break;
 					case 6:
-						Win.instance.KeyReleased(7);
+						Win.instance.KeyReleased(MCanvas.KEY_ENTER);
 						break;
 					case 7:
-						Win.instance.KeyReleased(5);
+						Win.instance.KeyReleased(MCanvas.KEY_FIRE);
 						break;
 					}
 					break;
@@ -491,20 +489,20 @@ public class TouchGame
 
 	public static void TouchGameState(int x, int y)
 	{
-		// Fallback corner hotspots, 100 pixels square at the bottom-left and bottom-right, active
-		// in the listed states or while Info.VInfo holds entries.
+		// Fallback corner hotspots, 100 pixels square at the bottom-left and bottom-right. Win.aej
+		// is never set, so !Win.aej keeps them active whatever the state.
 		if (Win.gameMode == -1 || Win.gameMode == 6 || Win.gameMode == 7 || Win.gameMode == 17 || Win.gameMode == 15 || Win.gameMode == 25 || !Win.aej || Info.VInfo.Count != 0)
 		{
 			int boxSize = 10;
 			int cornerSize = 100;
 			if (MyUtil.Collision(x - boxSize / 2, y - boxSize / 2, boxSize, boxSize, 0, MCanvas.screenHeight - cornerSize, cornerSize, cornerSize))
 			{
-				Win.instance.KeyPressed(6);
+				Win.instance.KeyPressed(MCanvas.KEY_SELECT);
 				return;
 			}
 			if (MyUtil.Collision(x - boxSize / 2, y - boxSize / 2, boxSize, boxSize, MCanvas.screenWidth - cornerSize, MCanvas.screenHeight - cornerSize, cornerSize, cornerSize))
 			{
-				Win.instance.KeyPressed(7);
+				Win.instance.KeyPressed(MCanvas.KEY_ENTER);
 			}
 		}
 	}
@@ -524,8 +522,7 @@ public class TouchGame
 		// Clears all four flags first so the ids below can set one or two without earlier ones
 		// lingering.
 		TouchGame.ReleaseWay();
-		int num = buttonId;
-		switch (num)
+		switch (buttonId)
 		{
 		case 0:
 			MCanvas.upHeld = true;
@@ -543,7 +540,7 @@ public class TouchGame
 			MCanvas.fireHeld = true;
 			break;
 		default:
-			switch (num)
+			switch (buttonId)
 			{
 			case 7:
 				MCanvas.upHeld = true;
@@ -569,48 +566,47 @@ public class TouchGame
 	public static void TouchLogicKey(int buttonId)
 	{
 		TouchGame.ReleaseWay();
-		int num = buttonId;
-		switch (num)
+		switch (buttonId)
 		{
 		case 0:
-			Win.instance.KeyPressed(50);
+			Win.instance.KeyPressed(MCanvas.KEY_NUM2);
 			break;
 		case 1:
-			Win.instance.KeyPressed(56);
+			Win.instance.KeyPressed(MCanvas.KEY_NUM8);
 			break;
 		case 2:
-			Win.instance.KeyPressed(52);
+			Win.instance.KeyPressed(MCanvas.KEY_NUM4);
 			break;
 		case 3:
-			Win.instance.KeyPressed(54);
+			Win.instance.KeyPressed(MCanvas.KEY_NUM6);
 			break;
 		case 4:
-			Win.instance.KeyPressed(53);
+			Win.instance.KeyPressed(MCanvas.KEY_NUM5);
 			break;
 		case 5:
-			Win.instance.KeyPressed(6);
+			Win.instance.KeyPressed(MCanvas.KEY_SELECT);
 			break;
 		case 6:
-			Win.instance.KeyPressed(7);
+			Win.instance.KeyPressed(MCanvas.KEY_ENTER);
 			break;
 		case 7:
-			Win.instance.KeyPressed(52);
-			Win.instance.KeyPressed(50);
+			Win.instance.KeyPressed(MCanvas.KEY_NUM4);
+			Win.instance.KeyPressed(MCanvas.KEY_NUM2);
 			break;
 		case 8:
-			Win.instance.KeyPressed(54);
-			Win.instance.KeyPressed(50);
+			Win.instance.KeyPressed(MCanvas.KEY_NUM6);
+			Win.instance.KeyPressed(MCanvas.KEY_NUM2);
 			break;
 		case 9:
-			Win.instance.KeyPressed(54);
-			Win.instance.KeyPressed(56);
+			Win.instance.KeyPressed(MCanvas.KEY_NUM6);
+			Win.instance.KeyPressed(MCanvas.KEY_NUM8);
 			break;
 		case 10:
-			Win.instance.KeyPressed(52);
-			Win.instance.KeyPressed(56);
+			Win.instance.KeyPressed(MCanvas.KEY_NUM4);
+			Win.instance.KeyPressed(MCanvas.KEY_NUM8);
 			break;
 		case 11:
-			Win.instance.KeyPressed(48);
+			Win.instance.KeyPressed(MCanvas.KEY_NUM0);
 			break;
 		}
 	}
@@ -631,7 +627,7 @@ public class TouchGame
 				for (int i = 0; i < TouchGame.touchUI.frames[frame].menuItems.Count; i++)
 				{
 					MenuItem menuItem = (MenuItem)TouchGame.touchUI.frames[frame].menuItems[i];
-					if (MyUtil.Collision(x - boxSize / 2, y - boxSize / 2, boxSize, boxSize, (int)menuItem.rect.x + TouchGame.touchUI.curPosX, (int)menuItem.rect.y + TouchGame.touchUI.curPosY, menuItem.rect.w, menuItem.rect.h))
+					if (MyUtil.Collision(x - boxSize / 2, y - boxSize / 2, boxSize, boxSize, menuItem.rect.x + TouchGame.touchUI.curPosX, menuItem.rect.y + TouchGame.touchUI.curPosY, menuItem.rect.w, menuItem.rect.h))
 					{
 						// Item 5 counts as hit only when the Menu.menus stack is empty.
 						if (i == 5)
@@ -657,7 +653,7 @@ public class TouchGame
 			for (int j = 0; j < TouchGame.touchUI.frames[frame].menuItems.Count; j++)
 			{
 				MenuItem item = (MenuItem)TouchGame.touchUI.frames[frame].menuItems[j];
-				if (MyUtil.Collision(x - boxSize / 2, y - boxSize / 2, boxSize, boxSize, (int)item.rect.x + TouchGame.touchUI.curPosX, (int)item.rect.y + TouchGame.touchUI.curPosY, item.rect.w, item.rect.h))
+				if (MyUtil.Collision(x - boxSize / 2, y - boxSize / 2, boxSize, boxSize, item.rect.x + TouchGame.touchUI.curPosX, item.rect.y + TouchGame.touchUI.curPosY, item.rect.w, item.rect.h))
 				{
 					hitId = j;
 				}
