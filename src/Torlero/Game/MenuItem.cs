@@ -270,9 +270,9 @@ namespace Torlero.Game
                                         continue;
                                     }
                                     Plays play = (Plays)mani;
-                                    if (play.type == 3)
+                                    if (play.type == Plays.TypePartner)
                                     {
-                                        // Each party member with side 3 gets a 50-pixel-wide slot,
+                                        // Each partner gets a 50-pixel-wide slot,
                                         // laid out left to right in the order of Win.animations.
                                         int tx = x + rt + tr * 50;
                                         int ty = y + rtb;
@@ -537,7 +537,7 @@ namespace Torlero.Game
 
                     case 6:
                         // The sub-menu is built once from
-                        // "x,y,w,h,kind,showCount[,cursor,skin,lines,cols[,extraValue,extraText[,cursorModule]]]".
+                        // "x,y,w,h,kind,visibleCount[,cellModule,skin,marginX,marginY[,lockAnimation,lockVariable[,pointerAction]]]".
                         // An unknown kind leaves menu null, and the item draws nothing.
                         if (menu == null)
                         {
@@ -592,16 +592,16 @@ namespace Torlero.Game
                                     menu.marginY = marginY;
                                     menu.script = new Plays();
                                     menu.script.InitAni("/" + skinName + ".act", 1);
-                                    menu.iconKind = 0;
+                                    menu.iconKind = Menu.IconGoods;
                                     if (name.Equals("成就菜单"))
                                     {
                                         menu.icons = Achieve.achieveList;
-                                        menu.iconKind = 1;
+                                        menu.iconKind = Menu.IconAchieve;
                                         menu.itemTotal = Achieve.achieveList.Count;
                                     }
                                     else if (name.Equals("技能菜单"))
                                     {
-                                        menu.iconKind = 3;
+                                        menu.iconKind = Menu.IconSkill;
                                     }
                                 }
                                 if (menu == null)
@@ -868,7 +868,7 @@ namespace Torlero.Game
                     {
                         w = rect.w;
                     }
-                    newClip = new Rection(x, y, w, (int)rect.h);
+                    newClip = new Rection(x, y, w, rect.h);
                 }
                 else
                 {
@@ -877,7 +877,7 @@ namespace Torlero.Game
                     {
                         h = rect.h;
                     }
-                    newClip = new Rection(x, y, (int)rect.w, h);
+                    newClip = new Rection(x, y, rect.w, h);
                 }
                 // A second of -2 draws a trailing background bar. It shrinks toward the current
                 // fill, speeding up by one step every 5 frames, and its speed and count are reset
@@ -897,7 +897,7 @@ namespace Torlero.Game
                         rect.speed = 0;
                         rect.count = 0;
                     }
-                    Rection backClip = new Rection(x, y, rect.w - rect.offset, (int)rect.h);
+                    Rection backClip = new Rection(x, y, rect.w - rect.offset, rect.h);
                     ani.DrawModule(g, x, y, module, 0, backClip, size, 0, 30, 0);
                 }
                 ani.DrawModule(g, x, y, module, 0, newClip, size);
@@ -1063,7 +1063,6 @@ namespace Torlero.Game
             if (0 < messages.Count)
             {
                 int openFrames = time;
-                int rctime = time;
                 if (openFrames == -1)
                 {
                     openFrames = 40;
@@ -1083,7 +1082,7 @@ namespace Torlero.Game
                 }
                 posX = (MCanvas.screenWidth - boxWidth) / 2;
                 posY = MCanvas.screenHeight / 2;
-                // While tick is below thetime the box is opening. curHeight is multiplied, not
+                // While tick is below openFrames the box is opening. curHeight is multiplied, not
                 // increased, so it grows only after the clamp below has raised it to 1.
                 if (tick < openFrames)
                 {
@@ -1091,7 +1090,7 @@ namespace Torlero.Game
                     // 2, but a fresh Message starts with speed 0.
                     curHeight *= boxHeight / speed;
                 }
-                else if (rctime != -1)
+                else if (time != -1)
                 {
                     if (tick == openFrames)
                     {
