@@ -189,7 +189,7 @@ namespace Torlero.Game
 					}
 				}
 			}
-			menuType = 1;
+			menuType = TypeScript;
 		}
 		
 		internal static System.Collections.ArrayList menus = new System.Collections.ArrayList();
@@ -221,7 +221,7 @@ namespace Torlero.Game
 			cellWidth = itemWidth;
 			cellHeight = itemHeight;
 			visibleCount = 3;
-			menuType = 2;
+			menuType = TypeIcon;
 			cellModule = backModule;
 		}
 		
@@ -293,14 +293,14 @@ namespace Torlero.Game
 			scrollTop = 0;
 			itemTotal = count;
 			SetXY(x, y);
-			menuType = 0;
+			menuType = TypeList;
 		}
 		
 		public void InitScriptMenu(string scriptName, string aniName)
 		{
 			script = new Plays();
 			script.ownerMenu = this;
-			script.type = 12;
+			script.type = Plays.TypeUI;
 			// When no script name is given, or it is empty or "-", the animation name is used as
 			// the script name.
 			if (scriptName == null || scriptName.Equals(string.Empty) || scriptName.Equals("-"))
@@ -317,7 +317,7 @@ namespace Torlero.Game
 			{
 				script = new Plays();
 				script.ownerMenu = this;
-				script.type = 12;
+				script.type = Plays.TypeUI;
 			}
 			string imagePath = "/" + name + ".png";
 			string actPath = "/" + name + ".act";
@@ -331,7 +331,7 @@ namespace Torlero.Game
 			{
 				script = new Plays();
 				script.ownerMenu = this;
-				script.type = 12;
+				script.type = Plays.TypeUI;
 			}
 			script.scriptName = name;
 			script.scriptText = Win.LoadStaticScript(Win.scriptPath + "/" + name + ".ms");
@@ -353,7 +353,7 @@ namespace Torlero.Game
 			Arm arm;
 			switch (iconKind)
 			{
-				case 0:
+				case IconGoods:
 					
 					list = Arm.GetGoodsList(goodsFilter, icons);
 					// Every goods item records its position in the full list, whatever the filter
@@ -366,9 +366,9 @@ namespace Torlero.Game
 					break;
 				
 				
-				case 1:
+				case IconAchieve:
 				
-				case 3:
+				case IconSkill:
 					
 					list = icons;
 					break;
@@ -477,7 +477,7 @@ namespace Torlero.Game
 						{
 							switch (iconKind)
 							{
-								case 0:
+								case IconGoods:
 									
 									Arm goods = (Arm)list[index];
 									// A visibleCount of -1 switches to numbered level-style cells.
@@ -521,7 +521,7 @@ namespace Torlero.Game
 									}
 									break;
 								
-								case 1:
+								case IconAchieve:
 									
 									{
 										Achieve achieve = (Achieve)list[index];
@@ -532,7 +532,7 @@ namespace Torlero.Game
 									}
 								
 								
-								case 3:
+								case IconSkill:
 									
 									{
 										Skill skill = (Skill)list[index];
@@ -688,9 +688,8 @@ namespace Torlero.Game
 				{
 					slideSpeed = plays.faceImage.GetWidth() / 2;
 				}
-				int drawX = slideX;
 				int drawY = MCanvas.screenHeight - plays.faceImage.GetHeight() - 40;
-				g.DrawImage(plays.faceImage, drawX, drawY, 0);
+				g.DrawImage(plays.faceImage, slideX, drawY, 0);
 				slideX -= slideSpeed;
 				if (slideSpeed > 0)
 				{
@@ -780,7 +779,7 @@ namespace Torlero.Game
 				return;
 			}
 			MenuItem item = (MenuItem)script.frames[script.curFrameID].menuItems[index];
-			if (item.type == 6)
+			if (item.type == MenuItem.M_MENU)
 			{
 				if (item.menu == null)
 				{
@@ -842,7 +841,7 @@ namespace Torlero.Game
 			}
 			switch (menuType)
 			{
-				case 0:
+				case TypeList:
 					
 					if (items == null)
 					{
@@ -870,8 +869,7 @@ namespace Torlero.Game
 						{
 							int offset = (width - Win.StringWidth(items[i])) / 2;
 							int textX = posX + offset;
-							int textY = 0;
-							textY = posY + lineHeight * i + (lineHeight - MCanvas.charHeight) / 2 + 2 - scrollTop * lineHeight;
+							int textY = posY + lineHeight * i + (lineHeight - MCanvas.charHeight) / 2 + 2 - scrollTop * lineHeight;
 							if (showRect)
 							{
 								int style = 0;
@@ -905,7 +903,7 @@ namespace Torlero.Game
 					break;
 				
 				
-				case 1:
+				case TypeScript:
 					
 					if (script != null)
 					{
@@ -921,7 +919,7 @@ namespace Torlero.Game
 					break;
 				
 				
-				case 2:
+				case TypeIcon:
 					
 					if (icons != null)
 					{
@@ -931,7 +929,7 @@ namespace Torlero.Game
 					break;
 				
 				
-				case 3:
+				case TypeNone:
 					
 					break;
 				}
@@ -1154,7 +1152,7 @@ namespace Torlero.Game
 								}
 								else
 								{
-									text = arm.GetUseString(0);
+									text = arm.GetUseString(Arm.tablePriceMode);
 								}
 								break;
 							
@@ -1166,7 +1164,7 @@ namespace Torlero.Game
 									return;
 								}
 								goods = (Arm)goodsList[dataIndex];
-								text = goods.GetUseString(1);
+								text = goods.GetUseString(Arm.sellPriceMode);
 								break;
 							
 							case 83:
@@ -1387,10 +1385,9 @@ namespace Torlero.Game
 		public void IndexMove(int direction)
 		{
 			SetPoint();
-			int dir = direction;
-			switch (dir)
+			switch (direction)
 			{
-				case 0:
+				case MoveUp:
 					focusRow--;
 					if (focusRow < 0)
 					{
@@ -1408,7 +1405,7 @@ namespace Torlero.Game
 					}
 					break;
 				
-				case 1:
+				case MoveDown:
 					focusRow++;
 					if (focusRow > visibleCount - 1)
 					{
@@ -1424,7 +1421,7 @@ namespace Torlero.Game
 					}
 					break;
 				
-				case 2:
+				case MoveLeft:
 					// Moving left from column 0 wraps to the end of the previous row, so the
 					// visible row is moved up as well.
 					if (selectedIndex % columns == 0)
@@ -1445,7 +1442,7 @@ namespace Torlero.Game
 					}
 					break;
 				
-				case 3:
+				case MoveRight:
 					// Moving right from the last column wraps to the next row, so the visible row
 					// is moved down as well.
 					if ((selectedIndex + 1) % columns == 0)
@@ -1475,76 +1472,75 @@ namespace Torlero.Game
 				return true;
 			}
 			SetPoint();
-			int code = key;
-			switch (code)
+			switch (key)
 			{
 				// Both the number-pad codes and the direction codes 1 to 7 map to script entry
 				// points. Code 6 shares entry 5 with code 5.
-				case 48:
+				case MCanvas.KEY_NUM0:
 
 					script.StartScript(10);
 					break;
 				
-				case 50:
+				case MCanvas.KEY_NUM2:
 					
 					script.StartScript(1);
 					break;
 				
-				case 52:
+				case MCanvas.KEY_NUM4:
 					
 					script.StartScript(3);
 					break;
 				
-				case 53:
+				case MCanvas.KEY_NUM5:
 					
 					script.StartScript(5);
 					break;
 				
-				case 54:
+				case MCanvas.KEY_NUM6:
 					
 					script.StartScript(4);
 					break;
 				
-				case 56:
+				case MCanvas.KEY_NUM8:
 					
 					script.StartScript(2);
 					break;
 				
 				
-				case 1:
+				case MCanvas.KEY_UP:
 					
 					script.StartScript(1);
 					break;
 				
-				case 2:
+				case MCanvas.KEY_DOWN:
 					
 					script.StartScript(2);
 					break;
 				
-				case 3:
+				case MCanvas.KEY_LEFT:
 					
 					script.StartScript(3);
 					break;
 				
 				
-				case 4:
+				case MCanvas.KEY_RIGHT:
 					
 					script.StartScript(4);
 					break;
 				
 				
-				case 5:
+				case MCanvas.KEY_FIRE:
 					
 					script.StartScript(5);
 					break;
 				
 				
-				case 6:
+				case MCanvas.KEY_SELECT:
 					
 					script.StartScript(5);
 					break;
 				
-				case 7:
+				case MCanvas.KEY_ENTER:
 					
 					// Back (7) starts script 7 and returns false. Every other key returns true.
 					script.StartScript(7);
@@ -1600,7 +1596,7 @@ namespace Torlero.Game
 			int result = -1;
 			int i;
 			MenuItem item;
-			int size, rectX, rectY, rectWidth, rectHeight, step, speed, half, j;
+			int size, rectX, rectY, step, speed, half, j;
 			MenuItem other;
 			for (i = 0; i < script.frames[frame].menuItems.Count; i++)
 			{
@@ -1620,15 +1616,12 @@ namespace Torlero.Game
 				size = 10;
 				rectX = item.rect.x + posX;
 				rectY = item.rect.y + posY;
-				rectWidth = item.rect.w;
-				rectHeight = item.rect.h;
 				// Hit testing uses a 10 by 10 box centred on the touch point, not a single pixel,
 				// so small items are easier to hit.
-				if (MyUtil.Collision(rectX, rectY, rectWidth, rectHeight, px - size / 2, py - size / 2, size, size))
+				if (MyUtil.Collision(rectX, rectY, item.rect.w, item.rect.h, px - size / 2, py - size / 2, size, size))
 				{
 					touchedItemType = item.type;
-					int pressState = state;
-					switch (pressState)
+					switch (state)
 					{
 						case 1:
 							
@@ -1712,7 +1705,7 @@ namespace Torlero.Game
 							}
 							if (item.menu != null)
 							{
-								if (item.type == 6)
+								if (item.type == MenuItem.M_MENU)
 								{
 									// The grid follows the finger directly. The new offset is the
 									// offset at press time plus the vertical distance moved since
@@ -1733,7 +1726,7 @@ namespace Torlero.Game
 									averageSpeed = speed;
 									lastTouchY = py;
 								}
-								if (item.type == 10 && item.menu != null)
+								if (item.type == MenuItem.M_MENUITEM && item.menu != null)
 								{
 									half = item.menu.lineHeight / 2;
 									// The list moves one entry for every half line of vertical
@@ -1804,10 +1797,9 @@ namespace Torlero.Game
 			}
 			SetPoint();
 			MenuItem item;
-			int type = menuType;
-			switch (type)
+			switch (menuType)
 			{
-				case 0:
+				case TypeList:
 					
 					// Both branches behave the same: a list menu that has a script gives its keys
 					// to the script. Only a list menu without a script uses the built-in up, down,
@@ -1823,44 +1815,43 @@ namespace Torlero.Game
 					{
 						return RunScriptKey(key);
 					}
-					int code = key;
-					switch (code)
+					switch (key)
 					{
-						case 1:
+						case MCanvas.KEY_UP:
 							
-						case 3:
+						case MCanvas.KEY_LEFT:
 							
-						case 50:
+						case MCanvas.KEY_NUM2:
 							
-						case 52:
+						case MCanvas.KEY_NUM4:
 							ItemUP(items.Length - visibleCount);
 							break;
 						
-						case 2:
+						case MCanvas.KEY_DOWN:
 							
-						case 4:
+						case MCanvas.KEY_RIGHT:
 							
-						case 54:
+						case MCanvas.KEY_NUM6:
 							
-						case 56:
+						case MCanvas.KEY_NUM8:
 							ItemNext(items.Length - visibleCount);
 							break;
 						
-						case 5:
+						case MCanvas.KEY_FIRE:
 							
-						case 6:
+						case MCanvas.KEY_SELECT:
 							
-						case 53:
+						case MCanvas.KEY_NUM5:
 							Win.instance.MenuMessage(this, selectedIndex);
 							break;
 						
-						case 7:
+						case MCanvas.KEY_ENTER:
 							return false;
 
 						}
 					break;
 				
-				case 1:
+				case TypeScript:
 					
 					if (script != null && script.scriptText != null)
 					{
@@ -1879,7 +1870,7 @@ namespace Torlero.Game
 					}
 					break;
 				
-				case 2:
+				case TypeIcon:
 					
 					if (icons != null)
 					{
@@ -1887,7 +1878,7 @@ namespace Torlero.Game
 					}
 					break;
 				
-				case 3:
+				case TypeNone:
 					
 					break;
 				}
