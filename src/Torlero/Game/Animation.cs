@@ -566,7 +566,7 @@ namespace Torlero.Game
 					oy = np.y - sh / 2;
 					operAngle += angleRotate;
 				}
-				g.DrawRegion(mImage[(int)this.rects[moduleID].img], (int)this.rects[moduleID].x, (int)this.rects[moduleID].y, (int)this.rects[moduleID].w, (int)this.rects[moduleID].h, x + ox, y + oy, operW, operH, drawFlip, operAngle, alpha, frameH);
+				g.DrawRegion(mImage[this.rects[moduleID].img], (int)this.rects[moduleID].x, (int)this.rects[moduleID].y, (int)this.rects[moduleID].w, (int)this.rects[moduleID].h, x + ox, y + oy, operW, operH, drawFlip, operAngle, alpha, frameH);
 			}
 			// The angle advances once per Draw call and stays within -359 to 359.
 			if (this.angleAdd != 0)
@@ -589,17 +589,17 @@ namespace Torlero.Game
 			{
 			case 1:
 			case 3:
-				offXY.y = -(int)(max.h + f.extraHeight);
+				offXY.y = -(max.h + f.extraHeight);
 				break;
 			case 4:
 			case 6:
-				offXY.x = (int)((max.h + f.extraHeight) / 2);
-				offXY.y = -(int)((max.h + f.extraHeight) / 2);
+				offXY.x = (max.h + f.extraHeight) / 2;
+				offXY.y = -((max.h + f.extraHeight) / 2);
 				break;
 			case 5:
 			case 7:
-				offXY.x = -(int)((max.h + f.extraHeight) / 2);
-				offXY.y = -(int)((max.h + f.extraHeight) / 2);
+				offXY.x = -((max.h + f.extraHeight) / 2);
+				offXY.y = -((max.h + f.extraHeight) / 2);
 				break;
 			}
 			return offXY;
@@ -643,33 +643,33 @@ namespace Torlero.Game
 			case 1:
 				if (Win.TransWH(drawFlip))
 				{
-					oy = ~oy + 1 - (int)(r.h + f.extraHeight);
+					oy = ~oy + 1 - (r.h + f.extraHeight);
 				}
 				else
 				{
-					oy = ~oy + 1 - (int)(r.w + f.extraWidth);
+					oy = ~oy + 1 - (r.w + f.extraWidth);
 				}
 				break;
 			case 2:
 				if (Win.TransWH(drawFlip))
 				{
-					ox = ~ox + 1 - (int)(r.w + f.extraWidth);
+					ox = ~ox + 1 - (r.w + f.extraWidth);
 				}
 				else
 				{
-					ox = ~ox + 1 - (int)(r.h + f.extraHeight);
+					ox = ~ox + 1 - (r.h + f.extraHeight);
 				}
 				break;
 			case 3:
 				if (Win.TransWH(drawFlip))
 				{
-					ox = ~ox + 1 - (int)(r.w + f.extraWidth);
-					oy = ~oy + 1 - (int)(r.h + f.extraHeight);
+					ox = ~ox + 1 - (r.w + f.extraWidth);
+					oy = ~oy + 1 - (r.h + f.extraHeight);
 				}
 				else
 				{
-					ox = ~ox + 1 - (int)(r.h + f.extraHeight);
-					oy = ~oy + 1 - (int)(r.w + f.extraWidth);
+					ox = ~ox + 1 - (r.h + f.extraHeight);
+					oy = ~oy + 1 - (r.w + f.extraWidth);
 				}
 				break;
 			case 4:
@@ -683,11 +683,11 @@ namespace Torlero.Game
 				t_y = ox;
 				if (Win.TransWH(drawFlip))
 				{
-					ox = t_x - (int)(r.h + f.extraHeight);
+					ox = t_x - (r.h + f.extraHeight);
 				}
 				else
 				{
-					ox = t_x - (int)(r.w + f.extraWidth);
+					ox = t_x - (r.w + f.extraWidth);
 				}
 				oy = t_y;
 				break;
@@ -696,24 +696,24 @@ namespace Torlero.Game
 				t_y = ox;
 				if (Win.TransWH(drawFlip))
 				{
-					oy = ~t_y + 1 - (int)(r.w + f.extraWidth);
+					oy = ~t_y + 1 - (r.w + f.extraWidth);
 				}
 				else
 				{
-					oy = ~t_y + 1 - (int)(r.h + f.extraHeight);
+					oy = ~t_y + 1 - (r.h + f.extraHeight);
 				}
 				ox = t_x;
 				break;
 			case 7:
 				if (Win.TransWH(drawFlip))
 				{
-					t_x = ~oy + 1 - (int)(r.h + f.extraHeight);
-					t_y = ~ox + 1 - (int)(r.w + f.extraWidth);
+					t_x = ~oy + 1 - (r.h + f.extraHeight);
+					t_y = ~ox + 1 - (r.w + f.extraWidth);
 				}
 				else
 				{
-					t_x = ~oy + 1 - (int)(r.w + f.extraWidth);
-					t_y = ~ox + 1 - (int)(r.h + f.extraHeight);
+					t_x = ~oy + 1 - (r.w + f.extraWidth);
+					t_y = ~ox + 1 - (r.h + f.extraHeight);
 				}
 				ox = t_x;
 				oy = t_y;
@@ -819,7 +819,7 @@ namespace Torlero.Game
 			switch (drawStation)
 			{
 			case 1:
-				limitX = (int)(this.rects[id].x + this.rects[id].w) - drawingH;
+				limitX = (this.rects[id].x + this.rects[id].w) - drawingH;
 				limitY = (int)this.rects[id].y;
 				moduleW = drawingH;
 				moduleH = (int)this.rects[id].h;
@@ -828,7 +828,7 @@ namespace Torlero.Game
 				break;
 			case 2:
 				limitX = (int)this.rects[id].x;
-				limitY = (int)(this.rects[id].y + this.rects[id].h) - drawingW;
+				limitY = (this.rects[id].y + this.rects[id].h) - drawingW;
 				moduleW = (int)this.rects[id].w;
 				moduleH = drawingW;
 				drawposX = x;
@@ -837,7 +837,7 @@ namespace Torlero.Game
 			case 3:
 				break;
 			}
-			g.DrawRegion(this.imgs[(int)this.rects[id].img], limitX, limitY, moduleW, moduleH, drawposX, drawposY, 0, 0, closeness, flip, scale, rotateAngle);
+			g.DrawRegion(this.imgs[this.rects[id].img], limitX, limitY, moduleW, moduleH, drawposX, drawposY, 0, 0, closeness, flip, scale, rotateAngle);
 		}
 
 		public void DrawModule(GraphicsJava g, int x, int y, int id, int closeness, bool isCenter)
@@ -846,7 +846,7 @@ namespace Torlero.Game
 			{
 				return;
 			}
-			Win.DrawRegion(g, this.imgs[(int)this.rects[id].img], (int)this.rects[id].x, (int)this.rects[id].y, (int)this.rects[id].w, (int)this.rects[id].h, x, y, (int)closeness, isCenter);
+			Win.DrawRegion(g, this.imgs[this.rects[id].img], (int)this.rects[id].x, (int)this.rects[id].y, (int)this.rects[id].w, (int)this.rects[id].h, x, y, closeness, isCenter);
 		}
 
 		public Rection GetRectTrans(Rection rect)
@@ -883,7 +883,7 @@ namespace Torlero.Game
 				this.curFrameID = this.actions[this.curCycleID].frames[this.curFrame];
 			}
 			this.drawCount++;
-			if (this.drawCount % (int)this.drawSpeed == 0)
+			if (this.drawCount % this.drawSpeed == 0)
 			{
 				this.curFrame++;
 				this.drawCount = 0;
@@ -903,7 +903,7 @@ namespace Torlero.Game
 		public void Update()
 		{
 			this.drawCount++;
-			if (this.drawCount % ((int)this.drawSpeed + this.addSP) == 0)
+			if (this.drawCount % (this.drawSpeed + this.addSP) == 0)
 			{
 				if (this.stopFrame > 0)
 				{

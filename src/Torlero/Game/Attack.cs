@@ -106,7 +106,7 @@ namespace Torlero.Game {
 			if (setIndex) {
 				knockMode = attackIndex;
 				if (plays != null) {
-					if (((Animation) plays).roleId == 0) {
+					if (plays.roleId == 0) {
 						this.animationValue = 1;
 					} else {
 						this.animationValue = plays.animationValue;

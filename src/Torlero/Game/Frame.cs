@@ -22,16 +22,16 @@ namespace Torlero.Game
 		/// <summary>
 		/// Returns null when k is outside menuItems or menuItems is absent.
 		/// </summary>
-		public Torlero.Game.MenuItem GetMenuItem(int index)
+		public MenuItem GetMenuItem(int index)
 		{
 			if (MyUtil.IsVectorOut(index, menuItems))
 			{
 				return null;
 			}
-			return (Torlero.Game.MenuItem)menuItems[index];
+			return (MenuItem)menuItems[index];
 		}
 
-		public Torlero.Game.MenuItem GetMenuItem(string name)
+		public MenuItem GetMenuItem(string name)
 		{
 			if (name == null || menuItems == null)
 			{
@@ -39,9 +39,9 @@ namespace Torlero.Game
 			}
 			for (int i = 0; i < menuItems.Count; i++)
 			{
-				Torlero.Game.MenuItem mItem;
+				MenuItem mItem;
 				// Returns the first item with a matching name; items without a name are skipped.
-				if ((mItem = (Torlero.Game.MenuItem)menuItems[i]).name != null && mItem.name.Equals((object)name))
+				if ((mItem = (MenuItem)menuItems[i]).name != null && mItem.name.Equals(name))
 				{
 					return mItem;
 				}

@@ -409,7 +409,7 @@ namespace Torlero.Game
 			}
 
 			//动作判定中有 状态会影响技能发动
-			if (((Animation)Win.player).curCycleID == 1 && useSkillCD[skillIndex] < 5 && Win.player.state != 14)
+			if (Win.player.curCycleID == 1 && useSkillCD[skillIndex] < 5 && Win.player.state != 14)
 			{
 				return;
 			}
