@@ -566,7 +566,7 @@ namespace Torlero.Game
 					oy = np.y - sh / 2;
 					operAngle += angleRotate;
 				}
-				g.DrawRegion(mImage[this.rects[moduleID].img], (int)this.rects[moduleID].x, (int)this.rects[moduleID].y, (int)this.rects[moduleID].w, (int)this.rects[moduleID].h, x + ox, y + oy, operW, operH, drawFlip, operAngle, alpha, frameH);
+				g.DrawRegion(mImage[this.rects[moduleID].img], this.rects[moduleID].x, this.rects[moduleID].y, this.rects[moduleID].w, this.rects[moduleID].h, x + ox, y + oy, operW, operH, drawFlip, operAngle, alpha, frameH);
 			}
 			// The angle advances once per Draw call and stays within -359 to 359.
 			if (this.angleAdd != 0)
@@ -618,9 +618,9 @@ namespace Torlero.Game
 			for (int i = 0; i < pieceCount; i++)
 			{
 				FrameRect f = this.frames[key].GetRect(i);
-				int moduleID = (int)f.moduleID;
-				int ox = (int)f.dx;
-				int oy = (int)f.dy;
+				int moduleID = f.moduleID;
+				int ox = f.dx;
+				int oy = f.dy;
 				minX = Win.GetMin(ox, minX);
 				minY = Win.GetMin(oy, minY);
 				maxX = Win.GetMax(ox + this.rects[moduleID].w, maxX);
@@ -788,29 +788,29 @@ namespace Torlero.Game
 			{
 				return;
 			}
-			int drawingH = (int)this.rects[id].w;
-			int drawingW = (int)this.rects[id].h;
+			int drawingH = this.rects[id].w;
+			int drawingW = this.rects[id].h;
 			if (imgRect != null)
 			{
-				if (imgRect.w < (int)this.rects[id].w)
+				if (imgRect.w < this.rects[id].w)
 				{
 					drawingH = imgRect.w;
 				}
 				else
 				{
-					drawingH = (int)this.rects[id].w;
+					drawingH = this.rects[id].w;
 				}
-				if (imgRect.h < (int)this.rects[id].h)
+				if (imgRect.h < this.rects[id].h)
 				{
 					drawingW = imgRect.h;
 				}
 				else
 				{
-					drawingW = (int)this.rects[id].h;
+					drawingW = this.rects[id].h;
 				}
 			}
-			int limitX = (int)this.rects[id].x;
-			int limitY = (int)this.rects[id].y;
+			int limitX = this.rects[id].x;
+			int limitY = this.rects[id].y;
 			int moduleW = drawingH;
 			int moduleH = drawingW;
 			int drawposX = x;
@@ -820,19 +820,19 @@ namespace Torlero.Game
 			{
 			case 1:
 				limitX = (this.rects[id].x + this.rects[id].w) - drawingH;
-				limitY = (int)this.rects[id].y;
+				limitY = this.rects[id].y;
 				moduleW = drawingH;
-				moduleH = (int)this.rects[id].h;
-				drawposX = x + (int)this.rects[id].w - drawingH;
+				moduleH = this.rects[id].h;
+				drawposX = x + this.rects[id].w - drawingH;
 				drawposY = y;
 				break;
 			case 2:
-				limitX = (int)this.rects[id].x;
+				limitX = this.rects[id].x;
 				limitY = (this.rects[id].y + this.rects[id].h) - drawingW;
-				moduleW = (int)this.rects[id].w;
+				moduleW = this.rects[id].w;
 				moduleH = drawingW;
 				drawposX = x;
-				drawposY = y + (int)this.rects[id].h - drawingW;
+				drawposY = y + this.rects[id].h - drawingW;
 				break;
 			case 3:
 				break;
@@ -846,7 +846,7 @@ namespace Torlero.Game
 			{
 				return;
 			}
-			Win.DrawRegion(g, this.imgs[this.rects[id].img], (int)this.rects[id].x, (int)this.rects[id].y, (int)this.rects[id].w, (int)this.rects[id].h, x, y, closeness, isCenter);
+			Win.DrawRegion(g, this.imgs[this.rects[id].img], this.rects[id].x, this.rects[id].y, this.rects[id].w, this.rects[id].h, x, y, closeness, isCenter);
 		}
 
 		public Rection GetRectTrans(Rection rect)
@@ -864,7 +864,7 @@ namespace Torlero.Game
 			{
 				return tempFlip;
 			}
-			return (int)Animation.FlipList[tempFlip][sourceFlip];
+			return Animation.FlipList[tempFlip][sourceFlip];
 		}
 
 		/// <summary>
@@ -953,11 +953,11 @@ namespace Torlero.Game
 			if (this.frames != null && frame >= 0 && frame < this.frames.Length)
 			{
 				FrameRect f = this.frames[frame].GetRect(pieceIndex);
-				int x = (int)f.dx;
-				int y = (int)f.dy;
-				int moduleID = (int)f.moduleID;
-				int w = (int)this.rects[moduleID].w;
-				int h = (int)this.rects[moduleID].h;
+				int x = f.dx;
+				int y = f.dy;
+				int moduleID = f.moduleID;
+				int w = this.rects[moduleID].w;
+				int h = this.rects[moduleID].h;
 				return new Rection(x, y, w, h);
 			}
 			return null;
@@ -1072,12 +1072,12 @@ namespace Torlero.Game
 			for (int i = 0; i < numAll; i++)
 			{
 				FrameRect f = this.frames[frameID].GetRect(i);
-				int moduleID = (int)f.moduleID;
-				int ox = (int)f.dx;
-				int oy = (int)f.dy;
+				int moduleID = f.moduleID;
+				int ox = f.dx;
+				int oy = f.dy;
 				int moduleW = this.rects[moduleID].w;
 				int moduleH = this.rects[moduleID].h;
-				int flip = (int)f.flip;
+				int flip = f.flip;
 				if (!MyUtil.TransWH(flip))
 				{
 					int t = moduleW;
