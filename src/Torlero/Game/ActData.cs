@@ -47,14 +47,14 @@ namespace Torlero.Game
 				// The fourth header byte is an ASCII digit giving the format version; '3' becomes
 				// 3.
 				int version = data[3] - 48;
-				string headerText = GameMain.byteToString(header);
+				GameMain.byteToString(header);
 				// The header is consumed only for version 2 and up; older files are read from byte
 				// 0, so their header must be absent.
 				if (version >= 2)
 				{
 					dataInputStream.Read(header, 0, header.Length);
 					// Read only to advance the stream; the value is not kept.
-					string text2 = dataInputStream.ReadUTF();
+					dataInputStream.ReadUTF();
 					int imageCount = dataInputStream.ReadShort();
 					imagePath = new string[imageCount];
 					for (int i = 0; i < imageCount; i++)

@@ -584,8 +584,7 @@ namespace Torlero.Game
 		public Point GetFlipOff(Rection max, FrameRect f, int nowFlip)
 		{
 			Point offXY = new Point();
-			int flipType = nowFlip;
-			switch (flipType)
+			switch (nowFlip)
 			{
 			case 1:
 			case 3:
@@ -637,8 +636,7 @@ namespace Torlero.Game
 		{
 			int t_x = 0;
 			int t_y = 0;
-			int flip = appliedFlip;
-			switch (flip)
+			switch (appliedFlip)
 			{
 			case 1:
 				if (Win.TransWH(drawFlip))
@@ -851,8 +849,7 @@ namespace Torlero.Game
 
 		public Rection GetRectTrans(Rection rect)
 		{
-			Rection tempRect = null;
-			return tempRect;
+			return null;
 		}
 
 		/// <summary>
@@ -990,8 +987,7 @@ namespace Torlero.Game
 						int w = this.frames[cycle].attackRect.w;
 						int h = this.frames[cycle].attackRect.h;
 						x = ~x + 1 - w;
-						Rection r = new Rection(x, y, w, h);
-						return r;
+						return new Rection(x, y, w, h);
 					}
 				}
 			}
@@ -1014,8 +1010,7 @@ namespace Torlero.Game
 					int w = this.frames[cycle].bodyRect.w;
 					int h = this.frames[cycle].bodyRect.h;
 					x = ~x + 1 - w;
-					Rection r = new Rection(x, y, w, h);
-					return r;
+					return new Rection(x, y, w, h);
 				}
 			}
 			return null;

@@ -703,8 +703,7 @@ public class Arm
 	public static Arm GetSelectOpArm(int type, ArrayList source) {
 		ArrayList list = GetGoodsList(type, source);
 		if (MyUtil.IsVectorOut(Menu.iconIndex, list) == false) {
-			Arm arm = (Arm)list[Menu.iconIndex];
-			return arm;
+			return (Arm)list[Menu.iconIndex];
 		}
 
 		return null;
@@ -824,8 +823,7 @@ public class Arm
 				}
 			}
 
-			int[] ids = null;
-			ids = new int[found];
+			int[] ids = new int[found];
 			System.IO.MemoryStream source = new System.IO.MemoryStream(buffer.
 				     ToArray());
 			DataInputStream input = new DataInputStream(source);

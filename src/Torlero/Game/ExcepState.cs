@@ -76,8 +76,7 @@ namespace Torlero.Game {
 		/// give 0xFF102030.
 		/// </summary>
 		public static int GetColor(int red, int green, int blue, int alpha) {
-			int argb = ((alpha & 0xff) << 24 | (red & 0xff) << 16 | (green & 0xff) << 8 | blue & 0xff);
-			return argb;
+			return ((alpha & 0xff) << 24 | (red & 0xff) << 16 | (green & 0xff) << 8 | blue & 0xff);
 		}
 
 		internal const byte Type0 = 0;

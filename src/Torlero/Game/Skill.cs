@@ -257,8 +257,7 @@ namespace Torlero.Game
 			int iSortLevel = useSkillCD[index];
 			int iSortEffectNum = skillData.GetValue(index, 6);
 			// Level times column 6, such as level 3 with 4 per level giving 12.
-			int iAttNum = iSortLevel * iSortEffectNum;
-			return iAttNum;
+			return iSortLevel * iSortEffectNum;
 		}
 
 		/// <summary>
