@@ -628,7 +628,7 @@ public class Arm
 
 		if (this.effectRate > 0) {
 			builder.Append(armData.GetItemName(28) + "{0" + this.effectRate + "%}");
-			String stateName = ExcepState.data.GetString(0, this.effectState);
+			String stateName = ExcepState.data.GetString(ExcepState.TextName, this.effectState);
 			builder.Append    (armData.GetItemName(29) +     "{0" + stateName + "}|");
 		}
 
@@ -777,7 +777,7 @@ public class Arm
 	/// Defaults to mode 1 (sellPriceMode), which shows the buy price.
 	/// </summary>
 	public void InitTxt(int width) {
-		this.InitTxt(width, 1);
+		this.InitTxt(width, sellPriceMode);
 	}
 	/// <summary>
 	/// types is a '+'-separated id list. Rows are matched on column 2, which UpdataBase stores as

@@ -101,8 +101,8 @@ namespace Torlero.Game {
 				SetExcetp(baseExceptionId, baseExceptionRate, 0);
 			}
 			// get String
-			approachName = Attack.data.DataIndex[0][attackId];
-			detail = Attack.data.DataIndex[1][attackId];
+			approachName = Attack.data.DataIndex[TextInfo][attackId];
+			detail = Attack.data.DataIndex[TextDetail][attackId];
 			if (setIndex) {
 				knockMode = attackIndex;
 				if (plays != null) {

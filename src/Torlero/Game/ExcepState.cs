@@ -67,8 +67,8 @@ namespace Torlero.Game {
 			// The starting hit rate is kept so the current one can be changed later and restored.
 			duration = time;
 			// Get String
-			name = ExcepState.data.GetString(0, stateId);
-			info = ExcepState.data.GetString(1, stateId);
+			name = ExcepState.data.GetString(TextName, stateId);
+			info = ExcepState.data.GetString(TextInfo, stateId);
 		}
 
 		/// <summary>
