@@ -162,7 +162,7 @@ namespace Torlero.Game
 								menuItem.adaptation[2] = -1;
 								menuItem.adaptation[3] = -1;
 							}
-							// A name of "-1" marks an item with type -1.
+							// A name of "-1" marks an item with layer -1.
 							if (menuItem.name.Equals("-1"))
 							{
 								menuItem.layer = -1;

@@ -472,7 +472,7 @@ namespace Torlero.Game
 
 		/// <summary>
 		/// Draws every piece of frame "key" at x,y and returns key, or returns 0 when nothing can
-		/// be drawn. Changes to the piece are applied in order: flip, height, scale, stretch, then
+		/// be drawn. Changes to the piece are applied in order: flip, tint, opacity, stretch, then
 		/// rotation.
 		/// </summary>
 		public int Draw(GraphicsJava g, int x, int y, int key, Image[] mImage, int flip)
@@ -528,7 +528,7 @@ namespace Torlero.Game
 				{
 					frameH = this.tintColor;
 				}
-				// A scale other than 100 is passed in the alpha slot of DrawRegion.
+				// An opacity other than 100 is passed in the alpha slot of DrawRegion.
 				if (this.opacity != 100)
 				{
 					alpha = this.opacity;

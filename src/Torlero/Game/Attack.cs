@@ -148,7 +148,7 @@ namespace Torlero.Game {
 		}
 
 		/// <summary>
-		/// The strength divisor from column 15 scales the given value into power.
+		/// Column 15, as a percentage, scales the given value into power.
 		/// </summary>
 		public void InitAttack(int value) {
 			power = Win.GetNumCent(value, baseExceptionRate);

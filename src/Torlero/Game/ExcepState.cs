@@ -5,7 +5,7 @@ namespace Torlero.Game {
 	public class ExcepState {
 		internal int id; // id
 		internal int accuracy; // do chinh xac
-		internal int time; //  ti le hit
+		internal int time; //  remaining time
 		internal int spare;
 		internal int tickInterval;
 		internal int defense;
@@ -41,7 +41,7 @@ namespace Torlero.Game {
 			int column = 1;
 			id = stateId;
 			accuracy = ExcepState.data.GetValue(stateId, column++);      // ACCURATE
-			time = ExcepState.data.GetValue(stateId, column++);      // RHIT
+			time = ExcepState.data.GetValue(stateId, column++);      // remaining time
 			tickInterval = ExcepState.data.GetValue(stateId, column++);
 			defense = ExcepState.data.GetValue(stateId, column++);
 			speedDown = ExcepState.data.GetValue(stateId, column++);
@@ -64,7 +64,7 @@ namespace Torlero.Game {
 			exp = ExcepState.data.GetValue(stateId, column++);      // EXP
 			gold = ExcepState.data.GetValue(stateId, column++);      // GOLD
 			color = GetColor(this.red, this.green, this.blue, this.alpha); // Color
-			// The starting hit rate is kept so the current one can be changed later and restored.
+			// The starting time is kept as the full duration while time counts down.
 			duration = time;
 			// Get String
 			name = ExcepState.data.GetString(TextName, stateId);

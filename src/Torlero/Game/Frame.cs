@@ -20,7 +20,7 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// Returns null when k is outside menuItems or menuItems is absent.
+		/// Returns null when index is outside menuItems or menuItems is absent.
 		/// </summary>
 		public MenuItem GetMenuItem(int index)
 		{
@@ -50,7 +50,7 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// Throws when _Index is outside rect.
+		/// Throws when index is outside frameRects.
 		/// </summary>
 		public FrameRect GetRect(int index)
 		{

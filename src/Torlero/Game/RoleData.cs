@@ -6,7 +6,7 @@ namespace Torlero.Game
     public class RoleData
     {
         /// <summary>
-        /// Shared across all instances: the role list and slot count are static.
+        /// Index of the current role in roles; static, like the role list and slot count.
         /// </summary>
         internal static int selectedRole;
         internal static int roleCount;

@@ -89,7 +89,7 @@ namespace Torlero.Game
 		}
 		
 		/// <summary>
-		/// 设置物品或技能到数组中
+		/// 清除物品已不在该位置的快捷栏
 		/// </summary>
 		public static void  Reset()
 		{

@@ -63,7 +63,7 @@ namespace Torlero.Game
 		internal int indexOfIni;
 		
 		/// <summary>
-		/// 使用技能的ID
+		/// 快捷栏中的图标编号
 		/// </summary>
 		internal int icon;
 		
@@ -98,7 +98,7 @@ namespace Torlero.Game
 		internal int spenID;
 		
 		/// <summary>
-		/// 技能效果
+		/// 每级减少的CD时间
 		/// </summary>
 		internal int iFun;
 		
@@ -248,10 +248,10 @@ namespace Torlero.Game
 		}
 		
 		/// <summary>
-		/// 获取技能等级用于状态面板
+		/// 获取技能等级带来的攻击加成
 		/// </summary>
-		/// <param name="index">所在职业的第index个技能</param>
-		/// <returns>返回技能等级</returns>
+		/// <param name="index">技能表中的行</param>
+		/// <returns>返回技能等级乘以第6列的值</returns>
 		public static int GetLevelAttack(int index)
 		{
 			int iSortLevel = useSkillCD[index];
@@ -325,7 +325,7 @@ namespace Torlero.Game
 				strRe = strRe + skillData.GetItemName(6) + (needPV - addPV) + "|";
 			}
 
-			//获取需要的道具与数量
+			//获取体力花费、每级减少的CD时间与法力花费
 			for (int j = 6; j < 9; j++)
 			{
 				int iCost = skillData.GetValue(i, j);
