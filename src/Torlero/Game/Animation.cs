@@ -472,7 +472,7 @@ namespace Torlero.Game
 
 		/// <summary>
 		/// Draws every piece of frame "key" at x,y and returns key, or returns 0 when nothing can
-		/// be drawn. Changes to the piece are applied in order: flip, height, scale, stretch, then
+		/// be drawn. Changes to the piece are applied in order: flip, tint, opacity, stretch, then
 		/// rotation.
 		/// </summary>
 		public int Draw(GraphicsJava g, int x, int y, int key, Image[] mImage, int flip)
@@ -528,7 +528,7 @@ namespace Torlero.Game
 				{
 					frameH = this.tintColor;
 				}
-				// A scale other than 100 is passed in the alpha slot of DrawRegion.
+				// An opacity other than 100 is passed in the alpha slot of DrawRegion.
 				if (this.opacity != 100)
 				{
 					alpha = this.opacity;
@@ -566,7 +566,7 @@ namespace Torlero.Game
 					oy = np.y - sh / 2;
 					operAngle += angleRotate;
 				}
-				g.DrawRegion(mImage[(int)this.rects[moduleID].img], (int)this.rects[moduleID].x, (int)this.rects[moduleID].y, (int)this.rects[moduleID].w, (int)this.rects[moduleID].h, x + ox, y + oy, operW, operH, drawFlip, operAngle, alpha, frameH);
+				g.DrawRegion(mImage[this.rects[moduleID].img], this.rects[moduleID].x, this.rects[moduleID].y, this.rects[moduleID].w, this.rects[moduleID].h, x + ox, y + oy, operW, operH, drawFlip, operAngle, alpha, frameH);
 			}
 			// The angle advances once per Draw call and stays within -359 to 359.
 			if (this.angleAdd != 0)
@@ -584,22 +584,21 @@ namespace Torlero.Game
 		public Point GetFlipOff(Rection max, FrameRect f, int nowFlip)
 		{
 			Point offXY = new Point();
-			int flipType = nowFlip;
-			switch (flipType)
+			switch (nowFlip)
 			{
 			case 1:
 			case 3:
-				offXY.y = -(int)(max.h + f.extraHeight);
+				offXY.y = -(max.h + f.extraHeight);
 				break;
 			case 4:
 			case 6:
-				offXY.x = (int)((max.h + f.extraHeight) / 2);
-				offXY.y = -(int)((max.h + f.extraHeight) / 2);
+				offXY.x = (max.h + f.extraHeight) / 2;
+				offXY.y = -((max.h + f.extraHeight) / 2);
 				break;
 			case 5:
 			case 7:
-				offXY.x = -(int)((max.h + f.extraHeight) / 2);
-				offXY.y = -(int)((max.h + f.extraHeight) / 2);
+				offXY.x = -((max.h + f.extraHeight) / 2);
+				offXY.y = -((max.h + f.extraHeight) / 2);
 				break;
 			}
 			return offXY;
@@ -618,9 +617,9 @@ namespace Torlero.Game
 			for (int i = 0; i < pieceCount; i++)
 			{
 				FrameRect f = this.frames[key].GetRect(i);
-				int moduleID = (int)f.moduleID;
-				int ox = (int)f.dx;
-				int oy = (int)f.dy;
+				int moduleID = f.moduleID;
+				int ox = f.dx;
+				int oy = f.dy;
 				minX = Win.GetMin(ox, minX);
 				minY = Win.GetMin(oy, minY);
 				maxX = Win.GetMax(ox + this.rects[moduleID].w, maxX);
@@ -637,39 +636,38 @@ namespace Torlero.Game
 		{
 			int t_x = 0;
 			int t_y = 0;
-			int flip = appliedFlip;
-			switch (flip)
+			switch (appliedFlip)
 			{
 			case 1:
 				if (Win.TransWH(drawFlip))
 				{
-					oy = ~oy + 1 - (int)(r.h + f.extraHeight);
+					oy = ~oy + 1 - (r.h + f.extraHeight);
 				}
 				else
 				{
-					oy = ~oy + 1 - (int)(r.w + f.extraWidth);
+					oy = ~oy + 1 - (r.w + f.extraWidth);
 				}
 				break;
 			case 2:
 				if (Win.TransWH(drawFlip))
 				{
-					ox = ~ox + 1 - (int)(r.w + f.extraWidth);
+					ox = ~ox + 1 - (r.w + f.extraWidth);
 				}
 				else
 				{
-					ox = ~ox + 1 - (int)(r.h + f.extraHeight);
+					ox = ~ox + 1 - (r.h + f.extraHeight);
 				}
 				break;
 			case 3:
 				if (Win.TransWH(drawFlip))
 				{
-					ox = ~ox + 1 - (int)(r.w + f.extraWidth);
-					oy = ~oy + 1 - (int)(r.h + f.extraHeight);
+					ox = ~ox + 1 - (r.w + f.extraWidth);
+					oy = ~oy + 1 - (r.h + f.extraHeight);
 				}
 				else
 				{
-					ox = ~ox + 1 - (int)(r.h + f.extraHeight);
-					oy = ~oy + 1 - (int)(r.w + f.extraWidth);
+					ox = ~ox + 1 - (r.h + f.extraHeight);
+					oy = ~oy + 1 - (r.w + f.extraWidth);
 				}
 				break;
 			case 4:
@@ -683,11 +681,11 @@ namespace Torlero.Game
 				t_y = ox;
 				if (Win.TransWH(drawFlip))
 				{
-					ox = t_x - (int)(r.h + f.extraHeight);
+					ox = t_x - (r.h + f.extraHeight);
 				}
 				else
 				{
-					ox = t_x - (int)(r.w + f.extraWidth);
+					ox = t_x - (r.w + f.extraWidth);
 				}
 				oy = t_y;
 				break;
@@ -696,24 +694,24 @@ namespace Torlero.Game
 				t_y = ox;
 				if (Win.TransWH(drawFlip))
 				{
-					oy = ~t_y + 1 - (int)(r.w + f.extraWidth);
+					oy = ~t_y + 1 - (r.w + f.extraWidth);
 				}
 				else
 				{
-					oy = ~t_y + 1 - (int)(r.h + f.extraHeight);
+					oy = ~t_y + 1 - (r.h + f.extraHeight);
 				}
 				ox = t_x;
 				break;
 			case 7:
 				if (Win.TransWH(drawFlip))
 				{
-					t_x = ~oy + 1 - (int)(r.h + f.extraHeight);
-					t_y = ~ox + 1 - (int)(r.w + f.extraWidth);
+					t_x = ~oy + 1 - (r.h + f.extraHeight);
+					t_y = ~ox + 1 - (r.w + f.extraWidth);
 				}
 				else
 				{
-					t_x = ~oy + 1 - (int)(r.w + f.extraWidth);
-					t_y = ~ox + 1 - (int)(r.h + f.extraHeight);
+					t_x = ~oy + 1 - (r.w + f.extraWidth);
+					t_y = ~ox + 1 - (r.h + f.extraHeight);
 				}
 				ox = t_x;
 				oy = t_y;
@@ -788,29 +786,29 @@ namespace Torlero.Game
 			{
 				return;
 			}
-			int drawingH = (int)this.rects[id].w;
-			int drawingW = (int)this.rects[id].h;
+			int drawingH = this.rects[id].w;
+			int drawingW = this.rects[id].h;
 			if (imgRect != null)
 			{
-				if (imgRect.w < (int)this.rects[id].w)
+				if (imgRect.w < this.rects[id].w)
 				{
 					drawingH = imgRect.w;
 				}
 				else
 				{
-					drawingH = (int)this.rects[id].w;
+					drawingH = this.rects[id].w;
 				}
-				if (imgRect.h < (int)this.rects[id].h)
+				if (imgRect.h < this.rects[id].h)
 				{
 					drawingW = imgRect.h;
 				}
 				else
 				{
-					drawingW = (int)this.rects[id].h;
+					drawingW = this.rects[id].h;
 				}
 			}
-			int limitX = (int)this.rects[id].x;
-			int limitY = (int)this.rects[id].y;
+			int limitX = this.rects[id].x;
+			int limitY = this.rects[id].y;
 			int moduleW = drawingH;
 			int moduleH = drawingW;
 			int drawposX = x;
@@ -819,25 +817,25 @@ namespace Torlero.Game
 			switch (drawStation)
 			{
 			case 1:
-				limitX = (int)(this.rects[id].x + this.rects[id].w) - drawingH;
-				limitY = (int)this.rects[id].y;
+				limitX = (this.rects[id].x + this.rects[id].w) - drawingH;
+				limitY = this.rects[id].y;
 				moduleW = drawingH;
-				moduleH = (int)this.rects[id].h;
-				drawposX = x + (int)this.rects[id].w - drawingH;
+				moduleH = this.rects[id].h;
+				drawposX = x + this.rects[id].w - drawingH;
 				drawposY = y;
 				break;
 			case 2:
-				limitX = (int)this.rects[id].x;
-				limitY = (int)(this.rects[id].y + this.rects[id].h) - drawingW;
-				moduleW = (int)this.rects[id].w;
+				limitX = this.rects[id].x;
+				limitY = (this.rects[id].y + this.rects[id].h) - drawingW;
+				moduleW = this.rects[id].w;
 				moduleH = drawingW;
 				drawposX = x;
-				drawposY = y + (int)this.rects[id].h - drawingW;
+				drawposY = y + this.rects[id].h - drawingW;
 				break;
 			case 3:
 				break;
 			}
-			g.DrawRegion(this.imgs[(int)this.rects[id].img], limitX, limitY, moduleW, moduleH, drawposX, drawposY, 0, 0, closeness, flip, scale, rotateAngle);
+			g.DrawRegion(this.imgs[this.rects[id].img], limitX, limitY, moduleW, moduleH, drawposX, drawposY, 0, 0, closeness, flip, scale, rotateAngle);
 		}
 
 		public void DrawModule(GraphicsJava g, int x, int y, int id, int closeness, bool isCenter)
@@ -846,13 +844,12 @@ namespace Torlero.Game
 			{
 				return;
 			}
-			Win.DrawRegion(g, this.imgs[(int)this.rects[id].img], (int)this.rects[id].x, (int)this.rects[id].y, (int)this.rects[id].w, (int)this.rects[id].h, x, y, (int)closeness, isCenter);
+			Win.DrawRegion(g, this.imgs[this.rects[id].img], this.rects[id].x, this.rects[id].y, this.rects[id].w, this.rects[id].h, x, y, closeness, isCenter);
 		}
 
 		public Rection GetRectTrans(Rection rect)
 		{
-			Rection tempRect = null;
-			return tempRect;
+			return null;
 		}
 
 		/// <summary>
@@ -864,7 +861,7 @@ namespace Torlero.Game
 			{
 				return tempFlip;
 			}
-			return (int)Animation.FlipList[tempFlip][sourceFlip];
+			return Animation.FlipList[tempFlip][sourceFlip];
 		}
 
 		/// <summary>
@@ -883,7 +880,7 @@ namespace Torlero.Game
 				this.curFrameID = this.actions[this.curCycleID].frames[this.curFrame];
 			}
 			this.drawCount++;
-			if (this.drawCount % (int)this.drawSpeed == 0)
+			if (this.drawCount % this.drawSpeed == 0)
 			{
 				this.curFrame++;
 				this.drawCount = 0;
@@ -903,7 +900,7 @@ namespace Torlero.Game
 		public void Update()
 		{
 			this.drawCount++;
-			if (this.drawCount % ((int)this.drawSpeed + this.addSP) == 0)
+			if (this.drawCount % (this.drawSpeed + this.addSP) == 0)
 			{
 				if (this.stopFrame > 0)
 				{
@@ -953,11 +950,11 @@ namespace Torlero.Game
 			if (this.frames != null && frame >= 0 && frame < this.frames.Length)
 			{
 				FrameRect f = this.frames[frame].GetRect(pieceIndex);
-				int x = (int)f.dx;
-				int y = (int)f.dy;
-				int moduleID = (int)f.moduleID;
-				int w = (int)this.rects[moduleID].w;
-				int h = (int)this.rects[moduleID].h;
+				int x = f.dx;
+				int y = f.dy;
+				int moduleID = f.moduleID;
+				int w = this.rects[moduleID].w;
+				int h = this.rects[moduleID].h;
 				return new Rection(x, y, w, h);
 			}
 			return null;
@@ -990,8 +987,7 @@ namespace Torlero.Game
 						int w = this.frames[cycle].attackRect.w;
 						int h = this.frames[cycle].attackRect.h;
 						x = ~x + 1 - w;
-						Rection r = new Rection(x, y, w, h);
-						return r;
+						return new Rection(x, y, w, h);
 					}
 				}
 			}
@@ -1014,8 +1010,7 @@ namespace Torlero.Game
 					int w = this.frames[cycle].bodyRect.w;
 					int h = this.frames[cycle].bodyRect.h;
 					x = ~x + 1 - w;
-					Rection r = new Rection(x, y, w, h);
-					return r;
+					return new Rection(x, y, w, h);
 				}
 			}
 			return null;
@@ -1072,12 +1067,12 @@ namespace Torlero.Game
 			for (int i = 0; i < numAll; i++)
 			{
 				FrameRect f = this.frames[frameID].GetRect(i);
-				int moduleID = (int)f.moduleID;
-				int ox = (int)f.dx;
-				int oy = (int)f.dy;
+				int moduleID = f.moduleID;
+				int ox = f.dx;
+				int oy = f.dy;
 				int moduleW = this.rects[moduleID].w;
 				int moduleH = this.rects[moduleID].h;
-				int flip = (int)f.flip;
+				int flip = f.flip;
 				if (!MyUtil.TransWH(flip))
 				{
 					int t = moduleW;

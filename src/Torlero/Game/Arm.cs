@@ -628,7 +628,7 @@ public class Arm
 
 		if (this.effectRate > 0) {
 			builder.Append(armData.GetItemName(28) + "{0" + this.effectRate + "%}");
-			String stateName = ExcepState.data.GetString(0, this.effectState);
+			String stateName = ExcepState.data.GetString(ExcepState.TextName, this.effectState);
 			builder.Append    (armData.GetItemName(29) +     "{0" + stateName + "}|");
 		}
 
@@ -703,8 +703,7 @@ public class Arm
 	public static Arm GetSelectOpArm(int type, ArrayList source) {
 		ArrayList list = GetGoodsList(type, source);
 		if (MyUtil.IsVectorOut(Menu.iconIndex, list) == false) {
-			Arm arm = (Arm)list[Menu.iconIndex];
-			return arm;
+			return (Arm)list[Menu.iconIndex];
 		}
 
 		return null;
@@ -778,7 +777,7 @@ public class Arm
 	/// Defaults to mode 1 (sellPriceMode), which shows the buy price.
 	/// </summary>
 	public void InitTxt(int width) {
-		this.InitTxt(width, 1);
+		this.InitTxt(width, sellPriceMode);
 	}
 	/// <summary>
 	/// types is a '+'-separated id list. Rows are matched on column 2, which UpdataBase stores as
@@ -824,8 +823,7 @@ public class Arm
 				}
 			}
 
-			int[] ids = null;
-			ids = new int[found];
+			int[] ids = new int[found];
 			System.IO.MemoryStream source = new System.IO.MemoryStream(buffer.
 				     ToArray());
 			DataInputStream input = new DataInputStream(source);

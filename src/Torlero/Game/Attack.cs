@@ -101,12 +101,12 @@ namespace Torlero.Game {
 				SetExcetp(baseExceptionId, baseExceptionRate, 0);
 			}
 			// get String
-			approachName = Attack.data.DataIndex[0][attackId];
-			detail = Attack.data.DataIndex[1][attackId];
+			approachName = Attack.data.DataIndex[TextInfo][attackId];
+			detail = Attack.data.DataIndex[TextDetail][attackId];
 			if (setIndex) {
 				knockMode = attackIndex;
 				if (plays != null) {
-					if (((Animation) plays).roleId == 0) {
+					if (plays.roleId == 0) {
 						this.animationValue = 1;
 					} else {
 						this.animationValue = plays.animationValue;
@@ -148,7 +148,7 @@ namespace Torlero.Game {
 		}
 
 		/// <summary>
-		/// The strength divisor from column 15 scales the given value into power.
+		/// Column 15, as a percentage, scales the given value into power.
 		/// </summary>
 		public void InitAttack(int value) {
 			power = Win.GetNumCent(value, baseExceptionRate);

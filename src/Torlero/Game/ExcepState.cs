@@ -5,7 +5,7 @@ namespace Torlero.Game {
 	public class ExcepState {
 		internal int id; // id
 		internal int accuracy; // do chinh xac
-		internal int time; //  ti le hit
+		internal int time; //  remaining time
 		internal int spare;
 		internal int tickInterval;
 		internal int defense;
@@ -41,7 +41,7 @@ namespace Torlero.Game {
 			int column = 1;
 			id = stateId;
 			accuracy = ExcepState.data.GetValue(stateId, column++);      // ACCURATE
-			time = ExcepState.data.GetValue(stateId, column++);      // RHIT
+			time = ExcepState.data.GetValue(stateId, column++);      // remaining time
 			tickInterval = ExcepState.data.GetValue(stateId, column++);
 			defense = ExcepState.data.GetValue(stateId, column++);
 			speedDown = ExcepState.data.GetValue(stateId, column++);
@@ -64,11 +64,11 @@ namespace Torlero.Game {
 			exp = ExcepState.data.GetValue(stateId, column++);      // EXP
 			gold = ExcepState.data.GetValue(stateId, column++);      // GOLD
 			color = GetColor(this.red, this.green, this.blue, this.alpha); // Color
-			// The starting hit rate is kept so the current one can be changed later and restored.
+			// The starting time is kept as the full duration while time counts down.
 			duration = time;
 			// Get String
-			name = ExcepState.data.GetString(0, stateId);
-			info = ExcepState.data.GetString(1, stateId);
+			name = ExcepState.data.GetString(TextName, stateId);
+			info = ExcepState.data.GetString(TextInfo, stateId);
 		}
 
 		/// <summary>
@@ -76,8 +76,7 @@ namespace Torlero.Game {
 		/// give 0xFF102030.
 		/// </summary>
 		public static int GetColor(int red, int green, int blue, int alpha) {
-			int argb = ((alpha & 0xff) << 24 | (red & 0xff) << 16 | (green & 0xff) << 8 | blue & 0xff);
-			return argb;
+			return ((alpha & 0xff) << 24 | (red & 0xff) << 16 | (green & 0xff) << 8 | blue & 0xff);
 		}
 
 		internal const byte Type0 = 0;
