@@ -147,17 +147,17 @@ namespace Torlero.Game
 			}
 			switch (key)
 			{
-			case 5:
-			case 53:
+			case MCanvas.KEY_FIRE:
+			case MCanvas.KEY_NUM5:
 				RoleAttack();
 				break;
-			case 49:
-			case 51:
-			case 55:
-			case 57:
+			case MCanvas.KEY_NUM1:
+			case MCanvas.KEY_NUM3:
+			case MCanvas.KEY_NUM7:
+			case MCanvas.KEY_NUM9:
 				SetKey.UseSetKey("1379".IndexOf((char)key));
 				break;
-			case 48:
+			case MCanvas.KEY_NUM0:
 				if (rage >= 100 && player.rageLock == 0)
 				{
 					GameToMsg(6);

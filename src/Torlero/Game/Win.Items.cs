@@ -95,21 +95,21 @@ namespace Torlero.Game
 					}
 				}
 			}
-			else if (key == 5 && m.menuName == "skill")
+			else if (key == MCanvas.KEY_FIRE && m.menuName == "skill")
 			{
 				for (slot = 0; slot < 5 && SetKey.SetKeyList[slot] != null; slot++)
 				{
 				}
 			}
-			else if (key == 5)
+			else if (key == MCanvas.KEY_FIRE)
 			{
 				cmd = m.menuName == "bag" ? "使用" : m.menuName == "record" ? "领取" : m.menuName != "shop" ? null : itemSide == 1 ? "购买" : "出售";
 			}
-			else if (key == 7)
+			else if (key == MCanvas.KEY_ENTER)
 			{
 				cmd = "关闭";
 			}
-			else if (key >= 1 && key <= 4)
+			else if (key >= MCanvas.KEY_UP && key <= MCanvas.KEY_RIGHT)
 			{
 				MoveItem(m, key);
 			}
@@ -181,11 +181,11 @@ namespace Torlero.Game
 			MenuItem it = m.GetMenuItem(10);
 			if (it != null && it.menu != null)
 			{
-				if (key == 1)
+				if (key == MCanvas.KEY_UP)
 				{
 					it.menu.ItemUP(0);
 				}
-				if (key == 2)
+				if (key == MCanvas.KEY_DOWN)
 				{
 					it.menu.ItemNext(it.menu.items.Length - it.menu.visibleCount);
 				}
@@ -197,7 +197,7 @@ namespace Torlero.Game
 				it = (MenuItem)items[i];
 				if (it.type == 6 && it.menu != null && (it.menu.icons == MENU_ARM) == (itemSide != 1))
 				{
-					int n = Menu.iconIndex + (key == 1 ? -it.menu.columns : key == 2 ? it.menu.columns : key == 3 ? -1 : 1);
+					int n = Menu.iconIndex + (key == MCanvas.KEY_UP ? -it.menu.columns : key == MCanvas.KEY_DOWN ? it.menu.columns : key == MCanvas.KEY_LEFT ? -1 : 1);
 					if (n >= 0 && n < it.menu.icons.Count)
 					{
 						Menu.iconIndex = n;

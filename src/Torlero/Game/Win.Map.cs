@@ -265,16 +265,16 @@ namespace Torlero.Game
 			KeyFight(key, down);
 			switch (key)
 			{
-			case 1:
+			case MCanvas.KEY_UP:
 				MCanvas.upHeld = down;
 				break;
-			case 2:
+			case MCanvas.KEY_DOWN:
 				MCanvas.downHeld = down;
 				break;
-			case 3:
+			case MCanvas.KEY_LEFT:
 				MCanvas.leftHeld = down;
 				break;
-			case 4:
+			case MCanvas.KEY_RIGHT:
 				MCanvas.rightHeld = down;
 				break;
 			}

@@ -71,14 +71,14 @@ namespace Torlero.Game
 		/// </summary>
 		public bool TalkKeyPressed(int key)
 		{
-			bool ok = key == 5 || key == 6 || key == 53;
+			bool ok = key == MCanvas.KEY_FIRE || key == MCanvas.KEY_SELECT || key == MCanvas.KEY_NUM5;
 			if (msgId != 0)
 			{
 				if (ok)
 				{
 					GameMain.instance.exitGame();
 				}
-				if (ok || key == 7)
+				if (ok || key == MCanvas.KEY_ENTER)
 				{
 					GameToMsg(msgId);
 				}
@@ -97,7 +97,7 @@ namespace Torlero.Game
 				}
 				return true;
 			}
-			if (Message.messages.Count > 0 && ((Message)Message.messages[0]).time == -1 && (ok || key == 7))
+			if (Message.messages.Count > 0 && ((Message)Message.messages[0]).time == -1 && (ok || key == MCanvas.KEY_ENTER))
 			{
 				((Message)Message.messages[0]).HideDialog();
 				return true;
@@ -116,7 +116,7 @@ namespace Torlero.Game
 				TouchGame.TouchGameState(x, y);
 				return true;
 			}
-			return says.Count > 0 && TalkKeyPressed(5);
+			return says.Count > 0 && TalkKeyPressed(MCanvas.KEY_FIRE);
 		}
 
 		/// <summary>
