@@ -46,12 +46,12 @@ namespace Torlero.Game
 			switch (script.type)
 			{
 				
-				case 0: 
+				case TypeDoor: 
 					// Door types also register a door marker at the centre of the zone.
 					Win.AddDoor(script.areaX + script.areaWidth / 2, script.areaY + script.areaHeight / 2, script.type);
 					break;
 				
-				case 1: 
+				case TypeExit: 
 					Win.AddDoor(script.areaX + script.areaWidth / 2, script.areaY + script.areaHeight / 2, script.type);
 					break;
 				
@@ -97,15 +97,15 @@ namespace Torlero.Game
 					switch (kind)
 					{
 						
-						case 2: 
-						case 3: 
+						case TypeTrigger: 
+						case TypeEvent: 
 							Win.LoadScript(Win.scriptPath + "/" + script.name + ".ms");
 							continue;
 						
-						case 0: 
+						case TypeDoor: 
 							break;
 						
-						case 1: 
+						case TypeExit: 
 							break;
 						
 						default: 
@@ -114,7 +114,7 @@ namespace Torlero.Game
 					}
 					// Type-0 doors stay inactive while Win.doorDelay is positive, which matches the skip
 					// in Draw.
-					if (script.type == 0 && Win.doorDelay > 0)
+					if (script.type == TypeDoor && Win.doorDelay > 0)
 					{
 						continue;
 					}
@@ -196,21 +196,21 @@ namespace Torlero.Game
 				switch (script.type)
 				{
 					
-					case 2: 
-					case 3: 
+					case TypeTrigger: 
+					case TypeEvent: 
 						continue;
 					
-					case 0: 
+					case TypeDoor: 
 						break;
 					
-					case 1: 
+					case TypeExit: 
 						break;
 					
 					default: 
 						continue;
 					
 				}
-				if (script.type == 0 && Win.doorDelay > 0)
+				if (script.type == TypeDoor && Win.doorDelay > 0)
 				{
 					continue;
 				}

@@ -52,7 +52,7 @@ namespace Torlero.Game
 		/// </summary>
 		public void KillNpc(Plays p)
 		{
-			if (p.isDead || p.type == 0)
+			if (p.isDead || p.type == Plays.TypeRole)
 			{
 				return;
 			}
@@ -66,7 +66,7 @@ namespace Torlero.Game
 			p.liftLength = 3;
 			p.fallLength = 10;
 			p.state = 4;
-			if (p.type != 1)
+			if (p.type != Plays.TypeEnemy)
 			{
 				return;
 			}
@@ -177,7 +177,7 @@ namespace Torlero.Game
 		/// </summary>
 		static void NpcAI(Plays p)
 		{
-			if (p.type != 1 || p.isDead || p.isActing || p.scriptRunState != 0 || p.state > 1 || !p.isActive || !p.IsAIRun() || !p.IsUpdata() || player.isDead)
+			if (p.type != Plays.TypeEnemy || p.isDead || p.isActing || p.scriptRunState != 0 || p.state > 1 || !p.isActive || !p.IsAIRun() || !p.IsUpdata() || player.isDead)
 			{
 				return;
 			}

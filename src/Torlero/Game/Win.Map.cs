@@ -206,8 +206,8 @@ namespace Torlero.Game
 					animations.RemoveAt(i);
 				}
 			}
-			Script.ScriptChick(2, 3);
-			Script.ScriptChick(0, 1);
+			Script.ScriptChick(Script.TypeTrigger, Script.TypeEvent);
+			Script.ScriptChick(Script.TypeDoor, Script.TypeExit);
 			if (doorDelay > 0)
 			{
 				doorDelay--;

@@ -119,7 +119,7 @@ namespace Torlero.Game
 				a.worldX = GetIntParam(line, 2, p);
 				a.worldY = GetIntParam(line, 3, p);
 				a.SetType2(GetIntParam(line, 4, p));
-				if (a.type == 0)
+				if (a.type == Plays.TypeRole)
 				{
 					player = a;
 				}
