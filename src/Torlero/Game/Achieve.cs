@@ -86,7 +86,7 @@ namespace Torlero.Game
 				int row = i;
 				bool reached = false;
 				// Only unopened achievements are checked, so the message below is shown once.
-				if (achieve.state != 0)
+				if (achieve.state != STATE_NO_OPEN)
 				{
 					continue;
 				}
@@ -144,7 +144,7 @@ namespace Torlero.Game
 				{
 					int minHours = achieveData.GetValue(row, 7);
 					// Compares against whole hours of play time only.
-					if (Win.GetGamePlayTime(0) >= minHours)
+					if (Win.GetGamePlayTime(INDEX_TIME_HOUR) >= minHours)
 					{
 						reached = true;
 					}
@@ -274,11 +274,11 @@ namespace Torlero.Game
 		public static string GetAchieveAll()
 		{
 			string text = string.Empty;
-			int gamePlayTime = Win.GetGamePlayTime(0);
+			int gamePlayTime = Win.GetGamePlayTime(INDEX_TIME_HOUR);
 			// Minutes and seconds are taken modulo 60; hours and minutes are omitted when zero,
 			// seconds always shown. "+" separates display lines.
-			int minutes = Win.GetGamePlayTime(1) % 60;
-			int seconds = Win.GetGamePlayTime(2) % 60;
+			int minutes = Win.GetGamePlayTime(INDEX_TIME_MINUTE) % 60;
+			int seconds = Win.GetGamePlayTime(INDEX_TIME_SEC) % 60;
 			text += "游戏时间：";
 			if (gamePlayTime > 0)
 			{

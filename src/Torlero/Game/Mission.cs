@@ -63,9 +63,9 @@ namespace Torlero.Game
 			// Every mission field is read from row idx of AMSSqlTable, so InitData must have run
 			// first; column numbers here match the ID/MIS_* constants only for columns 0 to 3.
 			id = idx;
-			mstPicStand = AMSSqlTable.GetValue(idx, 1);
-			mstAchieveID = AMSSqlTable.GetValue(idx, 2);
-			mstNum = AMSSqlTable.GetValue(idx, 3);
+			mstPicStand = AMSSqlTable.GetValue(idx, MIS_PicStand);
+			mstAchieveID = AMSSqlTable.GetValue(idx, MIS_AchieveID);
+			mstNum = AMSSqlTable.GetValue(idx, MIS_Num);
 			mstValue = AMSSqlTable.GetValue(idx, 4);
 			mstBound = AMSSqlTable.GetValue(idx, 5);
 			mstState = AMSSqlTable.GetValue(idx, 6);

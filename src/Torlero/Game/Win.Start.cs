@@ -89,7 +89,7 @@ namespace Torlero.Game
 
 		public void Run()
 		{
-			long now = DateTime.Now.Ticks / 10000;
+			long now = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
 			if (lastTick != 0 && gameMode != 29)
 			{
 				playTime += now - lastTick;
