@@ -50,18 +50,18 @@ namespace Torlero.Game
 			StaticBuf = Win.LoadRes(filename);
 			// Header bytes 0-1 are the total column count and bytes 2-3 the row count, both
 			// big-endian; e.g. 0x00 0x0C gives 12.
-			DataCNum = (int)StaticBuf[0] << 8 | (StaticBuf[1] & 255);
-			DataLineNum = (int)StaticBuf[2] << 8 | (StaticBuf[3] & 255);
+			DataCNum = StaticBuf[0] << 8 | (StaticBuf[1] & 255);
+			DataLineNum = StaticBuf[2] << 8 | (StaticBuf[3] & 255);
 			// Byte 4 is the number of stored columns; each of the next DataLen bytes is that
 			// column's width, so their sum is the row width.
-			DataLen = (int)StaticBuf[4];
+			DataLen = StaticBuf[4];
 			DataByte = new byte[DataLen];
 			// Row data starts right after the width bytes; e.g. 3 columns gives offset 8.
 			DataOffset = headerSize + DataLen;
 			for (int i = 0; i < DataByte.Length; i++)
 			{
 				DataByte[i] = StaticBuf[i + headerSize];
-				DataRow += (int)DataByte[i];
+				DataRow += DataByte[i];
 			}
 			// Columns beyond the stored ones are index-name columns that live in the text trailer,
 			// not in the rows.
@@ -228,7 +228,7 @@ namespace Torlero.Game
 				result = (sbyte)StaticBuf[position];
 				break;
 			case 2:
-				result = (int)StaticBuf[position] << 8 | (StaticBuf[position + 1] & 255);
+				result = StaticBuf[position] << 8 | (StaticBuf[position + 1] & 255);
 				break;
 			case 4:
 				result = (StaticBuf[position] & 255) << 24 | (StaticBuf[position + 1] & 255) << 16 | (StaticBuf[position + 2] & 255) << 8 | (StaticBuf[position + 3] & 255);

@@ -40,7 +40,7 @@ namespace Torlero.Game
 			this.name = name;
 			rect = new Rection(x, y, width, height);
 		}
-		internal static System.Collections.ArrayList scripts = new System.Collections.ArrayList();
+		internal static ArrayList scripts = new ArrayList();
 		public static void AddScript(Script script)
 		{
 			switch (script.type)

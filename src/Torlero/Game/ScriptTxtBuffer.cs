@@ -11,7 +11,7 @@ namespace Torlero.Game
 		/// <summary>
 		/// 缓存的string大小
 		/// </summary>
-		internal static System.Collections.ArrayList buffList = new System.Collections.ArrayList();
+		internal static ArrayList buffList = new ArrayList();
 		/// <summary>
 		/// Number of slots InitScriptTxtBuffer fills; any index at or above this is ignored by the
 		/// accessors below.
