@@ -83,7 +83,6 @@ namespace Torlero.Game
 			{
 				Achieve achieve = (Achieve)achieveList[i];
 				// List position equals the data row, so i is used directly as the row index.
-				int row = i;
 				bool reached = false;
 				// Only unopened achievements are checked, so the message below is shown once.
 				if (achieve.state != STATE_NO_OPEN)
@@ -94,8 +93,8 @@ namespace Torlero.Game
 				{
 				case 0:
 				{
-					int roleId = achieveData.GetValue(row, 2);
-					int minLevel = achieveData.GetValue(row, 3);
+					int roleId = achieveData.GetValue(i, 2);
+					int minLevel = achieveData.GetValue(i, 3);
 					if (RoleData.selectedRole == roleId && Win.player.level >= minLevel)
 					{
 						reached = true;
@@ -104,7 +103,7 @@ namespace Torlero.Game
 				}
 				case 1:
 				{
-					int minMoney = achieveData.GetValue(row, 4);
+					int minMoney = achieveData.GetValue(i, 4);
 					if (Win.money >= minMoney)
 					{
 						reached = true;
@@ -115,8 +114,8 @@ namespace Torlero.Game
 				{
 					// Column 5 is the target count and column 6 picks which counter it is compared
 					// with: 0 deaths, 1 monsters, 2 bosses.
-					int targetCount = achieveData.GetValue(row, 5);
-					int counterKind = achieveData.GetValue(row, 6);
+					int targetCount = achieveData.GetValue(i, 5);
+					int counterKind = achieveData.GetValue(i, 6);
 					switch (counterKind)
 					{
 					case 0:
@@ -142,7 +141,7 @@ namespace Torlero.Game
 				}
 				case 3:
 				{
-					int minHours = achieveData.GetValue(row, 7);
+					int minHours = achieveData.GetValue(i, 7);
 					// Compares against whole hours of play time only.
 					if (Win.GetGamePlayTime(INDEX_TIME_HOUR) >= minHours)
 					{
@@ -152,7 +151,7 @@ namespace Torlero.Game
 				}
 				case 4:
 				{
-					int minSkillUses = achieveData.GetValue(row, 9);
+					int minSkillUses = achieveData.GetValue(i, 9);
 					if (calcUseSkillCount >= minSkillUses)
 					{
 						reached = true;
@@ -161,7 +160,7 @@ namespace Torlero.Game
 				}
 				case 5:
 				{
-					int minRecoveries = achieveData.GetValue(row, 10);
+					int minRecoveries = achieveData.GetValue(i, 10);
 					if (calcRecoverCount >= minRecoveries)
 					{
 						reached = true;
@@ -170,7 +169,7 @@ namespace Torlero.Game
 				}
 				case 6:
 				{
-					int minItemUses = achieveData.GetValue(row, 11);
+					int minItemUses = achieveData.GetValue(i, 11);
 					if (calcUseItemCount >= minItemUses)
 					{
 						reached = true;
@@ -179,7 +178,7 @@ namespace Torlero.Game
 				}
 				case 7:
 				{
-					int minTeammates = achieveData.GetValue(row, 12);
+					int minTeammates = achieveData.GetValue(i, 12);
 					// Reads calcTeammateCount of this class (Win has no copy).
 					if (Achieve.calcTeammateCount >= minTeammates)
 					{
@@ -195,7 +194,7 @@ namespace Torlero.Game
 				if (reached)
 				{
 					achieve.state = STATE_OPEN;
-					string achieveName = achieveData.GetString(0, row);
+					string achieveName = achieveData.GetString(0, i);
 					SoftMessage.AddMessage("完成成就:{1" + achieveName + "}");
 				}
 			}
@@ -257,9 +256,8 @@ namespace Torlero.Game
 
 		public static string GetAchieveStates(int i)
 		{
-			int achieveState = IsAchieveOK(i);
 			string result = string.Empty;
-			switch (achieveState)
+			switch (IsAchieveOK(i))
 			{
 			case STATE_OPEN:
 				result = "已达成";
@@ -289,20 +287,13 @@ namespace Torlero.Game
 				text = text + minutes + "分钟";
 			}
 			text = text + seconds + "秒+";
-			string value = text;
-			text = value + "金钱：" + Win.money + "+";
-			value = text;
-			text = value + "杀怪数量：" + calcKillMonsterCount + "+";
-			value = text;
-			text = value + "杀BOSS数量：" + calcKillBossCount + "+";
-			value = text;
-			text = value + "主角死亡次数：" + calcRoleDeadCount + "+";
-			value = text;
-			text = value + "技能使用次数：" + calcUseSkillCount + "+";
-			value = text;
-			text = value + "恢复生命次数：" + calcRecoverCount + "+";
-			value = text;
-			text = value + "队友出场次数：" + Achieve.calcTeammateCount + "+";
+			text = text + "金钱：" + Win.money + "+";
+			text = text + "杀怪数量：" + calcKillMonsterCount + "+";
+			text = text + "杀BOSS数量：" + calcKillBossCount + "+";
+			text = text + "主角死亡次数：" + calcRoleDeadCount + "+";
+			text = text + "技能使用次数：" + calcUseSkillCount + "+";
+			text = text + "恢复生命次数：" + calcRecoverCount + "+";
+			text = text + "队友出场次数：" + Achieve.calcTeammateCount + "+";
 			return text;
 		}
 

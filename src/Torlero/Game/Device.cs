@@ -38,8 +38,7 @@ namespace Torlero.Game {
 		/// Returns the application property for the key; empty when not available.
 		/// </summary>
 		public static String GetAppProperty(String key) {
-			String property = String.Empty;
-			return property;
+			return String.Empty;
 		}
 	}
 }

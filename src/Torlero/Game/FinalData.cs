@@ -106,21 +106,19 @@ namespace Torlero.Game
 					{
 						DataIndex[k] = new string[DataLineNum];
 					}
-					int indexCount = DataOffSet;
-					int indexColumns = indexCount;
 					// Only 1 to 4 index columns are filled; any other count leaves every DataIndex
 					// entry null.
-					if (indexColumns != 1)
+					if (DataOffSet != 1)
 					{
-						if (indexColumns == 2)
+						if (DataOffSet == 2)
 						{
 							Win.LoadIniInfo(indexText, DataIndex[0], DataIndex[1], null, null, ';');
 						}
-						else if (indexColumns == 3)
+						else if (DataOffSet == 3)
 						{
 							Win.LoadIniInfo(indexText, DataIndex[0], DataIndex[1], DataIndex[2], null, ';');
 						}
-						else if (indexColumns == 4)
+						else if (DataOffSet == 4)
 						{
 							Win.LoadIniInfo(indexText, DataIndex[0], DataIndex[1], DataIndex[2], DataIndex[3], ';');
 						}

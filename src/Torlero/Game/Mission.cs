@@ -157,11 +157,9 @@ namespace Torlero.Game
 		/// </summary>
 		public static void AddMission(int mId)
 		{
-			string str = AMSSqlTable.GetString(0, mId);
+			AMSSqlTable.GetString(0, mId);
 			Win.SetValues("M" + mId, 1);
-			int[] entry = new int[1];
-			entry[0] = mId;
-			mstSql.Add(entry);
+			mstSql.Add(new int[] { mId });
 		}
 
 		/// <summary>
@@ -271,8 +269,7 @@ namespace Torlero.Game
 		public static int GetNextMissionID(int lastMissionID)
 		{
 			int[] missionGroup = GetMissionGroup(lastMissionID);
-			int missionUnOKID = GetMissionUnOKID(missionGroup);
-			return missionUnOKID;
+			return GetMissionUnOKID(missionGroup);
 		}
 
 		/// <summary>
@@ -286,9 +283,7 @@ namespace Torlero.Game
 			{
 				if (AMSSqlTable.GetValue(i, 1) == downMissionID)
 				{
-					int[] entry = new int[1];
-					entry[0] = i;
-					arrayList.Add(entry);
+					arrayList.Add(new int[] { i });
 				}
 			}
 			int[] ids = new int[arrayList.Count];

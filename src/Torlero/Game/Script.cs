@@ -93,8 +93,7 @@ namespace Torlero.Game
 					int mapX = Win.player.GetMapX();
 					int mapY = Win.player.GetMapY();
 					int margin, left, top, width, height;
-					int kind = script.type;
-					switch (kind)
+					switch (script.type)
 					{
 						
 						case TypeTrigger: 

@@ -60,8 +60,7 @@ namespace Torlero.Game
 		{
 			for (int i = 0; i < BUFF_NUM; i++)
 			{
-				System.String buffStr = System.String.Empty;
-				buffList[i] = buffStr;
+				buffList[i] = System.String.Empty;
 			}
 		}
 
@@ -77,8 +76,7 @@ namespace Torlero.Game
 				return;
 			}
 			
-			System.String buffStr = System.String.Empty;
-			buffList[index] = buffStr;
+			buffList[index] = System.String.Empty;
 		}
 
 		/// <summary>
@@ -127,8 +125,7 @@ namespace Torlero.Game
 				// An out-of-range index reads as an empty string, the same as an unused slot.
 				return System.String.Empty;
 			}
-			System.String buffStr = (System.String)buffList[index];
-			return buffStr;
+			return (System.String)buffList[index];
 		}
 	}
 }
