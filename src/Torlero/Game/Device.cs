@@ -19,7 +19,7 @@ namespace Torlero.Game {
 		}
 
 		/// <summary>
-		/// test Device.MODEL =String. param x if false return false
+		/// test Device.model =String. param name if false return false
 		/// </summary>
 		/// <param name="name"></param>
 		/// <returns></returns>

@@ -23,7 +23,7 @@ namespace Torlero.Game
 		// 行数
 		internal int DataLineNum;
 
-		// 字段总字节数
+		// 存储的字段数
 		internal int DataLen;
 
 		// 字段字节数组
@@ -261,7 +261,7 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// Byte offset of column j inside a row, the sum of the widths before it; e.g. widths 1,2,4
+		/// Byte offset of the column inside a row, the sum of the widths before it; e.g. widths 1,2,4
 		/// give 0,1,3.
 		/// </summary>
 		private int GetOffSet(int column)

@@ -9,7 +9,7 @@ namespace Torlero.Game
 	public class ScriptTxtBuffer
 	{
 		/// <summary>
-		/// 缓存的string大小
+		/// 缓存的string列表
 		/// </summary>
 		internal static ArrayList buffList = new ArrayList();
 		/// <summary>

@@ -96,7 +96,7 @@ namespace Torlero.Game
 		
 		/// <summary>
 		/// 播放声音特效
-		/// 均衡播放times次
+		/// times 0 restarts the sound; otherwise a sound already playing is left alone.
 		/// </summary>
 		/// <param name="soundName"></param>
 		/// <param name="times"></param>
