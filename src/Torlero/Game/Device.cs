@@ -19,7 +19,7 @@ namespace Torlero.Game {
 		}
 
 		/// <summary>
-		/// test Device.MODEL =String. param x if false return false
+		/// test Device.model =String. param name if false return false
 		/// </summary>
 		/// <param name="name"></param>
 		/// <returns></returns>
@@ -38,8 +38,7 @@ namespace Torlero.Game {
 		/// Returns the application property for the key; empty when not available.
 		/// </summary>
 		public static String GetAppProperty(String key) {
-			String property = String.Empty;
-			return property;
+			return String.Empty;
 		}
 	}
 }

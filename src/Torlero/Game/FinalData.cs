@@ -23,7 +23,7 @@ namespace Torlero.Game
 		// 行数
 		internal int DataLineNum;
 
-		// 字段总字节数
+		// 存储的字段数
 		internal int DataLen;
 
 		// 字段字节数组
@@ -50,18 +50,18 @@ namespace Torlero.Game
 			StaticBuf = Win.LoadRes(filename);
 			// Header bytes 0-1 are the total column count and bytes 2-3 the row count, both
 			// big-endian; e.g. 0x00 0x0C gives 12.
-			DataCNum = (int)StaticBuf[0] << 8 | (StaticBuf[1] & 255);
-			DataLineNum = (int)StaticBuf[2] << 8 | (StaticBuf[3] & 255);
+			DataCNum = StaticBuf[0] << 8 | (StaticBuf[1] & 255);
+			DataLineNum = StaticBuf[2] << 8 | (StaticBuf[3] & 255);
 			// Byte 4 is the number of stored columns; each of the next DataLen bytes is that
 			// column's width, so their sum is the row width.
-			DataLen = (int)StaticBuf[4];
+			DataLen = StaticBuf[4];
 			DataByte = new byte[DataLen];
 			// Row data starts right after the width bytes; e.g. 3 columns gives offset 8.
 			DataOffset = headerSize + DataLen;
 			for (int i = 0; i < DataByte.Length; i++)
 			{
 				DataByte[i] = StaticBuf[i + headerSize];
-				DataRow += (int)DataByte[i];
+				DataRow += DataByte[i];
 			}
 			// Columns beyond the stored ones are index-name columns that live in the text trailer,
 			// not in the rows.
@@ -106,21 +106,19 @@ namespace Torlero.Game
 					{
 						DataIndex[k] = new string[DataLineNum];
 					}
-					int indexCount = DataOffSet;
-					int indexColumns = indexCount;
 					// Only 1 to 4 index columns are filled; any other count leaves every DataIndex
 					// entry null.
-					if (indexColumns != 1)
+					if (DataOffSet != 1)
 					{
-						if (indexColumns == 2)
+						if (DataOffSet == 2)
 						{
 							Win.LoadIniInfo(indexText, DataIndex[0], DataIndex[1], null, null, ';');
 						}
-						else if (indexColumns == 3)
+						else if (DataOffSet == 3)
 						{
 							Win.LoadIniInfo(indexText, DataIndex[0], DataIndex[1], DataIndex[2], null, ';');
 						}
-						else if (indexColumns == 4)
+						else if (DataOffSet == 4)
 						{
 							Win.LoadIniInfo(indexText, DataIndex[0], DataIndex[1], DataIndex[2], DataIndex[3], ';');
 						}
@@ -228,7 +226,7 @@ namespace Torlero.Game
 				result = (sbyte)StaticBuf[position];
 				break;
 			case 2:
-				result = (int)StaticBuf[position] << 8 | (StaticBuf[position + 1] & 255);
+				result = StaticBuf[position] << 8 | (StaticBuf[position + 1] & 255);
 				break;
 			case 4:
 				result = (StaticBuf[position] & 255) << 24 | (StaticBuf[position + 1] & 255) << 16 | (StaticBuf[position + 2] & 255) << 8 | (StaticBuf[position + 3] & 255);
@@ -263,7 +261,7 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// Byte offset of column j inside a row, the sum of the widths before it; e.g. widths 1,2,4
+		/// Byte offset of the column inside a row, the sum of the widths before it; e.g. widths 1,2,4
 		/// give 0,1,3.
 		/// </summary>
 		private int GetOffSet(int column)

@@ -63,9 +63,9 @@ namespace Torlero.Game
 			// Every mission field is read from row idx of AMSSqlTable, so InitData must have run
 			// first; column numbers here match the ID/MIS_* constants only for columns 0 to 3.
 			id = idx;
-			mstPicStand = AMSSqlTable.GetValue(idx, 1);
-			mstAchieveID = AMSSqlTable.GetValue(idx, 2);
-			mstNum = AMSSqlTable.GetValue(idx, 3);
+			mstPicStand = AMSSqlTable.GetValue(idx, MIS_PicStand);
+			mstAchieveID = AMSSqlTable.GetValue(idx, MIS_AchieveID);
+			mstNum = AMSSqlTable.GetValue(idx, MIS_Num);
 			mstValue = AMSSqlTable.GetValue(idx, 4);
 			mstBound = AMSSqlTable.GetValue(idx, 5);
 			mstState = AMSSqlTable.GetValue(idx, 6);
@@ -157,11 +157,9 @@ namespace Torlero.Game
 		/// </summary>
 		public static void AddMission(int mId)
 		{
-			string str = AMSSqlTable.GetString(0, mId);
+			AMSSqlTable.GetString(0, mId);
 			Win.SetValues("M" + mId, 1);
-			int[] entry = new int[1];
-			entry[0] = mId;
-			mstSql.Add(entry);
+			mstSql.Add(new int[] { mId });
 		}
 
 		/// <summary>
@@ -271,8 +269,7 @@ namespace Torlero.Game
 		public static int GetNextMissionID(int lastMissionID)
 		{
 			int[] missionGroup = GetMissionGroup(lastMissionID);
-			int missionUnOKID = GetMissionUnOKID(missionGroup);
-			return missionUnOKID;
+			return GetMissionUnOKID(missionGroup);
 		}
 
 		/// <summary>
@@ -286,9 +283,7 @@ namespace Torlero.Game
 			{
 				if (AMSSqlTable.GetValue(i, 1) == downMissionID)
 				{
-					int[] entry = new int[1];
-					entry[0] = i;
-					arrayList.Add(entry);
+					arrayList.Add(new int[] { i });
 				}
 			}
 			int[] ids = new int[arrayList.Count];

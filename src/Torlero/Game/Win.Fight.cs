@@ -52,7 +52,7 @@ namespace Torlero.Game
 		/// </summary>
 		public void KillNpc(Plays p)
 		{
-			if (p.isDead || p.type == 0)
+			if (p.isDead || p.type == Plays.TypeRole)
 			{
 				return;
 			}
@@ -66,7 +66,7 @@ namespace Torlero.Game
 			p.liftLength = 3;
 			p.fallLength = 10;
 			p.state = 4;
-			if (p.type != 1)
+			if (p.type != Plays.TypeEnemy)
 			{
 				return;
 			}
@@ -147,17 +147,17 @@ namespace Torlero.Game
 			}
 			switch (key)
 			{
-			case 5:
-			case 53:
+			case MCanvas.KEY_FIRE:
+			case MCanvas.KEY_NUM5:
 				RoleAttack();
 				break;
-			case 49:
-			case 51:
-			case 55:
-			case 57:
+			case MCanvas.KEY_NUM1:
+			case MCanvas.KEY_NUM3:
+			case MCanvas.KEY_NUM7:
+			case MCanvas.KEY_NUM9:
 				SetKey.UseSetKey("1379".IndexOf((char)key));
 				break;
-			case 48:
+			case MCanvas.KEY_NUM0:
 				if (rage >= 100 && player.rageLock == 0)
 				{
 					GameToMsg(6);
@@ -177,7 +177,7 @@ namespace Torlero.Game
 		/// </summary>
 		static void NpcAI(Plays p)
 		{
-			if (p.type != 1 || p.isDead || p.isActing || p.scriptRunState != 0 || p.state > 1 || !p.isActive || !p.IsAIRun() || !p.IsUpdata() || player.isDead)
+			if (p.type != Plays.TypeEnemy || p.isDead || p.isActing || p.scriptRunState != 0 || p.state > 1 || !p.isActive || !p.IsAIRun() || !p.IsUpdata() || player.isDead)
 			{
 				return;
 			}

@@ -206,8 +206,8 @@ namespace Torlero.Game
 					animations.RemoveAt(i);
 				}
 			}
-			Script.ScriptChick(2, 3);
-			Script.ScriptChick(0, 1);
+			Script.ScriptChick(Script.TypeTrigger, Script.TypeEvent);
+			Script.ScriptChick(Script.TypeDoor, Script.TypeExit);
 			if (doorDelay > 0)
 			{
 				doorDelay--;
@@ -265,16 +265,16 @@ namespace Torlero.Game
 			KeyFight(key, down);
 			switch (key)
 			{
-			case 1:
+			case MCanvas.KEY_UP:
 				MCanvas.upHeld = down;
 				break;
-			case 2:
+			case MCanvas.KEY_DOWN:
 				MCanvas.downHeld = down;
 				break;
-			case 3:
+			case MCanvas.KEY_LEFT:
 				MCanvas.leftHeld = down;
 				break;
-			case 4:
+			case MCanvas.KEY_RIGHT:
 				MCanvas.rightHeld = down;
 				break;
 			}
