@@ -69,7 +69,7 @@ internal class DataInputStream {
 		byte b3 = bytebuf[seek + 2];
 		byte b4 = bytebuf[seek + 3];
 		seek += 4;
-		return ((((int) b1 << 24) + ((int) b2 << 16) + ((int) b3 << 8) + (int) b4));
+		return (((b1 << 24) + (b2 << 16) + (b3 << 8) + b4));
 	}
 	/// <summary>
 	/// 读取
