@@ -50,9 +50,7 @@ public class GraphicsJava
 
 	public void SetColor(int rgb, int alpha)
 	{
-		// Bits 24-31 are extracted but never used; colour takes bits 16-23, 8-15 and 0-7 as red,
-		// green, blue.
-		int num = (rgb >> 24) & 0xFF;
+		// Bits 24-31 are not used; colour takes bits 16-23, 8-15 and 0-7 as red, green, blue.
 		int red = (rgb >> 16) & 0xFF;
 		int green = (rgb >> 8) & 0xFF;
 		int blue = rgb & 0xFF;
@@ -62,7 +60,6 @@ public class GraphicsJava
 
 	public void SetColor(int rgb)
 	{
-		int alpha = (rgb >> 24) & 0xFF;
 		int red = (rgb >> 16) & 0xFF;
 		int green = (rgb >> 8) & 0xFF;
 		int blue = rgb & 0xFF;
@@ -102,7 +99,7 @@ public class GraphicsJava
 	public void DrawImage(Image img, int x, int y, int anchor)
 	{
 		// Whole image is drawn untransformed and opaque; the anchor argument has no effect.
-		GameMain.DrawRegion(img, 0, 0, img.GetWidth(), img.GetHeight(), x, y, 0, 100);
+		GameMain.DrawRegion(img, 0, 0, img.GetWidth(), img.GetHeight(), x, y, GameMain.TRANS_NONE, 100);
 	}
 
 	public void DrawRegion(Image img, int srcX, int srcY, int width, int height, int destX, int destY, int anchorX, int anchorY, int transform, int rotation, int opacity, int rgb)
