@@ -79,8 +79,7 @@ public class Main: MonoBehaviour {
 
 	public static Image LoadImage(String img){
 		Texture2D loadedTexture = (Texture2D)Resources.Load(img, typeof(Texture2D)); 
-		Image image = new Image(loadedTexture);
-		return image;
+		return new Image(loadedTexture);
 	}
 
 	public static void DrawImage(float x, float y, Image img){
