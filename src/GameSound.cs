@@ -35,7 +35,7 @@ public class GameSound
 	public static void SetSound(string name, float volume)
 	{
 		int soundID = Torlero.Game.Sound.GetSoundID(name);
-		// Volume outside 1..100 (including 0) falls back to full volume rather than muting.
+		// A volume of 0 or less, or over 100, falls back to full volume rather than muting.
 		if (volume <= 0f || volume > 100f)
 		{
 			volume = 100f;
