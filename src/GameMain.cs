@@ -206,16 +206,16 @@ public class GameMain : MonoBehaviour
         int dragDistance;
         switch (groupIndex)
         {
-            case 0:
+            case TOUCH_DOWN:
                 // The press position is kept so that later drags can be compared with it.
                 m_DX = x;
                 m_DY = y;
                 Win.instance.PointerPressed(x, y, groupIndex, pointerId);
                 break;
-            case 1:
+            case TOUCH_UP:
                 Win.instance.PointerReleased(x, y, groupIndex, pointerId);
                 break;
-            case 2:
+            case TOUCH_DRAG:
                 // Drag is judged by the change in x plus the change in y since the press, each
                 // counted positive, so +20 in x and -20 in y makes 40. Only changes above 10 pass.
                 dragDistance = Mathf.Abs(x - m_DX) + Mathf.Abs(y - m_DY);
@@ -388,13 +388,13 @@ public class GameMain : MonoBehaviour
             switch (touch.phase)
             {
                 case TouchPhase.Began:
-                    onTouch(x, y, 0, touch.fingerId);
+                    onTouch(x, y, TOUCH_DOWN, touch.fingerId);
                     break;
                 case TouchPhase.Ended:
-                    onTouch(x, y, 1, touch.fingerId);
+                    onTouch(x, y, TOUCH_UP, touch.fingerId);
                     break;
                 case TouchPhase.Moved:
-                    onTouch(x, y, 2, touch.fingerId);
+                    onTouch(x, y, TOUCH_DRAG, touch.fingerId);
                     break;
             }
         }
@@ -407,7 +407,7 @@ public class GameMain : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             // Button 0 stands in for a single touch with pointer id 0.
-            onTouch(GetMouseX(), GetMouseY(), 0, 0);
+            onTouch(GetMouseX(), GetMouseY(), TOUCH_DOWN, 0);
 
             mouseDOff = true;
         }
@@ -437,7 +437,7 @@ public class GameMain : MonoBehaviour
         {
             if (mouseNowX != mouseDX || mouseNowY != mouseDY)
             {
-                onTouch(GetMouseX(), GetMouseY(), 2, 0);
+                onTouch(GetMouseX(), GetMouseY(), TOUCH_DRAG, 0);
             }
         }
         // The previous mouse position is updated before the release check, so a release frame also
@@ -448,7 +448,7 @@ public class GameMain : MonoBehaviour
         // drag before the release.
         if (Input.GetMouseButtonUp(0))
         {
-            onTouch(GetMouseX(), GetMouseY(), 1, 0);
+            onTouch(GetMouseX(), GetMouseY(), TOUCH_UP, 0);
             mouseDOff = false;
         }
     }
