@@ -456,43 +456,43 @@ public class GameMain : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.W))
         {
-            keyPresseds(1, 0);
+            keyPresseds(MCanvas.KEY_UP, KEY_DOWN);
         }
         if (Input.GetKeyUp(KeyCode.W))
         {
-            keyPresseds(1, 1);
+            keyPresseds(MCanvas.KEY_UP, KEY_UP);
         }
         if (Input.GetKeyDown(KeyCode.S))
         {
-            keyPresseds(2, 0);
+            keyPresseds(MCanvas.KEY_DOWN, KEY_DOWN);
         }
         if (Input.GetKeyUp(KeyCode.S))
         {
-            keyPresseds(2, 1);
+            keyPresseds(MCanvas.KEY_DOWN, KEY_UP);
         }
         if (Input.GetKeyDown(KeyCode.A))
         {
-            keyPresseds(3, 0);
+            keyPresseds(MCanvas.KEY_LEFT, KEY_DOWN);
         }
         if (Input.GetKeyUp(KeyCode.A))
         {
-            keyPresseds(3, 1);
+            keyPresseds(MCanvas.KEY_LEFT, KEY_UP);
         }
         if (Input.GetKeyDown(KeyCode.D))
         {
-            keyPresseds(4, 0);
+            keyPresseds(MCanvas.KEY_RIGHT, KEY_DOWN);
         }
         if (Input.GetKeyUp(KeyCode.D))
         {
-            keyPresseds(4, 1);
+            keyPresseds(MCanvas.KEY_RIGHT, KEY_UP);
         }
         if (Input.GetKeyDown(KeyCode.J))
         {
-            keyPresseds(53, 0);
+            keyPresseds(MCanvas.KEY_NUM5, KEY_DOWN);
         }
         if (Input.GetKeyUp(KeyCode.J))
         {
-            keyPresseds(53, 1);
+            keyPresseds(MCanvas.KEY_NUM5, KEY_UP);
         }
         if (Input.GetKeyUp(KeyCode.K))
         {
@@ -515,11 +515,11 @@ public class GameMain : MonoBehaviour
         {
             if (Input.GetKeyDown(keys[i]))
             {
-                keyPresseds((int)keys[i], 0);
+                keyPresseds((int)keys[i], KEY_DOWN);
             }
             if (Input.GetKeyUp(keys[i]))
             {
-                keyPresseds((int)keys[i], 1);
+                keyPresseds((int)keys[i], KEY_UP);
             }
         }
 
@@ -590,10 +590,10 @@ public class GameMain : MonoBehaviour
         }
         switch (flag)
         {
-            case 0:
+            case KEY_DOWN:
                 Win.instance.KeyPressed(keycode);
                 break;
-            case 1:
+            case KEY_UP:
                 Win.instance.KeyReleased(keycode);
                 break;
         }
