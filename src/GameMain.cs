@@ -267,7 +267,7 @@ public class GameMain : MonoBehaviour
         // The scale factors map the fixed 800 by 480 game space onto the real screen. For example,
         // a 1600 by 960 screen gives 2 and 2. The matrix is set only when both factors are
         // positive, so a zero-sized screen keeps the previous matrix.
-        screenScaleW = (float)screenVW / (float)screenWidth;
+        screenScaleW = screenVW / (float)screenWidth;
         screenScaleH = screenVH / screenHeight;
         if (screenScaleW > 0 && screenScaleH > 0)
         {
@@ -280,8 +280,6 @@ public class GameMain : MonoBehaviour
 
     public static void DrawImage(Texture2D txt2d, int x, int y, int rotate, int angle)
     {
-        float x1 = x;
-        float y1 = y;
         float widthT = txt2d.width;
         float heightT = txt2d.height;
         bool mirrored = false;
@@ -320,13 +318,13 @@ public class GameMain : MonoBehaviour
         // The draw area is one pixel larger on every side and is clipped by the group. For
         // example, a 32-wide texture is drawn 34 wide from -1.
         int edgeOffset = -1;int extraSize = 2;
-        Rect groupRect = new Rect(x1, y1, (float)widthT, (float)heightT);
+        Rect groupRect = new Rect(x, y, widthT, heightT);
         Rect rectUV = new Rect(edgeOffset, edgeOffset, widthT + extraSize, heightT + extraSize);
         if (mirrored)
         {
             // Mirroring uses a rectangle that starts at its right edge, with a negative width
             // covering the same enlarged area.
-            rectUV = new Rect(edgeOffset + (widthT + extraSize), edgeOffset, (float)(-(widthT + extraSize)), (float)heightT + extraSize);
+            rectUV = new Rect(edgeOffset + (widthT + extraSize), edgeOffset, -(widthT + extraSize), heightT + extraSize);
         }
         GUI.BeginGroup(groupRect);
         GUI.DrawTexture(rectUV, txt2d, ScaleMode.StretchToFill);
@@ -939,9 +937,9 @@ public class GameMain : MonoBehaviour
         if (alphaRGB !=0 || alpha != 100)
         {
             int alpha1 = (int)(alphaRGB >> 24) & 0xff;
-            int alphaR = (int)(alphaRGB >> 16) & 0xff;
-            int alphaG = (int)(alphaRGB >> 8) & 0xff;
-            int alphaB = (int)(alphaRGB) & 0xff;
+            int alphaR = (alphaRGB >> 16) & 0xff;
+            int alphaG = (alphaRGB >> 8) & 0xff;
+            int alphaB = alphaRGB & 0xff;
             if (alphaRGB == 0)
             {
                 GUI.color = new Color(1, 1, 1, alpha / 100f);
