@@ -601,7 +601,7 @@ public class GameMain : MonoBehaviour
     {
         if (Input.touchCount > 0)
         {
-            Touch touch = Input.GetTouch(0);
+            Input.GetTouch(0);
         }
         float mouseX = Input.mousePosition.x;
         mouseX = mouseX * screenWidth / screenVW;
@@ -932,11 +932,10 @@ public class GameMain : MonoBehaviour
 
         Color oldGUIColer = UnityEngine.GUI.color;
         // The tint is set only when there is a colour or a partial alpha. With alphaRGB 0 and
-        // alpha 100, the current GUI.color is kept as it is. The top byte of alphaRGB is read but
-        // not used; opacity always comes from the alpha percentage.
+        // alpha 100, the current GUI.color is kept as it is. The top byte of alphaRGB is not used;
+        // opacity always comes from the alpha percentage.
         if (alphaRGB !=0 || alpha != 100)
         {
-            int alpha1 = (int)(alphaRGB >> 24) & 0xff;
             int alphaR = (alphaRGB >> 16) & 0xff;
             int alphaG = (alphaRGB >> 8) & 0xff;
             int alphaB = alphaRGB & 0xff;
@@ -954,7 +953,7 @@ public class GameMain : MonoBehaviour
         }
 
         // The pivot is the centre of the destination rectangle multiplied by the current scale.
-        // GUIUtility.RotateAroundPivot works in screen space, while rect1 is given in the unscaled
+        // GUIUtility.RotateAroundPivot works in screen space, while destRect is given in the unscaled
         // 800 by 480 space that GUI.matrix scales.
         float pivotX = (dst_i_x + size_X / 2) * screenScaleW;
         float pivotY = (dst_i_y + size_Y / 2) * screenScaleH;
@@ -990,8 +989,6 @@ public class GameMain : MonoBehaviour
     {
         UnityEngine.Color oldColor = UnityEngine.GUI.color;
         UnityEngine.GUI.color = GraphicsJava.color;
-        int heig = s.Length * fontSize;
-
         UnityEngine.GUI.Label(rect, s);
         UnityEngine.GUI.color = oldColor;
     }
@@ -1080,7 +1077,7 @@ public class GameMain : MonoBehaviour
             // which must exist as a TextAsset.
             int nameStart = name.LastIndexOf("/");
             int indexEnd;
-            indexEnd = indexEnd = name.Length;
+            indexEnd = name.Length;
             if (nameStart == -1) { nameStart = 0; }
             else { nameStart += 1; }
             name = name.Substring(nameStart, indexEnd - nameStart);
@@ -1088,7 +1085,6 @@ public class GameMain : MonoBehaviour
 
             try
             {
-                string path = ResAnd + name;
                 TextAsset txt = (TextAsset)Resources.Load(name);
                 if (txt != null)
                 {
@@ -1129,8 +1125,7 @@ public class GameMain : MonoBehaviour
     public MemoryStream LoadRess(string path)
     {
         // Throws if LoadRes returns null, because MemoryStream needs a buffer.
-        MemoryStream ms = new MemoryStream(GameMain.LoadRes(path));
-        return ms;
+        return new MemoryStream(GameMain.LoadRes(path));
     }
 
     //加载一张图片
@@ -1156,7 +1151,6 @@ public class GameMain : MonoBehaviour
         }
         if (platform == Platform_PC)
         {
-            string name2 = name;
             try
             {
                 // The texture starts empty, and LoadImage resizes it to the decoded PNG or JPG.
@@ -1217,8 +1211,7 @@ public class GameMain : MonoBehaviour
 
         if (endIndex == -1) { endIndex = name.Length; }
 
-        name = name.Substring(nameStart, endIndex - nameStart);
-        return name;
+        return name.Substring(nameStart, endIndex - nameStart);
     }
     public void testRun()
     {
