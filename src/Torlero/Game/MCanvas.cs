@@ -257,52 +257,52 @@ namespace Torlero.Game
             {
                 switch (keyCode)
                 {
-                    case 109: return KEY_NUM0;
-                    case 114: return KEY_NUM1;
-                    case 116: return KEY_NUM2;
-                    case 121: return KEY_NUM3;
-                    case 102: return KEY_NUM4;
-                    case 103: return KEY_NUM5;
-                    case 104: return KEY_NUM6;
-                    case 118: return KEY_NUM7;
-                    case 98: return KEY_NUM8;
-                    case 110: return KEY_NUM9;
-                    case 117: return KEY_POUND;
-                    case 106: return KEY_STAR;
+                    case E62_KEY_M: return KEY_NUM0;
+                    case E62_KEY_R: return KEY_NUM1;
+                    case E62_KEY_T: return KEY_NUM2;
+                    case E62_KEY_Y: return KEY_NUM3;
+                    case E62_KEY_F: return KEY_NUM4;
+                    case E62_KEY_G: return KEY_NUM5;
+                    case E62_KEY_H: return KEY_NUM6;
+                    case E62_KEY_V: return KEY_NUM7;
+                    case E62_KEY_B: return KEY_NUM8;
+                    case E62_KEY_N: return KEY_NUM9;
+                    case E62_KEY_U: return KEY_POUND;
+                    case E62_KEY_J: return KEY_STAR;
                 }
             }
             else if (Device.TestDevice("W958c"))
             {
                 switch (code)
                 {
-                    case 109: return KEY_NUM9;
-                    case 110: return KEY_NUM9;
+                    case W958C_KEY_M: return KEY_NUM9;
+                    case W958C_KEY_N: return KEY_NUM9;
 
-                    case 101: return KEY_NUM1;
-                    case 114: return KEY_NUM1;
+                    case W958C_KEY_E: return KEY_NUM1;
+                    case W958C_KEY_R: return KEY_NUM1;
 
-                    case 116: return KEY_NUM2;
-                    case 121: return KEY_NUM2;
+                    case W958C_KEY_T: return KEY_NUM2;
+                    case W958C_KEY_Y: return KEY_NUM2;
 
-                    case 117: return KEY_NUM3;
-                    case 105: return KEY_NUM3;
+                    case W958C_KEY_U: return KEY_NUM3;
+                    case W958C_KEY_I: return KEY_NUM3;
 
-                    case 100: return KEY_NUM4;
-                    case 102: return KEY_NUM4;
+                    case W958C_KEY_D: return KEY_NUM4;
+                    case W958C_KEY_F: return KEY_NUM4;
 
-                    case 103: return KEY_NUM5;
-                    case 104: return KEY_NUM5;
+                    case W958C_KEY_G: return KEY_NUM5;
+                    case W958C_KEY_H: return KEY_NUM5;
 
-                    case 106: return KEY_NUM6;
-                    case 107: return KEY_NUM6;
+                    case W958C_KEY_J: return KEY_NUM6;
+                    case W958C_KEY_K: return KEY_NUM6;
 
-                    case 120: return KEY_NUM7;
-                    case 99: return KEY_NUM7;
+                    case W958C_KEY_X: return KEY_NUM7;
+                    case W958C_KEY_C: return KEY_NUM7;
 
-                    case 118: return KEY_NUM8;
-                    case 98: return KEY_NUM8;
+                    case W958C_KEY_V: return KEY_NUM8;
+                    case W958C_KEY_B: return KEY_NUM8;
 
-                    case 32: return KEY_NUM0;
+                    case KEY_SPACE: return KEY_NUM0;
 
                     case -3: return KEY_POUND;
                     case -4: return KEY_STAR;
@@ -321,34 +321,34 @@ namespace Torlero.Game
         {
             switch (keyCode)
             {
-                case 19: return KEY_UP;
-                case 20: return KEY_DOWN;
-                case 21: return KEY_LEFT;
-                case 22: return KEY_RIGHT;
+                case ANDROID_KEY_UP: return KEY_UP;
+                case ANDROID_KEY_DOWN: return KEY_DOWN;
+                case ANDROID_KEY_LEFT: return KEY_LEFT;
+                case ANDROID_KEY_RIGHT: return KEY_RIGHT;
 
-                case 23: return KEY_FIRE;
+                case ANDROID_KEY_CENTER: return KEY_FIRE;
 
-                case 57: return KEY_POUND;
-                case 58: return KEY_STAR;
+                case ANDROID_KEY_ALT_LEFT: return KEY_POUND;
+                case ANDROID_KEY_ALT_RIGHT: return KEY_STAR;
 
                 // The OK key (66) and the centre key (23) both act as FIRE.
-                case 66: return KEY_FIRE;
+                case ANDROID_KEY_OK: return KEY_FIRE;
 
-                case 45: return KEY_SELECT;
+                case ANDROID_KEY_SELECT: return KEY_SELECT;
 
                 // Android code 7 is the 0 key, but it is mapped to KEY_ENTER. The game's KEY_NUM0
                 // comes from code 77 below.
-                case 7: return KEY_ENTER;
-                case 8: return KEY_NUM1;
-                case 9: return KEY_NUM2;
-                case 10: return KEY_NUM3;
-                case 11: return KEY_NUM4;
-                case 12: return KEY_NUM5;
-                case 13: return KEY_NUM6;
-                case 14: return KEY_NUM7;
-                case 15: return KEY_NUM8;
-                case 16: return KEY_NUM9;
-                case 77: return KEY_NUM0;
+                case ANDROID_KEY_0: return KEY_ENTER;
+                case ANDROID_KEY_1: return KEY_NUM1;
+                case ANDROID_KEY_2: return KEY_NUM2;
+                case ANDROID_KEY_3: return KEY_NUM3;
+                case ANDROID_KEY_4: return KEY_NUM4;
+                case ANDROID_KEY_5: return KEY_NUM5;
+                case ANDROID_KEY_6: return KEY_NUM6;
+                case ANDROID_KEY_7: return KEY_NUM7;
+                case ANDROID_KEY_8: return KEY_NUM8;
+                case ANDROID_KEY_9: return KEY_NUM9;
+                case ANDROID_KEY_AT: return KEY_NUM0;
             }
             return keyCode;
         }
