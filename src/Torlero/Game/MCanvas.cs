@@ -407,7 +407,7 @@ namespace Torlero.Game
                 return null;
             }
 
-            MapData entry = (MapData)((System.Collections.ArrayList)MapData.mapList)[index];
+            MapData entry = (MapData)MapData.mapList[index];
 
             return entry.mirror;
         }
@@ -420,7 +420,7 @@ namespace Torlero.Game
                 return null;
             }
 
-            MapData entry = (MapData)((System.Collections.ArrayList)MapData.mapList)[index];
+            MapData entry = (MapData)MapData.mapList[index];
 
             return entry.data;
         }
@@ -439,7 +439,7 @@ namespace Torlero.Game
                     mirrorGrid[row] = new int[columns];
                 }
                 MapData entry = new MapData(dataGrid, mirrorGrid);
-                ((System.Collections.ArrayList)MapData.mapList).Add(entry);
+                MapData.mapList.Add(entry);
             }
         }
 
@@ -449,7 +449,7 @@ namespace Torlero.Game
         /// </summary>
         public static void @remove()
         {
-            ((System.Collections.ArrayList)mapList).Clear();
+            mapList.Clear();
         }
     }
 }
