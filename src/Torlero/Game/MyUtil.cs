@@ -62,7 +62,7 @@ namespace Torlero.Game
 			}
 
 		/// <summary>
-		/// Moves disX units from (x1,y1) in the direction of angle degrees, then truncates to int.
+		/// Moves distance units from (x1,y1) in the direction of angle degrees, then truncates to int.
 		/// </summary>
 		public static Point getPointAtAngle(double x1,double y1,int distance,double angle)
 			{
@@ -164,7 +164,7 @@ namespace Torlero.Game
 				int disX=x<=srcWidth/2?(srcWidth-x):x;
 				int disY=y<=srcHeight/2?(srcHeight-y):y;
 				double radius=Math.Sqrt(disX*disX+disY*disY);
-				// The output is a square sized to hold the image rotated around (x,y). ss receives
+				// The output is a square sized to hold the image rotated around (x,y). offset receives
 				// the top-left offset and must have at least 2 elements.
 				int h=(int)(2*radius+1);
 				int[] rgb2=new int[h*h];
@@ -248,7 +248,7 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// height is used as the line length along x, and the rows go down from y, one for each of
+		/// lineLength is the line length along x, and the rows go down from y, one for each of
 		/// cutNum. cutNum must be greater than 0. Each channel step is at least 1, and every value
 		/// is clamped to 0 to 255.
 		/// </summary>
