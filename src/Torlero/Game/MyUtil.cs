@@ -168,7 +168,6 @@ namespace Torlero.Game
 				// the top-left offset and must have at least 2 elements.
 				int h=(int)(2*radius+1);
 				int[] rgb2=new int[h*h];
-				double rr;
 				double xx,yy;
 				double angles=angle*Math.PI/180;
 				for(int i=0;i<srcWidth;i++)
@@ -177,7 +176,6 @@ namespace Torlero.Game
 					{
 								xx=radius+(i-x)*Math.Cos(angles)+(j-y)*Math.Sin(angles);
 								yy=radius+(j-y)*Math.Cos(angles)-(i-x)*Math.Sin(angles);
-								rgb[j*srcWidth+i]=rgb[j*srcWidth+i];
 								rgb2[(int)yy*h+(int)xx]=rgb[j*srcWidth+i];
 					}
 				}
@@ -257,7 +255,6 @@ namespace Torlero.Game
 			int startRed=(startColor&0xFF0000)>>16;
 			int	startGreen=((startColor&0xFF00)>>8);
 			int	startBlue=(startColor&0x00ff);
-			int	a=255/cutNum;
 			int endRed=((endColor&0xFF0000)>>16);
 			int	endGreen=((endColor&0xFF00)>>8);
 			int	endBlue=(endColor&0x00ff);
@@ -422,7 +419,6 @@ namespace Torlero.Game
 				}
 						int markCount=10;
 						int average=360/markCount;
-						int radiu=10;
 						for(int	i=0;i<markCount;i++)
 						{
 							g.SetColor(startColor);
