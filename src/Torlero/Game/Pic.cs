@@ -218,7 +218,6 @@ namespace	Torlero.Game
 							if(p.picType==Pic.PIC_Image)
 							{
 								Image	lgImage;
-								ActData	adata;
 								switch(resType)
 								{
 										// resType 0 also clears the pixel data of a cached Image; an
@@ -227,15 +226,11 @@ namespace	Torlero.Game
 											lgImage=p.picObject as Image;
 											if(lgImage!=null)
 												lgImage.texture=null;
-											lgImage=null;
 										break;
 										case	1:
-											adata=p.picObject as ActData;
-											adata=null;
 										break;
 								}
 							p.picObject=null;
-							p=null;
 							loadArraylist.RemoveAt(i--);
 							}
 					}
