@@ -37,17 +37,17 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// index -1 clears the queue and -2 builds everything queued; other values are queued as
+		/// kind -1 clears the queue and -2 builds everything queued; other values are queued as
 		/// kinds.
 		/// </summary>
 		public static void AddPublicPic(int kind, string _str)
 		{
-			if (kind == -1)
+			if (kind == INDEX_EMPTY)
 			{
 				PublicPicRec.Clear();
 				return;
 			}
-			if (kind == -2)
+			if (kind == INDEX_INIT)
 			{
 				InitAllPic();
 				return;
@@ -74,7 +74,7 @@ namespace Torlero.Game
 				}
 				switch (kind)
 				{
-				case 1:
+				case INDEX_ANIMATION:
 				{
 					Win.MenuAni = new Animation(strings[0], 1);
 					Win.DrawBg = Win.LoadImageRes(strings[1]);
@@ -83,10 +83,10 @@ namespace Torlero.Game
 					Win.HeadAnimation = new Animation(strings[4], 1);
 					break;
 				}
-				case 2:
+				case INDEX_MUSIC:
 					Sound.bgSound = new Music(strings[0]);
 					break;
-				case 3:
+				case INDEX_IMGNUM:
 				{
 					Image image = Win.LoadImageRes(strings[0]);
 					int digitHeight = 0;
@@ -113,11 +113,11 @@ namespace Torlero.Game
 					Win.NumImage.Add(digits);
 					break;
 				}
-				case 4:
+				case INDEX_ALLIMG:
 					Win.Img = Win.LoadImageRes(strings[0]);
 					Plays.exceptionAni = new Animation(strings[1], 1);
 					break;
-				case 5:
+				case INDEX_DATA:
 					// Each data table is optional and is picked by its position in the list, so
 					// the order must stay fixed.
 					if (strings.Length > 0)
@@ -161,7 +161,7 @@ namespace Torlero.Game
 						Exp.InitData(strings[9]);
 					}
 					break;
-				case 6:
+				case INDEX_GAMEMAIN:
 					Win.inScroll = new Animation(strings[0], 1);
 					Win.scroll_bk = new Animation(strings[2], 1);
 					Win.scroll_down = new Animation(strings[3], 1);
@@ -170,16 +170,16 @@ namespace Torlero.Game
 					Win.RoleData.InitAni(strings[1], 1);
 					Win.RoleData.scriptText = Win.LoadStaticScript(Win.ExceptPath + strings[5]);
 					break;
-				case 7:
+				case INDEX_SCRIPT:
 					break;
-				case 8:
+				case INDEX_FRAMEANI:
 				{
 					Win.FrameAni[0] = new Animation(strings[0], 1);
 					Win.FrameAni[1] = new Animation(strings[1], 1);
 					Win.FrameAni[2] = new Animation(strings[2], 1);
 					break;
 				}
-				case 9:
+				case INDEX_SMS:
 					SMS.InitSMS();
 					break;
 				}
