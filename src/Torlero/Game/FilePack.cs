@@ -29,7 +29,7 @@ namespace Torlero.Game {
                     data[i] = (byte)~data[i]; // decode
                 }
                 try {
-                    MemoryStream stream = new MemoryStream((byte[]) data);
+                    MemoryStream stream = new MemoryStream(data);
                     DataInputStream input = new DataInputStream(stream);
                     count = input.ReadInt();
                     names = new String[count];
