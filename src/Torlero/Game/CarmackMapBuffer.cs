@@ -130,10 +130,10 @@ namespace Torlero.Game {
 			int offsetY = scrollY % bufferHeight;
 			int restWidth = bufferWidth - offsetX;
 			int restHeight = bufferHeight - offsetY;
-			Win.DrawRegion(g, bufferImage, offsetX, offsetY, restWidth, restHeight, drawX, drawY, 0, true);
-			Win.DrawRegion(g, bufferImage, 0, offsetY, viewWidth - restWidth, restHeight, drawX + restWidth, drawY, 0, true);
-			Win.DrawRegion(g, bufferImage, offsetX, 0, restWidth, viewHeight - restHeight, drawX, drawY + restHeight, 0, true);
-			Win.DrawRegion(g, bufferImage, 0, 0, viewWidth - restWidth, viewHeight - restHeight, drawX + restWidth, drawY + restHeight, 0, true);
+			Win.DrawRegion(g, bufferImage, offsetX, offsetY, restWidth, restHeight, drawX, drawY, GameMain.TRANS_NONE, true);
+			Win.DrawRegion(g, bufferImage, 0, offsetY, viewWidth - restWidth, restHeight, drawX + restWidth, drawY, GameMain.TRANS_NONE, true);
+			Win.DrawRegion(g, bufferImage, offsetX, 0, restWidth, viewHeight - restHeight, drawX, drawY + restHeight, GameMain.TRANS_NONE, true);
+			Win.DrawRegion(g, bufferImage, 0, 0, viewWidth - restWidth, viewHeight - restHeight, drawX + restWidth, drawY + restHeight, GameMain.TRANS_NONE, true);
 		}
 
 		/// <summary>
