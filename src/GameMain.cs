@@ -206,16 +206,16 @@ public class GameMain : MonoBehaviour
         int dragDistance;
         switch (groupIndex)
         {
-            case 0:
+            case TOUCH_DOWN:
                 // The press position is kept so that later drags can be compared with it.
                 m_DX = x;
                 m_DY = y;
                 Win.instance.PointerPressed(x, y, groupIndex, pointerId);
                 break;
-            case 1:
+            case TOUCH_UP:
                 Win.instance.PointerReleased(x, y, groupIndex, pointerId);
                 break;
-            case 2:
+            case TOUCH_DRAG:
                 // Drag is judged by the change in x plus the change in y since the press, each
                 // counted positive, so +20 in x and -20 in y makes 40. Only changes above 10 pass.
                 dragDistance = Mathf.Abs(x - m_DX) + Mathf.Abs(y - m_DY);
@@ -267,7 +267,7 @@ public class GameMain : MonoBehaviour
         // The scale factors map the fixed 800 by 480 game space onto the real screen. For example,
         // a 1600 by 960 screen gives 2 and 2. The matrix is set only when both factors are
         // positive, so a zero-sized screen keeps the previous matrix.
-        screenScaleW = (float)screenVW / (float)screenWidth;
+        screenScaleW = screenVW / (float)screenWidth;
         screenScaleH = screenVH / screenHeight;
         if (screenScaleW > 0 && screenScaleH > 0)
         {
@@ -280,8 +280,6 @@ public class GameMain : MonoBehaviour
 
     public static void DrawImage(Texture2D txt2d, int x, int y, int rotate, int angle)
     {
-        float x1 = x;
-        float y1 = y;
         float widthT = txt2d.width;
         float heightT = txt2d.height;
         bool mirrored = false;
@@ -320,13 +318,13 @@ public class GameMain : MonoBehaviour
         // The draw area is one pixel larger on every side and is clipped by the group. For
         // example, a 32-wide texture is drawn 34 wide from -1.
         int edgeOffset = -1;int extraSize = 2;
-        Rect groupRect = new Rect(x1, y1, (float)widthT, (float)heightT);
+        Rect groupRect = new Rect(x, y, widthT, heightT);
         Rect rectUV = new Rect(edgeOffset, edgeOffset, widthT + extraSize, heightT + extraSize);
         if (mirrored)
         {
             // Mirroring uses a rectangle that starts at its right edge, with a negative width
             // covering the same enlarged area.
-            rectUV = new Rect(edgeOffset + (widthT + extraSize), edgeOffset, (float)(-(widthT + extraSize)), (float)heightT + extraSize);
+            rectUV = new Rect(edgeOffset + (widthT + extraSize), edgeOffset, -(widthT + extraSize), heightT + extraSize);
         }
         GUI.BeginGroup(groupRect);
         GUI.DrawTexture(rectUV, txt2d, ScaleMode.StretchToFill);
@@ -388,13 +386,13 @@ public class GameMain : MonoBehaviour
             switch (touch.phase)
             {
                 case TouchPhase.Began:
-                    onTouch(x, y, 0, touch.fingerId);
+                    onTouch(x, y, TOUCH_DOWN, touch.fingerId);
                     break;
                 case TouchPhase.Ended:
-                    onTouch(x, y, 1, touch.fingerId);
+                    onTouch(x, y, TOUCH_UP, touch.fingerId);
                     break;
                 case TouchPhase.Moved:
-                    onTouch(x, y, 2, touch.fingerId);
+                    onTouch(x, y, TOUCH_DRAG, touch.fingerId);
                     break;
             }
         }
@@ -407,7 +405,7 @@ public class GameMain : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             // Button 0 stands in for a single touch with pointer id 0.
-            onTouch(GetMouseX(), GetMouseY(), 0, 0);
+            onTouch(GetMouseX(), GetMouseY(), TOUCH_DOWN, 0);
 
             mouseDOff = true;
         }
@@ -437,7 +435,7 @@ public class GameMain : MonoBehaviour
         {
             if (mouseNowX != mouseDX || mouseNowY != mouseDY)
             {
-                onTouch(GetMouseX(), GetMouseY(), 2, 0);
+                onTouch(GetMouseX(), GetMouseY(), TOUCH_DRAG, 0);
             }
         }
         // The previous mouse position is updated before the release check, so a release frame also
@@ -448,7 +446,7 @@ public class GameMain : MonoBehaviour
         // drag before the release.
         if (Input.GetMouseButtonUp(0))
         {
-            onTouch(GetMouseX(), GetMouseY(), 1, 0);
+            onTouch(GetMouseX(), GetMouseY(), TOUCH_UP, 0);
             mouseDOff = false;
         }
     }
@@ -456,43 +454,43 @@ public class GameMain : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.W))
         {
-            keyPresseds(1, 0);
+            keyPresseds(MCanvas.KEY_UP, KEY_DOWN);
         }
         if (Input.GetKeyUp(KeyCode.W))
         {
-            keyPresseds(1, 1);
+            keyPresseds(MCanvas.KEY_UP, KEY_UP);
         }
         if (Input.GetKeyDown(KeyCode.S))
         {
-            keyPresseds(2, 0);
+            keyPresseds(MCanvas.KEY_DOWN, KEY_DOWN);
         }
         if (Input.GetKeyUp(KeyCode.S))
         {
-            keyPresseds(2, 1);
+            keyPresseds(MCanvas.KEY_DOWN, KEY_UP);
         }
         if (Input.GetKeyDown(KeyCode.A))
         {
-            keyPresseds(3, 0);
+            keyPresseds(MCanvas.KEY_LEFT, KEY_DOWN);
         }
         if (Input.GetKeyUp(KeyCode.A))
         {
-            keyPresseds(3, 1);
+            keyPresseds(MCanvas.KEY_LEFT, KEY_UP);
         }
         if (Input.GetKeyDown(KeyCode.D))
         {
-            keyPresseds(4, 0);
+            keyPresseds(MCanvas.KEY_RIGHT, KEY_DOWN);
         }
         if (Input.GetKeyUp(KeyCode.D))
         {
-            keyPresseds(4, 1);
+            keyPresseds(MCanvas.KEY_RIGHT, KEY_UP);
         }
         if (Input.GetKeyDown(KeyCode.J))
         {
-            keyPresseds(53, 0);
+            keyPresseds(MCanvas.KEY_NUM5, KEY_DOWN);
         }
         if (Input.GetKeyUp(KeyCode.J))
         {
-            keyPresseds(53, 1);
+            keyPresseds(MCanvas.KEY_NUM5, KEY_UP);
         }
         if (Input.GetKeyUp(KeyCode.K))
         {
@@ -515,11 +513,11 @@ public class GameMain : MonoBehaviour
         {
             if (Input.GetKeyDown(keys[i]))
             {
-                keyPresseds((int)keys[i], 0);
+                keyPresseds((int)keys[i], KEY_DOWN);
             }
             if (Input.GetKeyUp(keys[i]))
             {
-                keyPresseds((int)keys[i], 1);
+                keyPresseds((int)keys[i], KEY_UP);
             }
         }
 
@@ -590,10 +588,10 @@ public class GameMain : MonoBehaviour
         }
         switch (flag)
         {
-            case 0:
+            case KEY_DOWN:
                 Win.instance.KeyPressed(keycode);
                 break;
-            case 1:
+            case KEY_UP:
                 Win.instance.KeyReleased(keycode);
                 break;
         }
@@ -603,7 +601,7 @@ public class GameMain : MonoBehaviour
     {
         if (Input.touchCount > 0)
         {
-            Touch touch = Input.GetTouch(0);
+            Input.GetTouch(0);
         }
         float mouseX = Input.mousePosition.x;
         mouseX = mouseX * screenWidth / screenVW;
@@ -934,14 +932,13 @@ public class GameMain : MonoBehaviour
 
         Color oldGUIColer = UnityEngine.GUI.color;
         // The tint is set only when there is a colour or a partial alpha. With alphaRGB 0 and
-        // alpha 100, the current GUI.color is kept as it is. The top byte of alphaRGB is read but
-        // not used; opacity always comes from the alpha percentage.
+        // alpha 100, the current GUI.color is kept as it is. The top byte of alphaRGB is not used;
+        // opacity always comes from the alpha percentage.
         if (alphaRGB !=0 || alpha != 100)
         {
-            int alpha1 = (int)(alphaRGB >> 24) & 0xff;
-            int alphaR = (int)(alphaRGB >> 16) & 0xff;
-            int alphaG = (int)(alphaRGB >> 8) & 0xff;
-            int alphaB = (int)(alphaRGB) & 0xff;
+            int alphaR = (alphaRGB >> 16) & 0xff;
+            int alphaG = (alphaRGB >> 8) & 0xff;
+            int alphaB = alphaRGB & 0xff;
             if (alphaRGB == 0)
             {
                 GUI.color = new Color(1, 1, 1, alpha / 100f);
@@ -956,7 +953,7 @@ public class GameMain : MonoBehaviour
         }
 
         // The pivot is the centre of the destination rectangle multiplied by the current scale.
-        // GUIUtility.RotateAroundPivot works in screen space, while rect1 is given in the unscaled
+        // GUIUtility.RotateAroundPivot works in screen space, while destRect is given in the unscaled
         // 800 by 480 space that GUI.matrix scales.
         float pivotX = (dst_i_x + size_X / 2) * screenScaleW;
         float pivotY = (dst_i_y + size_Y / 2) * screenScaleH;
@@ -992,8 +989,6 @@ public class GameMain : MonoBehaviour
     {
         UnityEngine.Color oldColor = UnityEngine.GUI.color;
         UnityEngine.GUI.color = GraphicsJava.color;
-        int heig = s.Length * fontSize;
-
         UnityEngine.GUI.Label(rect, s);
         UnityEngine.GUI.color = oldColor;
     }
@@ -1082,7 +1077,7 @@ public class GameMain : MonoBehaviour
             // which must exist as a TextAsset.
             int nameStart = name.LastIndexOf("/");
             int indexEnd;
-            indexEnd = indexEnd = name.Length;
+            indexEnd = name.Length;
             if (nameStart == -1) { nameStart = 0; }
             else { nameStart += 1; }
             name = name.Substring(nameStart, indexEnd - nameStart);
@@ -1090,7 +1085,6 @@ public class GameMain : MonoBehaviour
 
             try
             {
-                string path = ResAnd + name;
                 TextAsset txt = (TextAsset)Resources.Load(name);
                 if (txt != null)
                 {
@@ -1131,8 +1125,7 @@ public class GameMain : MonoBehaviour
     public MemoryStream LoadRess(string path)
     {
         // Throws if LoadRes returns null, because MemoryStream needs a buffer.
-        MemoryStream ms = new MemoryStream(GameMain.LoadRes(path));
-        return ms;
+        return new MemoryStream(GameMain.LoadRes(path));
     }
 
     //加载一张图片
@@ -1158,7 +1151,6 @@ public class GameMain : MonoBehaviour
         }
         if (platform == Platform_PC)
         {
-            string name2 = name;
             try
             {
                 // The texture starts empty, and LoadImage resizes it to the decoded PNG or JPG.
@@ -1219,8 +1211,7 @@ public class GameMain : MonoBehaviour
 
         if (endIndex == -1) { endIndex = name.Length; }
 
-        name = name.Substring(nameStart, endIndex - nameStart);
-        return name;
+        return name.Substring(nameStart, endIndex - nameStart);
     }
     public void testRun()
     {

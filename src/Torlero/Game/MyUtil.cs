@@ -62,7 +62,7 @@ namespace Torlero.Game
 			}
 
 		/// <summary>
-		/// Moves disX units from (x1,y1) in the direction of angle degrees, then truncates to int.
+		/// Moves distance units from (x1,y1) in the direction of angle degrees, then truncates to int.
 		/// </summary>
 		public static Point getPointAtAngle(double x1,double y1,int distance,double angle)
 			{
@@ -164,11 +164,10 @@ namespace Torlero.Game
 				int disX=x<=srcWidth/2?(srcWidth-x):x;
 				int disY=y<=srcHeight/2?(srcHeight-y):y;
 				double radius=Math.Sqrt(disX*disX+disY*disY);
-				// The output is a square sized to hold the image rotated around (x,y). ss receives
+				// The output is a square sized to hold the image rotated around (x,y). offset receives
 				// the top-left offset and must have at least 2 elements.
 				int h=(int)(2*radius+1);
 				int[] rgb2=new int[h*h];
-				double rr;
 				double xx,yy;
 				double angles=angle*Math.PI/180;
 				for(int i=0;i<srcWidth;i++)
@@ -177,7 +176,6 @@ namespace Torlero.Game
 					{
 								xx=radius+(i-x)*Math.Cos(angles)+(j-y)*Math.Sin(angles);
 								yy=radius+(j-y)*Math.Cos(angles)-(i-x)*Math.Sin(angles);
-								rgb[j*srcWidth+i]=rgb[j*srcWidth+i];
 								rgb2[(int)yy*h+(int)xx]=rgb[j*srcWidth+i];
 					}
 				}
@@ -248,7 +246,7 @@ namespace Torlero.Game
 		}
 
 		/// <summary>
-		/// height is used as the line length along x, and the rows go down from y, one for each of
+		/// lineLength is the line length along x, and the rows go down from y, one for each of
 		/// cutNum. cutNum must be greater than 0. Each channel step is at least 1, and every value
 		/// is clamped to 0 to 255.
 		/// </summary>
@@ -257,7 +255,6 @@ namespace Torlero.Game
 			int startRed=(startColor&0xFF0000)>>16;
 			int	startGreen=((startColor&0xFF00)>>8);
 			int	startBlue=(startColor&0x00ff);
-			int	a=255/cutNum;
 			int endRed=((endColor&0xFF0000)>>16);
 			int	endGreen=((endColor&0xFF00)>>8);
 			int	endBlue=(endColor&0x00ff);
@@ -422,7 +419,6 @@ namespace Torlero.Game
 				}
 						int markCount=10;
 						int average=360/markCount;
-						int radiu=10;
 						for(int	i=0;i<markCount;i++)
 						{
 							g.SetColor(startColor);
