@@ -599,10 +599,6 @@ public class GameMain : MonoBehaviour
 
     public static int GetMouseX()
     {
-        if (Input.touchCount > 0)
-        {
-            Input.GetTouch(0);
-        }
         float mouseX = Input.mousePosition.x;
         mouseX = mouseX * screenWidth / screenVW;
         return (int)mouseX;

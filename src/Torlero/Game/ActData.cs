@@ -47,7 +47,6 @@ namespace Torlero.Game
 				// The fourth header byte is an ASCII digit giving the format version; '3' becomes
 				// 3.
 				int version = data[3] - 48;
-				GameMain.byteToString(header);
 				// The header is consumed only for version 2 and up; older files are read from byte
 				// 0, so their header must be absent.
 				if (version >= 2)
